@@ -1,0 +1,23 @@
+using Lorbenia.eDesk.Bulk.Sender.App.Interfaces;
+using Lorbenia.eDesk.Bulk.Sender.Core.Events;
+using Lorbenia.eDesk.Bulk.Sender.Core.Services;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Lorbenia.eDesk.Bulk.Sender.App.Pages
+{
+    /// <summary>
+    /// Interaction logic for HomePage.xaml
+    /// </summary>
+    public partial class HomePage : UserControl
+    {
+        /// <summary>
+        /// The code-behind only runs InitializeComponent; the layout and bindings live in
+        /// HomePage.xaml.
+        /// </summary>
+        public HomePage()
+        {
+            InitializeComponent();
+        }
+    }
+}

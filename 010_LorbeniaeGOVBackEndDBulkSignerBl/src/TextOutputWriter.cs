@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
+
+internal sealed class TextOutputWriter : IDBulkSignerOutputWriter
+{
+    public TextOutputWriter()
+    {
+    }
+
+    public void WriteOutPut(string fileName, string content)
+    {
+        DBulkSignerLogger.logger.DebugFormat(StringDecoder.GetString(-129592176), fileName + Ext);
+        File.WriteAllText(fileName + Ext, content);
+    }
+
+    public void WriteOutPutError(string fileName, string message, string error)
+    {
+        DBulkSignerLogger.logger.DebugFormat(StringDecoder.GetString(-129592130), fileName + StringDecoder.GetString(-129592186));
+        File.WriteAllText(fileName + StringDecoder.GetString(-129592186), (string.IsNullOrEmpty(message) ? string.Empty : message + Environment.NewLine) + error);
+    }
+
+    public string Ext
+    {
+        get
+        {
+            return StringDecoder.GetString(-129592090);
+        }
+    }
+}

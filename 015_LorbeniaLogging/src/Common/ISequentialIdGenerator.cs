@@ -1,0 +1,10 @@
+namespace Lorbenia.Logging.Common
+{
+    public interface ISequentialIdGenerator
+    {
+        /// <summary>
+        /// Returns a new identifier, as a string, on each call.
+        /// </summary>
+        string NewId();
+    }
+}

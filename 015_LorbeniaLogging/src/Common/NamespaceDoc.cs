@@ -1,0 +1,9 @@
+namespace Lorbenia.Logging.Common
+{
+    /// <summary>
+    /// Empty class that holds the namespace documentation and no code.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

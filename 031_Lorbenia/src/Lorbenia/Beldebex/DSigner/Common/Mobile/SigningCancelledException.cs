@@ -1,0 +1,11 @@
+using System;
+
+namespace Lorbenia.Beldebex.DSigner.Common.Mobile
+{
+	public class SigningCancelledException : Exception
+	{
+		public SigningCancelledException() : base("Signing has been cancelled")
+		{
+		}
+	}
+}

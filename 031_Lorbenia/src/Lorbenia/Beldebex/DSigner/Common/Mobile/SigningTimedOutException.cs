@@ -1,0 +1,11 @@
+using System;
+
+namespace Lorbenia.Beldebex.DSigner.Common.Mobile
+{
+	public class SigningTimedOutException : Exception
+	{
+		public SigningTimedOutException() : base("Signing unsuccessful within given time")
+		{
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Lorbenia.Beldebex.DViewerCore.Cache.Utility;
+
+namespace Lorbenia.Beldebex.DViewerCore.Cache.Services
+{
+    internal class DbInfoService : BaseService<Models.DbInfo>
+    {
+        /// <summary>
+        /// Takes the connection string when constructed, so it needs CacheManager to be initialised
+        /// first.
+        /// </summary>
+        public DbInfoService() : base(CacheManager.ConnectionString) { }
+    }
+}

@@ -1,0 +1,64 @@
+namespace Lorbenia.Beldebex.DViewerCore.Utils
+{
+	public class Parameters
+	{
+		private bool mCertificateParams = true;
+		private bool mExpandTree = true;
+		private string mLangCode;
+		private string mFileName;
+		private string mESKEPSignatureValidationUrl;
+		private TimestampService.TsaServer mTsaServer;
+		private ITimestampRequester mTimestampRequester;
+
+		/// <summary>
+		/// The two flags default to true but are always overwritten by this constructor; other
+		/// values are stored as given, nulls included.
+		/// </summary>
+		public Parameters(bool certParm, bool expTree, string langCode, string fileName, string esKEPSignatureValidationUrl, TimestampService.TsaServer tsaServer, ITimestampRequester timestampRequester)
+		{
+			this.mCertificateParams = certParm;
+			this.mExpandTree = expTree;
+			this.mLangCode = langCode;
+			this.mFileName = fileName;
+			this.mESKEPSignatureValidationUrl = esKEPSignatureValidationUrl;
+			this.mTsaServer = tsaServer;
+			this.mTimestampRequester = timestampRequester;
+		}
+
+		public bool ShowCertificateParms
+		{
+			get { return this.mCertificateParams; }
+		}
+
+		public bool ExpandedTree
+		{
+			get { return this.mExpandTree; }
+		}
+
+		public string LangCode
+		{
+			get { return this.mLangCode; }
+		}
+
+		public string FileName
+		{
+			get { return this.mFileName; }
+		}
+
+		public TimestampService.TsaServer TsaServer
+		{
+			get { return this.mTsaServer; }
+		}
+
+		public string ESKEPSignatureValidationUrl
+		{
+			get { return this.mESKEPSignatureValidationUrl; }
+		}
+
+		public ITimestampRequester TimestampRequester
+		{
+			get { return this.mTimestampRequester; }
+		}
+
+	}
+}

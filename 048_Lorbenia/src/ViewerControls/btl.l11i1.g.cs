@@ -1,0 +1,263 @@
+#pragma warning disable 1591
+
+namespace ViewerControls {
+    using Lorbenia.Beldebex.AuthorizationInfo;
+    using System;
+    using System.ComponentModel;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Documents;
+    using System.Windows.Ink;
+    using System.Windows.Markup;
+    using System.Windows.Media.Animation;
+    using System.Windows.Shapes;
+    
+    
+    /// <summary>
+    /// DataObjectView
+    /// </summary>
+    internal sealed class DataObjectView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, IDocumentView {
+        
+        #pragma warning disable 1591
+        
+        internal System.Windows.Controls.ColumnDefinition LabelColumn;
+        
+        internal System.Windows.Controls.ColumnDefinition ValueColumn;
+        
+        internal System.Windows.Controls.TextBlock TitleText;
+        
+        internal System.Windows.Controls.TextBlock ObjectIdText;
+        
+        internal System.Windows.Controls.TextBlock IdentifierLabel;
+        
+        internal System.Windows.Controls.TextBlock IdentifierText;
+        
+        internal System.Windows.Controls.TextBlock DescriptionLabel;
+        
+        internal System.Windows.Controls.TextBlock DescriptionText;
+        
+        internal System.Windows.Controls.TextBlock DetailLabel;
+        
+        internal System.Windows.Controls.TextBlock MimeTypeText;
+        
+        internal System.Windows.Controls.TextBlock DigestMethodLabel;
+        
+        internal System.Windows.Controls.TextBlock DigestMethodText;
+        
+        internal System.Windows.Controls.TextBlock DigestValueLabel;
+        
+        internal System.Windows.Controls.TextBlock DigestValueText;
+        
+        internal System.Windows.Controls.TextBlock MimeLabel;
+        
+        internal System.Windows.Controls.TextBlock SizeText;
+        
+        internal System.Windows.Controls.Grid ContentGrid;
+        
+        internal System.Windows.Controls.Image IconImage;
+        
+        internal System.Windows.Controls.TextBlock NoteText;
+        
+        internal System.Windows.Controls.Button SaveButton;
+        
+        internal System.Windows.Controls.Button OpenButton;
+        
+        #pragma warning restore 1591
+
+        private byte[] data;
+
+        private string contentType;
+
+        private string sourceTag = string.Empty;
+
+        private System.Collections.Generic.List<string> tempFiles = new System.Collections.Generic.List<string>();
+
+        private Lorbenia.Beldebex.AuthorizationInfo.IDataObject dataObject;
+
+        private bool isAuthorized, isSecondary, allowOpen;
+        
+        private bool contentLoaded;
+        
+        internal DataObjectView(Lorbenia.Beldebex.AuthorizationInfo.IDataObject dataObject, bool isSecondary, bool allowOpen, string contentType, string sourceTag) {
+            InitializeComponent();
+            ApplyLocalization();
+            
+            this.dataObject = dataObject;
+            isAuthorized = this.dataObject is Lorbenia.Beldebex.AuthorizationInfo.AuthorizedObject;
+            this.isSecondary = isSecondary;
+            this.allowOpen = allowOpen;
+            this.contentType = contentType;
+            this.sourceTag = sourceTag;
+        }
+        
+        private void OnLoaded(object sender, System.Windows.RoutedEventArgs args) {
+            try {
+                ObjectIdText.Text = dataObject.GetObjectId();
+                DescriptionText.Text = dataObject.GetDescription();
+                string mimeType; AuthorizedObject authorizedObject; string name, extension; Lorbenia.Beldebex.DViewerCore.Tools.ResolveDataObjectDetails(dataObject, out name, out extension, out mimeType); mimeType = ContentTypeNormalizer.uql(mimeType); MimeTypeText.Text = mimeType == null ? dataObject.GetMimeType() : mimeType;
+                if (isAuthorized && !isSecondary) {
+                    authorizedObject = dataObject as AuthorizedObject;
+                    IdentifierText.Text = authorizedObject.GetObjectIdentifier();
+                    DigestMethodText.Text = dataObject.GetDigestMethod();
+                    DigestValueText.Text = dataObject.GetDigestValue();
+                } else {
+                    TitleText.Text = "Ek Nesne";
+                    DigestMethodLabel.Visibility = System.Windows.Visibility.Collapsed;
+                    DigestMethodText.Visibility = System.Windows.Visibility.Collapsed;
+                    DigestValueLabel.Visibility = System.Windows.Visibility.Collapsed;
+                    DigestValueText.Visibility = System.Windows.Visibility.Collapsed;
+                }
+                if (isSecondary) {
+                    IdentifierLabel.Visibility = System.Windows.Visibility.Collapsed;
+                    IdentifierText.Visibility = System.Windows.Visibility.Collapsed;
+                }
+                if (!allowOpen) {
+                    OpenButton.Visibility = System.Windows.Visibility.Collapsed;
+                }
+                data = dataObject.GetByteData() == null ? System.Text.Encoding.UTF8.GetBytes(dataObject.GetStringData()) : dataObject.GetByteData();
+                SizeText.Text = SizeFormatter.tgh((long) data.Length);
+            } catch (Exception ex) {
+                Lorbenia.Beldebex.DViewerCore.Tools.ShowMessage(System.Windows.Window.GetWindow(this), Localizer.upb("nEekbgyUG7o1yplREAMT7Q=="), ex.ToString(), Lorbenia.Beldebex.DViewerCore.Utils.MessageType.Error);
+                SaveButton.IsEnabled = false;
+            }
+        }
+        
+        ~DataObjectView() {
+            foreach (string path in tempFiles) {
+                Lorbenia.Beldebex.DViewerCore.Tools.DeleteFileIfExists(path);
+            }
+        }
+        
+        private void OnSaveClicked(object sender, System.Windows.RoutedEventArgs args) {
+            string error = string.Empty;
+            if (!Lorbenia.Beldebex.DViewerCore.Tools.SaveBinaryWithFallback(System.Windows.Window.GetWindow(this),data, null, string.IsNullOrWhiteSpace(System.IO.Path.GetExtension(ObjectIdText.Text)) ? DescriptionText.Text : ObjectIdText.Text, out error)) {
+                if (error != string.Empty)
+                    Lorbenia.Beldebex.DViewerCore.Tools.ShowMessage(System.Windows.Window.GetWindow(this), Localizer.upb("fur+aQ+o59507++dMrQFsA=="), error, Lorbenia.Beldebex.DViewerCore.Utils.MessageType.Error);
+
+                return;
+            } else
+                Lorbenia.Beldebex.DViewerCore.Tools.ShowMessage(System.Windows.Window.GetWindow(this), Localizer.upb("FJa8RVsOZlZNgd7vGiKM5g=="), Lorbenia.Beldebex.DViewerCore.Utils.MessageType.Info);
+        }
+        
+        internal void OnOpenClicked(object sender, System.Windows.RoutedEventArgs args) {
+            if (ContentTypeNormalizer.uqk(contentType) == null)
+                return;
+
+            Lorbenia.Beldebex.DViewerCore.Tools.OpenUnknownBinaryFile(System.Windows.Window.GetWindow(this), data, contentType);
+        }        
+        
+        public string GetSourceTag() {
+            return sourceTag;
+        }
+
+        private void ApplyLocalization() {
+            this.TitleText.Text = Localizer.upb("zzdk9pZmNwfZiqMzdslcZA==");
+            this.MimeLabel.Text = Localizer.upb("6mywdwMKvPCVb7rYCFGYTQ==");
+            this.IdentifierLabel.Text = Localizer.upb("VT4cErX9pRUbzQtsH+w16w==");
+            this.DescriptionLabel.Text = Localizer.upb("HIjT5cdr890IJrxghDQcYg==");
+            this.DigestValueLabel.Text = Localizer.upb("zDww2oEcjWEstWw3FR7o+A==");
+            this.DigestMethodLabel.Text = Localizer.upb("L/j836pdPWmzoHe3aTmUqA==");
+            this.DetailLabel.Text = Localizer.upb("5DgIkFEW10VMD1GsGiF+Yw==");
+            this.OpenButton.Content = Localizer.upb(StringResources.frz(1964095357));
+            this.SaveButton.Content = Localizer.upb(StringResources.frz(1964095265));
+            this.OpenButton.ToolTip = Localizer.upb("E+3UT8CaGDwBwp6RdiwCJA==");
+            this.SaveButton.ToolTip = Localizer.upb("V9EpOV/0AWR4jA+QdPTBwg==");
+            this.NoteText.Text = Localizer.upb("MQEjfzVa4pd8PpsJO9BVVw==");
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent() {
+            if (contentLoaded) {
+                return;
+            }
+            contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/Lorbenia.Beldebex.DViewerCore;component/x2a2.xaml", System.UriKind.Relative);
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+        
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            switch (connectionId) {
+            case 1:
+                ((DataObjectView)(target)).Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
+                break;
+            case 2:
+                this.LabelColumn = ((System.Windows.Controls.ColumnDefinition)(target));
+                break;
+            case 3:
+                this.ValueColumn = ((System.Windows.Controls.ColumnDefinition)(target));
+                break;
+            case 4:
+                this.TitleText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 5:
+                this.ObjectIdText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 6:
+                this.IdentifierLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 7:
+                this.IdentifierText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 8:
+                this.DescriptionLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 9:
+                this.DescriptionText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 10:
+                this.DetailLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 11:
+                this.MimeTypeText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 12:
+                this.DigestMethodLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 13:
+                this.DigestMethodText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 14:
+                this.DigestValueLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 15:
+                this.DigestValueText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 16:
+                this.MimeLabel = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 17:
+                this.SizeText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 18:
+                this.ContentGrid = ((System.Windows.Controls.Grid)(target));
+                break;
+            case 19:
+                this.IconImage = ((System.Windows.Controls.Image)(target));
+                break;
+            case 20:
+                this.NoteText = ((System.Windows.Controls.TextBlock)(target));
+                break;
+            case 21:
+                this.SaveButton = ((System.Windows.Controls.Button)(target));
+                this.SaveButton.Click += new System.Windows.RoutedEventHandler(this.OnSaveClicked);
+                break;
+            case 22:
+                this.OpenButton = ((System.Windows.Controls.Button)(target));
+                this.OpenButton.Click += new System.Windows.RoutedEventHandler(this.OnOpenClicked);
+                break;
+            default:
+                contentLoaded = true;
+                break;
+            }
+        }
+    }
+}
+
+#pragma warning restore 1591
