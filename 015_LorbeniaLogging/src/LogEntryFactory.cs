@@ -30,7 +30,9 @@ namespace Lorbenia.Logging
             var configuration = ConfigurationManager.OpenMappedExeConfiguration(
                 new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile },
                 ConfigurationUserLevel.None);
-            var loggingGroup = configuration.RootSectionGroup.SectionGroups.OfType<LoggingSectionGroup>().FirstOrDefault();
+            // Taken by index: Mono enumerates the collection's names, .NET Framework its groups.
+            var sectionGroups = configuration.RootSectionGroup.SectionGroups;
+            var loggingGroup = Enumerable.Range(0, sectionGroups.Count).Select(sectionGroups.Get).OfType<LoggingSectionGroup>().FirstOrDefault();
             if (loggingGroup != null)
             {
                 _commonConfigSection = loggingGroup.Common;

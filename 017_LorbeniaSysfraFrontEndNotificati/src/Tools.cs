@@ -112,7 +112,13 @@ namespace Lorbenia.Sysfra.FrontEnd.Notification
         {
             Info,
             Warning,
-            Error
+            Error,
+            // The names the callers (010, 012) use for the same three kinds.
+            Information = Info,
+            Exclamation = Warning,
+            OK = Info,
+            Ok = Info,
+            Success = Info
         }
 
     }

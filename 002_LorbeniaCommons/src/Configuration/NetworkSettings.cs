@@ -18,7 +18,12 @@ namespace Lorbenia.Commons.Configuration
 
         public class ProxySettings
         {
-            public enum ProxyTypes { AUTO = 0, DIRECT = 1, MANUAL = 2, PAC = 3 }
+            public enum ProxyTypes { AUTO = 0, DIRECT = 1, MANUAL = 2, PAC = 3,
+                // tie iste typy pod nazvami, ktore pouzivaju formulare nastaveni proxy
+                System = AUTO, SystemProxy = AUTO, system = AUTO, IE = AUTO, AutomaticallyDetectedSettings = AUTO,
+                Direct = DIRECT, none = DIRECT, None = DIRECT, DirectConnection = DIRECT,
+                Manual = MANUAL, manual = MANUAL, ManualConnection = MANUAL,
+                Pac = PAC, automatic = PAC, URL = PAC, ConfigurationScriptConnection = PAC }
             
             public ProxyTypes ProxyType;
             public List<string> Bypass;
@@ -294,7 +299,8 @@ namespace Lorbenia.Commons.Configuration
 
 
             xmlWriter.WriteStartElement("Proxy");
-            xmlWriter.WriteElementString("Type", Proxy.ProxyType.ToString());
+            // aliasy v ProxyTypes maju rovnake hodnoty, do suboru ide povodny nazov typu
+            xmlWriter.WriteElementString("Type", new[] { "AUTO", "DIRECT", "MANUAL", "PAC" }[(int)Proxy.ProxyType]);
             xmlWriter.WriteElementString("Server", Proxy.Server);
             xmlWriter.WriteElementString("Port", Proxy.Port.ToString());
             {

@@ -31,7 +31,9 @@ namespace Lorbenia.Logging.Writers
 
 			// The first section group of this type is used whatever its name. A missing group
 			// fails here, so the lock object below is never null.
-			_loggingSectionGroup = configuration.RootSectionGroup.SectionGroups.OfType<LoggingSectionGroup>().FirstOrDefault();
+			// Taken by index: Mono enumerates the collection's names, .NET Framework its groups.
+			var sectionGroups = configuration.RootSectionGroup.SectionGroups;
+			_loggingSectionGroup = Enumerable.Range(0, sectionGroups.Count).Select(sectionGroups.Get).OfType<LoggingSectionGroup>().FirstOrDefault();
 			if (_loggingSectionGroup == null) throw ConfigurationException.GetConfigurationException(String.Format("Configuration section of type {0} was not found in active application config file.", typeof(LoggingSectionGroup).FullName));
 		}
 

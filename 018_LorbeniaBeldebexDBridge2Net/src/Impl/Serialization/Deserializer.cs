@@ -36,6 +36,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Serialization
 						throw new IOException("Connection closed.");
 					}
 					bufferCount = this.connection.Read(buffer, 0, buffer.Length);
+					// Outside Windows (Mono) a closed peer gives 0 bytes while IsConnected stays true.
+					if (bufferCount == 0 && Environment.OSVersion.Platform != PlatformID.Win32NT) throw new IOException("Connection closed.");
 				} while (bufferCount == 0);
 				bufferPos = 0;
 			}

@@ -28,7 +28,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Serialization
         }
 
         /// <summary>
-        /// Sends whatever is staged and blocks until the peer has read it; the buffer position is
+        /// Sends whatever is staged and, on Windows, blocks until the peer has read it; the buffer position is
         /// reset even if the write throws, so a failed send drops its partial data.
         /// </summary>
         public void Flush()
@@ -36,7 +36,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Serialization
             try
             {
                 connection.Write(this.buffer, 0, bufferPos);
-                connection.WaitForPipeDrain();
+                // WaitForPipeDrain exists on Windows only (Mono throws PlatformNotSupportedException).
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT) connection.WaitForPipeDrain();
             }
             finally
             {

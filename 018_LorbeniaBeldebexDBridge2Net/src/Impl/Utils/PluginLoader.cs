@@ -19,7 +19,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Utils
 			}
 			foreach (IDBridgeServerPlugin plugin in getPlugins(assemblies))
 			{
-                plugins.Add(plugin.GetApplicationId().GetOrThrow(), plugin);
+                plugins.Add(AsyncUtils.GetOrThrow(plugin.GetApplicationId()), plugin);
 			}
 			return plugins;
 		}              

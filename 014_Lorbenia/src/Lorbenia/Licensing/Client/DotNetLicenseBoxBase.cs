@@ -770,7 +770,7 @@ namespace Lorbenia.Licensing.Client
             catch { }
         }
 
-        public Tuple<bool, int?> DaysUntilLicenseExpiredNotify()
+        public (bool showDialog, int? daysUntilExpired) DaysUntilLicenseExpiredNotify()
         {
             int? days = null;
             var showNotify = false;
@@ -782,12 +782,12 @@ namespace Lorbenia.Licensing.Client
             }
             if (!licenseValid)
             {
-                return new Tuple<bool, int?>(false, days);
+                return (false, days);
             }
             var symbol = Helpers.ConfigurationHelper.LoadLastNotifyDays(Helpers.Utils.GetUserAppDataPath());
             if (days > 30)
             {
-                return new Tuple<bool, int?>(false, days);
+                return (false, days);
             }
             if (Helpers.Utils.Between(days, 14, 31, false) && (!symbol.HasValue || !Helpers.Utils.Between(symbol, 14, 31, false)))
             {
@@ -804,7 +804,7 @@ namespace Lorbenia.Licensing.Client
                 showNotify = true;
                 Helpers.ConfigurationHelper.SaveNotifyDaysIniFile(Helpers.Utils.GetUserAppDataPath(), days.Value);
             }
-            return new Tuple<bool, int?>(showNotify, days);
+            return (showNotify, days);
         }
 
         public DateTime? GetMostRecentLicenseExpirationDate()

@@ -6,6 +6,8 @@ namespace Lorbenia.Licensing.Localization
     /// </summary>
     public enum SupportedLanguages
     {
+        // Name used by callers for SK; declared first so that SK.ToString() stays "SK".
+        slovak = SK,
         SK = 0,
         EN = 1,
         DE = 2,

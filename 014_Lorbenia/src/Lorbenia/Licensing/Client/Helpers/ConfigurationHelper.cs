@@ -10,6 +10,11 @@ namespace Lorbenia.Licensing.Client.Helpers
 
 		internal static Themes DefaultTheme = Themes.Titanium;
 
+		// tema okien licencneho klienta, nastavuje ju DotNetLicenseBoxWPF.SetTheme
+		internal static Themes _theme = DefaultTheme;
+
+		public static Themes Theme { get { return _theme; } }
+
 		/// <summary>
 		/// Metoda ulozi pocet dni pouzitia aplikacie
 		/// </summary>
