@@ -24,10 +24,12 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
         private const String ds = "http://www.w3.org/2000/09/xmldsig#";
         private const String xades = "http://uri.etsi.org/01903/v1.3.2#";
 
-        private const String xzep10 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0";
-        private const String xzep11 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1";
+        protected const String xzep10 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0";
+        protected const String xzep11 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1";
 
-        private const String xzepds = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex_data_signatures/v1.1";
+        // data signatures namespace (v1.1 here, v2.0 in MES_2_0) and the xades_beldebex versions it takes
+        private readonly String xzepds;
+        private readonly String[] xzepVersions;
         #endregion
 
 
@@ -94,7 +96,14 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
         };
 
         public MES_1_1()
+            : this("http://www.lorbenia.sk/ep/signature_formats/xades_beldebex_data_signatures/v1.1", xzep10, xzep11)
         {
+        }
+
+        protected MES_1_1(String xzepds, params String[] xzepVersions)
+        {
+            this.xzepds = xzepds;
+            this.xzepVersions = xzepVersions;
             initVariables();
         }
 
@@ -771,7 +780,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                         
                         // root data object element ('DataEnvelope')
-                        if ((xr.NodeType == XmlNodeType.Element) && (xr.NamespaceURI.Equals(xzep10) || xr.NamespaceURI.Equals(xzep11)))
+                        if ((xr.NodeType == XmlNodeType.Element) && Array.IndexOf(xzepVersions, xr.NamespaceURI) >= 0)
                         {
                             if (xr.LocalName.Equals("DataEnvelope"))
                             {
