@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Linq;
 using Lorbenia.Beldebex.DSignerSvrCades;
-using Lorbenia.Beldebex.AsicFactory.Xades;
 using Lorbenia.Beldebex.AsicFactory.Utils;
 using System.Web.Script.Serialization;
 using System.Runtime.InteropServices.ComTypes;

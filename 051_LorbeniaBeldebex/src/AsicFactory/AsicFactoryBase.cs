@@ -1767,7 +1767,7 @@ namespace Lorbenia.Beldebex.AsicFactory
             s.Includes.Add(import);
             settings.Schemas.Add(s);
 
-            using (XmlReader reader = XmlReader.Create(rXml, settings))
+            using (XmlReader reader = XmlReader.Create(new XmlTextReader(xml, XmlNodeType.Element, null) { XmlResolver = null }, settings))
             {
                 // Reading the whole document drives validation. Errors arrive through the handler,
                 // and warnings are ignored there.
