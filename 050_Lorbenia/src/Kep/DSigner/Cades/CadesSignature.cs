@@ -25,6 +25,8 @@ using SignedData = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.SignedData;
 using SignerInfo = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.SignerInfo;
 using Time = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.Time;
 using ISigner = Lorbenia.Kep.DSigner.Signers.ISigner;
+using SignatureException = Lorbenia.Kep.DSigner.Error.SignatureException;
+using AttributeTable = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.AttributeTable;
 
 namespace Lorbenia.Kep.DSigner.Cades
 {

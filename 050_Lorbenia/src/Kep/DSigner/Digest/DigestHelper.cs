@@ -6,6 +6,7 @@ using Lorbenia.Beldebex.BCCrypto.Crypto.Digests;
 using Lorbenia.Beldebex.BCCrypto.Security;
 using System;
 using System.IO;
+using SignatureException = Lorbenia.Kep.DSigner.Error.SignatureException;
 
 namespace Lorbenia.Kep.DSigner.Digest
 {

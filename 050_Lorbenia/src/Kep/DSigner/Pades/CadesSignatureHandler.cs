@@ -6,7 +6,6 @@ using Lorbenia.Beldebex.BCCrypto.Asn1;
 using Lorbenia.Beldebex.BCCrypto.Cms;
 using Lorbenia.Beldebex.BCCrypto.Utilities;
 using Lorbenia.Beldebex.BCCrypto.Asn1.X509;
-using Lorbenia.Kep.DSigner.Pki;
 using Lorbenia.Kep.DSigner.Cades;
 using Lorbenia.Kep.DSigner.Tsp;
 using Lorbenia.Kep.DSigner.Digest;
@@ -18,6 +17,7 @@ using Lorbenia.Beldebex.BCCrypto.Asn1.Pkcs;
 using System.Security.Cryptography;
 using Lorbenia.Beldebex.BCCrypto.Security;
 using Lorbenia.Beldebex.BCCrypto.Tsp;
+using SignatureException = Lorbenia.Kep.DSigner.Error.SignatureException;
 
 namespace Lorbenia.Kep.DSigner.Pades
 {

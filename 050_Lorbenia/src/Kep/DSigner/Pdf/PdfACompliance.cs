@@ -4,6 +4,7 @@ namespace Lorbenia.Kep.DSigner.Pdf
     using System.Linq;
     using System.Text;
 
+    using pdftron;
     using pdftron.PDF;
     using pdftron.PDF.PDFA;
     using Lorbenia.Kep.DSigner.Error;

@@ -16,6 +16,12 @@ namespace Lorbenia.Kep.DSigner.Pdf
         e_Level2U = 5,
         e_Level3A = 6,
         e_Level3B = 7,
-        e_Level3U = 8
+        e_Level3U = 8,
+
+        // Names used by the callers.
+        A = e_Level1A,
+        B = e_Level1B,
+        U = e_Level2U,
+        PDFA_1B = e_Level1B
     }
 }

@@ -6,6 +6,7 @@ using Lorbenia.Beldebex.BCCrypto.Crypto;
 using Lorbenia.Beldebex.BCCrypto.Crypto.Signers;
 using Lorbenia.Beldebex.BCCrypto.Security;
 using System;
+using SignatureException = Lorbenia.Kep.DSigner.Error.SignatureException;
 
 namespace Lorbenia.Kep.DSigner.Signers
 {

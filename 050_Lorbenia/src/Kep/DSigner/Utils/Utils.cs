@@ -11,6 +11,7 @@ using Lorbenia.Beldebex.BCCrypto.Asn1.Utilities;
 
 
 using Lorbenia.Beldebex.BCCrypto.X509.Extension;
+using Lorbenia.Beldebex.BCCrypto.Asn1.X509.Qualified;
 using System.Collections;
 using System.Text.RegularExpressions;
 
@@ -378,7 +379,7 @@ namespace Lorbenia.Kep.DSigner.Utils
                     QCStatement qcStatement = QCStatement.GetInstance(qcStatementSeq[i]);
                     if (qcStatement != null)
                     {
-                        qcStatements.Add(qcStatement.QCStatementIdentifier.Id);
+                        qcStatements.Add(qcStatement.StatementId.Id);
                     }
                 }
             }
@@ -455,6 +456,17 @@ namespace Lorbenia.Kep.DSigner.Utils
         public static string GetSerialNumberDec(byte[] cert)
         {
             return getX509CertificateInstance(cert).SerialNumber.ToString(10);
+        }
+
+        /// <summary>
+        /// RSA modulus and public exponent of the certificate's key, big-endian without leading
+        /// zero bytes (as a PKCS#11 token stores CKA_MODULUS and CKA_PUBLIC_EXPONENT).
+        /// </summary>
+        public static void GetRsaPublicKeyParams(byte[] cert, out byte[] modulus, out byte[] exponent)
+        {
+            RsaPublicKeyStructure rsaKey = RsaPublicKeyStructure.GetInstance(getX509CertificateInstance(cert).CertificateStructure.SubjectPublicKeyInfo.GetPublicKey());
+            modulus = rsaKey.Modulus.ToByteArrayUnsigned();
+            exponent = rsaKey.PublicExponent.ToByteArrayUnsigned();
         }
 
         private static X509Certificate getX509CertificateInstance(byte[] certData)

@@ -11,10 +11,10 @@ using Lorbenia.Beldebex.BCCrypto.Asn1.Cms;
 using Lorbenia.Beldebex.BCCrypto.Asn1.Pkcs;
 using Lorbenia.Kep.DSigner.Utils;
 using Lorbenia.Beldebex.BCCrypto.Utilities;
-using Lorbenia.Kep.DSigner.Utils.DataObjects;
 using Lorbenia.Beldebex.BCCrypto.Tsp;
 using Lorbenia.Beldebex.BCCrypto.Utilities.Encoders;
 using Lorbenia.Beldebex.BCCrypto.Asn1.Utilities;
+using SignerInfo = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.SignerInfo;
 
 
 namespace Lorbenia.Kep.DSigner.Cades.Utils

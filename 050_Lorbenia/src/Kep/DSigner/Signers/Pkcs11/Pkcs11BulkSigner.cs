@@ -127,7 +127,7 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 			try
 			{
 				initSession();
-				NativeMethods.GetCertParams(new X509Certificate2(certificateData).GetPublicKey(), out modulus, out exponent);
+				CertHelper.GetRsaPublicKeyParams(certificateData, out modulus, out exponent);
 				List<ObjectAttribute> list = new List<ObjectAttribute>();
 				list.Add(new ObjectAttribute(CKA.CKA_KEY_TYPE, CKK.CKK_RSA));
 				list.Add(new ObjectAttribute(CKA.CKA_TOKEN, value: true));

@@ -207,7 +207,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Pdf
 				pdfData = System.Convert.FromBase64String(data.SourcePdfBase64);
 				// Non-archive documents need only a 1.3 or 1.4 header, with no PDF/A check and no
 				// password handling.
-				if (data.ReqLevel == Lorbenia.Kep.DSigner.Pdf.ReqLevel.NOT_ARCHIVE)
+				if (data.ReqLevel == Lorbenia.Kep.DSigner.Pdf.RequiredConformanceLevel.e_None)
 				{
 					pdfDataBase64String = data.SourcePdfBase64;
 

@@ -6,7 +6,6 @@ using Lorbenia.Kep.DSigner;
 using Lorbenia.Kep.DSigner.Utils;
 using Lorbenia.Kep.DSigner.Error;
 using Lorbenia.Kep.DSigner.Pdf;
-using Lorbenia.Kep.DSigner.Log;
 using pdftron;
 using pdftron.PDF;
 using pdftron.PDF.PDFA;

@@ -6,7 +6,6 @@ using Lorbenia.Kep.DSigner;
 using Lorbenia.Kep.DSigner.Utils;
 using Lorbenia.Kep.DSigner.Error;
 using Lorbenia.Kep.DSigner.Pdf;
-using Lorbenia.Kep.DSigner.Log;
 using pdftron;
 using pdftron.PDF;
 using System.Xml;
@@ -333,7 +332,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Pdf
 			{
 				pdfData = Convert.FromBase64String(data.SourcePdfBase64);
 
-				if (data.ReqLevel == RequiredConformanceLevel.UNSPECIFIED)
+				if (data.ReqLevel == RequiredConformanceLevel.e_None)
 				{
 					pdfDataBase64String = data.SourcePdfBase64;
 					PDFDoc doc1 = new PDFDoc(pdfData, pdfData.Length);

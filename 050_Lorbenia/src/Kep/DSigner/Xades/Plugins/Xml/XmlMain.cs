@@ -517,8 +517,8 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                         xmlToObject.DocumentElement.Attributes.Append(xmlAtt);
                   }
 
-                  string xmlXsdText = XmlHelper.Canonicalize(data.SourceXsd);
-                  string xmlXslText = XmlHelper.Canonicalize(data.SourceXsl);
+                  Stream xmlXsdText = XmlHelper.Canonicalize(data.SourceXsd);
+                  Stream xmlXslText = XmlHelper.Canonicalize(data.SourceXsl);
                   string xmlXsdDigest = XmlHelper.FormatBase64(DigestHelper.ComputeDigest(xmlXsdText, digestAlg));
                   string xmlXslDigest = XmlHelper.FormatBase64(DigestHelper.ComputeDigest(xmlXslText, digestAlg));
 
@@ -545,8 +545,8 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                   objectAfter += "<ds:DigestMethod Algorithm=\"" + digestAlgUri + "\" /><ds:DigestValue>" + xmlXslDigest + "</ds:DigestValue></ds:Reference></VisualTransformReference></XMLVerificationDataReferences></ds:Object>";
 
                   // object digests
-                  string digestObjText = XmlHelper.Canonicalize(objectBefore);
-                  string digestObjVerText = XmlHelper.Canonicalize(objectAfter);
+                  Stream digestObjText = XmlHelper.Canonicalize(objectBefore);
+                  Stream digestObjVerText = XmlHelper.Canonicalize(objectAfter);
 
                   string dataObjDigest = XmlHelper.FormatBase64(DigestHelper.ComputeDigest(digestObjText, digestAlg));
                   string verificationDataObjDigest = XmlHelper.FormatBase64(DigestHelper.ComputeDigest(digestObjVerText, digestAlg));
