@@ -20,7 +20,17 @@ public sealed class SenderHost
 		// reach them.
 		AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(AppDomain_UnhandledException);
 		AppDomain.CurrentDomain.ProcessExit += new EventHandler(AppDomain_ProcessExit);
-		if (!LicenseConfiguration.GetLicenseBox().IsValid)
+		bool licensed;
+		try
+		{
+			licensed = LicenseConfiguration.GetLicenseBox().IsValid;
+		}
+		catch (Exception)
+		{
+			// A licence box that can't be built (under Mono its WPF half fails to load) is no licence.
+			licensed = false;
+		}
+		if (!licensed)
 		{
 			System.Console.WriteLine(ConsoleResources.ErrorMessage_DeviceNotLicensed);
 			return;

@@ -57,6 +57,8 @@ namespace TsaServer
 
             var tokenGen = new TimeStampTokenGenerator(keys.Private, Certificate, TspAlgorithms.Sha256, PolicyOid);
             tokenGen.SetCertificates(CollectionUtilities.CreateStore(new[] { Certificate }));
+            // times to the millisecond, so a token is never dated before the signature it stamps
+            tokenGen.Resolution = Resolution.R_MILLISECONDS;
             responseGenerator = new TimeStampResponseGenerator(tokenGen, TspAlgorithms.Allowed);
         }
 

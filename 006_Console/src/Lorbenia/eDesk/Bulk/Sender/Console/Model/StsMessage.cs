@@ -169,10 +169,9 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console.Model
             // throws NullReferenceException if no such element exists or the attribute is missing.
             if (getNameSpace() == "edesk.bulk.common/1.0")
             {
-                // The channel path comes from dmDiFormat, which the filter has already fixed to
-                // "Base64". With no '/' in it, Split yields one item, so the [1] index on the next
-                // line but one throws IndexOutOfRangeException.
-                SetChannelPath(getNameSpace1());
+                // The channel path is dmEncryptAlg, "edesk.bulk.common/1.0": sender code before
+                // the '/', receiver code after it.
+                SetChannelPath(getNameSpace());
                 SetSenderCode(GetChannelPath().Split('/')[0]);
                 SetReceiverCode(GetChannelPath().Split('/')[1]);
             }
@@ -181,12 +180,12 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console.Model
                 // If the namespace does not match the pattern, the groups are empty and both codes
                 // become empty strings instead of an exception being raised.
                 Match xmatch = xregex.Match(xe.Name.NamespaceName);
-                SetSenderCode(xmatch.Groups[1].Value);
-                SetReceiverCode(xmatch.Groups[2].Value);
+                SetSenderCode(xmatch.Groups[3].Value);
+                SetReceiverCode(xmatch.Groups[4].Value);
             }
             else
             {
-                SetChannelPath(getNameSpace1());
+                SetChannelPath(getNameSpace());
                 SetSenderCode(GetChannelPath().Split('/')[0]);
                 SetReceiverCode(GetChannelPath().Split('/')[1]);
             }

@@ -1,0 +1,28 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace Lorbenia.eDesk.Bulk.Sender.Console.G2GServiceReference
+{
+    /// <summary>
+    /// One channel of the message header's ChannelInfo / ChannelInfoReply lists.
+    /// </summary>
+    [GeneratedCode("System.Xml", "4.7.3062.0")]
+    [Serializable]
+    [XmlType(Namespace = "http://gov.sk/SKTalkMessage", AnonymousType = true)]
+    public class ArrayOfChannelInfoTypeChannelChannel
+    {
+        [XmlElement(Order = 0)]
+        public string ChannelInfoURI { get; set; }
+    }
+
+    /// <summary>
+    /// One component of the header's RoutingInfo list (the sender fills none).
+    /// </summary>
+    [GeneratedCode("System.Xml", "4.7.3062.0")]
+    [Serializable]
+    [XmlType(Namespace = "http://gov.sk/SKTalkMessage", AnonymousType = true)]
+    public class ArrayOfSKTalkMessageHeaderComponentComponent
+    {
+    }
+}
