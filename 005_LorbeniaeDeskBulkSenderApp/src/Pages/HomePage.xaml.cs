@@ -1,6 +1,3 @@
-using Lorbenia.eDesk.Bulk.Sender.App.Interfaces;
-using Lorbenia.eDesk.Bulk.Sender.Core.Events;
-using Lorbenia.eDesk.Bulk.Sender.Core.Services;
 using System.Windows;
 using System.Windows.Controls;
 

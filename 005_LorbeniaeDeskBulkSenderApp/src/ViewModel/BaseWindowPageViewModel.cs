@@ -119,8 +119,8 @@ namespace Lorbenia.eDesk.Bulk.Sender.App.ViewModel
                 // Add to list
                 PageViewModels.Add(CurrentPageViewModel);
 
-                // The flag is inverted when passed on to the pages.
-                CurrentPageViewModel.ShowLicenseInfo = !ShowLicenseInfo;
+                // The licence warning is passed on to the pages.
+                CurrentPageViewModel.ShowLicenseInfo = ShowLicenseInfo;
                 CurrentPageViewModel.LicenseWarningText = LicenseWarningText;
             }
 

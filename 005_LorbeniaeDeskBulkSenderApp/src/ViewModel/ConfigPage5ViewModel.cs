@@ -17,8 +17,8 @@ namespace Lorbenia.eDesk.Bulk.Sender.App.ViewModel
         public ICommand TestSmtpCommand { get; }
 
         /// <summary>
-        /// Values are listed in the same order as the names they are checked against; the names
-        /// start with LogsFolder, so the two lists are out of step by one.
+        /// Values are listed in the same order as the names they are checked against; the logs
+        /// folder of step 3 is checked here.
         /// </summary>
         public override List<object> ValidateMemberValues
         {
@@ -27,6 +27,7 @@ namespace Lorbenia.eDesk.Bulk.Sender.App.ViewModel
                 ConfigurationItemViewModel item = ((MainWindowViewModel)window.DataContext).ConfigurationItem;
                 return new List<object>
                 {
+                    item.LogsFolder,
                     item.SmtpServerName,
                     item.SmtpPort,
                     item.SmtpPassword
