@@ -125,6 +125,9 @@ internal sealed class UriCapturingWebClient : WebClient
 
 #endregion
 
+// Left out of the build: the device (SCD) side of the bridge; Parse has no caller and its
+// QesPortalBridgeSCDClient.ParseSessionLink is left out too (it does not compile).
+#if BRIDGE_SCD_SIDE
 #region BridgeRequestInfo
 
 /// <summary>
@@ -208,6 +211,7 @@ internal sealed class BridgeRequestInfo
 }
 
 #endregion
+#endif
 
 #region DisabledProvider
 

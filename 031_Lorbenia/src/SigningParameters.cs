@@ -4,7 +4,7 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Lorbenia.Beldebex.DSigner.Common.Utils;
-using Lorbenia.Beldebex.DSigner.CorePkcs11;
+using static Lorbenia.Beldebex.DSigner.CorePkcs11;
 
 /// <summary>
 /// Parametre podpisu su mechanizmus alternativneho vyjadrenia vlastnosti Security Provideru. Ich textova reprezentacia bude vzdy zodpovedat
@@ -189,8 +189,8 @@ internal sealed class SigningParameters
     /// <returns>textova reprezentacia</returns>
     public override string ToString()
     {
-        // Keys and values are escaped, so characters such as '&' or '=' inside them cannot break
-        // the pairs; for example key "a b" with value "x" becomes "a%20b=x". Pair order follows
+        // Keys and values are escaped and joined with the "@@" and "::" separators that Parse
+        // splits on; for example key "a b" with value "x" becomes "a%20b@@x". Pair order follows
         // dictionary enumeration. Any failure returns null.
         try
         {
@@ -200,10 +200,10 @@ internal sealed class SigningParameters
             {
                 if (l_sb.Length != 0)
                 {
-                    l_sb.Append('&');
+                    l_sb.Append("::");
                 }
                 l_sb.Append(Uri.EscapeDataString(c_kvp.Key));
-                l_sb.Append('=');
+                l_sb.Append("@@");
                 l_sb.Append(Uri.EscapeDataString(c_kvp.Value));
             }
 
@@ -283,6 +283,97 @@ internal sealed class SigningParameters
         catch
         {
             return DateTime.MaxValue;
+        }
+    }
+    /// <summary>
+    /// Certifikat, CKA_ID a mechanizmy najdene u providera, ktoreho parametre uvadzaju
+    /// </summary>
+    private byte[] _certBytes, _ckaBytes;
+    private List<string> _mechanisms;
+    private bool _resolved;
+
+    public byte[] GetCertBytes()
+    {
+        Resolve();
+        return _certBytes;
+    }
+
+    public byte[] GetSelectedCkaBytes()
+    {
+        Resolve();
+        return _ckaBytes;
+    }
+
+    public List<string> GetSelectedSessionMechanisms()
+    {
+        Resolve();
+        return _mechanisms;
+    }
+
+    /// <summary>
+    /// Looks the certificate up by its thumbprint where the parameters say it is: the Windows store
+    /// they name, the matching token of the PKCS#11 provider, or the key stores of the PKCS#12
+    /// provider. Nothing found leaves the values null.
+    /// </summary>
+    private void Resolve()
+    {
+        if (_resolved) return;
+        _resolved = true;
+        string l_thumbprint;
+        if (!_values.TryGetValue(KEY_SUBJECTCERT_THUMBPRINT, out l_thumbprint)) return;
+        string l_storeName, l_storeLocation;
+        if (_values.TryGetValue(KEY_MSCAPI_STORENAME, out l_storeName) && _values.TryGetValue(KEY_MSCAPI_STORELOCATION, out l_storeLocation))
+        {
+            X509Store l_store = new X509Store(l_storeName, (StoreLocation)Enum.Parse(typeof(StoreLocation), l_storeLocation));
+            l_store.Open(OpenFlags.ReadOnly);
+            foreach (X509Certificate2 c_cert in l_store.Certificates.Find(X509FindType.FindByThumbprint, l_thumbprint, false))
+            {
+                _certBytes = c_cert.RawData;
+                _mechanisms = new List<string>();
+                if (c_cert.GetRSAPublicKey() != null) _mechanisms.Add(Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.RSA.ToString());
+                if (c_cert.GetRSAPublicKey() is System.Security.Cryptography.RSACng) _mechanisms.Add(Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.RSAandMGF1.ToString());
+                if (c_cert.GetDSAPublicKey() != null) _mechanisms.Add(Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.DSA.ToString());
+                if (c_cert.GetECDsaPublicKey() != null) _mechanisms.Add(Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.ECDSA.ToString());
+            }
+            l_store.Close();
+            return;
+        }
+        ProviderBase l_provider = Lorbenia.Beldebex.DSigner.Common.OtherModels.ProvidersFactory.GetProviderFromCacheManager(this);
+        string l_error;
+        if (l_provider is Pkcs11Provider)
+        {
+            foreach (CredentialPair c_library in ((Pkcs11Provider)l_provider).GetLibraries())
+            {
+                foreach (Slot c_slot in GetSlots(l_provider.GetName(), c_library.Value(), out l_error) ?? new List<Slot>())
+                {
+                    if (!IsValueProviderApplicable(new SlotSelector(c_slot))) continue;
+                    Dictionary<byte[], byte[]> l_certificates = GetCertificates(c_slot, out l_error);
+                    if (l_certificates == null) continue;
+                    foreach (KeyValuePair<byte[], byte[]> c_kvp in l_certificates)
+                    {
+                        if (new X509Certificate2(c_kvp.Value).Thumbprint != l_thumbprint) continue;
+                        _certBytes = c_kvp.Value;
+                        _ckaBytes = c_kvp.Key;
+                        _mechanisms = c_slot.SupportedMechanisms;
+                        return;
+                    }
+                }
+            }
+        }
+        else if (l_provider is Pkcs12Provider)
+        {
+            Pkcs12Provider l_pkcs12 = (Pkcs12Provider)l_provider;
+            string l_password = string.IsNullOrEmpty(l_pkcs12.LibraryPath) ? string.Empty : Lorbenia.Commons.Cryptography.Aes.Decrypt(l_pkcs12.LibraryPath);
+            foreach (CredentialPair c_entry in l_pkcs12.GetEntries())
+            {
+                foreach (byte[] c_cert in Lorbenia.Beldebex.DSigner.CorePkcs12.GetCertificates(l_provider.GetName(), c_entry.Value(), l_password, out l_error) ?? new List<byte[]>())
+                {
+                    if (new X509Certificate2(c_cert).Thumbprint != l_thumbprint) continue;
+                    _certBytes = c_cert;
+                    _mechanisms = new List<string> { Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.RSA.ToString(), Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.RSAandMGF1.ToString(), Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.DSA.ToString(), Lorbenia.Beldebex.DSigner.Core.SignatureAlgs.ECDSA.ToString() };
+                    return;
+                }
+            }
         }
     }
     #endregion

@@ -1,4 +1,4 @@
-using Lorbenia.Beldebex.DSigner.CorePkcs11;
+using static Lorbenia.Beldebex.DSigner.CorePkcs11;
 
 /// <summary>
 /// Pairs a token Slot with the alias shown for it.

@@ -81,7 +81,7 @@ namespace Dialogs
 
 		private void HomeButton_Click(object sender, RoutedEventArgs e)
 		{
-			MainWindowSwitcher.Home(ignoreWarningMessages: false);
+			MainWindowSwitcher.Home(false);
 		}
 
 		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]

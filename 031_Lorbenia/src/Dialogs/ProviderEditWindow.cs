@@ -11,7 +11,7 @@ using Microsoft.Win32;
 
 namespace Dialogs
 {
-    internal sealed partial class ProviderEditWindow : Window
+    public sealed partial class ProviderEditWindow : Window
     {
         private ProviderBase provider;
 

@@ -221,7 +221,7 @@ namespace Dialogs
 				}
 				else
 				{
-					MainWindowSwitcher.Home(ignoreWarningMessages: false);
+					MainWindowSwitcher.Home(false);
 				}
 			}
 		}
@@ -234,7 +234,7 @@ namespace Dialogs
 			}
 			else
 			{
-				MainWindowSwitcher.Home(ignoreWarningMessages: false);
+				MainWindowSwitcher.Home(false);
 			}
 		}
 

@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Lorbenia.Beldebex.DSigner.Common.Utils;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 
 namespace Lorbenia.Beldebex.DSigner.Common
 {
@@ -892,8 +892,9 @@ namespace Lorbenia.Beldebex.DSigner.Common
 
                 if (padesSettings.Changed)
                 {
-                    PadesConfig originalPadesSettings = File.Exists(padesConfigPathInAppData) ?
-                        ReadPadesConfig(padesConfigPathInAppData, true, false) : null;
+                    // Without a readable machine file the defaults stand in for it, as in Initialize.
+                    PadesConfig originalPadesSettings = (File.Exists(padesConfigPathInAppData) ?
+                        ReadPadesConfig(padesConfigPathInAppData, true, false) : null) ?? new PadesConfig();
                     PadesConfig userPadesSettings = File.Exists(userPadesSettingspath) ?
                         ReadPadesConfig(userPadesSettingspath, true, false) : null;
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 using System.Diagnostics;
 using Lorbenia.Beldebex.DSigner.Common.Utils;
 using Lorbenia.Beldebex.DSigner.Common.FormsWPF;
@@ -21,13 +21,21 @@ namespace Lorbenia.Beldebex.DSigner.Common
 		private static readonly ILogger mLogger = LoggerFactory.GetLogger(typeof(Tools).FullName);
 
 		private static Thread mThread = null;
-		private static LoadingWindow mSplashWindow = null;
+		// A property over a holder class: a static field of a WPF type keeps Tools from loading where
+		// WPF is absent (Mono), and ConfigReader with it, which calls RemoveBOM.
+		private static LoadingWindow mSplashWindow { get { return SplashHolder.Window; } set { SplashHolder.Window = value; } }
+
+		private static class SplashHolder
+		{
+			internal static LoadingWindow Window;
+		}
 
 		public enum MessageType
 		{
 			Info = 0,
 			Warning = 1,
-			Error = 2
+			Error = 2,
+			Exclamation = Warning
 		}
 
 		public static void ShowMessage(Window parent, string messageDesciption, MessageType mt)
@@ -181,11 +189,11 @@ namespace Lorbenia.Beldebex.DSigner.Common
 
 				string revokedDetails = string.Empty;
 
-				if (cnew.NextUpdate < (udst.HasValue ? udst.Value : System.DateTime.Now).ToUniversalTime() || cnew.CertStatus == (int)CertStatus.AllChecksFailed)
+				if (cnew.NextUpdate < (udst.HasValue ? udst.Value : System.DateTime.Now).ToUniversalTime() || cnew.CertStatus == (int)CertStatus.UNKNOWN)
 				{
 					mLogger.Info("Start user confirmation control certificate");
 
-					cnew.CertStatus = (int)CertStatus.AllChecksFailed;
+					cnew.CertStatus = (int)CertStatus.UNKNOWN;
 					frmProcessRevocationInfo frm = new frmProcessRevocationInfo(udst, cert, cnew, ocspCheck, crlCheck, ocspCertIDhashAlgorithm, certFromMobileApp);
 					frm.Owner = parent;
 
@@ -196,7 +204,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 					if (nResult == true)
 					{
 						cnew = frm.GetSigningCertificate();
-						if (cnew.CertStatus == (int)CertStatus.AllChecksFailed)
+						if (cnew.CertStatus == (int)CertStatus.UNKNOWN)
 						{
 							if (frm.GetErrorDetails().IndexOf("OCSP error :") > 0)
 							{
@@ -219,14 +227,14 @@ namespace Lorbenia.Beldebex.DSigner.Common
 
 				switch ((CertStatus)cnew.CertStatus)
 				{
-					case CertStatus.AllChecksPassed:
+					case CertStatus.GOOD:
 						mLogger.Info($"Certificate validation successfull (time={(DateTime.Now - startTime).TotalMilliseconds - frmAlreadyOpenedFinishedTime} ms) "); // subtracts the native forms repeating time
 						return true;
-					case CertStatus.ExplicitlyRevokedNotFromOcsp:
+					case CertStatus.REVOKED:
 						mLogger.Warn($"Explicitly Revoked : {cnew.RevocationDate} (time={(DateTime.Now - startTime).TotalMilliseconds - frmAlreadyOpenedFinishedTime}ms): "); // subtracts the native forms repeating time
 						Tools.ShowMessage(parent, string.Format(LanguageReader.GetString("_CERTIFICATE_REVOKED_"), cnew.RevocationDate.ToLocalTime().ToString().Replace(' ', '\u2007')), MessageType.Error);
 						return false;
-					case CertStatus.AllChecksFailed:
+					case CertStatus.UNKNOWN:
 						mLogger.Warn($"Checking failed (time={(DateTime.Now - startTime).TotalMilliseconds}ms)");
 						frmMessageYesNo frmMessageYesNo = new frmMessageYesNo(
 						Tools.MessageType.Error,
@@ -293,7 +301,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			return false;
 		}
 
-		internal static bool IsWithinDayLimit(DateTime addedTime, DateTime? udst)
+		internal static bool IsExpiringSoon(DateTime addedTime, DateTime? udst)
 		{
 			if (ConfigReader.GetRetryCountLimit() == 0)
 			{
@@ -327,9 +335,9 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			try
 			{
 				// Zjisti SignatureAlgUri
-				signatureAlg = Core.Core.GetSignatureAlg(certificate);
-				signatureAlgUri = Core.Core.GetSignatureAlgUri(digestAlg, signatureAlg, out errorMessage);
-				signatureAlgOid = Core.Core.GetSignatureAlgOid(digestAlg, signatureAlg, out errorMessage);
+				signatureAlg = Core.GetSignatureAlg(certificate);
+				signatureAlgUri = Core.GetSignatureAlgUri(digestAlg, signatureAlg, out errorMessage);
+				signatureAlgOid = Core.GetSignatureAlgOid(digestAlg, signatureAlg, out errorMessage);
 				if (signatureAlgUri == null || signatureAlgOid == null)
 				{
 					return false;
@@ -339,36 +347,36 @@ namespace Lorbenia.Beldebex.DSigner.Common
 				//   zjisti parametry RSA-OAEP ze certifikatu
 				DigestAlgs eeCertHashAlgorithm, eeCertMgf1HashAlgorithm;
 				int eeSaltLength;
-				if (signatureAlg == SignatureAlgs.RSA_OAEP &&
-					Core.Core.GetPssParametersFromCert(certificate, out eeCertHashAlgorithm, out eeCertMgf1HashAlgorithm, out eeSaltLength))
+				if (signatureAlg == SignatureAlgs.RSAandMGF1 &&
+					Core.GetPssParametersFromCert(certificate, out eeCertHashAlgorithm, out eeCertMgf1HashAlgorithm, out eeSaltLength))
 				{
 					// pokud je to jina varianta => pouzije se RSA-PSS
-					if (eeCertHashAlgorithm != digestAlg || eeCertMgf1HashAlgorithm != digestAlg || eeSaltLength != Core.Core.GetDigestSize(digestAlg))
+					if (eeCertHashAlgorithm != digestAlg || eeCertMgf1HashAlgorithm != digestAlg || eeSaltLength != Core.GetDigestSize(digestAlg))
 					{
-						signatureAlgUri = Core.Core.GetRsaPssSignatureAlgUri();
-						signatureAlgOid = Core.Core.GetRsaPssSignatureAlgOid();
+						signatureAlgUri = Core.GetRsaPssSignatureAlgUri();
+						signatureAlgOid = Core.GetRsaPssSignatureAlgOid();
 					}
 				}
 
 				// Pokud je autmaticky trvany => zjisti jakeho typu je zvolena policy (jestli ma OID nebo URI)
 				//   automaticky povoleny mechanismus = namapuje se na protejsi hodnotu (OID/URI)
-				if (signatureAlg == SignatureAlgs.RSA_PKCS1)
+				if (signatureAlg == SignatureAlgs.RSA)
 				{
-					if (supportedMechanisms.Contains(SignatureAlgs.RSA_OAEP.ToString()) &&
-						(disabledMechanisms == null || disabledMechanisms.Count == 0 || !disabledMechanisms.Contains(SignatureAlgs.RSA_OAEP.ToString())))
+					if (supportedMechanisms.Contains(SignatureAlgs.RSAandMGF1.ToString()) &&
+						(disabledMechanisms == null || disabledMechanisms.Count == 0 || !disabledMechanisms.Contains(SignatureAlgs.RSAandMGF1.ToString())))
 					{
 						string message;
-						string rsaOaepUri = Core.Core.GetSignatureAlgUri(digestAlg, SignatureAlgs.RSA_OAEP, out message);
+						string rsaOaepUri = Core.GetSignatureAlgUri(digestAlg, SignatureAlgs.RSAandMGF1, out message);
 						if (rsaOaepUri != null)
 						{
 							foreach (string s in signaturePolicy.SpSignerAlgorithmConstraints.Keys)
 							{
-								if (s == rsaOaepUri || s == Core.Core.GetRsaPssSignatureAlgUri() || s == Core.Core.GetRsaPssSignatureAlgOid())
+								if (s == rsaOaepUri || s == Core.GetRsaPssSignatureAlgUri() || s == Core.GetRsaPssSignatureAlgOid())
 								{
 									// align for RSA-OAEP
-									signatureAlg = SignatureAlgs.RSA_OAEP;
+									signatureAlg = SignatureAlgs.RSAandMGF1;
 									signatureAlgUri = rsaOaepUri;
-									signatureAlgOid = Core.Core.GetRsaPssSignatureAlgOid();
+									signatureAlgOid = Core.GetRsaPssSignatureAlgOid();
 									break;
 								}
 								if (s == signatureAlgUri || s == signatureAlgOid)
@@ -399,7 +407,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 				#endregion
 
 				// Zjisti delku klice
-				int iEeKeyLength = Core.Core.GetSignatureAlgKeyLength(certificate);
+				int iEeKeyLength = Core.GetSignatureAlgKeyLength(certificate);
 
 				// Zkontroluje omezene pro: URI
 				if (!signaturePolicy.CheckAlgorithmConstraints(signatureAlgUri, iEeKeyLength) &&
@@ -415,8 +423,8 @@ namespace Lorbenia.Beldebex.DSigner.Common
 				// Zjisti typ klice a delku klice
 				string eeCertAlgorithmUri, eeCertAlgorithmOid;
 				int iEeCertAlgorithmKeyLength, iEeCertAlgorithmOidKeyLength;
-				bool bRetUri = Core.Core.GetEeCertAlgorithmUriAndKeyLength(certificate, out eeCertAlgorithmUri, out iEeCertAlgorithmKeyLength, out errorMessage);
-				bool bRetOid = Core.Core.GetEeCertAlgorithmOidAndKeyLength(certificate, out eeCertAlgorithmOid, out iEeCertAlgorithmOidKeyLength, out errorMessage);
+				bool bRetUri = Core.GetEeCertAlgorithmUriAndKeyLength(certificate, out eeCertAlgorithmUri, out iEeCertAlgorithmKeyLength, out errorMessage);
+				bool bRetOid = Core.GetEeCertAlgorithmOidAndKeyLength(certificate, out eeCertAlgorithmOid, out iEeCertAlgorithmOidKeyLength, out errorMessage);
 				if (!bRetUri && !bRetOid)
 				{
 					errorMessage = "Neznámý algoritmus klíče " + eeCertAlgorithmOid + " " + eeCertAlgorithmUri + " (klic = " + iEeKeyLength.ToString() + ").";
@@ -436,7 +444,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			}
 			catch (Exception exc)
 			{
-				signatureAlg = SignatureAlgs.RSA_PKCS1;
+				signatureAlg = SignatureAlgs.RSA;
 				signatureAlgUri = null;
 				signatureAlgOid = null;
 				errorMessage = "Chyba: " + exc.ToString();
@@ -528,6 +536,49 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			}
 
 			return true;
+		}
+
+		// Overloads of SaveTextFile, SaveBytesFile and SaveBinaryFile under the names the dialogs call.
+		internal static bool bia(string text, out string path)
+		{
+			return SaveTextFile(text, out path);
+		}
+
+		internal static bool bia(byte[] data, out string path)
+		{
+			return SaveBytesFile(data, out path);
+		}
+
+		internal static bool bib(byte[] data, out string path)
+		{
+			return SaveBinaryFile(data, out path);
+		}
+
+		/// <summary>
+		/// Key of the PKCS#11 libraries this build loads: the "os" attribute of a library in
+		/// crypto-providers.xml, and the key of a library added in ProviderEditWindow.
+		/// </summary>
+		internal static string OperatingSystemIdentify()
+		{
+			return "pkcs11-lorbenia.hu";
+		}
+
+		internal static string NewPkcs11PluginName()
+		{
+			return OperatingSystemIdentify();
+		}
+
+		internal static string boc()
+		{
+			return OperatingSystemIdentify();
+		}
+
+		/// <summary>
+		/// Shows the certificate in the system certificate dialog.
+		/// </summary>
+		internal static void ScanAndDisplayCertificate(byte[] certificate)
+		{
+			X509Certificate2UI.DisplayCertificate(new X509Certificate2(certificate));
 		}
 
 		#region SplashScreen

@@ -19,7 +19,7 @@ using Dialogs;
 using Lorbenia.Beldebex.DSigner.Cache.Models;
 using Lorbenia.Beldebex.DSigner.Common.OtherModels;
 using Lorbenia.Beldebex.DSigner.Common.Utils;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 
 namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 {
@@ -588,7 +588,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                                 else if (rsa is RSACng)
                                 {
                                     mechanisms.Add(SignatureAlgs.RSA.ToString());
-                                    mechanisms.Add(SignatureAlgs.RSA_PSS.ToString());
+                                    mechanisms.Add(SignatureAlgs.RSAandMGF1.ToString());
                                 }
                             }
 
@@ -721,7 +721,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                     var mechanisms = new List<string>
                     {
                         SignatureAlgs.RSA.ToString(),
-                        SignatureAlgs.RSA_PSS.ToString(),
+                        SignatureAlgs.RSAandMGF1.ToString(),
                         SignatureAlgs.DSA.ToString(),
                         SignatureAlgs.ECDSA.ToString()
                     };
@@ -1160,7 +1160,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
         {
             foreach (var rule in rules)
             {
-                if (!Lorbenia.Beldebex.DSigner.Core.Core.CheckSubject(cert, rule))
+                if (!Lorbenia.Beldebex.DSigner.Core.CheckSubject(cert, rule))
                     return false;
             }
 
@@ -1171,7 +1171,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
         {
             foreach (var rule in rules)
             {
-                if (!Lorbenia.Beldebex.DSigner.Core.Core.CheckIssuer(cert, rule))
+                if (!Lorbenia.Beldebex.DSigner.Core.CheckIssuer(cert, rule))
                     return false;
             }
 
@@ -1180,7 +1180,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
         private static bool CheckQcStatement(X509Certificate2 cert, List<string> rules)
         {
-            var qcStatements = Lorbenia.Beldebex.DSigner.Core.Core.GetCertificateQCStatements(cert);
+            var qcStatements = Lorbenia.Beldebex.DSigner.Core.GetCertificateQCStatements(cert);
 
             foreach (var rule in rules)
             {
@@ -1203,7 +1203,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
         private static bool CheckPolicy(X509Certificate2 cert, List<string> rules)
         {
-            var policies = Lorbenia.Beldebex.DSigner.Core.Core.GetCertificatePolicies(cert);
+            var policies = Lorbenia.Beldebex.DSigner.Core.GetCertificatePolicies(cert);
 
             foreach (var rule in rules)
             {
@@ -1216,7 +1216,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
         private static bool CheckPolicyRegex(X509Certificate2 cert, List<string> rules)
         {
-            var policies = Lorbenia.Beldebex.DSigner.Core.Core.GetCertificatePolicies(cert);
+            var policies = Lorbenia.Beldebex.DSigner.Core.GetCertificatePolicies(cert);
 
             foreach (var rule in rules)
             {

@@ -431,7 +431,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                 // Home is only reached after a successful save; on error the user stays on this
                 // panel with the values they entered.
                 MainWindowSwitcher.ReloadHome();
-                MainWindowSwitcher.Home(isFromCancel: false);
+                MainWindowSwitcher.Home(false);
             }
             catch (Exception error)
             {

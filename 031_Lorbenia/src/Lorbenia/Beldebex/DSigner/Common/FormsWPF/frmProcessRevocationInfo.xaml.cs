@@ -247,7 +247,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
                 validateRevocationInfo();
 
-                if (_signingCertificate.CertStatus == (int)CertStatusEnum.Good && !_validationIsCompleted)
+                if (_signingCertificate.CertStatus == (int)CertStatus.GOOD && !_validationIsCompleted)
                     finishValidation();
             }
             catch (WebException webEx)
@@ -398,7 +398,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                 }
                 else
                 {
-                    if (_signingCertificate.CertStatus == (int)CertStatusEnum.Bad)
+                    if (_signingCertificate.CertStatus == (int)CertStatus.REVOKED)
                     {
                         this.Dispatcher.Invoke(reportValidationFailed);
                         Thread.Sleep(RetryDelay);
@@ -579,7 +579,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                 }
                 else
                 {
-                    if (_signingCertificate.CertStatus == (int)CertStatusEnum.Bad)
+                    if (_signingCertificate.CertStatus == (int)CertStatus.REVOKED)
                     {
                         this.Dispatcher.Invoke(reportCheckCRLValidationFailed);
 
@@ -710,7 +710,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
             {
                 validateRevocationInfo();
 
-                if (_signingCertificate.CertStatus == (int)CertStatusEnum.Good && !_validationIsCompleted)
+                if (_signingCertificate.CertStatus == (int)CertStatus.GOOD && !_validationIsCompleted)
                     finishValidation();
             }
             catch (Exception ex)

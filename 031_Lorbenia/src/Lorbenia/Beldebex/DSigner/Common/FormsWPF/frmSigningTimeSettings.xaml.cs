@@ -17,7 +17,10 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
         public enum SigningTimeType
         {
             System = 0,
-            Manual = 1
+            Manual = 1,
+            // names the signer windows use for the system time
+            Local = System,
+            Current = System
         }
         private SigningTimeType signingTimeType;
         private DateTime? specifiedTime;

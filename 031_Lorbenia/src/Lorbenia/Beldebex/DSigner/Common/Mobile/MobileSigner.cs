@@ -144,6 +144,24 @@ namespace Lorbenia.Beldebex.DSigner.Common.Mobile
 		}
 
 		/// <summary>
+		/// Creates the session on the Bridge API (the name the XAdES signer window calls it by)
+		/// </summary>
+		/// <returns>task</returns>
+		public Task Start()
+		{
+			return CreateSession();
+		}
+
+		/// <summary>
+		/// Creates the session on the Bridge API (the name the XAdES-BP signer window calls it by)
+		/// </summary>
+		/// <returns>task</returns>
+		public Task InitializeSession()
+		{
+			return CreateSession();
+		}
+
+		/// <summary>
 		/// Sets up pulling
 		/// </summary>
 		/// <returns>task</returns>
@@ -594,8 +612,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Mobile
 					return States.LANGUAGE_SK;
 				case LanguageReader.SupportedLanguages.EN:
 					return States.LANGUAGE_EN;
-				// ALL and any unknown value fall back to English.
-				case LanguageReader.SupportedLanguages.ALL:
+				// Any other value falls back to English (this SupportedLanguages has no ALL).
 				default:
 					return States.LANGUAGE_EN;
 			}

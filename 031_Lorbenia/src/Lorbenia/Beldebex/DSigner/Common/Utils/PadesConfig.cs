@@ -68,13 +68,15 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 
                     var nsmgr = new XmlNamespaceManager(document.NameTable);
                     nsmgr.AddNamespace("pc", PadesConfNS);
+                    // The elements are looked up below the root at any depth: the user file that
+                    // ConfigReader.SavePadesSettings writes nests picture, text and position.
 
                     try
                     {
                         // A missing element gives null, which Convert.ToInt32 turns into 0;
                         // non-numeric text throws and also ends as 0. OverwriteBy treats 0 as "not
                         // set".
-                        _signatureBufferSize = Convert.ToInt32(document.SelectSingleNode("pc:signatureBufferSize", nsmgr)
+                        _signatureBufferSize = Convert.ToInt32(document.SelectSingleNode("//pc:signatureBufferSize", nsmgr)
                             ?.InnerText);
                     }
                     catch
@@ -82,9 +84,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         _signatureBufferSize = 0;
                     }
 
-                    _reason = document.SelectSingleNode("pc:reason", nsmgr)?.InnerText;
-                    _location = document.SelectSingleNode("pc:location", nsmgr)?.InnerText;
-                    _contactInfo = document.SelectSingleNode("pc:contactInfo", nsmgr)?.InnerText;
+                    _reason = document.SelectSingleNode("//pc:reason", nsmgr)?.InnerText;
+                    _location = document.SelectSingleNode("//pc:location", nsmgr)?.InnerText;
+                    _contactInfo = document.SelectSingleNode("//pc:contactInfo", nsmgr)?.InnerText;
 
                     // The fixed flag is raised only when at least one of the three values is
                     // present, so an empty source cannot lock them.
@@ -93,12 +95,12 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         _parametersFixed = makeFixed;
                     }
 
-                    var insertVisualSignature = document.SelectSingleNode("pc:insertVisualSignature", nsmgr);
+                    var insertVisualSignature = document.SelectSingleNode("//pc:insertVisualSignature", nsmgr);
                     bool tmpInsertVisualSignature;
                     // Anything other than "true" or "false" leaves the value null, meaning "not
                     // set", and the fixed flag unchanged.
                     if (insertVisualSignature != null && bool.TryParse(
-                            document.SelectSingleNode("pc:insertVisualSignature", nsmgr)?.InnerText,
+                            document.SelectSingleNode("//pc:insertVisualSignature", nsmgr)?.InnerText,
                             out tmpInsertVisualSignature))
                     {
                         _insertVisualSignatureFixed = makeFixed;
@@ -116,7 +118,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                     _visualSignature.AppearenceFixed = false;
                     _visualSignature.PositionFixed = false;
 
-                    var picture = document.SelectSingleNode("pc:picture", nsmgr);
+                    var picture = document.SelectSingleNode("//pc:picture", nsmgr);
                     // Whitespace-only content counts as "no picture"; the picture element itself
                     // must exist or the call fails.
                     _visualSignature.Picture = string.IsNullOrWhiteSpace(picture.InnerText)
@@ -139,7 +141,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 
                     _visualSignature.AppearenceFixed = makeFixed;
 
-                    var text = document.SelectSingleNode("pc:text", nsmgr);
+                    var text = document.SelectSingleNode("//pc:text", nsmgr);
                     // Both pc:id and pc:content are required; if either is missing the call fails.
                     _visualSignature.SignatureTextId = text.SelectSingleNode("pc:id", nsmgr).InnerText;
                     _visualSignature.Text = text.SelectSingleNode("pc:content", nsmgr).InnerText;
@@ -164,7 +166,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 
                     _visualSignature.AppearenceFixed = makeFixed;
 
-                    var position = document.SelectSingleNode("pc:position", nsmgr);
+                    var position = document.SelectSingleNode("//pc:position", nsmgr);
                     // Coordinates that are missing or not numbers become 0 instead of failing the
                     // load.
                     double x1 = ParseDouble(position.SelectSingleNode("pc:x1", nsmgr)?.InnerText);

@@ -95,6 +95,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                     }
                     ShortcutList.Add(new ShortcutType()
                     {
+                        Id = shortcut.SelectSingleNode("translationTypes:Id", nsmgr).InnerText,
                         Key = shortcut.SelectSingleNode("translationTypes:Key", nsmgr).InnerText,
                         Description = description,
                         PositionInCert = shortcut.SelectSingleNode("translationTypes:PositionInCert", nsmgr).InnerText,
@@ -138,6 +139,8 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 
         public class ShortcutType
         {
+            /// <summary>Name of the frmPadesSetting checkbox that stands for the shortcut.</summary>
+            public string Id;
             public string Key;
             public Dictionary<LanguageReader.SupportedLanguages, string> Description;
             public string PositionInCert;

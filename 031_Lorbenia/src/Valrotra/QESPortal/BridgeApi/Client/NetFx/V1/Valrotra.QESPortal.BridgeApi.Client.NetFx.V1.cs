@@ -196,6 +196,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1.Models
     }
 
     /// <summary>Enumeracia obsahujuca typy podporovanych podpisovacich algoritmov.</summary>
+    [Newtonsoft.Json.JsonConverter(typeof(SignatureTypeModelConverter))]
     public enum SignatureTypeModel
     {
 
@@ -215,6 +216,13 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1.Models
         /// Elliptic-curve DSA. No RSA padding applies here.
         /// </summary>
         Ecdsa = 2,
+
+        // The names the signer windows use; SignatureTypeModelConverter keeps the wire names
+        // above whichever name the code uses.
+        PKCS1 = RsaPkcs1,
+        RSA = RsaPkcs1,
+        RSA_PSS = RsaPss,
+        ECDSA = Ecdsa,
     }
 }
 
