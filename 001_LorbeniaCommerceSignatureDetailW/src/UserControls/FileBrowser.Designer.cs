@@ -29,7 +29,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.browser = new System.Windows.Forms.WebBrowser();
+            this.browser = new Lorbenia.Commerce.SignatureDetail.WinForm.UserControls.DocumentBrowser();
             this.bgWorker = new System.ComponentModel.BackgroundWorker();
             this.pdfViewer = new pdftron.PDF.PDFViewCtrl();
             this.imageBox = new System.Windows.Forms.PictureBox();
@@ -105,7 +105,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
 
         #endregion
 
-        private System.Windows.Forms.WebBrowser browser;
+        private DocumentBrowser browser;
         private System.ComponentModel.BackgroundWorker bgWorker;
         private pdftron.PDF.PDFViewCtrl pdfViewer;
         private System.Windows.Forms.PictureBox imageBox;

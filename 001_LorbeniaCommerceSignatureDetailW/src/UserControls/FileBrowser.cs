@@ -3,6 +3,7 @@ using Lorbenia.Commerce.SignatureDetail.Forms;
 using Lorbenia.Commerce.SignatureDetail.Logging;
 using Lorbenia.Commerce.SignatureDetail.WinForm.DataVisualizer;
 using Lorbenia.Commerce.SignatureDetail.WinForm.Popup;
+using pdftron;
 using pdftron.PDF;
 using System;
 using System.Drawing;
@@ -11,6 +12,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Image = System.Drawing.Image;
 
 namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
 {
@@ -46,7 +48,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
             {
                 PDFNet.Initialize(GetLK());
             }
-            catch (PDFNetException)
+            catch (Exception)
             {
                 browser.DocumentText = "Licensing Error";
             }
@@ -65,7 +67,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
             {
                 PDFNet.Initialize(GetLK());
             }
-            catch (PDFNetException)
+            catch (Exception)
             {
                 browser.DocumentText = "Licensing Error";
             }
@@ -124,7 +126,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
         {
             try
             {
-                var result = visualizer.GetData(e.Argument as Document, out _documentData);
+                var result = visualizer.GetData(e.Argument as Document, ref _documentData);
                 Thread.Sleep(1500);
                 e.Result = result;
             }

@@ -4,7 +4,7 @@ using pdftron.SDF;
 
 namespace pdftron.PDF
 {
-    public class Annot
+    public partial class Annot
     {
         protected readonly Obj obj;
 
