@@ -8,6 +8,11 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
     /// </summary>
     public class XmlBpObject
     {
+        /// <summary>
+        /// Pattern of the reference id (argument: a new Guid)
+        /// </summary>
+        public const string REFERENCE_ID_XDC_PATTERN = "Reference_{0}";
+
         private string m_objectId = string.Empty;
         private string m_objectDescription = string.Empty;
         private string m_objectFormatIdentifier = string.Empty;

@@ -42,6 +42,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.Utils
         public static readonly string XDC_NAMESPACE_URI_V1_0 = "http://www.datove-schranky.info/xmldsig/xdc";
         public static readonly string XDC_NAMESPACE_URI_V1_1 = "http://www.datove-schranky.info/xmldsig/xdc1.1";
         public static readonly string MimeType = "text/xml";
+        public const string XML_DATA_CONTAINER_VERSION_1_0 = "1.0";
 
         public XmlDataContainer()
         {
@@ -347,14 +348,14 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.Utils
                 xmlWriter.WriteStartElement("XdcXsdReferenceUri");
                 if (m_xdcNamespaceURI == XDC_NAMESPACE_URI_V1_1 || (!string.IsNullOrWhiteSpace(m_xsdReferenceTransformAlg)))
                     xmlWriter.WriteAttributeString("Transformation", m_xsdReferenceTransformAlg);
-                xmlWriter.WriteAttributeString("DigestMethod", "DIGEST_METHOD_PREFIX" + m_xsdReferenceDigestMethod);
+                xmlWriter.WriteAttributeString("DigestMethod", "urn:oid:" + m_xsdReferenceDigestMethod);
                 xmlWriter.WriteAttributeString("DigestValue", Core.FormatBase64(m_xsdReferenceDigestValue));
                 xmlWriter.WriteRaw(m_xsdReferenceURI);
                 xmlWriter.WriteEndElement();
                 xmlWriter.WriteStartElement("XdcXsltReferenceUri");
                 if (m_xdcNamespaceURI == XDC_NAMESPACE_URI_V1_1 || (!string.IsNullOrWhiteSpace(m_xslReferenceTransformAlg)))
                     xmlWriter.WriteAttributeString("Transformation", m_xslReferenceTransformAlg);
-                xmlWriter.WriteAttributeString("DigestMethod", "DIGEST_METHOD_PREFIX" + m_xslReferenceDigestMethod);
+                xmlWriter.WriteAttributeString("DigestMethod", "urn:oid:" + m_xslReferenceDigestMethod);
                 xmlWriter.WriteAttributeString("DigestValue", Core.FormatBase64(m_xslReferenceDigestValue));
                 xmlWriter.WriteAttributeString("ContentType", "Xslt");
                 xmlWriter.WriteAttributeString("MediaType", m_xslMediaDestinationTypeDescription);
@@ -430,7 +431,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.Utils
             if (pos >= 0)
             {
                 int endPos = xdsdoc.IndexOf("?>", pos);
-                return (xdsdoc.Substring(endPos + 1));
+                return (xdsdoc.Substring(endPos + 2));
             }
             else
             {
