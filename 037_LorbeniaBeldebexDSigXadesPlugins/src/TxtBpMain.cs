@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 using Lorbenia.Beldebex.DSigXades.Plugin;
 using Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF;
 

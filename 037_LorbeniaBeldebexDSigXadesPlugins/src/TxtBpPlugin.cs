@@ -6,7 +6,7 @@ using System.Security;
 using System.Text;
 using System.Xml;
 using Microsoft.Win32;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 
 namespace Lorbenia.Beldebex.DSigXades.Plugins {
   /// <summary>COM wrapper for TxtBpPlugin</summary>

@@ -7,7 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Microsoft.Win32;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 
 namespace Lorbenia.Beldebex.DSigXades.Plugins {
   /// <summary>COM wrapper for TxtPlugin</summary>
