@@ -22,6 +22,8 @@ using MessageHeader = Lorbenia.eDeskReader.Shared.Dol.MessageHeader;
 
 namespace Lorbenia.eDeskReader.Shared.Managers
 {
+    using G2GServiceReference = Lorbenia.eDesk.Bulk.Sender.Console.G2GServiceReference;
+
     public class eDeskManager : IeDeskManager
     {
         public SingleEDeskConfiguration CurrentEDeskConfiguration { get; set; }

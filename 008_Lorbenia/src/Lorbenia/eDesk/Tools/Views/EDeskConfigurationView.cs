@@ -502,6 +502,8 @@ namespace Lorbenia.eDesk.Tools.Views
         /// </summary>
         private void saveConfiguration_Click(object sender, EventArgs e)
         {
+            // Task Scheduler exists only on Windows; elsewhere the check is skipped.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             using (TaskService ts = new TaskService())
             {
                 Task t = ts.GetTask("eDeskReader");
@@ -615,6 +617,8 @@ namespace Lorbenia.eDesk.Tools.Views
         /// </summary>
         private void btnDelete_Click(object sender, EventArgs e)
         {
+            // Task Scheduler exists only on Windows; elsewhere the check is skipped.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             using (TaskService ts = new TaskService())
             {
                 Task t = ts.GetTask("eDeskReader");
