@@ -8,8 +8,8 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Dol
     [GeneratedCodeAttribute("xsd", "4.6.1055.0")]
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.signer-vendor.example/ep/products/dsigner/configuration/tsapolicies/v1.0")]
-    [XmlRootAttribute(Namespace = "http://www.signer-vendor.example/ep/products/dsigner/configuration/tsapolicies/v1.0", IsNullable = false)]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.lorbenia.sk/ep/products/dsigner/configuration/tsapolicies/v1.0")]
+    [XmlRootAttribute(Namespace = "http://www.lorbenia.sk/ep/products/dsigner/configuration/tsapolicies/v1.0", IsNullable = false)]
     public class TSAPolicies
     {
 
@@ -32,7 +32,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Dol
     [GeneratedCodeAttribute("xsd", "4.6.1055.0")]
     [SerializableAttribute()]
     [DebuggerStepThroughAttribute()]
-    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.signer-vendor.example/ep/products/dsigner/configuration/tsapolicies/v1.0")]
+    [XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.lorbenia.sk/ep/products/dsigner/configuration/tsapolicies/v1.0")]
     public class TSAPoliciesTSAPolicy
     {
 

@@ -46,10 +46,9 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Licence
             licenseBoxConf.Product.AddProductVersion(8, "Ver 1.x, eKrcIS");
             licenseBoxConf.Product.AddProductVersion(4, "Ver 1.x, start");
 
-            var lb = new DotNetLicenseBoxWPF(licenseBoxConf)
-            {
-                WebServiceUrl = "https://eshop.lorbenia.example/Lorbenia.eGOV.ProtocolHandling/WarmUp.asmx",
-            };
+            // The licence server's address is the client endpoint "QlmServiceSoap" of the program's
+            // configuration file (the box reads it when no WebServiceUrl is given).
+            var lb = new DotNetLicenseBoxWPF(licenseBoxConf);
             lb.SetTheme(Themes.Default);
             return lb;
         }

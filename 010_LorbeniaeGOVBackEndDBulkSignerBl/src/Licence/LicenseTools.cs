@@ -26,8 +26,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Licence
             LicenseType? licenseType = null;
             // licenseParameters is read only after validation succeeds. A failed validation
             // returns (false, null) before any tier is examined.
-            if (!LicenseConfiguration.GetLicenseBox()
-                .ValidateLicense(out var licenseParameters, null))
+            if (!ValidateBox(out var licenseParameters))
             {
                 // chyba v overení licencie
                 return (false, null);
@@ -153,17 +152,15 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Licence
         /// </summary>
         public static bool ValidateLicense(Form owner)
         {
-            LicenseConfiguration.GetLicenseBox();
-
-            if (LicenseConfiguration.GetLicenseBox().ValidateLicense(out List<LicenseParameters> _))
+            if (ValidateBox(out _))
             {
                 return true;
             }
             else
             {
-                Tools.ShowMessage(owner,
+                Lorbenia.Sysfra.FrontEnd.Notification.Tools.ShowMessage(owner,
                     "Nemáte platnú licenciu na signál!",
-                    Tools.MessageType.Exclamation, "Upozornenie!");
+                    Lorbenia.Sysfra.FrontEnd.Notification.Tools.MessageType.Exclamation, "Upozornenie!");
 
                 return false;
             }
@@ -174,14 +171,29 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Licence
         /// </summary>
         public static bool ValidateLicense()
         {
-            LicenseConfiguration.GetLicenseBox();
-            
-            if (LicenseConfiguration.GetLicenseBox().ValidateLicense(out List<LicenseParameters> _))
+            if (ValidateBox(out _))
             {
                 return true;
             }
            
             return false;
+        }
+
+        /// <summary>
+        /// A licence box that can't be built (under Mono its WPF half fails to load) validates no
+        /// licence.
+        /// </summary>
+        private static bool ValidateBox(out List<LicenseParameters> licenseParameters)
+        {
+            try
+            {
+                return LicenseConfiguration.GetLicenseBox().ValidateLicense(out licenseParameters, null);
+            }
+            catch (Exception)
+            {
+                licenseParameters = null;
+                return false;
+            }
         }
     }
 }

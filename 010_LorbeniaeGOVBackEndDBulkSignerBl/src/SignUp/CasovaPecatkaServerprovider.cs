@@ -53,7 +53,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
                 // The password is kept only for password authentication with a non-empty value.
                 // Any other case, or a failed decryption, leaves it empty instead of throwing.
                 if (!string.IsNullOrEmpty(currentCasovaPecatkaServer.Heslo) 
-                    && currentCasovaPecatkaServer.TypeAuthentifikacnyCertifikat == AuthentifikacnyCertifikat.Heslo)
+                    && currentCasovaPecatkaServer.TypeAuthentifikacnyCertifikat == AuthentifikacnyCertifikat.PFS)
                 {
                     var stringCipher = new StringCipher();
 
@@ -82,7 +82,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             try
             {
                 if (!string.IsNullOrEmpty(currentCasovaPecatkaServer.Heslo) 
-                    && currentCasovaPecatkaServer.TypeAuthentifikacnyCertifikat == AuthentifikacnyCertifikat.Heslo)
+                    && currentCasovaPecatkaServer.TypeAuthentifikacnyCertifikat == AuthentifikacnyCertifikat.PFS)
                 {
                     var stringCipher = new StringCipher();
 

@@ -40,6 +40,8 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
         /// </summary>
         public string FileExtension => ".zip";
 
+        public string Ext => FileExtension;
+
 
 
     }

@@ -50,7 +50,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
     private XadesSignature _KepSignature;
     private XadesBpSignature _KepBpSignature;
     private PadesSignature _KepPadesSignature;
-    private readonly Lorbenia.Licensing.Client.DotNetLicenseBoxWPF _myLicenseBox;
+    private readonly Lorbenia.Licensing.Client.DotNetLicenseBoxBase _myLicenseBox;
     private Extender _beldebex;
     private Lorbenia.Beldebex.AsicFactory.AsicFactory _beldebexAsic;
     private Dictionary<string, RequiredConformanceLevel> _PDFButaConformCollection;
@@ -81,7 +81,15 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
       this._signUpTogether = signUpTogether;
       this._config = config;
       this._files = files;
-      this._myLicenseBox = LicenseConfiguration.GetLicenseBox();
+      try
+      {
+        this._myLicenseBox = LicenseConfiguration.GetLicenseBox();
+      }
+      catch (Exception)
+      {
+        // A licence box that can't be built (under Mono its WPF half fails to load) stays null;
+        // ValidateInputParams then finds no licence.
+      }
       this._PDFButaConformCollection = new Dictionary<string, RequiredConformanceLevel>();
       // PAdES is enabled by the argument or by a selected format whose lowercased code equals
       // _PADES. That format list is read from the provider configuration, not from the config
@@ -511,9 +519,9 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
           byte[] bytes = (byte[]) null;
           DBulkSignerLogger.logger.DebugFormat("TsaCertLocation: {0}", (object) Enum.GetName(typeof (AuthentifikacnyCertifikat), (object) casovaPecatkaServer.TsaCertLocation));
           SignatureClient signatureClient = new SignatureClient(casovaPecatkaServer.AccetpInvalidSSL);
-          if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.Uloziste)
+          if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.CertStore)
             bytes = signatureClient.SignWithStoreCertificate(nextUpdateDeis1, casovaPecatkaServer.TsaAuthCertIssuer, casovaPecatkaServer.TsaAuthCertSerialNumber, casovaPecatkaServer.Uri);
-          else if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.TlsNaPrihlasenie)
+          else if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.BasicAuthentification)
             bytes = signatureClient.PostSignatureRequest(nextUpdateDeis1, (X509CertificateCollection) null, casovaPecatkaServer.TsaBasicAuthUserName, casovaPecatkaServer.TsaBasicAuthPassword, casovaPecatkaServer.Uri);
           else
           {
@@ -548,7 +556,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
           this._beldebex = new Extender();
           // Extender calls report success as 0. Any other value leaves input unchanged and records
           // _beldebex.ErrorMessage as an error.
-          if (this._beldebex.CreateNewDataSignatures(input, parameterePodpisu.DataSignaturesUri, str1, parameterePodpisu.DataSignaturesDescription, Constants._XADES11) == 0)
+          if (this._beldebex.CreateNewDataSignatures(input, parameterePodpisu.DataSignaturesUri, str1, parameterePodpisu.DataSignaturesDescription, "1.1") == 0)
             input = this._beldebex.DataSignatures;
           else
             this.DsError(ref errorList, "Chyba pri pripájaní nového enveloped obálky dát");
@@ -560,16 +568,16 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             // For a bare data envelope, a new DataSignatures is built around it and the new
             // envelope is appended. For an existing DataSignatures, that document is loaded and
             // the new envelope is appended to it. The element name follows the active XAdES
-            // profile.
+            // profile (Extender takes it as the DataSignatures version "1.0", "1.1" or "2.0").
             if (DoSignUpHelper.IsBeldebexDataEnvelope(signatureTimeStampFileContent.Content64))
             {
               string localName = string.Empty;
               if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES10)
-                localName = Constants._XADES10;
+                localName = "1.0";
               else if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES11)
-                localName = Constants._XADES11;
+                localName = "1.1";
               else if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES20)
-                localName = Constants._XADES20;
+                localName = "2.0";
               if (this._beldebex.CreateNewDataSignatures(signatureTimeStampFileContent.Content64, parameterePodpisu.DataSignaturesUri, parameterePodpisu.DataSignaturesID, parameterePodpisu.DataSignaturesDescription, localName) == 0)
               {
                 if (this._beldebex.AddDataEnvelopeToExistingDataSignatures(this._beldebex.DataSignatures, input) == 0)
@@ -614,11 +622,11 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
               this._beldebex = new Extender();
             string localName = string.Empty;
             if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES10)
-              localName = Constants._XADES10;
+              localName = "1.0";
             else if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES11)
-              localName = Constants._XADES11;
+              localName = "1.1";
             else if (parameterePodpisu.SignatureProfile.Kod == Constants._XADES20)
-              localName = Constants._XADES20;
+              localName = "2.0";
             if (this._beldebex.CreateNewDataSignatures(input, parameterePodpisu.DataSignaturesUri, parameterePodpisu.DataSignaturesID, parameterePodpisu.DataSignaturesDescription, localName) == 0)
               input = this._beldebex.DataSignatures;
             else
@@ -993,9 +1001,9 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
           byte[] bytes = (byte[]) null;
           DBulkSignerLogger.logger.DebugFormat("TsaCertLocation: {0}", (object) Enum.GetName(typeof (AuthentifikacnyCertifikat), (object) casovaPecatkaServer.TsaCertLocation));
           SignatureClient signatureClient = new SignatureClient(casovaPecatkaServer.AccetpInvalidSSL);
-          if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.Uloziste)
+          if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.CertStore)
             bytes = signatureClient.SignWithStoreCertificate(timeStampRequest, casovaPecatkaServer.TsaAuthCertIssuer, casovaPecatkaServer.TsaAuthCertSerialNumber, casovaPecatkaServer.Uri);
-          else if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.TlsNaPrihlasenie)
+          else if (casovaPecatkaServer.TsaCertLocation == AuthentifikacnyCertifikat.BasicAuthentification)
             bytes = signatureClient.PostSignatureRequest(timeStampRequest, (X509CertificateCollection) null, casovaPecatkaServer.TsaBasicAuthUserName, casovaPecatkaServer.TsaBasicAuthPassword, casovaPecatkaServer.Uri);
           else
           {
@@ -1294,7 +1302,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
     {
       IObjectPDFProperties pdfParameters = this._config.ParameterePodpisu.PdfParameters;
       ISignatureProperties parameterePodpisu = this._config.ParameterePodpisu;
-      RequiredConformanceLevel conform = pdfParameters.ConformanceLevel;
+      RequiredConformanceLevel conform = (RequiredConformanceLevel) pdfParameters.ConformanceLevel;
       // Conversion is on unless PDF_Level is present with Convert set to false.
       bool flag = this._config.ParameterePodpisu.PdfParameters.PDF_Level == null || this._config.ParameterePodpisu.PdfParameters.PDF_Level.Convert;
       DBulkSignerLogger.logger.DebugFormat("file.FileName: {0}", (object) file.FileName);
@@ -1642,7 +1650,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
           // The XSD reference loses its last four characters, so "form.xsd" becomes "form"; it
           // must therefore be at least four characters long. XSLT1 transforms map to "FO", and
           // every other type maps to "HTML".
-          this._KepBpSignature.AddXmlBpObject(input + ".gsff", eFormularObject.objectDescription, namespaceUri + "/xml", file.Content64, eFormularObject.xsdReferencia.Substring(0, eFormularObject.xsdReferencia.Length - 4), eFormularObject.version, ContentTo64Base.Memo64BaseToString(eFormularObject.sourceXsd), namespaceUri + "/xsd", ContentTo64Base.Memo64BaseToString(eFormularObject.sourceXslt), namespaceUri + "/xslt", eFormularObject.transformType == TransformType.XSLT1 ? "FO" : "HTML", Enum.GetName(typeof (Language), (object) eFormularObject.language), eFormularObject.targetEnvironment, isonlineEmbLink, XmlDataContainer.XDC_NAMESPACE_URI_V1_1);
+          this._KepBpSignature.AddXmlBpObject(input + ".gsff", eFormularObject.objectDescription, namespaceUri + "/xml", file.Content64, eFormularObject.xsdReferencia.Substring(0, eFormularObject.xsdReferencia.Length - 4), eFormularObject.version, ContentTo64Base.Memo64BaseToString(eFormularObject.sourceXsd), namespaceUri + "/xsd", ContentTo64Base.Memo64BaseToString(eFormularObject.sourceXslt), namespaceUri + "/xslt", Enum.GetName(typeof (TransformType), (object) eFormularObject.transformType) == "XSLT1" ? "FO" : "HTML", Enum.GetName(typeof (Language), (object) eFormularObject.language), eFormularObject.targetEnvironment, isonlineEmbLink, XmlDataContainer.XDC_NAMESPACE_URI_V1_1);
         }
       }
       catch (global::Lorbenia.Kep.DSigner.Error.DSignerException ex)

@@ -1,3 +1,4 @@
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Common;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.Resources;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp;
 using System;
@@ -89,12 +90,12 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
         }
 
         /// <summary>
-        /// Splits on backslash only. A trailing separator leaves an empty last element, so the
-        /// element before it is returned: "C:\a\b\" gives "b", "C:\a\b" gives "b".
+        /// Splits on backslash and the platform's separator. A trailing separator leaves an empty
+        /// last element, so the element before it is returned: "C:\a\b\" gives "b", "C:\a\b" gives "b".
         /// </summary>
         public static string GetLastFolderNameInPath(string inPath)
         {
-            var arrDirectories = inPath.Split('\\');
+            var arrDirectories = inPath.Split('\\', Path.DirectorySeparatorChar);
 
             // The length check guards the [Length - 2] access below when the input has no
             // separator.
@@ -218,6 +219,22 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
 				    break;
 			    case (AppConstants.Ext_RTF):
 				    mimeType = AppConstants.MimeRtf;
+				    break;
+			    // the types DoSignUp.AddObjectByType signs
+			    case (FileExtensions.XML):
+				    mimeType = Common.Constants._TEXT_XML;
+				    break;
+			    case (FileExtensions.PNG):
+				    mimeType = MimeTypes.PNG;
+				    break;
+			    case (FileExtensions.JPG):
+				    mimeType = MimeTypes.JPG;
+				    break;
+			    case (FileExtensions.DOCX):
+				    mimeType = MimeTypes.DOCX;
+				    break;
+			    case (FileExtensions.TXT):
+				    mimeType = MimeTypes.TXT;
 				    break;
 			    default:
 				    throw new Exception(string.Format(ResMessages.DoSignUpFileMimeUnrecignized, fileName));

@@ -1,5 +1,6 @@
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.Resources;
 using System;
 
 namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp

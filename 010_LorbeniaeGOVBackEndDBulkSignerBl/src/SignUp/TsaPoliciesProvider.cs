@@ -1,4 +1,5 @@
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.Resources;
 using System;
 using System.IO;
 using System.Xml.Serialization;
