@@ -1,7 +1,9 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 {
@@ -27,6 +29,32 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 				}
 			}
 			return args;
+		}
+
+		/// <summary>
+		/// Without COM activation (e.g. under Mono) the component type is found by its [ProgId]
+		/// attribute among the assemblies lying beside this plugin.
+		/// </summary>
+		internal static Type GetTypeFromProgID(string progId, bool throwOnError)
+		{
+			try
+			{
+				return Type.GetTypeFromProgID(progId, throwOnError);
+			}
+			catch (Exception)
+			{
+				foreach (string file in Directory.GetFiles(Path.GetDirectoryName(typeof(Tools).Assembly.Location), "*.dll"))
+				{
+					try
+					{
+						foreach (Type t in Assembly.LoadFrom(file).GetExportedTypes())
+							if (t.GetCustomAttribute<ProgIdAttribute>()?.Value == progId) return t;
+					}
+					catch (Exception) { }
+				}
+				if (throwOnError) throw;
+				return null;
+			}
 		}
 
 		/// <summary>
@@ -72,7 +100,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 			try
 			{
 				this.appId = appId;
-				typeAsicFac = Type.GetTypeFromProgID("DTC.AsicFactory", true);
+				typeAsicFac = Tools.GetTypeFromProgID("DTC.AsicFactory", true);
 				activator = Activator.CreateInstance(typeAsicFac);
 			}
 			catch (Exception ex)

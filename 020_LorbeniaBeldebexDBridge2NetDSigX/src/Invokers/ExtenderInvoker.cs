@@ -149,7 +149,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 		{
 			try
 			{
-				typeExt = Type.GetTypeFromProgID("DSig.Extender", true);
+				typeExt = Tools.GetTypeFromProgID("DSig.Extender", true);
 				activator = Activator.CreateInstance(typeExt);
 				typeExt.InvokeMember("Initialize", BindingFlags.InvokeMethod, null, activator, null);
 			}

@@ -26,7 +26,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 
                 // Passing true makes a missing ProgID throw here instead of returning null, so the
                 // failure is reported below as a bridge error.
-                typeMc = Type.GetTypeFromProgID("DSig.MessageContainer", true);
+                typeMc = Tools.GetTypeFromProgID("DSig.MessageContainer", true);
                 activator = Activator.CreateInstance(typeMc);
             }
 

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices.ComTypes;
 
 namespace Lorbenia.Beldebex.AsicFactory
 {
-    [ProgId("DORRIVIO.AsicFactory")]
+    [ProgId("DTC.AsicFactory")]
     [ClassInterface(ClassInterfaceType.AutoDual)]
     [Guid("6E3EC627-AA9D-4244-BFA9-B4481FB33270")]
     [ComVisible(true)]
