@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Lorbenia.Beldebex.Fleck;
 using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers;
 using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
-using Lorbenia.Beldebex.WebSocketSharp;
+using WebSocketSharp;
 using System.Net;
 using System.Net.Sockets;
 

@@ -98,7 +98,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             {
                 // With throwOnError set, a missing ProgID throws and is reported below as -100.
                 // Each initialize replaces the instance and clears the last joined container.
-                typeAsicFac = Type.GetTypeFromProgID("DTC.AsicFactory", true);
+                typeAsicFac = ProgIdTypes.GetTypeFromProgID("DTC.AsicFactory", true);
                 activator = Activator.CreateInstance(typeAsicFac);
                 joinedAsicB64 = "";
 
@@ -232,7 +232,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             
             // A fresh instance lets the version be read before initialize. The error branch still
             // reads ErrorMessage from the initialized instance, not from x.
-            Type t = Type.GetTypeFromProgID("DTC.AsicFactory", true);
+            Type t = ProgIdTypes.GetTypeFromProgID("DTC.AsicFactory", true);
             Object x = Activator.CreateInstance(t);
             object info = t.InvokeMember("GetVersion",
                 BindingFlags.InvokeMethod, null, x, rpcObj.Params);

@@ -173,7 +173,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             {
                 // With throwOnError set to true, a missing registration throws. The catch turns
                 // that into -100 rather than leaving a null type.
-                this.typeExt = Type.GetTypeFromProgID("DSig.Extender", true);
+                this.typeExt = ProgIdTypes.GetTypeFromProgID("DSig.Extender", true);
                 this.activator = Activator.CreateInstance(this.typeExt);
                 this.typeExt.InvokeMember("Initialize", BindingFlags.InvokeMethod, null, this.activator, null);
                 // A boxed zero marks success, matching the other methods that return status codes.
@@ -548,7 +548,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
             //go artificially initialize ActiveX and extract version
-            Type typeExt = Type.GetTypeFromProgID("DSig.Extender", true);
+            Type typeExt = ProgIdTypes.GetTypeFromProgID("DSig.Extender", true);
             // This uses a separate instance that never has Initialize called, and the locals hide
             // the fields. The version can therefore be read even when the shared instance failed
             // to start. The error message must come from this same instance.

@@ -113,7 +113,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
 
             try
             {
-                typeMc = Type.GetTypeFromProgID("DSig.MessageContainer", true);
+                typeMc = ProgIdTypes.GetTypeFromProgID("DSig.MessageContainer", true);
                 activator = Activator.CreateInstance(typeMc);
 
                 // All request parameters pass unchanged to the component's Initialize; success is
@@ -314,7 +314,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             // the error path still reads ErrorMessage from the shared instance.
             RpcObject respObj = new RpcObject(rpcObj.Id);
 
-            Type typeMc = Type.GetTypeFromProgID("DSig.MessageContainer", true);
+            Type typeMc = ProgIdTypes.GetTypeFromProgID("DSig.MessageContainer", true);
             object activator = Activator.CreateInstance(typeMc);
 
             object retVal = (object)typeMc.InvokeMember("GetVersion", BindingFlags.InvokeMethod, null, activator, rpcObj.Params);
