@@ -28,9 +28,9 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
         /// </summary>
         internal class EnvelopeNamespaces
         {
-            internal const string EnvelopeNS10 = "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.0";
-            internal const string EnvelopeNS11 = "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.1";
-            internal const string EnvelopeNS20 = "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v2.0";
+            internal const string EnvelopeNS10 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0";
+            internal const string EnvelopeNS11 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1";
+            internal const string EnvelopeNS20 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v2.0";
         }
 
         // Chybove kody
@@ -682,7 +682,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                         extensionsStr += "<Extension>";
                         extensionsStr += "<ExtnID>" + ext.ExtnID + "</ExtnID>";
                         extensionsStr += "<Critical>" + ext.Critical + "</Critical>";
-                        extensionsStr += "<ExtnValue>" + ext.ExtnValue + "</ExtnValue>";
+                        extensionsStr += "<ExtnValue>" + Convert.ToBase64String(ext.ExtnValue) + "</ExtnValue>";
                         extensionsStr += "</Extension>";
                     }
 
@@ -821,8 +821,8 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                     }
                     // For v1.0 and v1.1 envelopes the declared signing time must be strictly
                     // earlier than the timestamp time; equal times are rejected.
-                    if (this.envelopeNS == "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.0" ||
-                        this.envelopeNS == "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.1" )
+                    if (this.envelopeNS == "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0" ||
+                        this.envelopeNS == "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1" )
                     {
                         // signingTimeUtc holds local time from DateTime.Now, so ToUniversalTime
                         // converts it before the comparison with the token time.
@@ -1006,12 +1006,12 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             }
 
             // Kontrola format-u XAdES BELDEBEX
-            if (this.envelopeNS == "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.1" &&
+            if (this.envelopeNS == "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1" &&
                 ConfigReader.SPSigningTime == true)
             {
                 this.signingTime = true;
             }
-            else if (this.envelopeNS == "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.1" &&
+            else if (this.envelopeNS == "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1" &&
                 ConfigReader.SPSigningTime == false)
             {
                 this.signingTime = this.includeSigningTime;
@@ -1127,7 +1127,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 return lastErrorCode;
             }
             // ID datoveho envelope - pre neleho technologicke export XML containery sa nepostuzuje
-            if (this.envelopeNS != "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.0"
+            if (this.envelopeNS != "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0"
                 && !isStringNullOrEmpty(dataEnvelopeId))
             {
                 if (!regNCName.IsMatch(dataEnvelopeId))
@@ -1152,7 +1152,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             }
 
             // URI datoveho envelope - pre neleho technologicke export XML containery sa nepostuzuje
-            if (this.envelopeNS != "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.0"
+            if (this.envelopeNS != "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0"
                 && !isStringNullOrEmpty(dataEnvelopeURI)
                 && !uriValidation(dataEnvelopeURI))
             {
@@ -1186,7 +1186,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 }
             }
             if (!isStringNullOrEmpty(dataEnvelopeId)
-                                    && this.envelopeNS != "http://www.lorbenia.example/ep/signature_formats/xades_beldebex/v1.0")
+                                    && this.envelopeNS != "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0")
             {
                 if (!idsHT.ContainsValue(dataEnvelopeId))
                 {

@@ -445,7 +445,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                         extensionsSerialized += $"<Extension>";
                         extensionsSerialized += $"<ExtnID>{ext.ExtnID}</ExtnID>";
                         extensionsSerialized += $"<Critical>{ext.Critical.ToString()}</Critical>";
-                        extensionsSerialized += $"<ExtnValue>{ext.ExtnValue}</ExtnValue>";
+                        extensionsSerialized += $"<ExtnValue>{Convert.ToBase64String(ext.ExtnValue)}</ExtnValue>";
                         extensionsSerialized += $"</Extension>";
                     }
                     extensionsSerialized += $"</Extensions>";

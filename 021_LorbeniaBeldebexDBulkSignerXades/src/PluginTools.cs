@@ -266,9 +266,12 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
         /// </param>
         public static IEnumerable<FoundFileData> GetFilesUnmanaged(string directory, string filter)
         {
-            // Lazy: the directory is not searched until enumeration starts, and Win32 wildcard
-            // rules apply to the filter.
-            return new FilesFinder(Path.Combine(directory, filter));
+            // kernel32 FindFirstFile (FilesFinder) neexistuje mimo Windows (Mono), subory hladame spravovane
+            return Directory.GetFiles(directory, filter).Select(path =>
+            {
+                WIN32_FIND_DATA data = new WIN32_FIND_DATA() { cFileName = Path.GetFileName(path) };
+                return new FoundFileData(ref data);
+            });
         }
 
         #region FilesFinder

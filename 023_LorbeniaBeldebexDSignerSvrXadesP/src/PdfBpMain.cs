@@ -1,4 +1,4 @@
-using Lorbenia.Beldebex.DSignerSvrXades.Core;
+using static Lorbenia.Beldebex.DSignerSvrXades.Core;
 using Lorbenia.Beldebex.DSignerSvrXades.Plugin;
 using Lorbenia.Beldebex.DSignerSvrXades.Plugins;
 using pdftron;
