@@ -284,4 +284,73 @@ namespace ZENMETO
     [ComVisible(false)]
     [return: MarshalAs(UnmanagedType.BStr)]
     public delegate string XML602DocumentEvents_CompLibNameCollisionEventHandler([In()] etComponentType ActiveRectType, [In()] int canReplace, [In()] [MarshalAs(UnmanagedType.BStr)] string nameOfComponent);
+
+    [ComVisible(false)]
+    [return: MarshalAs(UnmanagedType.BStr)]
+    public delegate string XML602DocumentEvents_AppCallEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string functionName, [In()] [MarshalAs(UnmanagedType.BStr)] string param1, [In()] [MarshalAs(UnmanagedType.BStr)] string param2, [In()] [MarshalAs(UnmanagedType.BStr)] string param3, [In()] [MarshalAs(UnmanagedType.BStr)] string param4, [In()] [MarshalAs(UnmanagedType.BStr)] string param5);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_FillinErrorInfoEventHandler([In()] int InfoCode, [In()] [MarshalAs(UnmanagedType.BStr)] string info);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseArrvivedToACREventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseLeaveACREventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseLBDownEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseLBDDblClkEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseLBUpEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseRBDownEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseRBDDblClkEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_MouseRBUpEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    [return: MarshalAs(UnmanagedType.BStr)]
+    public delegate string XML602DocumentEvents_NeedToolTipTextEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_KeyReturnEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_PositionChangingEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string InfoText);
+
+    [ComVisible(false)]
+    [return: MarshalAs(UnmanagedType.BStr)]
+    public delegate string XML602DocumentEvents_GetTextForNodeEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string Name, [In()] [MarshalAs(UnmanagedType.BStr)] string xpath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_LeaveFormFieldEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string Priority, [In()] [MarshalAs(UnmanagedType.BStr)] string value, [In()] [MarshalAs(UnmanagedType.BStr)] string datatypename);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_FormFieldKeyDownEventHandler([In()] tDocKey key, [In()] int currentoffset, [In()] int lLastOffset, [In()] [MarshalAs(UnmanagedType.BStr)] string texttoinsert, [In()] [MarshalAs(UnmanagedType.BStr)] string value, [In()] [MarshalAs(UnmanagedType.BStr)] string datatypename);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_AfterMouseRBDownEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_AfterMouseLBDownEventHandler([In()] etActiveRectType ActiveRectType, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_ModeChangedEventHandler([In()] int modeMask, [In()] etModeId modeid, [In()] [MarshalAs(UnmanagedType.BStr)] string context);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_KeyDownEventHandler([In()] int lParam, [In()] int wparam, [In()] [MarshalAs(UnmanagedType.BStr)] string ElementXPath);
+
+    [ComVisible(false)]
+    public delegate bool XML602DocumentEvents_DangerousActionConfirmationRequestEventHandler([In()] etDActionType actionType, [In()] [MarshalAs(UnmanagedType.BStr)] string bstrparam, [In()] int longparam);
+
+    [ComVisible(false)]
+    public delegate void XML602DocumentEvents_ProcessJScriptEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string fieldContextXPath, [In()] [MarshalAs(UnmanagedType.BStr)] string Epression);
 }

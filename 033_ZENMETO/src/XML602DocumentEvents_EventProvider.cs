@@ -2542,6 +2542,32 @@ namespace ZENMETO
         }
 
         /// <summary>
+        /// Unadvises every helper still connected and releases the connection point. A plain
+        /// method, not a destructor, because Dispose calls it directly.
+        /// </summary>
+        private void Finalize()
+        {
+            Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (XML602DocumentEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
+        }
+
+        /// <summary>
         /// Runs Finalize directly, then GC.SuppressFinalize stops the runtime from calling it a
         /// second time when the object is collected.
         /// </summary>

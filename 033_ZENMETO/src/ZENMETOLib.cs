@@ -366,6 +366,30 @@ namespace ZENMETO
         }
 
         /// <summary>
+        /// Unadvises every helper still connected and releases the connection point. A plain
+        /// method, not a destructor, because Dispose calls it directly.
+        /// </summary>
+        private void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (XML602ApplicationEvents_SinkHelper Helper in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(Helper.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+
+        /// <summary>
         /// Calls Finalize directly, then suppresses the finalizer so it does not run a second time.
         /// </summary>
         public void Dispose()

@@ -1032,6 +1032,32 @@ namespace Lorbenia.Beldebex.DSigner.Xades
             }
         }
 
+        // the GZip forms the bridges read, as XadesSig gives its signed XML
+        public string SignatureWithASiCEnvelopeGZipBase64
+        {
+            get { return GZipBase64(this.signatureWithAsiC); }
+        }
+
+        public string SignatureAndTimeStampWithASiCEnvelopeGZipBase64
+        {
+            get { return GZipBase64(this.signatureWithAsicSignedTimeStamped); }
+        }
+
+        private static string GZipBase64(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+            {
+                return string.Empty;
+            }
+
+            MemoryStream zippedMS = new MemoryStream();
+            using (System.IO.Compression.GZipStream zipStream = new System.IO.Compression.GZipStream(zippedMS, System.IO.Compression.CompressionMode.Compress))
+            {
+                zipStream.Write(data, 0, data.Length);
+            }
+            return Convert.ToBase64String(zippedMS.ToArray());
+        }
+
         public byte[] SignatureTimeStampToken
         {
             get

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Win32;
 using Lorbenia.Beldebex.DSigXades.Plugin;
-using Lorbenia.Beldebex.DSigner.Core;
+using static Lorbenia.Beldebex.DSigner.Core;
 using Lorbenia.Beldebex.DSigner.Xades.ASN1;
 using Lorbenia.Beldebex.DSigner.Xades.Utils;
 using Lorbenia.Beldebex.DSigner.Xades.FormsWPF;

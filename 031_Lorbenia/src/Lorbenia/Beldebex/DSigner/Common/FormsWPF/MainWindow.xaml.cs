@@ -194,7 +194,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                     this.crlCheck = ConfigReader.CrlCheck;
                     this.ocspCheck = ConfigReader.OcspCheck;
                     this.ocspCertIdHashAlgorithm = ConfigReader.OcspCertIDhashAlgorithm;
-                    ((IMainUserControl)this.homePage).SetRevocationChecking(this.crlCheck, this.ocspCheck, this.ocspCertIdHashAlgorithm);
+                    ((IMainUserControl)this.homePage).SetRevocationChecking(this.ocspCheck, this.crlCheck, this.ocspCertIdHashAlgorithm);
                 }
                 // Passing true reloads texts and page data, for example after a language change.
                 if (setText)

@@ -856,10 +856,10 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 						switch (signatureType)
 						{
 							case SignatureTypeModel.RSA:
-								availableSignatureTypes.Add(Core.SignatureAlgs.RSASSA_PKCS1_v1_5.ToString());
+								availableSignatureTypes.Add(Core.SignatureAlgs.RSA.ToString());
 								break;
 							case SignatureTypeModel.RSA_PSS:
-								availableSignatureTypes.Add(Core.SignatureAlgs.RSASSA_PSS.ToString());
+								availableSignatureTypes.Add(Core.SignatureAlgs.RSAandMGF1.ToString());
 								break;
 							case SignatureTypeModel.ECDSA:
 								availableSignatureTypes.Add(Core.SignatureAlgs.ECDSA.ToString());
@@ -921,7 +921,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 					// For PSS the hash sent to the phone is the PSS-encoded digest. For the other
 					// algorithms it is the plain SignedInfo digest, tagged with the matching
 					// signature type.
-					if (signatureAlg == Core.SignatureAlgs.RSASSA_PSS)
+					if (signatureAlg == Core.SignatureAlgs.RSAandMGF1)
 					{
 						hashValue = Core.ComputePssDigest(bSignedInfo, certificateModel.Certificate, digestMethodUri, digestMethodUri1, digestMethodSize);
 						signatureType1 = SignatureTypeModel.RSA_PSS;
@@ -934,7 +934,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 						{
 							// Only RSA PKCS#1 v1.5 and ECDSA are valid on this non-PSS path. Any
 							// other algorithm throws here.
-							case Core.SignatureAlgs.RSASSA_PKCS1_v1_5:
+							case Core.SignatureAlgs.RSA:
 								signatureType1 = SignatureTypeModel.RSA;
 								break;
 							case Core.SignatureAlgs.ECDSA:
@@ -1153,7 +1153,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 			else if (provider is Pkcs11Provider)
 			{
 				byte[] bToBeSigned = null;
-				if (signatureAlg == Core.SignatureAlgs.RSASSA_PSS)
+				if (signatureAlg == Core.SignatureAlgs.RSAandMGF1)
 				{
 					bToBeSigned = Core.ComputePssDigest(bSignedInfo, certificateBytes, digestMethodUri, digestMethodUri1, digestMethodSize);
 				}
@@ -1162,7 +1162,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 					bToBeSigned = Core.ComputeDigest(bSignedInfo, _digestAlgorithm);
 				}
 
-				if (signatureAlg == Core.SignatureAlgs.RSASSA_PKCS1_v1_5)
+				if (signatureAlg == Core.SignatureAlgs.RSA)
 				{
 					// The digest is passed through PrepareDigest only for PKCS#1 v1.5. The PSS
 					// input is already encoded above and goes to the token as is.

@@ -1195,7 +1195,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsWPF {
             byte[] xmlDigest = null;
             // Only RSA PKCS#1 produces a digest here. Any other algorithm chosen by
             // CheckAlgorithmConstraints throws, so the providers below only ever see PKCS#1.
-            if (selectedSignatureAlg == Core.SignatureAlgs.RSA_PKCS_1) {
+            if (selectedSignatureAlg == Core.SignatureAlgs.RSA) {
                 xmlDigest = Core.ComputeDigest(xmlBytes, this.digestAlg);
             } else {
                 throw new Exception(string.Format(global::StringDecoder.DecodeString(-1671065651), selectedSignatureAlg));
@@ -1219,7 +1219,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsWPF {
                 }
             } else if (provider is Pkcs11Provider) {
                 // mechanizmy s predefinovanym hashom sa nemusia predhashovat
-                if (selectedSignatureAlg == Core.SignatureAlgs.RSA_PKCS_1) {
+                if (selectedSignatureAlg == Core.SignatureAlgs.RSA) {
                     // PKCS#11 tokens get the raw digest passed through PrepareDigest. The
                     // system-store and PKCS#12 paths receive the digest or the canonical bytes and
                     // do their own hashing.
@@ -1429,7 +1429,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsWPF {
                     // check.
                     foreach (SignatureTypeModel certSig in selectedCertificate.AvailableSignatureTypes) {
                         if (certSig == SignatureTypeModel.PKCS1) {
-                            supportedMechanisms.Add(Core.SignatureAlgs.RSA_PKCS_1.ToString());
+                            supportedMechanisms.Add(Core.SignatureAlgs.RSA.ToString());
                         }
                     }
 
@@ -1453,7 +1453,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsWPF {
                     byte[] xmlDigest = null;
                     SignatureTypeModel signatureType = SignatureTypeModel.PKCS1;
                     xmlDigest = Core.ComputeDigest(xmlBytes, this.digestAlg);
-                    if (selectedSignatureAlg == Core.SignatureAlgs.RSA_PKCS_1) {
+                    if (selectedSignatureAlg == Core.SignatureAlgs.RSA) {
                         signatureType = SignatureTypeModel.PKCS1;
                     } else {
                         throw new Exception(string.Format(global::StringDecoder.DecodeString(-1671058236), selectedSignatureAlg));

@@ -339,7 +339,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
             if (pos >= 0)
             {
                 int endPos = xdsdoc.IndexOf("?>", pos);
-                return (xdsdoc.Substring(endPos + 1));
+                return (xdsdoc.Substring(endPos + 2));
             }
             else
             {

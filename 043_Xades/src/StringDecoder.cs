@@ -1,0 +1,11 @@
+/// <summary>
+/// Accessor of the table that hides this component's own strings. The table and its decoder are not
+/// part of the sources, so every id gives an empty string; nothing is decoded here.
+/// </summary>
+internal static class StringDecoder
+{
+    internal static string DecodeString(int id)
+    {
+        return string.Empty;
+    }
+}
