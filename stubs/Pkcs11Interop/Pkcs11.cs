@@ -12,11 +12,24 @@ namespace Net.Pkcs11Interop.HighLevelAPI
 	{
 		internal static readonly Pkcs11InteropFactories Factories = new Pkcs11InteropFactories();
 
-		private readonly IPkcs11Library library;
+		// A PKCS#11 module is initialised and finalised once for the whole process, so the instances
+		// of one library path share one 5.3.0 library and only the last one disposed finalises it;
+		// a holder that is never disposed (as GetSlots leaves its own) keeps it open.
+		private static readonly Dictionary<string, IPkcs11Library> libraries = new Dictionary<string, IPkcs11Library>();
+		private static readonly Dictionary<string, int> holders = new Dictionary<string, int>();
+
+		private readonly string libraryPath;
+		private IPkcs11Library library;
 
 		public Pkcs11(string libraryPath, AppType appType)
 		{
-			library = Factories.Pkcs11LibraryFactory.LoadPkcs11Library(Factories, libraryPath, appType);
+			lock (libraries)
+			{
+				if (!libraries.TryGetValue(libraryPath, out library))
+					libraries[libraryPath] = library = Factories.Pkcs11LibraryFactory.LoadPkcs11Library(Factories, libraryPath, appType);
+				holders[libraryPath] = (holders.TryGetValue(libraryPath, out int count) ? count : 0) + 1;
+			}
+			this.libraryPath = libraryPath;
 		}
 
 		public List<Slot> GetSlotList(SlotsType slotsType)
@@ -26,7 +39,17 @@ namespace Net.Pkcs11Interop.HighLevelAPI
 
 		public void Dispose()
 		{
-			library.Dispose();
+			lock (libraries)
+			{
+				if (library == null)
+					return;
+				library = null;
+				if (--holders[libraryPath] == 0)
+				{
+					libraries[libraryPath].Dispose();
+					libraries.Remove(libraryPath);
+				}
+			}
 		}
 	}
 
