@@ -221,7 +221,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone
             if ( dInvoker == null 
                 || (dInvoker is DSignerXadesInvoker && (!requestObj.Method.StartsWith(DSignerXadesInvoker.Prefix)))
                 || (dInvoker is XmlDataContainerInvoker && (! requestObj.Method.StartsWith(XmlDataContainerInvoker.Prefix)))
-                || (dInvoker is DSignerXadesBpInvoker && (! requestObj.Method.StartsWith(DSignerXadesBpInvoker.Prefix))) )
+                || (dInvoker is DSignerXadesBpInvoker && (! requestObj.Method.StartsWith(DSignerXadesBpInvoker.Prefix) || requestObj.Method.StartsWith(XmlDataContainerInvoker.Prefix))) )
             {
               if (requestObj.Method.StartsWith(DSignerXadesInvoker.Prefix))
               {

@@ -4,14 +4,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Lorbenia.Beldebex.WebSocketSharp;
+using WebSocketSharp;
 using Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils;
 using Lorbenia.Beldebex.Fleck;
 using Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers;
 using System.Security.Cryptography.X509Certificates;
 using System.Net;
 using System.Net.Sockets;
-using Lorbenia.Beldebex.WebSocketSharp.Net;
+using WebSocketSharp.Net;
 using System.Security.Authentication;
 
 namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper
@@ -98,7 +98,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper
 
         private void startWebSocket(string location)
         {
-            FleckLog.Level = LogLevel.Debug;
+            FleckLog.Level = Lorbenia.Beldebex.Fleck.LogLevel.Debug;
             List<IWebSocketConnection> allSockets = new List<IWebSocketConnection>();
             var server = new WebSocketServer(location);
             
@@ -190,7 +190,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper
                     // The current invoker is kept across calls while each method starts with its
                     // prefix. A call with another known prefix replaces it with a fresh invoker.
                     // Known prefixes are tested in the order below, and the first match wins.
-                    if ((dInvoker == null) || ((dInvoker is DSignerXadesInvoker) && (!rpcRequest.Method.StartsWith(DSignerXadesInvoker.Prefix))) || ((dInvoker is XmlDataContainerInvoker) && (!rpcRequest.Method.StartsWith(XmlDataContainerInvoker.Prefix))) || ((dInvoker is DSignerXadesBpInvoker) && (!rpcRequest.Method.StartsWith(DSignerXadesBpInvoker.Prefix))))
+                    if ((dInvoker == null) || ((dInvoker is DSignerXadesInvoker) && (!rpcRequest.Method.StartsWith(DSignerXadesInvoker.Prefix))) || ((dInvoker is XmlDataContainerInvoker) && (!rpcRequest.Method.StartsWith(XmlDataContainerInvoker.Prefix))) || ((dInvoker is DSignerXadesBpInvoker) && (!rpcRequest.Method.StartsWith(DSignerXadesBpInvoker.Prefix) || rpcRequest.Method.StartsWith(XmlDataContainerInvoker.Prefix))))
                     {
                         if (rpcRequest.Method.StartsWith(DSignerXadesInvoker.Prefix))
                             dInvoker = new DSignerXadesInvoker();

@@ -1,5 +1,6 @@
 using System;
 using Lorbenia.Beldebex.DSigXadesStandalone.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 using System.Reflection;
 
 namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
@@ -176,7 +177,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             try {
                 // verify that everything compile properly
-                Type xmlPluginType = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+                Type xmlPluginType = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
                 // The parameter type is only looked up here so that a PdfBpPlugin without the
                 // expected CheckPDFACompliance signature fails during initialization instead of at
                 // the first PDF call. The result itself is not used.
@@ -185,10 +186,10 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
                 // Each lookup passes throwOnError true, so a single missing ProgID throws, the
                 // catch reports -110, and typeXadesSig is left unset. After that, every signing
                 // call fails with -111 until "initialize" succeeds.
-                xmlPluginType = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
-                xmlPluginType = Type.GetTypeFromProgID("DSig.TxtBpPlugin", true);
-                xmlPluginType = Type.GetTypeFromProgID("DSig.PngBpPlugin", true);
-                typeXadesSig = Type.GetTypeFromProgID("DSig.XadesBpSig", true);
+                xmlPluginType = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+                xmlPluginType = ProgIdTypes.GetTypeFromProgID("DSig.TxtBpPlugin", true);
+                xmlPluginType = ProgIdTypes.GetTypeFromProgID("DSig.PngBpPlugin", true);
+                typeXadesSig = ProgIdTypes.GetTypeFromProgID("DSig.XadesBpSig", true);
 
                 // Calling "initialize" again replaces the signer instance, so every object added
                 // before it and any signature produced before it is no longer reachable. The
@@ -241,7 +242,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object pdfObject = typePlugin.InvokeMember("CreateObject",
@@ -281,7 +282,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object dataObject = typePlugin.InvokeMember("CreateObject2",
@@ -318,7 +319,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             // protocol translation
@@ -378,7 +379,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.TxtBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.TxtBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object txtObject = typePlugin.InvokeMember("CreateObject",
@@ -415,7 +416,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PngBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PngBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object pngObject = typePlugin.InvokeMember("CreateObject",
@@ -468,7 +469,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             // protocol translation
@@ -511,7 +512,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
 
             RpcObject rpcResult = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             // protocol translation

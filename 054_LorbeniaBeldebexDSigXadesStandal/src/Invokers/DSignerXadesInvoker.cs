@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Lorbenia.Beldebex.DSigXadesStandalone.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 
 namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
 {
@@ -36,16 +37,16 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
                 // Each lookup passes true so an unregistered ProgID throws at once; this makes
                 // initialize fail with -110 when any one of the PDF, XML, TXT, PNG or signer
                 // components is absent, rather than on the first call that needs it.
-                var typePdf = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+                var typePdf = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
                 // Reads the third parameter of CheckPDFACompliance the same way the PDF calls
                 // below do, so a component whose signature does not match that shape also fails
                 // here.
                 var m =typePdf.GetMethod("CheckPDFACompliance");
                 var tt = m.GetParameters()[2].ParameterType;
-                var type = Type.GetTypeFromProgID("DSig.XmlPlugin", true);
-                type = Type.GetTypeFromProgID("DSig.TxtPlugin", true);
-                type = Type.GetTypeFromProgID("DSig.PngPlugin", true);
-                typeXadesSig = Type.GetTypeFromProgID("DSig.XadesSig", true);
+                var type = ProgIdTypes.GetTypeFromProgID("DSig.XmlPlugin", true);
+                type = ProgIdTypes.GetTypeFromProgID("DSig.TxtPlugin", true);
+                type = ProgIdTypes.GetTypeFromProgID("DSig.PngPlugin", true);
+                typeXadesSig = ProgIdTypes.GetTypeFromProgID("DSig.XadesSig", true);
                 // One signer instance is kept for the life of this invoker; objects added by the
                 // AddXxxObject calls accumulate on it until Sign, and the getters read its state
                 // from the last operation.
@@ -86,7 +87,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
             // A fresh plugin instance is created per call and replaces the previous one, so
             // plugin-side properties such as ConvertedPDFA always reflect the most recent plugin
             // call.
-            typePlugin = Type.GetTypeFromProgID("DSig.XmlPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             // second selects "CreateObject2" instead of "CreateObject"; the request parameters are
             // forwarded positionally and must match that method's signature.
@@ -117,7 +118,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
         RpcObject methodAddPdfObject(RpcObject rpcObj)
         {
             var ro = new RpcObject(rpcObj.Id);
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             // Params[5] must be a boxed int; any other numeric type fails the cast and is reported
             // as -111.
@@ -169,7 +170,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
         RpcObject methodAddTxtObject(RpcObject rpcObj)
         {
             var ro = new RpcObject(rpcObj.Id);
-            typePlugin = Type.GetTypeFromProgID("DSig.TxtPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.TxtPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             object res = typePlugin.InvokeMember("CreateObject", BindingFlags.InvokeMethod, 
                 null, activatorPlug, rpcObj.Params);
@@ -193,7 +194,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
         RpcObject methodAddPngObject(RpcObject rpcObj)
         {
             var ro = new RpcObject(rpcObj.Id);
-            typePlugin = Type.GetTypeFromProgID("DSig.PngPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PngPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             object res = typePlugin.InvokeMember("CreateObject", BindingFlags.InvokeMethod, 
                 null, activatorPlug, rpcObj.Params);
@@ -238,7 +239,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
         RpcObject methodCheckPDFACompliance(RpcObject rpcObj)
         {
             var ro = new RpcObject(rpcObj.Id);
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             // Here the compliance level is the third parameter, index 2, not index 5 as in
             // methodAddPdfObject.
@@ -272,7 +273,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
         RpcObject methodConvertToPDFA(RpcObject rpcObj)
         {
             var ro = new RpcObject(rpcObj.Id);
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
             int p2 = (int)rpcObj.Params[2];
             string paramOLD;

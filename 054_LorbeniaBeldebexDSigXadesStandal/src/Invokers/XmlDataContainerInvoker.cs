@@ -1,4 +1,5 @@
 using Lorbenia.Beldebex.DSigXadesStandalone.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -171,7 +172,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
                 // Each initialize call creates a new COM instance and replaces the previous one,
                 // so any state the earlier instance held is no longer reachable from the getters.
                 // Passing true makes a missing ProgID throw, which lands in the catch below.
-                typeXdc = Type.GetTypeFromProgID("DSig.XmlDataContainer", true);
+                typeXdc = ProgIdTypes.GetTypeFromProgID("DSig.XmlDataContainer", true);
                 activatorXdc = Activator.CreateInstance(typeXdc);
 
                 // rpcObj.Params goes to the COM method as-is, so its count and order must match
@@ -216,7 +217,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
 
             try
             {
-                typeXdc = Type.GetTypeFromProgID("DSig.XmlDataContainer", true);
+                typeXdc = ProgIdTypes.GetTypeFromProgID("DSig.XmlDataContainer", true);
                 activatorXdc = Activator.CreateInstance(typeXdc);
 
                 // This mirrors methodInitialize except for the COM method name. A change to error

@@ -1,5 +1,6 @@
 using System;
 using Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 
 namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 {
@@ -238,15 +239,15 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
                 // The second argument, true, makes GetTypeFromProgID throw when the ProgID is not
                 // registered. A missing PDF, XML, TXT, PNG or signer component then becomes error
                 // -110 instead of being found later.
-                Type typeTestBp = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+                Type typeTestBp = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
                 System.Reflection.MethodInfo miCheckPDFACompliance = typeTestBp.GetMethod("CheckPDFACompliance");
                 // This lookup also checks that the PDF plugin exposes CheckPDFACompliance with at
                 // least three parameters. If it does not, the exception is reported as -110.
                 Type paramPlugConversionLevelType = miCheckPDFACompliance.GetParameters()[2].ParameterType; //index 2 jako 3. param.: plugin.CheckPDFACompliance(false, false, e_PDFA_Level.e_Level1B)
-                typeTestBp = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
-                typeTestBp = Type.GetTypeFromProgID("DSig.TxtBpPlugin", true);
-                typeTestBp = Type.GetTypeFromProgID("DSig.PngBpPlugin", true);
-                typeXadesSig = Type.GetTypeFromProgID("DSig.XadesBpSig", true);
+                typeTestBp = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+                typeTestBp = ProgIdTypes.GetTypeFromProgID("DSig.TxtBpPlugin", true);
+                typeTestBp = ProgIdTypes.GetTypeFromProgID("DSig.PngBpPlugin", true);
+                typeXadesSig = ProgIdTypes.GetTypeFromProgID("DSig.XadesBpSig", true);
 
                 // One signer instance serves every request on this invoker. Objects added through
                 // AddObject stay on it until "initialize" creates a fresh one.
@@ -307,7 +308,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
             // Each add call creates a new plugin and overwrites typePlugin/activatorPlug. Only the
             // plugin from the most recent add, check or convert call is still reachable
             // afterwards.
-            typePlugin = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object result = typePlugin.InvokeMember("CreateObject", System.Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -342,7 +343,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.XmlBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object result = typePlugin.InvokeMember("CreateObject2", System.Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -379,7 +380,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             #region **** Konverze stringove enumerace na typ parametru v SafeArray pro CheckPDFACompliance
@@ -440,7 +441,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.TxtBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.TxtBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object result = typePlugin.InvokeMember("CreateObject", System.Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -472,7 +473,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PngBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PngBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object result = typePlugin.InvokeMember("CreateObject", System.Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -504,7 +505,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.AnyObjectBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.AnyObjectBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             object result = typePlugin.InvokeMember("CreateObject", System.Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -559,7 +560,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             #region **** Konverze stringove enumerace na typ parametru v SafeArray pro CheckPDFACompliance
@@ -609,7 +610,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
         {
             RpcObject rpcResponse = new RpcObject(rpcObj.Id);
 
-            typePlugin = Type.GetTypeFromProgID("DSig.PdfBpPlugin", true);
+            typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfBpPlugin", true);
             activatorPlug = Activator.CreateInstance(typePlugin);
 
             #region **** Konverze stringove enumerace na typ parametru v SafeArray pro ConvertToPDFA

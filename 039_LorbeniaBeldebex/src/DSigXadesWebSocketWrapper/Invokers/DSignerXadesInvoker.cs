@@ -2,6 +2,7 @@ using System;
 using Reflection = System.Reflection;
 
 using Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 
 namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 {
@@ -233,14 +234,14 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 				// Each lookup passes throwOnError true, so this only checks that every ProgID is
 				// registered. Any missing one lands in the catch and yields -110. The looked-up
 				// plugin types are not kept.
-				Type pdfaCodes = Type.GetTypeFromProgID("DSig.PdfPlugin", true).
+				Type pdfaCodes = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true).
 				GetMethod("CheckPDFACompliance").GetParameters()[2].ParameterType;
 
-				Type pdfPlugin = Type.GetTypeFromProgID("DSig.XmlPlugin", true);
-				Type txtPlugin = Type.GetTypeFromProgID("DSig.TxtPlugin", true);
-				Type pngPlugin = Type.GetTypeFromProgID("DSig.PngPlugin", true);
+				Type pdfPlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlPlugin", true);
+				Type txtPlugin = ProgIdTypes.GetTypeFromProgID("DSig.TxtPlugin", true);
+				Type pngPlugin = ProgIdTypes.GetTypeFromProgID("DSig.PngPlugin", true);
 
-				typeXadesSig = Type.GetTypeFromProgID("DSig.XadesSig", true);
+				typeXadesSig = ProgIdTypes.GetTypeFromProgID("DSig.XadesSig", true);
 				// Only the signer is instantiated here. Document plugins are created per request.
 				activatorSig = Activator.CreateInstance(typeXadesSig);
 
@@ -289,7 +290,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.XmlPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.XmlPlugin", true);
 			// Creating a plugin replaces the plugin fields shared with the PDF/A calls. Creating a
 			// new one on each add means earlier plugin state is not reused.
 			activatorPlug = Activator.CreateInstance(typePlugin);
@@ -323,7 +324,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
 			activatorPlug = Activator.CreateInstance(typePlugin);
 
 			Object[] args = rpcObj.Params;
@@ -373,7 +374,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.TxtPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.TxtPlugin", true);
 			activatorPlug = Activator.CreateInstance(typePlugin);
 
 			Object txtObj = typePlugin.InvokeMember("CreateObject", Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -405,7 +406,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.PngPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PngPlugin", true);
 			activatorPlug = Activator.CreateInstance(typePlugin);
 
 			Object pngObj = typePlugin.InvokeMember("CreateObject", Reflection.BindingFlags.InvokeMethod, null, activatorPlug, rpcObj.Params);
@@ -461,7 +462,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
 			activatorPlug = Activator.CreateInstance(typePlugin);
 			Object[] args = rpcObj.Params;
 			string pdfaMode = "e_None";
@@ -492,7 +493,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 			RpcObject retRpc = new RpcObject(rpcObj.Id);
 
 			//Create Object
-			typePlugin = Type.GetTypeFromProgID("DSig.PdfPlugin", true);
+			typePlugin = ProgIdTypes.GetTypeFromProgID("DSig.PdfPlugin", true);
 			activatorPlug = Activator.CreateInstance(typePlugin);
 			Object[] args = rpcObj.Params;
 			string pdfaMode = "e_None";

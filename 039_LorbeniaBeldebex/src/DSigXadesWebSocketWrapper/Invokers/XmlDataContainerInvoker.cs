@@ -3,6 +3,7 @@ using Lorbenia.Beldebex.Fleck;
 using System.Security.Cryptography;
 using System.Reflection;
 using Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils;
+using Lorbenia.Beldebex.DSigXadesExtenderStandalone.Utils;
 
 namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 {
@@ -160,7 +161,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
             {
 
                 // instanciovanie spravneho pluginu
-                typeXdc = Type.GetTypeFromProgID("DSig.XmlDataContainer", throwOnError: true);
+                typeXdc = ProgIdTypes.GetTypeFromProgID("DSig.XmlDataContainer", throwOnError: true);
                 activatorXdc = Activator.CreateInstance(type: typeXdc);
                 
 
@@ -203,7 +204,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
             {
 
                 // instanciovanie spravneho pluginu
-                typeXdc = Type.GetTypeFromProgID("DSig.XmlDataContainer", throwOnError: true);
+                typeXdc = ProgIdTypes.GetTypeFromProgID("DSig.XmlDataContainer", throwOnError: true);
                 activatorXdc = Activator.CreateInstance(type: typeXdc);
 
 

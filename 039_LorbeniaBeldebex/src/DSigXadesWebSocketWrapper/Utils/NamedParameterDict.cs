@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -11,7 +12,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils
     /// <typeparam name="K"></typeparam>
     /// <typeparam name="V"></typeparam>
     [Serializable]
-    internal class NamedParameterDict<K, V> : ISerializable
+    internal class NamedParameterDict<K, V> : ISerializable, IEnumerable
     {
         /// <summary>
         /// GetObjectData writes each entry as a JSON member named by key.ToString(). Two keys with
@@ -55,6 +56,11 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Utils
             {
                 dict[index] = value;
             }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return dict.GetEnumerator();
         }
     }
 }
