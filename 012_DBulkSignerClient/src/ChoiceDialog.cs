@@ -43,19 +43,19 @@ public ChoiceDialog()
 
     private void OnFirstOptionClick(object sender, EventArgs e)
     {
-        ((EFormSettingsForm)owner).ProcessedCount(1);
+        ((EFormSettingsForm)owner).ProcessedCount = 1;
         Close();
     }
 
     private void OnSecondOptionClick(object sender, EventArgs e)
     {
-        ((EFormSettingsForm)owner).ProcessedCount(2);
+        ((EFormSettingsForm)owner).ProcessedCount = 2;
         Close();
     }
 
     private void OnThirdOptionClick(object sender, EventArgs e)
     {
-        ((EFormSettingsForm)owner).ProcessedCount(3);
+        ((EFormSettingsForm)owner).ProcessedCount = 3;
         Close();
     }
 

@@ -292,7 +292,9 @@ public sealed partial class EFormSettingsForm : Form
                     //Pokus o downloadovanie adresy
                     if (!string.IsNullOrWhiteSpace(ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.Proxy.AdresaProxy))
                     {
-                        _WebClient.Proxy = BllTools.SetProxy(ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.Proxy);
+                        // SetProxy takes the proxy fields under the StartPage model's type.
+                        ProxyModel proxy = ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.Proxy;
+                        _WebClient.Proxy = BllTools.SetProxy(new StartPageModel { AdresaProxy = proxy.AdresaProxy, MenoPouzivatela = proxy.MenoPouzivatela, HesloPouzivatela = proxy.HesloPouzivatela, Domena = proxy.Domena });
                     }
                     // This sets the protocol for the whole process, not just this client. It must
                     // be set before DownloadFile opens the connection.

@@ -10,7 +10,7 @@ using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp;
 public sealed partial class FormularSelectionForm : Form
 {
     /// <summary>
-    /// Lists the .eform templates from the configured folder in a read-only grid; the settings
+    /// Lists the form cards (.cep) from the configured folder in a read-only grid; the settings
     /// button reloads the list after its dialog closes.
     /// </summary>
     public FormularSelectionForm()
@@ -37,7 +37,7 @@ public sealed partial class FormularSelectionForm : Form
         // effect on reload.
         if (Directory.Exists(ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarFormularov))
         {
-            eFormularList zoznamSuborov = new eFormularList(ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarFormularov, "Subory eFormulárov (*.eform)|*.eform");
+            eFormularList zoznamSuborov = new eFormularList(ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarFormularov, "*.cep");
             zoznamSuborov.LoadFileInfo();
 
             // The grid columns bind by DataPropertyName to Nazov, PlatnyOd, Rozmer and Zaradeny on

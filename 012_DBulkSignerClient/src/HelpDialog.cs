@@ -3,6 +3,7 @@ using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp;
 using Lorbenia.Sysfra.FrontEnd.DesignUtils;
 using Lorbenia.Sysfra.FrontEnd.Notification;
+using Lorbenia.eGOV.DBulkSignerClient;
 using pdftron;
 using pdftron.PDF;
 using pdftron.PDF.Annots;

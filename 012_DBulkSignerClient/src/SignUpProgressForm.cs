@@ -115,7 +115,7 @@ public sealed partial class SignUpProgressForm : Form
     private void backgroundWorker_Signature_DoWork(object sender, DoWorkEventArgs e)
     {
         
-        this.DoSignUp.Process(null, ShowInformationMessage, (BackgroundWorker)sender, Estado, out var successes, out var errores, out var report);
+        this.DoSignUp.Process(null, ShowInformationMessage, (BackgroundWorker)sender, Estado, out var errores, out var successes, out var report);
         var r = new SignUpResult
         {
             Errors = errores,

@@ -107,13 +107,13 @@ public sealed partial class TimestampSettingsForm : Form
     {
       switch (server.TypeAuthentifikacnyCertifikat)
       {
-        case AuthentifikacnyCertifikat.X509Certifikat:
+        case AuthentifikacnyCertifikat.PFS:
           certificateRadioButton.Checked = true;
           break;
-        case AuthentifikacnyCertifikat.Token:
+        case AuthentifikacnyCertifikat.CertStore:
           tokenRadioButton.Checked = true;
           break;
-        case AuthentifikacnyCertifikat.Bez_Certifikatu:
+        case AuthentifikacnyCertifikat.BasicAuthentification:
           noCertificateRadioButton.Checked = true;
           break;
       }
@@ -278,7 +278,7 @@ public sealed partial class TimestampSettingsForm : Form
     if (((RadioButton)sender).Checked)
     {
       UpdateAuthPanels();
-      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.X509Certifikat);
+      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.PFS);
       // Reloads with initialized=true so only field values refresh; the address may switch between
       // main and alternative depending on the method.
       LoadServerSettings(true, true);
@@ -290,7 +290,7 @@ public sealed partial class TimestampSettingsForm : Form
     if (((RadioButton)sender).Checked)
     {
       UpdateAuthPanels();
-      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.Token);
+      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.CertStore);
       LoadServerSettings(true, true);
     }
   }
@@ -300,7 +300,7 @@ public sealed partial class TimestampSettingsForm : Form
     if (((RadioButton)sender).Checked)
     {
       UpdateAuthPanels();
-      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.Bez_Certifikatu);
+      SetAuthCertificateType(Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp.AuthentifikacnyCertifikat.BasicAuthentification);
       LoadServerSettings(true, true);
     }
   }

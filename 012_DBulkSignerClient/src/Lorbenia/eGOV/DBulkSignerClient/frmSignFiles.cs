@@ -17,11 +17,13 @@ using Lorbenia.Commerce.Tools;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 using Lorbenia.Commerce.SignatureDetail.WinForm;
+using Lorbenia.Commerce.SignatureDetail.WinForm.Popup;
 using Lorbenia.Commerce.SignatureDetail.BOC;
 using static Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp.DoSignUp;
 using System.Xml.Linq;
 using Lorbenia.Licensing.Client;
 using pdftron.PDF;
+using Tools = Lorbenia.Sysfra.FrontEnd.DesignUtils.Tools;
 
 namespace Lorbenia.eGOV.DBulkSignerClient
 {
@@ -55,18 +57,18 @@ namespace Lorbenia.eGOV.DBulkSignerClient
 
             // Item1 says whether to warn that the licence expires soon. Item2 is the day count
             // passed to that warning; a negative value is treated as already expired.
-            var daysUntilLicExpiredNotify = LicenseConfiguration.GetLicenseBox().DaysUntilLicenseExpiredNotify();
+            var daysUntilLicExpiredNotify = FromLicenseBox(box => box.DaysUntilLicenseExpiredNotify(), (false, (int?)null));
 
-            if (!LicenseConfiguration.GetLicenseBox().IsValid)
+            if (!FromLicenseBox(box => box.IsValid, false))
             {
                 if (daysUntilLicExpiredNotify.Item2 < 0)
                 {
-                    NotificationTools.ShowLicenseExpiredModal(LicenseConfiguration.GetLicenseBox().GetMostRecentLicenseExpirationDate(), this);
+                    NotificationTools.ShowLicenseExpiredModal(FromLicenseBox(box => box.GetMostRecentLicenseExpirationDate(), null), this);
                 }
 
                 // ACTIVATE LICENSE
-                LicenseConfiguration.GetLicenseBox().ActivateLicense(null, NotificationTools.LicenseActivationText);
-                if (!LicenseConfiguration.GetLicenseBox().IsValid)
+                FromLicenseBox(box => box.ActivateLicense(null, NotificationTools.LicenseActivationText), false);
+                if (!FromLicenseBox(box => box.IsValid, false))
                 {
                     return;
                 }
@@ -131,6 +133,22 @@ namespace Lorbenia.eGOV.DBulkSignerClient
         }
 
         /// <summary>
+        /// Reads the licence box. A box that can't be built (under Mono its WPF half fails to load)
+        /// gives whenNoBox: no licence.
+        /// </summary>
+        static T FromLicenseBox<T>(Func<DotNetLicenseBoxWPF, T> read, T whenNoBox)
+        {
+            try
+            {
+                return read(LicenseConfiguration.GetLicenseBox());
+            }
+            catch (Exception)
+            {
+                return whenNoBox;
+            }
+        }
+
+        /// <summary>
         /// Opens with one file instead of the folder listing, and the folder panels are hidden.
         /// Unlike the parameterless constructor, it does not centre the form, set the timestamp
         /// option, enter the first row or start the forms-update timer. It applies the default font
@@ -153,18 +171,18 @@ namespace Lorbenia.eGOV.DBulkSignerClient
 
             documentsToSign = new BindingList<DocumentToSignUpModel>();
 
-            var daysUntilLicExpiredNotify = LicenseConfiguration.GetLicenseBox().DaysUntilLicenseExpiredNotify();
+            var daysUntilLicExpiredNotify = FromLicenseBox(box => box.DaysUntilLicenseExpiredNotify(), (false, (int?)null));
 
-            if (!LicenseConfiguration.GetLicenseBox().IsValid)
+            if (!FromLicenseBox(box => box.IsValid, false))
             {
                 if (daysUntilLicExpiredNotify.Item2 < 0)
                 {
-                    NotificationTools.ShowLicenseExpiredModal(LicenseConfiguration.GetLicenseBox().GetMostRecentLicenseExpirationDate(), this);
+                    NotificationTools.ShowLicenseExpiredModal(FromLicenseBox(box => box.GetMostRecentLicenseExpirationDate(), null), this);
                 }
 
                 // ACTIVATE LICENSE
-                LicenseConfiguration.GetLicenseBox().ActivateLicense(null, NotificationTools.LicenseActivationText);
-                if (!LicenseConfiguration.GetLicenseBox().IsValid)
+                FromLicenseBox(box => box.ActivateLicense(null, NotificationTools.LicenseActivationText), false);
+                if (!FromLicenseBox(box => box.IsValid, false))
                 {
                     return;
                 }
@@ -1349,33 +1367,33 @@ namespace Lorbenia.eGOV.DBulkSignerClient
                 }
             }
 
-            // Keeping files takes precedence over moving them. When neither setting is on,
-            // dontMove stays.
-            inFilesAfterSign inFilesAfterSign = inFilesAfterSign.dontMove;
+            // Keeping files takes precedence over moving them. When neither setting is on, the
+            // inputs are deleted.
+            inFilesAfterSign inFilesAfterSign = inFilesAfterSign.VymazatSuborPoPodpisani;
 
             if (ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.PonechatSuborVPriecinku)
             {
-                inFilesAfterSign = inFilesAfterSign.leaveFilesInFolder;
+                inFilesAfterSign = inFilesAfterSign.PonechatSuborVPriecinku;
             }
             else if (ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.PresunutSuborPoPodpisani)
             {
-                inFilesAfterSign = inFilesAfterSign.placeFilesInSpecifiedFolder;
+                inFilesAfterSign = inFilesAfterSign.PresunutSuborPoPodpisani;
             }
 
             //try to sign
             using (SignUpProgressForm ok = new SignUpProgressForm(new Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp.DoSignUp(
                 files: documentsToSign.ToList(),
-                outputFolderPath: txtInputFolder.Text,
-                resultFolderPath: txtOutputFolder.Text,
-                timeStampSwitch: bartTag,
-                includeBarcode: chkIncludeBarcode.Checked,
-                Pades: rbPades.Checked,
-                Xades: rbXades.Checked,
-                insert: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.Visualization.Insert,
-                inFilesAfterSigning1_Leave0_Delete2_Move3: inFilesAfterSign,
-                FilesAfterSignigFolder: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarSuborovPoPodpisani,
-                configurationDBulkSignerXml: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml,
-                dictWithPadesPositionFileName: positionSets
+                inPath: txtInputFolder.Text,
+                outPath: txtOutputFolder.Text,
+                timeStamp: bartTag,
+                signUpTogether: chkIncludeBarcode.Checked,
+                usePades: rbPades.Checked,
+                useXades: rbXades.Checked,
+                pdfWithVisualization: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.Visualization.Insert,
+                inFilesAfterSign: inFilesAfterSign,
+                afterSignPath: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarSuborovPoPodpisani,
+                config: ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml,
+                pdfPositionSets: positionSets
                 )))
             {
                 // Only OK reloads the list and leaves dropped-files mode. On any other result the
