@@ -519,7 +519,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
         }
         private String methodGetSignatureTimeStampRequestBase64_2(object[] args)
         {
-            Object timestampRequest_base64 = this.typeXadesSig.InvokeMember("GetSignatureTimeStampRequestBase64_2", BindingFlags.InvokeMethod, null, this.activatorSig, args);
+            Object timestampRequest_base64 = this.typeXadesSig.InvokeMember("GetSignatureTimeStampRequestBase64", BindingFlags.InvokeMethod, null, this.activatorSig, args);
             if (String.IsNullOrWhiteSpace(timestampRequest_base64 as String))
                 throw new AppException(timestampRequest_base64, propErrorMessage());
             return timestampRequest_base64 as String;
@@ -534,7 +534,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
         }
         private Byte[] propSignatureAndTimeStampWithASiCEnvelope()
         {
-            return this.typeXadesSig.InvokeMember("SignatureAndTimeStampWithASiCEnvelopeBase64", BindingFlags.GetProperty, null, this.activatorSig, null) as Byte[];
+            return this.typeXadesSig.InvokeMember("SignatureAndTimeStampWithASiCEnvelope", BindingFlags.GetProperty, null, this.activatorSig, null) as Byte[];
         }
         private String propSignatureAndTimeStampWithASiCEnvelopeBase64()
         {
