@@ -224,7 +224,7 @@ internal sealed class LogWriter
 /// Byte-size formatting, plus XML helpers for parsing, namespace setup and canonicalization of
 /// signed content.
 /// </summary>
-internal static class SizeFormatter
+internal static partial class SizeFormatter
 {
 	/// <summary>
 	/// Static initializers run in text order, and each unit is the previous one shifted by 10 bits

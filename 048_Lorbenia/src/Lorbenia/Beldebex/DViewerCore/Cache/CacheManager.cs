@@ -1,3 +1,4 @@
+extern alias DSigner;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,6 +7,7 @@ using System.Linq;
 using Lorbenia.Beldebex.DViewerCore;
 using Lorbenia.Beldebex.DViewerCore.Cache.Services;
 using Lorbenia.Beldebex.DViewerCore.Cache.Utility;
+using DSigner::Lorbenia.Beldebex.DSigner.Cache.Utility;
 
 namespace Lorbenia.Beldebex.DViewerCore.Cache
 {

@@ -19,6 +19,8 @@ using Lorbenia.Beldebex.DViewerCore.Utils;
 using Lorbenia.Beldebex.DViewerCore.UIControls.Xades;
 using Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects;
 using Lorbenia.Beldebex.DViewerCore.UIControls.Cades;
+using Lorbenia.Beldebex.AuthorizationInfo.Utils.Cades;
+using Lorbenia.Kep.DSigner.Xades.Plugins.Xml;
 
 namespace Lorbenia.Beldebex.DViewerCore.UIControls
 {

@@ -51,5 +51,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		public void SetUnsignedObjectInfoListCount(int value) { _UnsignedObjectInfoListCount = value; }
 		public List<UnsignedObjectInfo> GetUnsignedObjectInfoList() { return _UnsignedObjectInfoList; }
 		public void SetUnsignedObjectInfoList(List<UnsignedObjectInfo> value) { _UnsignedObjectInfoList = value; }
+
+		// Property names under which ucMain reads the container info.
+		public AsicType Type { get { return _Type; } }
+		public int SignatureFileCount { get { return _SignatureFileCount; } }
+		public List<SignatureInfoAsic> SignatureInfoList { get { return _SignatureInfoList; } }
+		public int UnsignedObjectInfoListCount { get { return _UnsignedObjectInfoListCount; } }
+		public List<UnsignedObjectInfo> UnsignedObjectInfoList { get { return _UnsignedObjectInfoList; } }
 	}
 }

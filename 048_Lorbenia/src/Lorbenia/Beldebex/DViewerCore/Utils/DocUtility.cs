@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
+using Lorbenia.Beldebex.AuthorizationInfo.Utils.Cades;
 
 namespace Lorbenia.Beldebex.DViewerCore.Utils
 {

@@ -11,7 +11,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		public FileLogger(string loggingPath, bool enableLogging, string className)
 		{
 			this.mClassName = className;
-			this.mLogger.tfy(loggingPath, enableLogging);
+			this.mLogger.Initialize(loggingPath, enableLogging);
 		}
 
 		public void Error(string message, Exception e = null)
@@ -19,19 +19,19 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			// Level and "zeps" prefixes are pipe-separated so log lines can be split by field; the
 			// exception text follows on a new line.
 			string s = "ERR|zeps|" + message + (e != null ? Environment.NewLine + "Exception:" + e.ToString() : string.Empty);
-			this.mLogger.tfy(this.mClassName, s);
+			this.mLogger.WriteLog(this.mClassName, s);
 		}
 
 		public void Warn(string message, Exception e = null)
 		{
 			string s = "WAR|zeps|" + message + (e != null ? Environment.NewLine + "Exception:" + e.ToString() : string.Empty);
-			this.mLogger.tfy(this.mClassName, s);
+			this.mLogger.WriteLog(this.mClassName, s);
 		}
 
 		public void Info(string message)
 		{
 			string s = "INF|zeps|" + message;
-			this.mLogger.tfy(this.mClassName, s);
+			this.mLogger.WriteLog(this.mClassName, s);
 		}
 	}
 }

@@ -7,14 +7,14 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		private string mLangCode;
 		private string mFileName;
 		private string mESKEPSignatureValidationUrl;
-		private TimestampService.TsaServer mTsaServer;
+		private Tsa.TsaServer mTsaServer;
 		private ITimestampRequester mTimestampRequester;
 
 		/// <summary>
 		/// The two flags default to true but are always overwritten by this constructor; other
 		/// values are stored as given, nulls included.
 		/// </summary>
-		public Parameters(bool certParm, bool expTree, string langCode, string fileName, string esKEPSignatureValidationUrl, TimestampService.TsaServer tsaServer, ITimestampRequester timestampRequester)
+		public Parameters(bool certParm, bool expTree, string langCode, string fileName, string esKEPSignatureValidationUrl, Tsa.TsaServer tsaServer, ITimestampRequester timestampRequester)
 		{
 			this.mCertificateParams = certParm;
 			this.mExpandTree = expTree;
@@ -23,6 +23,15 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			this.mESKEPSignatureValidationUrl = esKEPSignatureValidationUrl;
 			this.mTsaServer = tsaServer;
 			this.mTimestampRequester = timestampRequester;
+		}
+
+		/// <summary>
+		/// Display settings only (the WinForms viewer): no signature-validation URL, time-stamp
+		/// server or requester.
+		/// </summary>
+		public Parameters(bool certParm, bool expTree, string langCode, string fileName)
+			: this(certParm, expTree, langCode, fileName, null, null, null)
+		{
 		}
 
 		public bool ShowCertificateParms
@@ -45,7 +54,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			get { return this.mFileName; }
 		}
 
-		public TimestampService.TsaServer TsaServer
+		public Tsa.TsaServer TsaServer
 		{
 			get { return this.mTsaServer; }
 		}

@@ -82,5 +82,11 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		public void SetSignatureValue(string value) { this._SignatureValue = value; }
 		public DateTime? GetSigningTime() { return this._SigningDateTime; }
 		public void SetSigningTime(DateTime? value) { this._SigningDateTime = value; }
+
+		/// <summary>
+		/// Path of the signature or time stamp file in the container, and the objects it covers.
+		/// </summary>
+		public string SignaturePathName { get; set; }
+		public List<SignedObjectInfo> SignedObjectInfoList { get; set; }
 	}
 }

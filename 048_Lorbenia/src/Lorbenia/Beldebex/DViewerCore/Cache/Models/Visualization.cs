@@ -1,4 +1,6 @@
+extern alias DSigner;
 using Lorbenia.Beldebex.DViewerCore.Cache.Utility;
+using DSigner::Lorbenia.Beldebex.DSigner.Cache.Utility;
 using Lorbenia.Beldebex.DViewerCore.LorbeniaESService;
 using System;
 

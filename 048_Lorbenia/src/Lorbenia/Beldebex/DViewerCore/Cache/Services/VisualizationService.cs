@@ -1,4 +1,6 @@
+extern alias DSigner;
 using Lorbenia.Beldebex.DViewerCore.Cache.Utility;
+using DSigner::Lorbenia.Beldebex.DSigner.Cache.Utility;
 
 namespace Lorbenia.Beldebex.DViewerCore.Cache.Services
 {

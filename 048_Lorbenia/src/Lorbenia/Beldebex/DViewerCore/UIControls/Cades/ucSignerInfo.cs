@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 using Lorbenia.Beldebex.DViewerCore.UIControls;
 using Lorbenia.Beldebex.DViewerCore.Utils;
-using Lorbenia.Beldebex.DViewerCore.Utils.CAdESParser;
+using static Lorbenia.Beldebex.DViewerCore.Utils.CAdESParser;
 
 namespace Lorbenia.Beldebex.DViewerCore.UIControls.Cades
 {

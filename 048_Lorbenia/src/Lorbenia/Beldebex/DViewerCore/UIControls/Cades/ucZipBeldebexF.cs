@@ -1,4 +1,5 @@
 using Lorbenia.Beldebex.DViewerCore.Utils;
+using Lorbenia.Beldebex.AuthorizationInfo.Utils.Cades;
 
 namespace Lorbenia.Beldebex.DViewerCore.UIControls.Cades
 {

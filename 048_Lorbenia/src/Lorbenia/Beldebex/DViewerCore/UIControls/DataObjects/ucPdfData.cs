@@ -235,7 +235,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
             this.btnOpen = new System.Windows.Forms.Button();
             this.btnSave = new System.Windows.Forms.Button();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.separator1 = new Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects.Separator();
+            this.separator1 = new Lorbenia.Beldebex.DViewerCore.UIControls.Separator();
             this.lblHashValuesInfo = new System.Windows.Forms.Label();
             this.tblLPMain.SuspendLayout();
             this.pnlButtons.SuspendLayout();

@@ -95,7 +95,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                     tblLPMain.RowCount--;
                 }
                 data = doi.ObjectData;
-                lblPdfSizeText.Text = DocUtility.RoundFileSize(data.Length, DocUtility.SizeUnits.kB);
+                lblPdfSizeText.Text = DocUtility.RoundFileSize(data.Length, 1);
             }
             catch (Exception ex)
             {

@@ -11,6 +11,7 @@ using Lorbenia.Beldebex.DViewerCore.Utils;
 
 using System.Xml;
 using BrendanGrant.Helpers.FileAssociation;
+using Lorbenia.Kep.DSigner.Xades.Plugins.Xml;
 using System.Diagnostics;
 
 namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
@@ -75,9 +76,9 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
 
                     XmlDataContainer xdc = new XmlDataContainer();
 
-                    // A non-zero result from Initialize means parsing failed. The exception lands
+                    // A non-zero result from Initialize2 means parsing failed. The exception lands
                     // in the catch below, which disables Save.
-                    if (xdc.Initialize(doc.OuterXml) != 0)
+                    if (xdc.Initialize2(Convert.ToBase64String(Encoding.UTF8.GetBytes(doc.OuterXml))) != 0)
                     {
                         throw new Exception("Unable to parse XmlDataContainer: " + xdc.GetErrorMessage());
                     }

@@ -5,12 +5,10 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 using System.Text;
-using Lorbenia.Beldebex.DViewerCore.Interfaces;
 using Lorbenia.Beldebex.DViewerCore.Utils;
 using Lorbenia.Beldebex.DViewerCore.Forms;
 using Lorbenia.Beldebex.DViewerCore.Properties;
 using System.Diagnostics;
-using Lorbenia.Beldebex.DViewerCore.Signatures;
 using System.Collections.Generic;
 namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
 {
