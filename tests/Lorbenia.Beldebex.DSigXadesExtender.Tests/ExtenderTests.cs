@@ -37,16 +37,18 @@ public class ExtenderTests
         + $@"<ds:DigestMethod Algorithm=""{SignedXml.XmlDsigSHA256Url}""/><ds:DigestValue/></ds:Reference>";
 
     // A XAdES-EPES data envelope (version "1.0", "1.1", "2.0") signed by SignedXml: one object with its
-    // verification data under a Manifest, the Manifest and SignedProperties referenced from SignedInfo.
+    // verification data under a Manifest, the Manifest and SignedProperties referenced from SignedInfo;
+    // v2.0 has no Manifest, SignedInfo references both objects itself (Type Object), as the signing engine makes it.
     static string Envelope(string version, string n)
     {
         string ns = Xzep + version;
+        bool v20 = version == "2.0";
         var doc = new XmlDocument { PreserveWhitespace = true };
         doc.LoadXml($@"<xzep:DataEnvelope xmlns:xzep=""{ns}"" xmlns:ds=""{Ds}"" Id=""env{n}"" URI=""urn:env{n}"" Description=""envelope {n}"">"
             + $@"<ds:Object Id=""obj{n}""><doc xmlns=""urn:test"">document {n}</doc></ds:Object>"
             + $@"<ds:Object Id=""vdo{n}""><PDFVerificationData xmlns=""urn:vdo"" DataTarget=""#obj{n}""><PDFAConformanceLevel>1b</PDFAConformanceLevel></PDFVerificationData></ds:Object>"
             + $@"<ds:Signature Id=""sig{n}""><ds:KeyInfo><ds:X509Data><ds:X509Certificate>{Convert.ToBase64String(Cert)}</ds:X509Certificate></ds:X509Data></ds:KeyInfo>"
-            + $@"<ds:Object><ds:Manifest Id=""man{n}"">{Ref("obj" + n)}{Ref("vdo" + n)}</ds:Manifest></ds:Object>"
+            + (v20 ? "" : $@"<ds:Object><ds:Manifest Id=""man{n}"">{Ref("obj" + n)}{Ref("vdo" + n)}</ds:Manifest></ds:Object>")
             + $@"<ds:Object><ds:SignatureProperties><ds:SignatureProperty Target=""#sig{n}""><xzep:SignatureVersion>{ns}</xzep:SignatureVersion>"
             + "<xzep:ProductInfos><xzep:ProductInfo><xzep:ProductName>Test</xzep:ProductName><xzep:ProductVersion>1</xzep:ProductVersion></xzep:ProductInfo></xzep:ProductInfos>"
             + "</ds:SignatureProperty></ds:SignatureProperties></ds:Object>"
@@ -63,7 +65,7 @@ public class ExtenderTests
         // the Manifest digests first, then SignedInfo over the Manifest and SignedProperties
         foreach (XmlElement r in doc.SelectNodes("//ds:Manifest/ds:Reference", ns2))
             r["DigestValue", Ds].InnerText = Convert.ToBase64String(Sign(sig, r.GetAttribute("URI")).SignedInfo.References.Cast<Reference>().First().DigestValue);
-        SignedXml sx = Sign(sig, "#man" + n, "#sp" + n);
+        SignedXml sx = v20 ? Sign(sig, "#obj" + n, "#vdo" + n, "#sp" + n) : Sign(sig, "#man" + n, "#sp" + n);
         var sv = doc.CreateElement("ds", "SignatureValue", Ds);
         sv.InnerText = Convert.ToBase64String(sx.SignatureValue);
         sig.PrependChild(sv);
@@ -77,7 +79,9 @@ public class ExtenderTests
         sx.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA256Url;
         foreach (string uri in uris)
         {
-            var r = new Reference(uri) { DigestMethod = SignedXml.XmlDsigSHA256Url, Id = uri.StartsWith("#man") ? "ref" + uri.Substring(4) : null };
+            var r = new Reference(uri) { DigestMethod = SignedXml.XmlDsigSHA256Url, Id = uri.StartsWith("#man") || uri.StartsWith("#obj") ? "ref" + uri.Substring(4) : null };
+            if (uri.StartsWith("#obj") || uri.StartsWith("#vdo"))
+                r.Type = "http://www.w3.org/2000/09/xmldsig#Object";
             r.AddTransform(new XmlDsigC14NTransform());
             sx.AddReference(r);
         }

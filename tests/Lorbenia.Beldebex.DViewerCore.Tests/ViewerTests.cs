@@ -97,18 +97,18 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             Assert.Empty(boxes);
         }
 
-        /// <summary>A data-signatures container (052's Extender, v1.1) and a message container holding the envelope.</summary>
+        /// <summary>A data-signatures container (052's Extender, v2.0) and a message container holding the envelope.</summary>
         [Theory]
         [InlineData("datasignatures")]
         [InlineData("messagecontainer")]
         public void ContainersShowTheEnvelopesTheyHold(string kind)
         {
-            string xades = SignXades(kind == "datasignatures");
+            string xades = SignXades();
             string doc;
             if (kind == "datasignatures")
             {
                 var ext = new Lorbenia.Beldebex.DSigXadesExtender.Extender();
-                Assert.Equal(0, ext.CreateNewDataSignatures(xades, "urn:ds", "ds1", "signatures", "1.1"));
+                Assert.Equal(0, ext.CreateNewDataSignatures(xades, "urn:ds", "ds1", "signatures", "2.0"));
                 doc = ext.DataSignatures;
             }
             else
@@ -250,17 +250,14 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             return null;
         }
 
-        private static string SignXades(bool v11 = false)
+        private static string SignXades()
         {
             var xades = new XadesSignature();
             xades.SetSigner(new KeySigner());
             xades.AddXmlObject("Form", "Formulár", Xml, Xsd, "urn:test:doc", "http://test/doc.xsd", Xsl, "http://test/doc.xsl");
             xades.AddTxtObject("Text", "Text", "Hello text", "http://test/txt");
             xades.AddPdfObject("Pdf", "Zmluva", Convert.ToBase64String(Pdf()), null, "http://test/pdf", Lorbenia.Kep.DSigner.Pdf.RequiredConformanceLevel.e_None, false);
-            if (v11)
-                xades.Sign11("Sig1", null, PolicyId, Certificate, "Env1", "http://test/env", "Envelope");
-            else
-                xades.Sign20("Sig1", null, PolicyId, Certificate, "Env1", "http://test/env", "Envelope");
+            xades.Sign20("Sig1", null, PolicyId, Certificate, "Env1", "http://test/env", "Envelope");
             xades.CreateXAdESBeldebexT(TimeStamp(xades.GetSignatureTimeStampRequest(null, null)), Tsa.Certificate.GetEncoded());
             return xades.GetSignedXmlWithEnvelopeAndTimeStamp();
         }

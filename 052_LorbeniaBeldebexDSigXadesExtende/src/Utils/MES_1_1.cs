@@ -26,6 +26,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
         protected const String xzep10 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.0";
         protected const String xzep11 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v1.1";
+        protected const String xzep20 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v2.0";
 
         // data signatures namespace (v1.1 here, v2.0 in MES_2_0) and the xades_beldebex versions it takes
         private readonly String xzepds;
@@ -404,7 +405,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                 // This runs before the unreferenced check because it is what marks data objects as
                 // referenced; every root Object must be reached through some signature's Manifest
-                // reference, or the result is UnreferencedDataObjectFound even when each envelope
+                // reference (v2.0: SignedInfo reference), or the result is UnreferencedDataObjectFound even when each envelope
                 // was built.
                 result = createXAdESDocuments(outDataEnvelope);
 
@@ -541,8 +542,10 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
                 {
 
 
-                    // find links to related data objects 
-                    foreach (XmlNode refNode in xmlDoc.SelectNodes("/ds:Signature/ds:Object/ds:Manifest/ds:Reference", nameSpaceManager))
+                    // find links to related data objects: a v2.0 signature references them from SignedInfo
+                    // (Type Object), older ones through their Manifests
+                    String refPath = nsVersion.Equals(xzep20) ? "/ds:Signature/ds:SignedInfo/ds:Reference[@Type='" + ds + "Object']" : "/ds:Signature/ds:Object/ds:Manifest/ds:Reference";
+                    foreach (XmlNode refNode in xmlDoc.SelectNodes(refPath, nameSpaceManager))
                     {
                         // remove '#' prefix from id name
                         string refId = refNode.Attributes["URI"].Value.Substring(1);

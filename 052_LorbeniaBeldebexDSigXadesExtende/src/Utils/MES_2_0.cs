@@ -8,8 +8,6 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
     /// </summary>
     class MES_2_0 : MES_1_1
     {
-        private const String xzep20 = "http://www.lorbenia.sk/ep/signature_formats/xades_beldebex/v2.0";
-
         public MES_2_0()
             : base("http://www.lorbenia.sk/ep/signature_formats/xades_beldebex_data_signatures/v2.0", xzep10, xzep11, xzep20)
         {
