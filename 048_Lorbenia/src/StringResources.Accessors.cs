@@ -28,3 +28,18 @@ internal static partial class StringResources
 		return string.Empty;
 	}
 }
+
+// The hidden-string table of the WPF detail views (ViewerControls): its strings are not part of
+// this code base either, so each accessor only compiles and gives an empty string.
+internal static class StringTable
+{
+	internal static string frz(int id)
+	{
+		return string.Empty;
+	}
+
+	internal static string Get(int id)
+	{
+		return string.Empty;
+	}
+}

@@ -15,13 +15,19 @@ namespace pdftron.PDF
         {
             e_fit_page,
             e_fit_width,
-            e_zoom
+            e_zoom,
+            // the names the DViewerCore viewer uses
+            FitPage = e_fit_page,
+            FitWidth = e_fit_width,
+            Zoom = e_zoom
         }
 
         public enum PagePresentationMode
         {
             e_single_page,
-            e_single_continuous
+            e_single_continuous,
+            SinglePage = e_single_page,
+            SingleContinuous = e_single_continuous
         }
 
         public delegate void CurrentPageNumberChangedHandler(PDFViewWPF viewer, int oldPageNumber, int newPageNumber);
@@ -66,6 +72,11 @@ namespace pdftron.PDF
         public int GetCurrentPage()
         {
             return currentPage;
+        }
+
+        public int CurrentPageNumber
+        {
+            get { return currentPage; }
         }
 
         /// <summary>Goes to the page, counted from 1; a page outside the document is refused.</summary>

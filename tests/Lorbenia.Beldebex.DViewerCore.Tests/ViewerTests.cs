@@ -160,6 +160,60 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             Assert.Empty(Find<TreeView>(uc).Nodes);
         }
 
+        /// <summary>A signed document read the way the WPF viewer reads it (HomePageViewModel.ProcessFileData): its kind, the
+        /// objects the signature covers, the signer's certificate and the signature time stamp.</summary>
+        [Theory]
+        [InlineData("xades")]
+        [InlineData("asic")]
+        [InlineData("cades")]
+        public void SignedDocumentIsReadForTheWpfViewer(string kind)
+        {
+            var info = new AuthorizationInfo.AuthorizationInfo();
+            string data = kind == "xades" ? SignXades() : Convert.ToBase64String(kind == "asic" ? SignAsic() : SignCades());
+            Assert.True(info.Initialize(data, null, "signed") == 0, info.GetErrorMessage());
+            Assert.Equal(kind == "xades" ? AuthorizationInfo.DocumentType.E_DataEnvelope : kind == "asic" ? AuthorizationInfo.DocumentType.E_Signature : AuthorizationInfo.DocumentType.E_Cades,
+                info.GetDocumentStructureInfo().GetDocType());
+
+            AuthorizationInfo.Authorization signature = info.GetAuthorizationInfo().Single();
+            Assert.Equal(Certificate, signature.GetSignatureCertificate().GetCertificateData());
+            Assert.True(Math.Abs((DateTime.UtcNow - signature.GetAuthorizationTime()).TotalMinutes) < 5);
+            Assert.Equal(kind == "xades" ? 3 : kind == "asic" ? 2 : 1, info.GetAuthorizedObjectInfo().Count);
+            Assert.Empty(info.GetUnauthorizedObjectInfo());
+            Assert.All(info.GetAuthorizedObjectInfo(), o => Assert.Same(signature, info.GetAuthorizationInfoByAuthorizedObject(o).Single()));
+            if (kind != "cades")
+            {
+                var stamp = signature.GetTimeStamps().Single(t => t.GetTsType() == AuthorizationInfo.TimeStampInfo.TimeStampType.TimeStampToken);
+                Assert.True(Math.Abs((DateTime.UtcNow - stamp.GetTimeStampDateTimeUtc()).TotalMinutes) < 5);
+                // the form's data with the description the signature gives it (in the container an XML data container, kept as text)
+                var form = info.GetAuthorizedObjectInfo().Single(o => o.GetDescription() == "Formulár");
+                Assert.Contains("Ahoj", form.GetByteData() == null ? form.GetXdcData() : Encoding.UTF8.GetString(form.GetByteData()));
+            }
+        }
+
+        /// <summary>Data that is no signed document is refused with a reason.</summary>
+        [Fact]
+        public void UnsupportedDocumentIsRefusedForTheWpfViewer()
+        {
+            var info = new AuthorizationInfo.AuthorizationInfo();
+            Assert.NotEqual(0, info.Initialize("AAECAwQFBgc=", null, null));
+            Assert.Equal(AuthorizationInfo.DocumentType.E_UnsupportedType, info.GetDocumentStructureInfo().GetDocType());
+            Assert.NotEmpty(info.GetErrorMessage());
+        }
+
+        /// <summary>The WPF viewer's language as DViewerAX (042) and HomePage set it: a known code loads its texts, an unknown one
+        /// falls back to Slovak.</summary>
+        [Fact]
+        public void WpfViewerTextsFollowTheLanguage()
+        {
+            Localizer.SupportedLanguages language;
+            Assert.True(Localizer.TryParseLanguage("en", out language));
+            Localizer.LoadTranslations(language);
+            Assert.Equal(new[] { "Yes", "en-US" }, new[] { Localizer.GetResource("YesButton"), Localizer.GetLanguageLabel() });
+            Assert.False(Localizer.TryParseLanguage("xx", out language));
+            Localizer.LoadTranslations(language);
+            Assert.Equal(new[] { "Áno", "sk-SK" }, new[] { Localizer.GetResource("YesButton"), Localizer.GetLanguageLabel() });
+        }
+
         /// <summary>The cache the viewers keep their window sizes and the next visualization update in; deleting it forgets both.</summary>
         [Fact]
         public void CacheKeepsWindowSizesAndNextUpdateUntilDeleted()
@@ -281,6 +335,21 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             bp.Sign("Sig1", null, null, Certificate);
             bp.CreateXAdESBeldebexBpT(TimeStamp(bp.GetSignatureTimeStampRequest(null, null)), Tsa.Certificate.GetEncoded());
             return bp.GetSignatureAndTimeStampWithASiCEnvelope();
+        }
+
+        /// <summary>CMS signed data over a text, with the signing time.</summary>
+        private static byte[] SignCades()
+        {
+            var gen = new Org.BouncyCastle.Cms.CmsSignedDataGenerator();
+            var certificate = new X509CertificateParser().ReadCertificate(Certificate);
+            var signedAttributes = new Org.BouncyCastle.Asn1.Cms.AttributeTable(new Dictionary<Org.BouncyCastle.Asn1.DerObjectIdentifier, object>
+            {
+                { Org.BouncyCastle.Asn1.Cms.CmsAttributes.SigningTime, new Org.BouncyCastle.Asn1.Cms.Attribute(Org.BouncyCastle.Asn1.Cms.CmsAttributes.SigningTime,
+                    new Org.BouncyCastle.Asn1.DerSet(new Org.BouncyCastle.Asn1.Cms.Time(DateTime.UtcNow))) }
+            });
+            gen.AddSigner(Keys.Private, certificate, Org.BouncyCastle.Cms.CmsSignedGenerator.DigestSha256, signedAttributes, null);
+            gen.AddCertificates(Org.BouncyCastle.Utilities.Collections.CollectionUtilities.CreateStore(new[] { certificate }));
+            return gen.Generate(new Org.BouncyCastle.Cms.CmsProcessableByteArray(Encoding.UTF8.GetBytes("Hello text")), true).GetEncoded();
         }
 
         private static byte[] TimeStamp(byte[] request)

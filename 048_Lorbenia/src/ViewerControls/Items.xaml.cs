@@ -9,6 +9,7 @@ using System.Xml;
 using Lorbenia.Beldebex.AuthorizationInfo;
 using Lorbenia.Beldebex.DViewerCore;
 using Lorbenia.Beldebex.DViewerCore.Utils;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools;
 using IDataObject = Lorbenia.Beldebex.AuthorizationInfo.IDataObject;
 using VisualizerTools = Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools;
 using VisualizationResult = Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools.VisualizationResult;

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using Lorbenia.Beldebex.AuthorizationInfo;
 using Lorbenia.Beldebex.DViewerCore;
 using Lorbenia.Beldebex.DViewerCore.Utils;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools;
 
 namespace ViewerControls
 {

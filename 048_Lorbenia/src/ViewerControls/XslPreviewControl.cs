@@ -2,6 +2,7 @@ namespace ViewerControls
 {
     using Lorbenia.Beldebex.DViewerCore;
     using Lorbenia.Beldebex.DViewerCore.Utils;
+    using Tools = Lorbenia.Beldebex.DViewerCore.Tools;
     using Microsoft.Web.WebView2.Core;
     using System;
     using System.IO;

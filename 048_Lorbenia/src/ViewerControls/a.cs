@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Lorbenia.Beldebex.DViewerCore;
 using Lorbenia.Beldebex.DViewerCore.Utils;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools;
 
 namespace ViewerControls
 {

@@ -16,53 +16,8 @@ namespace ViewerControls {
     /// <summary>
     /// DataObjectView
     /// </summary>
-    internal sealed class DataObjectView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, IDocumentView {
+    internal sealed partial class DataObjectView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, IDocumentView {
         
-        #pragma warning disable 1591
-        
-        internal System.Windows.Controls.ColumnDefinition LabelColumn;
-        
-        internal System.Windows.Controls.ColumnDefinition ValueColumn;
-        
-        internal System.Windows.Controls.TextBlock TitleText;
-        
-        internal System.Windows.Controls.TextBlock ObjectIdText;
-        
-        internal System.Windows.Controls.TextBlock IdentifierLabel;
-        
-        internal System.Windows.Controls.TextBlock IdentifierText;
-        
-        internal System.Windows.Controls.TextBlock DescriptionLabel;
-        
-        internal System.Windows.Controls.TextBlock DescriptionText;
-        
-        internal System.Windows.Controls.TextBlock DetailLabel;
-        
-        internal System.Windows.Controls.TextBlock MimeTypeText;
-        
-        internal System.Windows.Controls.TextBlock DigestMethodLabel;
-        
-        internal System.Windows.Controls.TextBlock DigestMethodText;
-        
-        internal System.Windows.Controls.TextBlock DigestValueLabel;
-        
-        internal System.Windows.Controls.TextBlock DigestValueText;
-        
-        internal System.Windows.Controls.TextBlock MimeLabel;
-        
-        internal System.Windows.Controls.TextBlock SizeText;
-        
-        internal System.Windows.Controls.Grid ContentGrid;
-        
-        internal System.Windows.Controls.Image IconImage;
-        
-        internal System.Windows.Controls.TextBlock NoteText;
-        
-        internal System.Windows.Controls.Button SaveButton;
-        
-        internal System.Windows.Controls.Button OpenButton;
-        
-        #pragma warning restore 1591
 
         private byte[] data;
 
@@ -76,7 +31,6 @@ namespace ViewerControls {
 
         private bool isAuthorized, isSecondary, allowOpen;
         
-        private bool contentLoaded;
         
         internal DataObjectView(Lorbenia.Beldebex.AuthorizationInfo.IDataObject dataObject, bool isSecondary, bool allowOpen, string contentType, string sourceTag) {
             InitializeComponent();
@@ -165,98 +119,6 @@ namespace ViewerControls {
             this.NoteText.Text = Localizer.upb("MQEjfzVa4pd8PpsJO9BVVw==");
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (contentLoaded) {
-                return;
-            }
-            contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Lorbenia.Beldebex.DViewerCore;component/x2a2.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId) {
-            case 1:
-                ((DataObjectView)(target)).Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
-                break;
-            case 2:
-                this.LabelColumn = ((System.Windows.Controls.ColumnDefinition)(target));
-                break;
-            case 3:
-                this.ValueColumn = ((System.Windows.Controls.ColumnDefinition)(target));
-                break;
-            case 4:
-                this.TitleText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 5:
-                this.ObjectIdText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 6:
-                this.IdentifierLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 7:
-                this.IdentifierText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 8:
-                this.DescriptionLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 9:
-                this.DescriptionText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 10:
-                this.DetailLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 11:
-                this.MimeTypeText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 12:
-                this.DigestMethodLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 13:
-                this.DigestMethodText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 14:
-                this.DigestValueLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 15:
-                this.DigestValueText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 16:
-                this.MimeLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 17:
-                this.SizeText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 18:
-                this.ContentGrid = ((System.Windows.Controls.Grid)(target));
-                break;
-            case 19:
-                this.IconImage = ((System.Windows.Controls.Image)(target));
-                break;
-            case 20:
-                this.NoteText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 21:
-                this.SaveButton = ((System.Windows.Controls.Button)(target));
-                this.SaveButton.Click += new System.Windows.RoutedEventHandler(this.OnSaveClicked);
-                break;
-            case 22:
-                this.OpenButton = ((System.Windows.Controls.Button)(target));
-                this.OpenButton.Click += new System.Windows.RoutedEventHandler(this.OnOpenClicked);
-                break;
-            default:
-                contentLoaded = true;
-                break;
-            }
-        }
     }
 }
 

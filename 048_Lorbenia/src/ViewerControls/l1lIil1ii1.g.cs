@@ -21,45 +21,13 @@ namespace ViewerControls {
     /// <summary>
     /// MessageWindow
     /// </summary>
-    internal sealed class MessageWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
+    internal sealed partial class MessageWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
-        #pragma warning disable 1591
-        
-        internal System.Windows.Controls.Image IconImage;
-        
-        internal System.Windows.Controls.RowDefinition HeadingRow;
-        
-        internal System.Windows.Controls.RowDefinition SpacerRow;
-        
-        internal System.Windows.Controls.RowDefinition DetailRow;
-        
-        internal System.Windows.Controls.TextBlock HeadingText;
-        
-        internal System.Windows.Controls.TextBlock DetailText;
-        
-        internal System.Windows.Controls.Grid BodyGrid;
-        
-        internal System.Windows.Documents.Hyperlink ToggleLink;
-        
-        internal System.Windows.Controls.TextBlock ToggleLabel;
-        
-        internal System.Windows.Controls.Image ToggleArrow;
-        
-        internal System.Windows.Controls.Grid DetailsGrid;
-        
-        internal System.Windows.Controls.TextBox BodyTextBox;
-        
-        internal System.Windows.Controls.Button CopyButton;
-        
-        internal System.Windows.Controls.Button CloseButton;
-        
-        #pragma warning restore 1591
 
         private string headingText, detailText, bodyText;
 
         private bool detailsVisible = false, copied = false;
         
-        private bool contentLoaded;
         
         public MessageWindow(Lorbenia.Beldebex.DViewerCore.Utils.MessageType type) {
             InitializeComponent();
@@ -179,78 +147,6 @@ namespace ViewerControls {
                 copied = true;
             } catch {
                 copied = false;
-            }
-        }
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (contentLoaded) {
-                return;
-            }
-            contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Lorbenia.Beldebex.DViewerCore;component/l1lil1ii1.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId) {
-            case 1:
-                ((MessageWindow)(target)).Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
-                ((MessageWindow)(target)).Activated += new System.EventHandler(this.OnActivated);
-                break;
-            case 2:
-                this.IconImage = ((System.Windows.Controls.Image)(target));
-                break;
-            case 3:
-                this.HeadingRow = ((System.Windows.Controls.RowDefinition)(target));
-                break;
-            case 4:
-                this.SpacerRow = ((System.Windows.Controls.RowDefinition)(target));
-                break;
-            case 5:
-                this.DetailRow = ((System.Windows.Controls.RowDefinition)(target));
-                break;
-            case 6:
-                this.HeadingText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 7:
-                this.DetailText = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 8:
-                this.BodyGrid = ((System.Windows.Controls.Grid)(target));
-                break;
-            case 9:
-                this.ToggleLink = ((System.Windows.Documents.Hyperlink)(target));
-                this.ToggleLink.Click += new System.Windows.RoutedEventHandler(this.OnToggleClicked);
-                break;
-            case 10:
-                this.ToggleLabel = ((System.Windows.Controls.TextBlock)(target));
-                break;
-            case 11:
-                this.ToggleArrow = ((System.Windows.Controls.Image)(target));
-                break;
-            case 12:
-                this.DetailsGrid = ((System.Windows.Controls.Grid)(target));
-                break;
-            case 13:
-                this.BodyTextBox = ((System.Windows.Controls.TextBox)(target));
-                break;
-            case 14:
-                this.CopyButton = ((System.Windows.Controls.Button)(target));
-                this.CopyButton.Click += new System.Windows.RoutedEventHandler(this.OnCopyClicked);
-                break;
-            case 15:
-                this.CloseButton = ((System.Windows.Controls.Button)(target));
-                break;
-            default:
-                contentLoaded = true;
-                break;
             }
         }
     }

@@ -15,21 +15,11 @@ namespace ViewerControls {
     /// <summary>
     /// XmlTransformView
     /// </summary>
-    internal sealed class XmlTransformView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+    internal sealed partial class XmlTransformView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
         
-        #pragma warning disable 1591
-        
-        internal System.Windows.Controls.Grid RootGrid;
-        
-        internal System.Windows.Controls.Button WrapToggleButton;
-        
-        internal System.Windows.Controls.TextBox XmlTextBox;
-        
-        #pragma warning restore 1591
 
         private string errorMessage = string.Empty;
 
-        private bool contentLoaded;
         
         public XmlTransformView() {
             InitializeComponent();
@@ -137,40 +127,6 @@ namespace ViewerControls {
             this.WrapToggleButton.Content = Localizer.upb("VjB3RoSOFVeWzftYMbrrzg==");
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (contentLoaded) {
-                return;
-            }
-            contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Lorbenia.Beldebex.DViewerCore;component/llil1l1li1il1il.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId) {
-            case 1:
-                this.RootGrid = ((System.Windows.Controls.Grid)(target));
-                break;
-            case 2:
-                this.WrapToggleButton = ((System.Windows.Controls.Button)(target));
-                this.WrapToggleButton.Click += new System.Windows.RoutedEventHandler(this.OnWrapToggleClicked);
-                break;
-            case 3:
-                this.XmlTextBox = ((System.Windows.Controls.TextBox)(target));
-                break;
-            default:
-                contentLoaded = true;
-                break;
-            }
-        }
     }
 }
 

@@ -13,21 +13,13 @@ namespace ViewerControls {
     /// <summary>
     /// TextContentView
     /// </summary>
-    internal sealed class TextContentView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, IDocumentView {
+    internal sealed partial class TextContentView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, IDocumentView {
         
-        #pragma warning disable 1591
-        
-        internal System.Windows.Controls.TextBox ContentTextBox;
-        
-        internal System.Windows.Controls.Button CheckButton;
-        
-        #pragma warning restore 1591
 
         private byte[] data;
 
         private string contentTag = string.Empty;
         
-        private bool contentLoaded;
         
         public TextContentView(byte[] data, string tag) {
             InitializeComponent();
@@ -57,37 +49,6 @@ namespace ViewerControls {
             this.CheckButton.Content = Localizer.upb("enZFMt+Mwu+X3Y47Kzx21w==");
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (contentLoaded) {
-                return;
-            }
-            contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Lorbenia.Beldebex.DViewerCore;component/l1l1i1iIlIi.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId) {
-            case 1:
-                this.ContentTextBox = ((System.Windows.Controls.TextBox)(target));
-                break;
-            case 2:
-                this.CheckButton = ((System.Windows.Controls.Button)(target));
-                this.CheckButton.Click += new System.Windows.RoutedEventHandler(this.OnCheckClicked);
-                break;
-            default:
-                contentLoaded = true;
-                break;
-            }
-        }
     }
 }
 

@@ -49,6 +49,27 @@ namespace pdftron.PDF
         public PDFDoc(string filepath)
             : this(File.ReadAllBytes(filepath), (int)new FileInfo(filepath).Length)
         {
+            fileName = filepath;
+        }
+
+        private string fileName = string.Empty;
+        private readonly object readLock = new object();
+
+        /// <summary>The path the document was opened from; empty for a document from memory.</summary>
+        public string GetFileName()
+        {
+            return fileName;
+        }
+
+        /// <summary>Takes the document's lock for reading (held by one thread at a time here).</summary>
+        public void LockRead()
+        {
+            System.Threading.Monitor.Enter(readLock);
+        }
+
+        public void UnlockRead()
+        {
+            System.Threading.Monitor.Exit(readLock);
         }
 
         private bool open(string password)

@@ -119,5 +119,13 @@ namespace Lorbenia.Beldebex.AuthorizationInfo.Utils.Cades
         public string FileName { get; }
 
         public byte[] FileData { get; }
+
+        /// <summary>
+        /// The part as a data object of the signed message it came from.
+        /// </summary>
+        public AuthorizedObject ToAuthorizedObject()
+        {
+            return new AuthorizedObject { ByteData = FileData, ObjectId = FileName, MimeType = ContentType };
+        }
     }
 }

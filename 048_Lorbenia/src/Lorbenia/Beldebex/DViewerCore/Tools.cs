@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows;
-using Lorbenia.Beldebex.DViewerCore.Networking;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;

@@ -56,6 +56,23 @@ namespace Lorbenia.Beldebex.DViewerCore.Licensing {
             }
         }
 
+        /// <summary>
+        /// Shows the licence status: the domains the licence whitelists.
+        /// </summary>
+        public static void ShowLicenseStatus(Window owner) {
+            List<string> urls = GetLicencedUrls();
+            string text = urls == null || urls.Count == 0 ? Localizer.upb("No licensed domains.") : string.Join(Environment.NewLine, urls);
+            DViewerCore.Tools.ShowMessage(owner, Localizer.upb("Licence"), text, Utils.MessageType.Info);
+        }
+
+        /// <summary>
+        /// The whitelist is part of the library (an embedded resource), so a key entered at run
+        /// time cannot extend it: the activation is refused.
+        /// </summary>
+        public static void ActivateLicense(Window owner, string licenseKey) {
+            DViewerCore.Tools.ShowMessage(owner, Localizer.upb("The licence could not be activated."), Utils.MessageType.Error);
+        }
+
         private static List<string> GetDViewerWhiteListXml(string dViewerWhiteList) {
             try {
                 List<string> retVal = new List<string>();

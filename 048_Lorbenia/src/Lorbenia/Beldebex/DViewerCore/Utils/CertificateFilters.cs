@@ -4,6 +4,8 @@ using System.Xml;
 using System.Text;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using Asn1Sequence = Lorbenia.Beldebex.DViewerCore.Asn1SequenceValue;
+using Asn1ObjectIdentifier = Lorbenia.Beldebex.BCCrypto.Asn1.DerObjectIdentifier;
 
 namespace Lorbenia.Beldebex.DViewerCore.Utils
 {

@@ -14,14 +14,14 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		/// The two flags default to true but are always overwritten by this constructor; other
 		/// values are stored as given, nulls included.
 		/// </summary>
-		public Parameters(bool certParm, bool expTree, string langCode, string fileName, string esKEPSignatureValidationUrl, Tsa.TsaServer tsaServer, ITimestampRequester timestampRequester)
+		public Parameters(bool showFileInfo, bool showSignatureInfo, string behavior, string filename, string esKepSchUrl, Tsa.TsaServer defaultTSA, ITimestampRequester timestampRequester)
 		{
-			this.mCertificateParams = certParm;
-			this.mExpandTree = expTree;
-			this.mLangCode = langCode;
-			this.mFileName = fileName;
-			this.mESKEPSignatureValidationUrl = esKEPSignatureValidationUrl;
-			this.mTsaServer = tsaServer;
+			this.mCertificateParams = showFileInfo;
+			this.mExpandTree = showSignatureInfo;
+			this.mLangCode = behavior;
+			this.mFileName = filename;
+			this.mESKEPSignatureValidationUrl = esKepSchUrl;
+			this.mTsaServer = defaultTSA;
 			this.mTimestampRequester = timestampRequester;
 		}
 

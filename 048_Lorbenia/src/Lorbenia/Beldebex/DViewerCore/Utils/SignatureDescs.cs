@@ -26,6 +26,16 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
     {
         public string ProductName { get; set; }
         public string ProductVersion { get; set; }
+
+        public string GetProductName()
+        {
+            return ProductName;
+        }
+
+        public string GetProductVersion()
+        {
+            return ProductVersion;
+        }
     }
 
     /// <summary>

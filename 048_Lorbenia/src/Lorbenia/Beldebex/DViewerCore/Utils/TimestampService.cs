@@ -4,6 +4,25 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using Lorbenia.Commons.Cryptography;
+// renamed BouncyCastle types: the names this file uses for them
+using TimeStampRequestBuilder = Lorbenia.Beldebex.BCCrypto.Tsp.TimeStampRequestGenerator;
+using TimeStampResponseInfo = Lorbenia.Beldebex.BCCrypto.Tsp.TimeStampResponse;
+using LicenseRecord = Lorbenia.Beldebex.BCCrypto.Tsp.TimeStampToken;
+using SignerInfo = Lorbenia.Beldebex.BCCrypto.Cms.SignerInformation;
+using SignerInfoCollection = Lorbenia.Beldebex.BCCrypto.Cms.SignerInformationStore;
+using ByteArrayStream = Lorbenia.Beldebex.BCCrypto.Cms.CmsSignedData;
+using SignerData = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.SignerInfo;
+using SignedAttribute = Lorbenia.Beldebex.BCCrypto.Asn1.Cms.Attribute;
+using AttributeContainer = Lorbenia.Beldebex.BCCrypto.Asn1.Asn1Set;
+using AttributeSet = Lorbenia.Beldebex.BCCrypto.Asn1.DerSet;
+using DerSequence = Lorbenia.Beldebex.BCCrypto.Asn1.DerSequence;
+using Asn1Node = Lorbenia.Beldebex.BCCrypto.Asn1.Asn1Encodable;
+using Asn1ObjectIdentifier = Lorbenia.Beldebex.BCCrypto.Asn1.DerObjectIdentifier;
+using SigningCertificateV1 = Lorbenia.Beldebex.BCCrypto.Asn1.Ess.SigningCertificate;
+using SigningCertificateV2 = Lorbenia.Beldebex.BCCrypto.Asn1.Ess.SigningCertificateV2;
+using CipherTransform = Lorbenia.Beldebex.BCCrypto.Crypto.IDigest;
+using DigestOids = Lorbenia.Beldebex.BCCrypto.Asn1.Oiw.OiwObjectIdentifiers;
+using OidCatalog = Lorbenia.Beldebex.BCCrypto.Asn1.Nist.NistObjectIdentifiers;
 
 namespace Lorbenia.Beldebex.DViewerCore.Utils
 {
@@ -114,7 +133,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
         /// <summary>
         /// Metoda, která získá časové razítko od TSA serveru
         /// </summary>
-        internal static byte[] RequestTimestamp(ITimestampRequester trq, byte[] octets, TsaServer tsa)
+        internal static byte[] RequestTimestamp(ITimestampRequester trq, byte[] octets, Tsa.TsaServer tsa)
         {
             //Nastaveni
             byte[] tsrespdata = null;
@@ -140,17 +159,17 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
             //Autentizace
             switch (tsa.TsaAuthType)
             {
-                case TsaServer.AuthType.No:
+                case Tsa.TsaServer.AuthType.WithoutAuth:
                     // An AuthType value outside the three cases leaves the response null, which is
                     // reported as an error below.
                     tsrespdata = trq.GetTimestamp(tsatrq, null, null, null, tsa.TsaAuthNoUri);
                     break;
-                case TsaServer.AuthType.Basic:
+                case Tsa.TsaServer.AuthType.AuthWithPass:
                     // The stored password is decrypted only at this point, so the plain value
                     // exists only for the duration of the call.
                     tsrespdata = trq.GetTimestamp(tsatrq, null, tsa.TsaAuthBasicUserName, Aes.Decrypt(tsa.TsaAuthBasicPassword), tsa.TsaAuthBasicUri);
                     break;
-                case TsaServer.AuthType.Cert:
+                case Tsa.TsaServer.AuthType.AuthWithCert:
                     // Certificate auth uses the shorter overload: a crypto resource locator in
                     // place of a user name and password.
                     tsrespdata = trq.GetTimestamp(tsatrq, tsa.TsaAuthCertCryptoResourceLocator, tsa.TsaAuthCertUri);
@@ -172,7 +191,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
         /// <summary>
         /// Metoda, která ověřuje platnost časového razítka vzhledem k signovanému podkladu
         /// </summary>
-        public static void ValidateTimeStampToken(byte[] tsToken, byte[] octets, TsaServer tsa)
+        public static void ValidateTimeStampToken(byte[] tsToken, byte[] octets, Tsa.TsaServer tsa)
         {
             //Vytvoreni objektu casoveho razitka
             LicenseRecord timeStampToken = new LicenseRecord(AsnStreamFactory.Parse(tsToken));
@@ -326,8 +345,8 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                 signerData = actSigner.GetSignerData();
                 // The signed attributes and encrypted digest are copied unchanged, so the existing
                 // signature still verifies. Only the unsigned part differs.
-                AttributeContainer newUnsignedAttributes = new AttributeSet(new DerSequence(ents.ToArray()), false);
-                signInfosList.Add(new SignerInfo(new SignerData(signerData.GetSignerId(), signerData.GetDigestAlgorithm(), signerData.GetSignedAttributes(), signerData.GetDigestEncryptionAlgorithm(), signerData.GetEncryptedDigest(), newUnsignedAttributes), actSigner.GetContentType(), psSignedData.GetCertificates(), (byte[])null));
+                AttributeContainer newUnsignedAttributes = new AttributeSet(ents.ToArray());
+                signInfosList.Add(SignerInfo.ReplaceUnsignedAttributes(actSigner, new Lorbenia.Beldebex.BCCrypto.Asn1.Cms.AttributeTable(newUnsignedAttributes)));
             }
 
             psSignedData = ByteArrayStream.ReplaceSigners(psSignedData, new SignerInfoCollection(signInfosList));

@@ -17,9 +17,10 @@ using Lorbenia.Commons.Localization;
 using Lorbenia.Beldebex.DViewerCore.Utils;
 using Lorbenia.Beldebex.DViewerCore.WPF.Models;
 using Lorbenia.Beldebex.DViewerCore.WPF.ViewModels;
-using Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools;
+using static Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools;
 using Microsoft.Win32;
 using ViewerControls;
+using LanguageReader = Lorbenia.Commons.Localization.LanguageReader;
 
 namespace Lorbenia.Beldebex.DViewerCore.WPF
 {

@@ -18,7 +18,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.Models
     private bool hasDataFromLocalDrive;
     private List<SignedObjectItem> signedObjects;
     private List<MenuItem> tabControlMenuItems;  //not in MVVM style
-    private AuthorizationInfo authInfoInstance;
+    private AuthorizationInfo.AuthorizationInfo authInfoInstance;
 
     public FileItem()
     {
@@ -82,7 +82,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.Models
       set { data = value; }
     }
 
-    public AuthorizationInfo AuthInfoInstance
+    public AuthorizationInfo.AuthorizationInfo AuthInfoInstance
     {
       get { return authInfoInstance; }
       set { authInfoInstance = value; }

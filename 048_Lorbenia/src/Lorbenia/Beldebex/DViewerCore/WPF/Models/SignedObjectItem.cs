@@ -1,10 +1,11 @@
 using Lorbenia.Beldebex.AuthorizationInfo;
-using Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools;
+using static Lorbenia.Beldebex.DViewerCore.WPF.Visualizers.Tools;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using IDataObject = Lorbenia.Beldebex.AuthorizationInfo.IDataObject;
 
 namespace Lorbenia.Beldebex.DViewerCore.WPF.Models
 {

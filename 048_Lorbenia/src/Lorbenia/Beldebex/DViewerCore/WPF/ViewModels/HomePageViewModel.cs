@@ -58,7 +58,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.ViewModels
         /// <summary>
         /// A TSA.
         /// </summary>
-        private TimestampService.TsaServer _defaulTsaServer;
+        private Utils.Tsa.TsaServer _defaulTsaServer;
 
         /// <summary>
         /// Az időbélyeg kérő.
@@ -220,7 +220,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.ViewModels
             set { _eskepSignatureValidationUrl = value; }
         }
 
-        public TimestampService.TsaServer DefaulTsaServer
+        public Utils.Tsa.TsaServer DefaulTsaServer
         {
             get { return _defaulTsaServer; }
             set { _defaulTsaServer = value; }

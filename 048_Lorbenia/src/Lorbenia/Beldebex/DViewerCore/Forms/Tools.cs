@@ -1,0 +1,10 @@
+namespace Lorbenia.Beldebex.DViewerCore.Forms
+{
+    /// <summary>
+    /// The WinForms forms call Tools by its short name, which from here would reach the WPF
+    /// DViewerCore.Tools first; this points them at the WinForms half in Utils.
+    /// </summary>
+    internal class Tools : Utils.Tools
+    {
+    }
+}
