@@ -35,7 +35,7 @@ namespace Dialogs
 
             int h = 0;
             int w = 0;
-            CacheManager.GetLastWindowSize(false, ref w, ref h);
+            CacheManager.GetLastWindowSize(false, out w, out h);
             InitializeApplicationWindow(w, h);
         }
 
@@ -50,7 +50,7 @@ namespace Dialogs
 
             int h = 0;
             int w = 0;
-            CacheManager.GetLastWindowSize(false, ref w, ref h);
+            CacheManager.GetLastWindowSize(false, out w, out h);
             InitializeApplicationWindow(w, h);
         }
 
