@@ -18,6 +18,7 @@ using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using Lorbenia.Tests;
 using Xunit;
 using Parameters = Lorbenia.Beldebex.DViewerCore.Utils.Parameters;
 
@@ -44,6 +45,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             string data = Path.Combine(Path.GetTempPath(), "dviewer-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            DViewerFolderLock.Take();
             // The DViewer setup installs the viewer's MIME types and visualization mapping where the viewer reads them.
             Directory.CreateDirectory(DViewerFolder);
             foreach (string file in new[] { "mimetypes.xml", "visualizations.xml" })

@@ -1,6 +1,6 @@
 using System;
 
-namespace Lorbenia.Beldebex.DViewerXades.UIControls
+namespace Lorbenia.Beldebex.DViewer.UIControls
 {
 	/// <summary>
 	/// Parametry události zavření záložky

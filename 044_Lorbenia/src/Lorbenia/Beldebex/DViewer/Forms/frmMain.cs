@@ -794,7 +794,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
         private void fileExplorerTv_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             imageIndex = e.Node.SelectedImageIndex;
-            dataPath = e.Node.FullPath;
+            dataPath = e.Node.FullPath.Replace("/\\", "/");
             // Nodes under the desktop root have a FullPath starting with "Desktop". That prefix is
             // swapped for the real desktop folder, so "Desktop\a.xml" becomes the desktop folder
             // followed by "\a.xml".

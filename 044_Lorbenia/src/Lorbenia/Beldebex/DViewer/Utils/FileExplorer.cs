@@ -88,7 +88,7 @@ namespace Lorbenia.Beldebex.DViewer.Utils
 
                 if (nodes.GetValue(0).ToString() == "Desktop")
                 {
-                    nodeString = Path.Combine(Environment.GetEnvironmentVariable("USERPROFILE"), "Desktop") + "\\";
+                    nodeString = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\";
                     for (int i = 1; i < nodes.Length; i++)
                     {
                         nodeString = nodeString + nodes[i] + "\\";
@@ -98,7 +98,8 @@ namespace Lorbenia.Beldebex.DViewer.Utils
                 }
                 else
                 {
-                    myDirectoryInfo = new DirectoryInfo(parentNode.FullPath + "\\");
+                    // a root drive named "/" (Mono) is followed by the separator only once
+                    myDirectoryInfo = new DirectoryInfo((parentNode.FullPath + "\\").Replace("/\\", "/"));
                 }
 
                 parentNode.Nodes[0].Remove();
