@@ -20,11 +20,13 @@ using WebSocketSharp;
 using WebSocketSharp.Server;
 using Xunit;
 
-// The running invoker, seen from its two peers: the test plays the launcher (a wss server the program
-// reports to) and the browser (a wss client of the page the program serves).
-public sealed class Invoker : IDisposable
+// The running invoker (053 or 054; each test project names its program in Exe), seen from its two peers: the test
+// plays the launcher (a wss server the program reports to) and the browser (a wss client of the page the program serves).
+public sealed partial class Invoker : IDisposable
 {
-    static readonly string P12 = Path.Combine(Path.GetTempPath(), "dsigxades-invoker-test.p12");
+    public static readonly AsymmetricCipherKeyPair Keys;
+    public static readonly byte[] Cert;
+    static readonly string P12 = Path.Combine(Path.GetTempPath(), Exe + ".test.p12");
     const string Pwd = "test";
     static readonly JavaScriptSerializer Json = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
 
@@ -40,7 +42,7 @@ public sealed class Invoker : IDisposable
     {
         var gen = new RsaKeyPairGenerator();
         gen.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
-        AsymmetricCipherKeyPair keys = gen.GenerateKeyPair();
+        Keys = gen.GenerateKeyPair();
         var name = new X509Name("CN=localhost");
         var cg = new X509V3CertificateGenerator();
         cg.SetSerialNumber(BigInteger.One);
@@ -48,10 +50,11 @@ public sealed class Invoker : IDisposable
         cg.SetSubjectDN(name);
         cg.SetNotBefore(DateTime.UtcNow.AddDays(-1));
         cg.SetNotAfter(DateTime.UtcNow.AddDays(1));
-        cg.SetPublicKey(keys.Public);
-        var cert = cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.Private));
+        cg.SetPublicKey(Keys.Public);
+        var cert = cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", Keys.Private));
+        Cert = cert.GetEncoded();
         var store = new Pkcs12StoreBuilder().Build();
-        store.SetKeyEntry("key", new AsymmetricKeyEntry(keys.Private), new[] { new X509CertificateEntry(cert) });
+        store.SetKeyEntry("key", new AsymmetricKeyEntry(Keys.Private), new[] { new X509CertificateEntry(cert) });
         using (var f = File.Create(P12))
             store.Save(f, Pwd.ToCharArray(), new SecureRandom());
     }
@@ -75,7 +78,7 @@ public sealed class Invoker : IDisposable
         launcher.AddWebSocketService<LauncherPeer>("/launcher", peer => peer.Received = fromLauncherPeer);
         launcher.Start();
 
-        var start = new ProcessStartInfo("mono", "Lorbenia.Beldebex.DSigXadesStandalone.exe")
+        var start = new ProcessStartInfo("mono", Exe)
         {
             WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
             UseShellExecute = false,
@@ -113,7 +116,7 @@ public sealed class Invoker : IDisposable
 
     Dictionary<string, object> Status(BlockingCollection<string> from) => Json.Deserialize<Dictionary<string, object>>(Take(from));
 
-    // One JSON-RPC call; gives the whole reply (result or error).
+    // One JSON-RPC call; gives the reply's result, or its error as (code, message).
     public Dictionary<string, object> Call(string method, params object[] args)
     {
         Browser.Send(Json.Serialize(new Dictionary<string, object> { { "jsonrpc", "2.0" }, { "method", method }, { "params", args }, { "id", ++id } }));

@@ -1,0 +1,4 @@
+public sealed partial class Invoker
+{
+    const string Exe = "Lorbenia.Beldebex.DSigXadesStandalone.exe";
+}
