@@ -12,38 +12,14 @@ using Lorbenia.Beldebex.BCCrypto.Crypto.Operators;
 using Lorbenia.Beldebex.BCCrypto.Math;
 using Lorbenia.Beldebex.BCCrypto.Security;
 using Lorbenia.Beldebex.BCCrypto.X509;
+using Lorbenia.Tests;
 using Xunit;
 
 namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests
 {
-    public sealed class ServerFixture : IDisposable
+    public sealed class ServerFixture : BridgeServerFixture
     {
-        readonly Process server;
-        public readonly DBridgeClient Client;
-
-        public ServerFixture()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory, exe = Path.Combine(dir, "Lorbenia.Beldebex.DBridge2Net.DBridgeServerApp.exe");
-            string token = Guid.NewGuid().ToString();
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            var psi = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "--dbridge2-token " + token)
-                { UseShellExecute = false, RedirectStandardOutput = true };
-            // 020's output folder has the same bin/<configuration>/<framework> layout as this project's
-            psi.EnvironmentVariables["DL2_PATH"] = dir.Replace(Path.Combine("tests", "Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests"), "020_LorbeniaBeldebexDBridge2NetDSigX");
-            server = Process.Start(psi);
-            // the plug-ins write to stdout as well; "\0" is the ready signal
-            Stream stdout = server.StandardOutput.BaseStream;
-            while (stdout.ReadByte() > 0) { }
-            stdout.CopyToAsync(Stream.Null);
-            Client = DBridgeClient.Launch(null, token).Result;
-        }
-
-        public void Dispose()
-        {
-            Client.Close().Wait();
-            server.WaitForExit(20000);
-            server.Dispose();
-        }
+        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests", "020_LorbeniaBeldebexDBridge2NetDSigX") { }
     }
 
     public class DSigXadesToolsTests : IClassFixture<ServerFixture>
