@@ -132,12 +132,12 @@ internal static partial class AppSettings
 
 			// Passing the base value as the default keeps it when the user config lacks the
 			// element or leaves it blank.
-			autoUpdate = GetValueFromNodeOrDefaultSetting(xmlDocument.SelectSingleNode("//ns:config", xmlNamespaceManager), "./ns:autoUpdate", xmlNamespaceManager, autoUpdate);
-			searchVisualVersions = GetValueFromNodeOrDefaultSetting(xmlDocument.SelectSingleNode("//ns:config", xmlNamespaceManager), "./ns:searchVisualVersions", xmlNamespaceManager, searchVisualVersions);
+			autoUpdate = GetValueFromNodeOrDefaultSetting(xmlDocument.SelectSingleNode("//ns:config", xmlNamespaceManager), ".//ns:autoUpdate", xmlNamespaceManager, autoUpdate);
+			searchVisualVersions = GetValueFromNodeOrDefaultSetting(xmlDocument.SelectSingleNode("//ns:config", xmlNamespaceManager), ".//ns:searchVisualVersions", xmlNamespaceManager, searchVisualVersions);
 			visualUpdates = new List<VisualUpdate>();
 			// Each matched entry must have url and version children. A missing one causes a
 			// NullReferenceException, which this method does not catch.
-			foreach (XmlNode item in xmlDocument.SelectNodes("./ns:updatedVisuals/ns:updatedVisual", xmlNamespaceManager))
+			foreach (XmlNode item in xmlDocument.SelectNodes("//ns:updatedVisual", xmlNamespaceManager))
 			{
 				VisualUpdateEntry visualUpdateEntry = new VisualUpdateEntry();
 				string text = item.SelectSingleNode("./ns:version", xmlNamespaceManager).InnerText;
@@ -169,6 +169,7 @@ internal static partial class AppSettings
 			}
 			// The current UI language is used when no language is stored.
 			language = GetValueFromNodeOrDefaultSetting(xmlDocument.DocumentElement, "ns:language", xmlNamespaceManager, Localization.GetCurrentLanguage().ToString());
+			tsaServers = ReadTsaServers(xmlDocument, xmlNamespaceManager);
 			// The filters are created only when certificateFilters.xml exists. Otherwise
 			// GetCertificateFilters returns null.
 			if (File.Exists(Path.Combine(AppEnviroment.ConfigPath, "certificateFilters.xml")))
@@ -220,7 +221,7 @@ internal static partial class AppSettings
 				try
 				{
 					//pozrieme sa, ci cesta obsahuje cislo verzie, ak ano tak verziu zoberieme			
-					list.Add(new VisualizationInfo(item.Attributes.GetNamedItem("url").Value, item.Attributes.GetNamedItem("name").Value, DateTime.Parse(item.Attributes.GetNamedItem("releaseDate").Value).ToLocalTime().ToString("en-US"), item.Attributes.GetNamedItem("silent").Value, GetVersionByUrl(item.Attributes.GetNamedItem("url").Value)));
+					list.Add(new VisualizationInfo(item.Attributes.GetNamedItem("url").Value, item.Attributes.GetNamedItem("name").Value, DateTime.Parse(item.Attributes.GetNamedItem("releaseDate").Value).ToLocalTime().ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US")), item.Attributes.GetNamedItem("silent").Value, GetVersionByUrl(item.Attributes.GetNamedItem("url").Value)));
 				}
 				catch
 				{
@@ -349,6 +350,7 @@ internal static partial class AppSettings
 			xmlTextWriter.WriteElementString("visualPath", visualPath);
 			xmlTextWriter.WriteElementString("previousVisualPath", previousVisualPath);
 			xmlTextWriter.WriteElementString("language", language);
+			WriteTsaServers(xmlTextWriter);
 			xmlTextWriter.WriteEndElement();
 			xmlTextWriter.WriteEndDocument();
 			xmlTextWriter.Close();

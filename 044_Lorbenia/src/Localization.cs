@@ -134,21 +134,20 @@ internal static class Localization
     }      
 
     /// <summary>
-    /// Returns a date format pattern for the current language, not a language name. EN uses
-    /// year-first; the other cases use day-first.
+    /// The language tag of the current language; the windows hand it to XmlLanguage.GetLanguage.
     /// </summary>
     public static string GetLanguageName()
     {
         switch (GetCurrentLanguage())
         {
             case SupportedLanguages.SK:
-                return "dd.MM.y";
+                return "sk-SK";
             case SupportedLanguages.EN:
-                return "y-MM-dd";
+                return "en-US";
             case SupportedLanguages.DE:
-                return "dd.MM.y";
+                return "de-DE";
             default:
-                return "dd.MM.y";
+                return "sk-SK";
         }
     }
 

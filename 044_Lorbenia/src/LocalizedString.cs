@@ -28,6 +28,19 @@ internal abstract class LocalizedString
         return appdespachar;
     }
 
+    /// <summary>
+    /// The certificate picker's names: a provider that is not active is hidden; its name is the localized one.
+    /// </summary>
+    public bool IsHidden()
+    {
+        return !IsDefault();
+    }
+
+    public string GetName()
+    {
+        return GetLocalized();
+    }
+
     public void SetDefault(bool value)
     {
         appdespachar = value;

@@ -46,7 +46,7 @@ sealed class TimestampClient : ITimestampRequester
 
             CertificateStoreSource cpWin = (CertificateStoreSource)cp;
         
-            using (X509Store store = new X509Store(cpWin.wi(), cpWin.gh()))
+            using (X509Store store = new X509Store(cpWin.GetStoreName(), cpWin.GetStoreLocation()))
             {
                 // Read-only access is enough to enumerate the certificates. The using block closes
                 // the store even on the early return.

@@ -11,15 +11,15 @@ public static class WindowHelper
 
     public static void UpdateView(bool refreshFlexibleControl)
     {
-        // qg runs only on request and always before wy.
+        // ApplyHomeConfiguration runs only on request and always before ShowHome.
         if (refreshFlexibleControl)
-            window.qg();
+            window.ApplyHomeConfiguration();
 
-        window.wy();
+        window.ShowHome();
     }
 
     public static void ShowControl(UserControl uc)
     {
-        window.qf(uc);
+        window.NavigateTo(uc);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the visualization-update SOAP service (binding UpdaterSoap, namespace http://www.lorbenia.sk/) that the
-// DViewer asks for new form visualizations. It listens on loopback and publishes the files of one folder (the
+// Stand-in for the visualization-update SOAP service (binding UpdaterSoap, namespace http://www.lorbenia.sk/; the WPF
+// DViewerW asks the same service under http://www.vendor.example/) that the DViewer asks for new form visualizations. It listens on loopback and publishes the files of one folder (the
 // visualizations.xml mapping and the transformations it names) as one version: UpdateVisualizations(version) answers
 // 1 when the caller already has that version, else 0 with the folder zipped (base64) and the version; 2 when the folder
 // holds nothing. Any other operation gets a SOAP fault.
@@ -17,7 +17,7 @@ namespace VisualizationService
 {
     public sealed class UpdaterService : IDisposable
     {
-        private const string Service = "http://www.lorbenia.sk/";
+        private readonly string Service;
         private const string Soap = "http://schemas.xmlsoap.org/soap/envelope/";
 
         private readonly string folder;
@@ -28,8 +28,9 @@ namespace VisualizationService
 
         public string Url { get; private set; }
 
-        public UpdaterService(string folder, string version, int port = 0)
+        public UpdaterService(string folder, string version, int port = 0, string serviceNamespace = "http://www.lorbenia.sk/")
         {
+            Service = serviceNamespace;
             this.folder = folder;
             this.version = version;
             requestedPort = port;

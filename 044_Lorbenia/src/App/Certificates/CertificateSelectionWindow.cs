@@ -16,6 +16,15 @@ namespace App.Certificates {
     using System.Windows.Ink;
     using System.Windows.Media.Animation;
     using System.Windows.Media.Effects;
+    // the names this window gives the certificate locator, the provider kinds and the filter registry
+    using CertificateSelection = global::QueryString;
+    using CertificateProvider = global::LocalizedString;
+    using SystemStoreProvider = global::CertificateStoreSource;
+    using LocalFileProvider = global::ConfigGroup;
+    using PlaceholderProvider = global::ProviderFile;
+    using ExcludedProvider = global::LocalizedResource;
+    using FilterRegistry = global::AppSettings;
+    using Tools = Lorbenia.Beldebex.DViewerCore.Tools;
     
     
     public sealed partial class CertificateSelectionWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
@@ -30,7 +39,7 @@ namespace App.Certificates {
 
         private string initialFilterKey;
 
-        private CertificateSelection.ICertificateStore certificateStore;
+        private CertificateSelection.AuthMode certificateStore;
 
         public CertificateSelectionWindow(string filterKey, System.DateTime validityDate) {
             this.InitializeComponent();
@@ -75,7 +84,7 @@ namespace App.Certificates {
             try {
                 System.Security.Cryptography.X509Certificates.X509Store store = new System.Security.Cryptography.X509Certificates.X509Store(provider.GetStoreName(), provider.GetStoreLocation());
                 store.Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
-                this.certificateStore = new CertificateSelection.StoreCertificates(store);
+                this.certificateStore = new CertificateSelection.StoreAuth(store);
                 bool empty = true;
                 foreach (System.Security.Cryptography.X509Certificates.X509Certificate2 certificate in store.Certificates) {
                     if (AddCertificate(certificate, true, null)) {

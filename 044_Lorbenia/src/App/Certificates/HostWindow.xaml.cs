@@ -22,8 +22,8 @@ namespace App.Certificates {
         
         private void ApplyLocalization() {
             // Setting Language makes WPF format numbers and dates for the current UI language.
-            Language = System.Windows.Markup.XmlLanguage.GetLanguage(Localization.GetLanguageName());
-            Title = Localization.GetString(StringResources.iq(1824209622));
+            Language = System.Windows.Markup.XmlLanguage.GetLanguage(global::Localization.GetLanguageName());
+            Title = global::Localization.GetString(StringResources.iq(1824209622));
         }
         
         public void SetContent(System.Windows.Controls.UserControl content) {

@@ -5,6 +5,7 @@ using Lorbenia.Beldebex.DViewerCore.Utils;
 using Lorbenia.Beldebex.DViewerCore.WPF;
 using Lorbenia.Beldebex.DViewerCore.WPF.Models;
 using Lorbenia.Beldebex.DViewerCore.WPF.ViewModels;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools; // not DViewerCore.Utils.Tools, the WinForms viewer's
 using Lorbenia.Beldebex.DViewerW.UserControls;
 using System;
 using System.ComponentModel;
@@ -68,6 +69,7 @@ namespace App.Certificates
                 viewModel.ESKEPGetVisualizationInfoUrl = url;
                 viewModel.ESKEPSignatureValidationUrl = url2;
                 viewModel.TimestampRequester = new TimestampClient(false);
+                viewModel.DefaulTsaServer = AppSettings.GetDefaultTsaServer();
 
                 // startupFile stays null when the parameterless constructor was used; only a
                 // non-null result is added and selected.
@@ -182,14 +184,14 @@ namespace App.Certificates
                     try
                     {
                         var result = await UpdateView.RunLicensedUpdatesAsync(tokenSource.Token);
-                        if (result.pd())
+                        if (result.Cancelled)
                         {
                             // Goes to the outer catch, which logs it; no next check time is stored
                             // on this path.
-                            throw new Exception(result.wx());
+                            throw new Exception(result.Message);
                         }
 
-                        if (result.pe())
+                        if (result.Success)
                         {
                             //OK update
                             nextCheck = System.DateTime.Now.AddDays(1);
@@ -203,9 +205,9 @@ namespace App.Certificates
                             // successful one.
                             nextCheck = System.DateTime.Now.AddDays(1);
                             CacheManager.SetNextVisualizationUpdate(nextCheck);
-                            log.Error(string.Format(StringResources.iq(1824199804),nextCheck,result.wx()), null);
+                            log.Error(string.Format(StringResources.iq(1824199804),nextCheck,result.Message), null);
                             Tools.CloseSplash();
-                            Tools.ShowMessage(WindowHelper.window, Localization.GetString(StringResources.iq(1824200648)), result.wx(), MessageType.Error);
+                            Tools.ShowMessage(WindowHelper.window, Localization.GetString(StringResources.iq(1824200648)), result.Message, MessageType.Error);
                         }
 
                     }
@@ -236,7 +238,7 @@ namespace App.Certificates
 
             try
             {
-                Localization.SupportedLanguages lang = Localization.SupportedLanguages.en;
+                Localization.SupportedLanguages lang = Localization.SupportedLanguages.EN;
                 Localization.TryParseLanguage(AppSettings.GetLanguage(), out lang);
                 
 
@@ -273,7 +275,7 @@ namespace App.Certificates
 
             try
             {
-                Localization.SupportedLanguages lang = Localization.SupportedLanguages.en;
+                Localization.SupportedLanguages lang = Localization.SupportedLanguages.EN;
                 Localization.TryParseLanguage(AppSettings.GetLanguage(), out lang);
                 
                 Localization.LoadTranslations(lang);
@@ -322,6 +324,7 @@ namespace App.Certificates
             viewModel.ESKEPGetVisualizationInfoUrl = AppSettings.GetServerUrl();
             viewModel.ESKEPSignatureValidationUrl = AppSettings.GetServerName();
             viewModel.StartDirectory = AppSettings.GetDownloadFolder();
+            viewModel.DefaulTsaServer = AppSettings.GetDefaultTsaServer();
 		}
 
 

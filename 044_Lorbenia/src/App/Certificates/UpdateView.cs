@@ -15,6 +15,7 @@ using Lorbenia.Beldebex.DViewerCore.Utils;
 using Lorbenia.Beldebex.DViewerW;
 using Lorbenia.Beldebex.DViewerW.Utils;
 using LicensingTools = Lorbenia.Beldebex.DViewerCore.Licensing.Tools;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools; // not DViewerCore.Utils.Tools, the WinForms viewer's
 
 namespace App.Certificates
 {
@@ -58,7 +59,7 @@ namespace App.Certificates
         private void btnVisualizationsCheck_Click(object sender, RoutedEventArgs e)
         {
             Tools.ShowSplash(null, null);
-            MessageType resultType = MessageType.Information;
+            MessageType resultType = MessageType.Info;
             string resultStr;
             bool bResult = RunLicensedUpdates(out resultStr);
             if (!bResult)
@@ -251,7 +252,7 @@ namespace App.Certificates
         {
             var tcs = new TaskCompletionSource<UpdateResult>();
             object obj = new object();
-            svc.AddUpdateVisualizationsCompleted((s, e) => tcs.TrySetResult(e.Result));
+            svc.AddUpdateVisualizationsCompleted((s, e) => tcs.TrySetResult(e.GetResult()));
             ct.Register(() => tcs.TrySetCanceled());
             svc.UpdateVisualizationsAsyncWithState(version, obj);
             return tcs.Task;

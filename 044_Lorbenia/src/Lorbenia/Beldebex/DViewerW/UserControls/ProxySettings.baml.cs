@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Lorbenia.Commons.Configuration;
 using Lorbenia.Beldebex.DViewerCore;
 using Lorbenia.Beldebex.DViewerCore.Utils;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools; // not DViewerCore.Utils.Tools, the WinForms viewer's
 
 namespace Lorbenia.Beldebex.DViewerW.UserControls
 {

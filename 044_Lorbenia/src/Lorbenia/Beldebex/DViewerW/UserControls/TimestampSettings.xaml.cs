@@ -14,6 +14,7 @@ using Lorbenia.Beldebex.DViewerCore.Utils.Tsa;
 using Lorbenia.Beldebex.DViewerW.Utils;
 using Lorbenia.Beldebex.DViewerW.UserControls;
 using static Lorbenia.Beldebex.DViewerCore.Utils.Tsa.TsaServer;
+using Tools = Lorbenia.Beldebex.DViewerCore.Tools; // not DViewerCore.Utils.Tools, the WinForms viewer's
 
 
 namespace Lorbenia.Beldebex.DViewerW.UserControls
@@ -25,7 +26,7 @@ namespace Lorbenia.Beldebex.DViewerW.UserControls
     {
         private bool isTsaLoaded; // TSA configurations is loaded
         private int tsaSettingIndex = -1;
-        private List<TsaServer> tsaSettings;
+        private List<TsaServer> tsaSettings = AppSettings.GetTsaServers();
 
         public TimestampSettings()
         {
