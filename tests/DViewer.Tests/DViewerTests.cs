@@ -149,7 +149,7 @@ namespace Lorbenia.Beldebex.DViewer.Tests
         }
 
         /// <summary>Settings: a bad proxy address is refused; saved settings go to the user's config.xml, are read back,
-        /// and the language applies at once to the window and the open tabs.</summary>
+        /// and the language applies at once to the window and the open tabs; the start folder to the next window.</summary>
         [Fact]
         public void SettingsAreSavedAndApplied()
         {
@@ -184,6 +184,10 @@ namespace Lorbenia.Beldebex.DViewer.Tests
             TabControlEx tabs = Get<TabControlEx>(form, "tabControl");
             Assert.Equal(new[] { "doc", "" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
             Assert.Equal("Data envelope", Tree(tabs.TabPages[0]).Nodes[0].Text);
+            form.Close();
+            // the next window opens with the saved start folder selected in the tree
+            form = Start("", out boxes);
+            Assert.Equal(Path.GetFileName(Folder), Get<TreeView>(form, "fileExplorerTv").SelectedNode?.Text);
             form.Close();
         }
 

@@ -64,8 +64,9 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                 fe.CreateTree(fileExplorerTv);
 
                 // Kontrola zadaneho osobitneho priecinka pre spustenie aplikacie, ak taky bol zadany
+                // none set: the user profile; one set: itself, if it exists (the test was the wrong way round)
                 string path = null;
-                if (!string.IsNullOrWhiteSpace(config.StartDirectory))
+                if (string.IsNullOrWhiteSpace(config.StartDirectory))
                 {
                     path = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                 }
@@ -79,7 +80,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                     // Vyberie v strome startovaci priecinok
 
                     fileExplorerTv.SelectedNode =
-                        locateNode(config.StartDirectory, fileExplorerTv.Nodes);
+                        locateNode(path, fileExplorerTv.Nodes);
                     if (fileExplorerTv.SelectedNode != null)
                         fileExplorerTv.SelectedNode.Expand();
                 }
@@ -452,11 +453,11 @@ namespace Lorbenia.Beldebex.DViewer.Forms
         {
             // Walks the tree one path segment per level. For "C:\Users\x" the segments are "C:",
             // "Users" and "x". The node text "C:\" loses its backslash to match "C:",
-            // case-insensitively.
-            var properties = path.Split('\\');
+            // case-insensitively. Under Mono "/tmp/x" gives "", "tmp" and "x", and the root "/" loses its slash.
+            var properties = path.Split('\\', '/');
             for (int i = 0; i < treeCol.Count; i++)
             {
-                string treeNodes = treeCol[i].Text.Replace("\\", "");
+                string treeNodes = treeCol[i].Text.Replace("\\", "").Replace("/", "");
                 TreeNode node = treeCol[i];
 
                 if (treeNodes.ToUpper() == properties[0].ToUpper())

@@ -283,7 +283,8 @@ namespace Lorbenia.Beldebex.DSigner.Pades
                     throw new DSignerException((int)ErrorCode.PIN_INTERRUPT, "No certificate was chosen.");
 
                 pades.SetSigner(new CertificateSigner(provider, ckaId, digestAlg));
-                pades.Sign(digestAlgUri, string.IsNullOrEmpty(signaturePolicyIdentifier) ? null : signaturePolicyIdentifier, new List<byte[]> { certificate }, null, reqLevel, convert);
+                // the engine reads a digest name ("SHA256"), not a URI or OID: it gets the parsed algorithm's name
+                pades.Sign(digestAlg.ToString(), string.IsNullOrEmpty(signaturePolicyIdentifier) ? null : signaturePolicyIdentifier, new List<byte[]> { certificate }, null, reqLevel, convert);
                 signingCertificate = certificate;
             });
         }
