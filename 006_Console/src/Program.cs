@@ -47,6 +47,9 @@ public sealed class SenderHost
 		// LogsFolder "C:\Logs" gives "C:\Logs\Sender".
 		GlobalContext.Properties["LOGFOLDER"] = Path.Combine(Configuration.LogsFolder, "Sender");
 		log4net.Config.XmlConfigurator.Configure();
+		// The error mail goes out with SendAsync, which keeps no process alive, and Main ends right
+		// after SendMessages: the console waits for the mail so that it leaves.
+		EmailSender.WaitForSending = true;
 		Lorbenia.eDesk.Bulk.Sender.Console.Sender tool = new Lorbenia.eDesk.Bulk.Sender.Console.Sender(Configuration, args, false);
 		tool.SendMessages();
 	}

@@ -113,5 +113,17 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console.Tests
                 Assert.Null(smtp.NextMail(TimeSpan.FromSeconds(1)));
             }
         }
+
+        [Fact]
+        public void ConsoleErrorMailHasLeftWhenTheSendReturns()
+        {
+            using (var smtp = new SmtpListener())
+            {
+                EmailSender.WaitForSending = true; // as the console's Main sets it; its Main then ends
+                new EmailSender(new ConfigurationItemModel { SMTPServerName = "127.0.0.1", SMTPPort = smtp.Port, SMTPEmailSender = "sender@example.test", SMTPEmailReceiver = "admin@example.test", Tls = false })
+                    .TrySendEmail(Strings.SubjectMessage_UploadError, Strings.BodyMessage_UploadErrorPlease + folder);
+                Assert.Equal(1, smtp.Count);
+            }
+        }
     }
 }

@@ -8,7 +8,7 @@ using System.Threading;
 
 namespace Lorbenia.eDesk.Bulk.Sender.Console.Tests
 {
-    /// <summary>An SMTP server on loopback that accepts every mail and keeps each session's transcript.</summary>
+    /// <summary>An SMTP server on loopback that accepts every mail and keeps its session's transcript, before it answers the mail.</summary>
     internal sealed class SmtpListener : IDisposable
     {
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -51,6 +51,7 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console.Tests
                                 writer.WriteLine("354 go on");
                                 while ((line = reader.ReadLine()) != null && line != ".")
                                     transcript.AppendLine(line);
+                                mails.Add(transcript.ToString());
                                 writer.WriteLine("250 OK");
                             }
                             else if (command == "QUIT")
@@ -63,7 +64,6 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console.Tests
                                 writer.WriteLine("250 OK");
                             }
                         }
-                        mails.Add(transcript.ToString());
                     }
                 }
             }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Mail;
 using System.Net.Security;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows;
 using Lorbenia.eDesk.Bulk.Sender.Core.DataModel;
 
@@ -19,6 +20,13 @@ namespace Lorbenia.eDesk.Bulk.Sender.Core.Helpers {
         private readonly bool __enableSsl;
 
         private static ILog __logger = null;
+
+        /// <summary>
+        /// Set by the console (006): SendAsync keeps no process alive and the console's Main ends
+        /// right after sending, so its error mail was lost; with this set SendEmail waits until the
+        /// send has completed. The window (005) leaves it unset.
+        /// </summary>
+        public static bool WaitForSending { get; set; }
 
         public EmailSender(ConfigurationItemModel configuration) {
             // A null port becomes 25; CanSend still rejects a port entered as zero or less.
@@ -39,9 +47,9 @@ namespace Lorbenia.eDesk.Bulk.Sender.Core.Helpers {
         }
 
         /// <summary>
-        /// Asynchronous and without a wait: errors are only logged by ClientOnSendCompleted, never
-        /// thrown to the caller. The message is passed as the user state so the handler can dispose
-        /// it.
+        /// Asynchronous, with a wait for the end only when WaitForSending is set: errors are only
+        /// logged by ClientOnSendCompleted, never thrown to the caller. The message is passed as the
+        /// user state so the handler can dispose it.
         /// </summary>
         public void SendEmail(string subject, string body) {
             var message = new MailMessage(__emailSender, __emailReceiver) { Subject = subject, Body = body };
@@ -61,8 +69,13 @@ namespace Lorbenia.eDesk.Bulk.Sender.Core.Helpers {
             }
 
             client.SendCompleted += ClientOnSendCompleted;
+            var sent = new ManualResetEventSlim();
+            client.SendCompleted += (sender, e) => sent.Set();
 
             client.SendAsync(message, message);
+            if (WaitForSending) {
+                sent.Wait();
+            }
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using Lorbenia.Sysfra.FrontEnd.Notification;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Common;
 using System.Linq;
 
 
@@ -65,10 +66,9 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             // stored level has no matching item to select.
             this.cmbPdfA1Level.DataSource = Enum.GetValues(typeof(PDF_A1_LEVEL));
 
-            // The lookup ignores case, so a stored code of "DLES" also matches. FirstOrDefault
-            // returns null when no format has this code, and reading PodpisovaPolitika then
-            // throws, so at least one such entry must exist in FormatyPodpisu.
-            var _parametreDles = this.SettingsProvider.Value.FormatyPodpisu.FirstOrDefault(obj => obj.Kod.ToLower() == "dles");
+            // The PAdES format's code is Constants._PADES, as DoSignUp reads it; no format has the
+            // code "dles" looked up before, so this read dereferenced null. The lookup ignores case.
+            var _parametreDles = this.SettingsProvider.Value.FormatyPodpisu.FirstOrDefault(obj => obj.Kod.ToLower() == Constants._PADES);
             this.txtTypInformaceDles.Text = _parametreDles.PodpisovaPolitika;
 
             this.txtReasonInfo.Text = this.SettingsProvider.Value.PdfParameters?.PAdESParameters?.Reason;
@@ -105,7 +105,7 @@ namespace Lorbenia.eGOV.DBulkSignerClient
 
             // Same case-insensitive lookup as in RefreshForm; the first matching entry is changed
             // in place on the provider's model.
-            var _parametreDles = this.SettingsProvider.Value.FormatyPodpisu.FirstOrDefault(obj => obj.Kod.ToLower() == "dles");
+            var _parametreDles = this.SettingsProvider.Value.FormatyPodpisu.FirstOrDefault(obj => obj.Kod.ToLower() == Constants._PADES);
             _parametreDles.PodpisovaPolitika = this.txtTypInformaceDles.Text;
         }
         #endregion methods

@@ -411,8 +411,8 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             AppLifecycle.OnApplicationLoaded();
             Text = AppLifecycle.GetApplicationName();
             // Image index 1 marks the chosen format. The initial highlight follows the XAdES entry
-            // selected in the configuration.
-            if (ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.ParameterePodpisu.FormatyPodpisu.Any(k => (k.Kod.ToLower() == "xades") && k.Selected))
+            // selected in the configuration; its codes are 010's XADES10/11/20, none of them "xades".
+            if (ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.ParameterePodpisu.FormatyPodpisu.Any(k => new[] { Constants._XADES10, Constants._XADES11, Constants._XADES20 }.Contains(k.Kod) && k.Selected))
             {
                 rbPades.ImageIndex = 1;
                 rbXades.ImageIndex = 0;
@@ -1313,7 +1313,8 @@ namespace Lorbenia.eGOV.DBulkSignerClient
         {
             //Gets TimeStamp switch status        
             bool bartTag = Convert.ToBoolean((sender as DevExpress.XtraEditors.DropDownButton).Tag);
-            bool xadesSelected = ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.ParameterePodpisu.FormatyPodpisu.Any(k => (k.Kod.ToLower() == "xades") && k.Selected);
+            // The XAdES format codes are 010's XADES10/11/20, none of them "xades".
+            bool xadesSelected = ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.ParameterePodpisu.FormatyPodpisu.Any(k => new[] { Constants._XADES10, Constants._XADES11, Constants._XADES20 }.Contains(k.Kod) && k.Selected);
             //Saving changed TimeStamp option to configuration file
             if (bartTag != ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.ParameterePodpisu.TimeStamp)
             {
@@ -1942,7 +1943,8 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             // colSelected
             // 
             this.colSelected.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
-            this.colSelected.DataPropertyName = "agciColumnaOznacenie";
+            // DocumentToSignUpModel's property; the column's own name, bound before, is none of the model's
+            this.colSelected.DataPropertyName = "IsSelected";
             selectedColumnCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             selectedColumnCellStyle.Font = new System.Drawing.Font(ResourceStrings.ResolveString(-69121977), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(238)));
             selectedColumnCellStyle.ForeColor = System.Drawing.Color.FromArgb(120, 198, 200);
@@ -1960,7 +1962,8 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             // colSubFolder
             // 
             this.colSubFolder.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
-            this.colSubFolder.DataPropertyName = "agciColumnaRozbalena";
+            // DocumentToSignUpModel's property; the column's own name, bound before, is none of the model's
+            this.colSubFolder.DataPropertyName = "IsSubFolder";
             this.colSubFolder.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.colSubFolder.HeaderText = "";
             this.colSubFolder.MinimumWidth = 6;
