@@ -49,13 +49,7 @@ namespace Lorbenia.Beldebex.DViewer.Tests
                 if (!File.Exists(Path.Combine(CommonFolder, file)))
                     File.Copy(Path.Combine(shipped, file), Path.Combine(CommonFolder, file));
 
-            string config = Path.Combine(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), "DSigner.Xades.config");
-            string hash = Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("test policy")));
-            if (!File.ReadAllText(config).Contains(PolicyId))
-                File.WriteAllText(config, File.ReadAllText(config).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy><SignaturePolicy><Identifier>" + PolicyId +
-                    "</Identifier><SigPolicyHash><DigestMethod Algorithm=\"http://www.w3.org/2001/04/xmlenc#sha256\" /><DigestValue>" + hash +
-                    "</DigestValue></SigPolicyHash><NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter>" +
-                    "<DefaultDigestAlg>http://www.w3.org/2001/04/xmlenc#sha256</DefaultDigestAlg></SignaturePolicy>"));
+            DeploymentPolicy.Enter(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), PolicyId);
             Signed = SignXades();
         }
 

@@ -7,7 +7,7 @@ using Xunit;
 namespace Lorbenia.Beldebex.DBulkSignerXades.Tests
 {
     // One SoftHSM token, a user folder holding the signer's choice of it and a TSA policy, and a test
-    // signature policy added to the config beside the host.
+    // signature policy entered in the config beside the host as the set-up does.
     public sealed class Setup
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "dbulksignerxades-" + Guid.NewGuid().ToString("N"));
@@ -27,20 +27,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades.Tests
                 new XElement(tp + "MessageImprintAlgorithmConstraints", new XElement(tp + "Algorithm", "http://www.w3.org/2001/04/xmlenc#sha256")),
                 new XElement(tp + "DefaultTimeStampDigestAlg", "http://www.w3.org/2001/04/xmlenc#sha256"))).Save(Path.Combine(settings, "tsapolicies.xml"));
 
-            var config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBulkSignerXades.config"));
-            XElement policies = config.Root.Element("SignaturePolicies");
-            if (policies.Element("SignaturePolicy") == null)
-            {
-                policies.Add(new XElement("SignaturePolicy", new XElement("Identifier", Jobs.Policy),
-                    new XElement("SigPolicyHash", new XElement("DigestMethod", new XAttribute("Algorithm", "http://www.w3.org/2001/04/xmlenc#sha256")),
-                        new XElement("DigestValue", "47DEQpj8HBSa+/TImW+5JCeuQeRkm5NMpJWZG3hSuFU=")),
-                    new XElement("NotBefore", "2000-01-01T00:00:00Z"), new XElement("NotAfter", "2100-01-01T00:00:00Z"),
-                    new XElement("SigningTimeMandatory", "1"), new XElement("SignerAlgorithmConstraints",
-                        new XElement("AlgAndLength", new XElement("Algorithm", "http://www.w3.org/2001/04/xmlenc#sha256")),
-                        new XElement("AlgAndLength", new XElement("Algorithm", "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256"), new XElement("MinKeyLength", 2048))),
-                    new XElement("DefaultDigestAlg", "http://www.w3.org/2001/04/xmlenc#sha256")));
-                config.Save(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBulkSignerXades.config"));
-            }
+            DeploymentPolicy.Enter(AppDomain.CurrentDomain.BaseDirectory, Jobs.Policy);
         }
 
         public string UserFolder => Path.Combine(Root, "user");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Lorbenia.Beldebex.DSigner;
 using Lorbenia.Beldebex.DSigner.Common;
+using Lorbenia.Tests;
 using Xunit;
 
 namespace Lorbenia.Beldebex.DSigner.Common.Tests
@@ -31,7 +32,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             + "<TsaPolicy><TsaPolicyIdentifier>default</TsaPolicyIdentifier><NotBefore>2020-01-01T00:00:00Z</NotBefore><NotAfter>2099-01-01T00:00:00Z</NotAfter><DefaultTimeStampDigestAlg>SHA256</DefaultTimeStampDigestAlg></TsaPolicy>"
             + "<TsaPolicy><TsaPolicyIdentifierRegex>^1\\.2\\.3\\..*</TsaPolicyIdentifierRegex><NotBefore>2020-01-01T00:00:00Z</NotBefore><NotAfter>2099-01-01T00:00:00Z</NotAfter><MessageImprintAlgorithm>SHA512</MessageImprintAlgorithm><DefaultTimeStampDigestAlg>SHA512</DefaultTimeStampDigestAlg></TsaPolicy>"
             + "</TsaPolicies>";
-        const string Filters = "<CertificateFilters xmlns='urn:x'/>";
+        // the files 031 ships (output Beldebex.DSigner/)
+        static string Shipped(string name) => File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Beldebex.DSigner", name));
+        static readonly string Filters = Shipped("CertificateFilters.xml");
         const string Pades = "<padesConfig xmlns='https://www.vendor.example/beldebex/signserver/padesconfig.xsd'><reason>Approval</reason><location>Bratislava</location><contactInfo>a@b.sk</contactInfo>"
             + "<insertVisualSignature>true</insertVisualSignature><picture position='right'></picture><text alignment='center'><id>DTCD-01</id><content>Signed</content></text>"
             + "<position><page>1</page><x1>10</x1><y1>20</y1><x2>110</x2><y2>70</y2></position></padesConfig>";
@@ -93,6 +96,19 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             Assert.True(ConfigReader.PadesSettings.InsertVisualSignature);
             Assert.Equal("Signed", ConfigReader.PadesSettings.VisualSignature.Text);
             Assert.Equal(110, ConfigReader.PadesSettings.VisualSignature.Rect.X2);
+        }
+
+        [Fact]
+        public void ShippedFilesWithTheSetUpPolicyLoad()
+        {
+            File.WriteAllText(Path.Combine(home, "SignaturePolicies.xml"), Shipped("SignaturePolicies.xml"));
+            DeploymentPolicy.Enter(home, "urn:test:policy");
+            ConfigReader.Initialize(Shipped("Configuration.xml"), File.ReadAllText(Path.Combine(home, "SignaturePolicies.xml")), null, null, Filters, null, null, null);
+            Assert.Equal("SK", ConfigReader.CurrentLanguage);
+            Assert.Equal("http://www.w3.org/2001/04/xmlenc#sha256", ConfigReader.NoSigPolicy.SignaturePolicyDefaultDigestAlg);
+            Assert.Empty(ConfigReader.CertFilters);
+            Assert.True(ConfigReader.SetSignaturePolicy("urn:test:policy"));
+            Assert.True(ConfigReader.SigPolicy.SignaturePolicyDigestValues.ContainsKey(ConfigReader.SigPolicy.SignaturePolicyDefaultDigestAlg));
         }
 
         [Fact]

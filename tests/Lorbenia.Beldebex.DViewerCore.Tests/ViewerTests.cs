@@ -51,13 +51,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             foreach (string file in new[] { "mimetypes.xml", "visualizations.xml" })
                 File.Copy(Path.Combine(Path.GetDirectoryName(new Uri(typeof(ucMain).Assembly.CodeBase).LocalPath), "DViewer", file), Path.Combine(DViewerFolder, file), true);
 
-            string config = Path.Combine(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), "DSigner.Xades.config");
-            string hash = Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("test policy")));
-            if (!File.ReadAllText(config).Contains(PolicyId))
-                File.WriteAllText(config, File.ReadAllText(config).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy><SignaturePolicy><Identifier>" + PolicyId +
-                    "</Identifier><SigPolicyHash><DigestMethod Algorithm=\"http://www.w3.org/2001/04/xmlenc#sha256\" /><DigestValue>" + hash +
-                    "</DigestValue></SigPolicyHash><NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter>" +
-                    "<DefaultDigestAlg>http://www.w3.org/2001/04/xmlenc#sha256</DefaultDigestAlg></SignaturePolicy>"));
+            DeploymentPolicy.Enter(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), PolicyId);
         }
 
         /// <summary>A XAdES ZEP envelope as 044's DViewer opens it: signature, time stamp, certificates and the

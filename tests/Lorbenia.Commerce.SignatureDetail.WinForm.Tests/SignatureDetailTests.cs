@@ -21,6 +21,7 @@ using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using Lorbenia.Tests;
 using Xunit;
 
 namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
@@ -39,16 +40,10 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
         private static readonly string TsaUrl = Tsa.Start();
         private const string PolicyId = "urn:test:policy:1";
 
-        /// <summary>XAdES ZEP signs under a policy: the test's own one joins the settings beside the signer library.</summary>
+        /// <summary>XAdES ZEP signs under a policy: the test's one, entered beside the signer library as the set-up does.</summary>
         static SignatureDetailTests()
         {
-            string config = Path.Combine(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), "DSigner.Xades.config");
-            string hash = Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("test policy")));
-            if (!File.ReadAllText(config).Contains(PolicyId))
-                File.WriteAllText(config, File.ReadAllText(config).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy><SignaturePolicy><Identifier>" + PolicyId +
-                    "</Identifier><SigPolicyHash><DigestMethod Algorithm=\"http://www.w3.org/2001/04/xmlenc#sha256\" /><DigestValue>" + hash +
-                    "</DigestValue></SigPolicyHash><NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter>" +
-                    "<DefaultDigestAlg>http://www.w3.org/2001/04/xmlenc#sha256</DefaultDigestAlg></SignaturePolicy>"));
+            DeploymentPolicy.Enter(Path.GetDirectoryName(new Uri(typeof(XadesSignature).Assembly.CodeBase).LocalPath), PolicyId);
         }
 
         /// <summary>A signed file as 012 previews it: the first document in the browser, both trees, and the

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using Lorbenia.Beldebex.BCCrypto.Asn1.X509;
 using Lorbenia.Beldebex.BCCrypto.Crypto;
 using Lorbenia.Beldebex.BCCrypto.Crypto.Encodings;
@@ -55,28 +54,8 @@ namespace Lorbenia.Kep.DSigner.Tests
             return certGen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.Private)).GetEncoded();
         }
 
-        /// <summary>The policy the tests sign under, added to the settings shipped beside the library.</summary>
-        private static void WriteSettings()
-        {
-            string dir = Path.GetDirectoryName(new Uri(typeof(ISigner).Assembly.CodeBase).LocalPath);
-            string hash = Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("test policy")));
-            string xades = Path.Combine(dir, "DSigner.Xades.config");
-            if (File.ReadAllText(xades).Contains(PolicyId))
-                return;
-            File.WriteAllText(xades, File.ReadAllText(xades).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy>" +
-                "<SignaturePolicy><Identifier>" + PolicyId + "</Identifier>" +
-                "<SigPolicyHash><DigestMethod Algorithm=\"http://www.w3.org/2001/04/xmlenc#sha256\" /><DigestValue>" + hash + "</DigestValue></SigPolicyHash>" +
-                "<NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter><SigningTimeMandatory>1</SigningTimeMandatory>" +
-                "<SignerAlgorithmConstraints><AlgAndLength><Algorithm>http://www.w3.org/2001/04/xmlenc#sha256</Algorithm></AlgAndLength>" +
-                "<AlgAndLength><Algorithm>http://www.w3.org/2001/04/xmldsig-more#rsa-sha256</Algorithm><MinKeyLength>2048</MinKeyLength></AlgAndLength></SignerAlgorithmConstraints>" +
-                "<DefaultDigestAlg>http://www.w3.org/2001/04/xmlenc#sha256</DefaultDigestAlg></SignaturePolicy>"));
-            string cades = Path.Combine(dir, "DSigner.Cades.config");
-            File.WriteAllText(cades, File.ReadAllText(cades).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy>" +
-                "<SignaturePolicy><SignaturePolicyIdentifier>" + CadesPolicyId + "</SignaturePolicyIdentifier>" +
-                "<SigPolicyHash><DigestMethod Algorithm=\"2.16.840.1.101.3.4.2.1\" /><DigestValue>" + hash + "</DigestValue></SigPolicyHash>" +
-                "<SigningPeriod><NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter></SigningPeriod>" +
-                "<DefaultDigestAlg>2.16.840.1.101.3.4.2.1</DefaultDigestAlg></SignaturePolicy>"));
-        }
+        /// <summary>The policy the tests sign under, entered in the settings shipped beside the library as the set-up does.</summary>
+        private static void WriteSettings() => Lorbenia.Tests.DeploymentPolicy.Enter(Path.GetDirectoryName(new Uri(typeof(ISigner).Assembly.CodeBase).LocalPath), PolicyId, CadesPolicyId);
 
         /// <summary>Asks the TSA stand-in for a time stamp, as the callers of the library do.</summary>
         public static byte[] TimeStamp(byte[] request)

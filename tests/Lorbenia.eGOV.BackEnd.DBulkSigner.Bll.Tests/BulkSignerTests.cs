@@ -28,8 +28,8 @@ using Xunit;
 namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
 {
     // One SoftHSM token, the licence-server stand-in in the program's configuration file and the test policies
-    // beside the signing library; each job gets a work folder whose "user" folder holds the token's signer
-    // properties (013's signerproperties.xml).
+    // entered beside the program as the set-up does; each job gets a work folder whose "user" folder holds the
+    // token's signer properties (013's signerproperties.xml).
     public sealed class Machine : IDisposable
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "dbulksigner-" + Guid.NewGuid().ToString("N"));
@@ -46,17 +46,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
             config.Root.Add(new XElement("system.serviceModel", new XElement("client", new XElement("endpoint", new XAttribute("name", "QlmServiceSoap"),
                 new XAttribute("address", licenceServer.Start()), new XAttribute("binding", "basicHttpBinding"), new XAttribute("contract", "QlmServiceReference.QlmServiceSoap")))));
             config.Save(exeConfig);
-            string xades = Path.Combine(dir, "DSigner.Xades.config");
-            if (!File.ReadAllText(xades).Contains(Jobs.Policy))
-                File.WriteAllText(xades, File.ReadAllText(xades).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy><SignaturePolicy><Identifier>" + Jobs.Policy + "</Identifier>" +
-                    "<SigPolicyHash><DigestMethod Algorithm=\"http://www.w3.org/2001/04/xmlenc#sha256\" /><DigestValue>" + Convert.ToBase64String(new byte[32]) + "</DigestValue></SigPolicyHash>" +
-                    "<NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter><SigningTimeMandatory>1</SigningTimeMandatory>" +
-                    "<DefaultDigestAlg>http://www.w3.org/2001/04/xmlenc#sha256</DefaultDigestAlg></SignaturePolicy>"));
-            string cades = Path.Combine(dir, "DSigner.Cades.config");
-            if (!File.ReadAllText(cades).Contains(Jobs.PadesPolicy))
-                File.WriteAllText(cades, File.ReadAllText(cades).Replace("</NoSignaturePolicy>", "</NoSignaturePolicy><SignaturePolicy><SignaturePolicyIdentifier>" + Jobs.PadesPolicy + "</SignaturePolicyIdentifier>" +
-                    "<SigPolicyHash><DigestMethod Algorithm=\"2.16.840.1.101.3.4.2.1\" /><DigestValue>" + Convert.ToBase64String(new byte[32]) + "</DigestValue></SigPolicyHash>" +
-                    "<SigningPeriod><NotBefore>2000-01-01T00:00:00Z</NotBefore><NotAfter>2100-01-01T00:00:00Z</NotAfter></SigningPeriod><DefaultDigestAlg>2.16.840.1.101.3.4.2.1</DefaultDigestAlg></SignaturePolicy>"));
+            DeploymentPolicy.Enter(dir, Jobs.Policy, Jobs.PadesPolicy);
         }
 
         public string Work()

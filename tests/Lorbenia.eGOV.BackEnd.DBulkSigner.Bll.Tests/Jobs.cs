@@ -175,7 +175,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
             Assert.NotEmpty(errors);
         }
 
-        // The settings window's part: folders under work, the profile selected, the test policy for every format.
+        // The settings window's part: folders under work and the profile selected (the formats' policies are the set-up's).
         static ConfigurationDBulkSigner Settings(string work, string profile)
         {
             Assert.True(ConfigurationDBulkSignerProvider.Load(out string error), error);
@@ -187,10 +187,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
             folders.AdresarFormularov = Directory.CreateDirectory(Path.Combine(work, "forms")).FullName;
             folders.AdresarSuborovPoPodpisani = Directory.CreateDirectory(Path.Combine(work, "archive")).FullName;
             foreach (FormatPodpisu format in config.ParameterePodpisu.FormatyPodpisu)
-            {
-                format.PodpisovaPolitika = format.Kod == "pades" ? PadesPolicy : Policy;
                 format.Selected = format.Kod == profile;
-            }
             Assert.True(ConfigurationDBulkSignerProvider.Save(out error), error);
             return config;
         }
