@@ -3,10 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Xml.Linq;
 using LicenseServer;
 using Lorbenia.Tests;
@@ -14,7 +10,7 @@ using Xunit;
 
 namespace DBulkSignerClient.Tests
 {
-    // One SoftHSM token, the licence-server stand-in and an EKR code-list service on loopback, both named
+    // One SoftHSM token, the licence-server and EKR portal stand-ins on loopback, both named
     // in the program's configuration file; each job gets a work folder whose "user" folder holds the
     // token's signer properties and the user's time-stamp provider list.
     public sealed class Machine : IDisposable
@@ -22,42 +18,20 @@ namespace DBulkSignerClient.Tests
         public readonly string Root = Path.Combine(Path.GetTempPath(), "dbulksignerclient-" + Guid.NewGuid().ToString("N"));
         public readonly SoftHsmToken Token;
         private readonly RefusingLicenseServer licenceServer = new RefusingLicenseServer();
-        private readonly HttpListener codeLists = new HttpListener();
+        private readonly EkrService.PortalService codeLists;
 
         public Machine()
         {
             Token = new SoftHsmToken(Path.Combine(Root, "hsm"));
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string portal = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            codeLists.Prefixes.Add(portal);
-            codeLists.Start();
-            new Thread(AnswerCodeLists) { IsBackground = true }.Start();
+            string published = Directory.CreateDirectory(Path.Combine(Root, "ekr")).FullName;
+            File.WriteAllText(Path.Combine(published, "zoznamCISForm.xml"), "<ciselniky/>");
+            codeLists = new EkrService.PortalService(published);
 
             string exeConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, typeof(Jobs).Assembly.GetName().Name + ".exe.config");
             XDocument config = XDocument.Load(exeConfig);
             config.Descendants("endpoint").Single(e => (string)e.Attribute("name") == "QlmServiceSoap").SetAttributeValue("address", licenceServer.Start());
-            config.Descendants("setting").Single(e => ((string)e.Attribute("name")).EndsWith("PortalService")).Element("value").Value = portal + "PortalService.asmx";
+            config.Descendants("setting").Single(e => ((string)e.Attribute("name")).EndsWith("PortalService")).Element("value").Value = codeLists.Start();
             config.Save(exeConfig);
-        }
-
-        // DialsGet answers with the gzipped code lists, Base64.
-        private void AnswerCodeLists()
-        {
-            var gzip = new MemoryStream();
-            using (var zip = new GZipStream(gzip, CompressionMode.Compress))
-                zip.Write(Encoding.UTF8.GetBytes("<ciselniky/>"), 0, 12);
-            byte[] answer = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s='http://schemas.xmlsoap.org/soap/envelope/'><s:Body><DialsGetResponse xmlns='http://ekr.colnasprava.sk/'>" +
-                "<DialsGetResult>" + Convert.ToBase64String(gzip.ToArray()) + "</DialsGetResult></DialsGetResponse></s:Body></s:Envelope>");
-            while (codeLists.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = codeLists.GetContext(); } catch (Exception) { return; }
-                context.Response.ContentType = "text/xml; charset=utf-8";
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
-            }
         }
 
         public string Work()
@@ -91,7 +65,7 @@ namespace DBulkSignerClient.Tests
         public void Dispose()
         {
             licenceServer.Stop();
-            codeLists.Close();
+            codeLists.Stop();
             Directory.Delete(Root, true);
         }
     }
