@@ -5,8 +5,8 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
+using LoopbackService;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
@@ -19,24 +19,19 @@ using Org.BouncyCastle.X509;
 
 namespace TsaServer
 {
-    public sealed class TimeStampServer : IDisposable
+    public sealed class TimeStampServer : LoopbackHttpService
     {
         public const string PolicyOid = "1.2.3.4.1";
         private const string QueryMimeType = "application/timestamp-query";
         private const string ReplyMimeType = "application/timestamp-reply";
 
-        private readonly int requestedPort;
         private readonly TimeStampResponseGenerator responseGenerator;
-        private HttpListener listener;
-        private Thread worker;
         private long serial;
 
         public X509Certificate Certificate { get; }
-        public string Url { get; private set; }
 
-        public TimeStampServer(int port = 0)
+        public TimeStampServer(int port = 0) : base(port, "")
         {
-            requestedPort = port;
             var random = new SecureRandom();
             var keyGen = new RsaKeyPairGenerator();
             keyGen.Init(new KeyGenerationParameters(random, 2048));
@@ -62,65 +57,7 @@ namespace TsaServer
             responseGenerator = new TimeStampResponseGenerator(tokenGen, TspAlgorithms.Allowed);
         }
 
-        /// <summary>Starts listening on loopback and returns the TSA URL.</summary>
-        public string Start()
-        {
-            int port = requestedPort != 0 ? requestedPort : FreePort();
-            Url = "http://127.0.0.1:" + port + "/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            worker = new Thread(Serve) { IsBackground = true };
-            worker.Start();
-            return Url;
-        }
-
-        public void Stop()
-        {
-            if (listener == null)
-                return;
-            listener.Close();
-            listener = null;
-            worker.Join(5000);
-        }
-
-        public void Dispose() => Stop();
-
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        private void Serve()
-        {
-            HttpListener current = listener;
-            while (current.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = current.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // stopped
-                }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception)
-                {
-                    context.Response.Abort();
-                }
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
+        protected override void Answer(HttpListenerContext context)
         {
             HttpListenerResponse response = context.Response;
             if (context.Request.HttpMethod != "POST"
