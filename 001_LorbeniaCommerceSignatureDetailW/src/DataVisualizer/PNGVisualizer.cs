@@ -33,7 +33,11 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.DataVisualizer
             // The whole array is copied into the stream before decoding.
             mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
             //Wczytanie danych w postaci bitmapy
-            Bitmap bm = new Bitmap(mStream, false);
+            Bitmap bm;
+            using (Bitmap source = new Bitmap(mStream, false))
+            {
+                bm = new Bitmap(source);
+            }
             //Wyczyszczenie strumienia
             mStream.Dispose();
             return bm;
