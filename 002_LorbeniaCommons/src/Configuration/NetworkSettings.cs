@@ -146,7 +146,9 @@ namespace Lorbenia.Commons.Configuration
                         if (ex.Response != null && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                         {
                             string realm;
-                            if (!getRealm((HttpWebResponse)ex.Response, out realm, out error))
+                            bool realmRead = getRealm((HttpWebResponse)ex.Response, out realm, out error);
+                            ex.Response.Close();
+                            if (!realmRead)
                             {
                                 error = "TestConnection: " + error;
                                 return false;
@@ -182,6 +184,10 @@ namespace Lorbenia.Commons.Configuration
                         }
                         else
                         {
+                            if (ex.Response != null)
+                            {
+                                ex.Response.Close();
+                            }
                             error = "TestConnection: " + ex.Message;
                             return false;
                         }
@@ -465,7 +471,8 @@ namespace Lorbenia.Commons.Configuration
 
             if(success)
             {
-                return proxyInfo.lpszProxy;
+                string[] proxies = proxyInfo.lpszProxy?.Split(new char[] { ';', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                return (proxies != null && proxies.Length > 0) ? proxies[0] : null;
             }
             else
             {
