@@ -105,7 +105,7 @@ namespace Lorbenia.Communication.DNMcNet
             {
                 errorCode = -1;
                 errorMessage = "DNMcNet.DNMcNet: ErrorLog initialization failed.";
-                err.Log(instanceId, errorMessage + " Exception=" + e.ToString(), null);
+                err?.Log(instanceId, errorMessage + " Exception=" + e.ToString(), null);
                 errorDetail += ("DNMcNet.DNMcNet exception: " + e.ToString() + Environment.NewLine);
             }
         }
