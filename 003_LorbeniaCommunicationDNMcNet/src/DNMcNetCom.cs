@@ -63,7 +63,8 @@ namespace Lorbenia.Communication.DNMcNet
             }
             catch(Exception e)
             {
-                err.Log("DNMcNetCom", "DNMcNetCom initialization exception=" + e.ToString());
+                if (err != null)
+                    err.Log("DNMcNetCom", "DNMcNetCom initialization exception=" + e.ToString());
             }
         }
 
@@ -200,7 +201,10 @@ namespace Lorbenia.Communication.DNMcNet
         {
             try
             {
-                incomingMessages.Enqueue(message);
+                lock (logs)
+                {
+                    logs += message + Environment.NewLine;
+                }
             }
             catch (Exception e)
             {

@@ -43,6 +43,15 @@ namespace Lorbenia.Communication.DNMcNet.Tests
             Assert.False(com.IsConnected());
         }
 
+        [Fact]
+        public void ErrorLogIsReadByGetLogNotByGetMessage()
+        {
+            var com = new DNMcNetCom();
+            com.PostMessage("x"); // before ConnectNative
+            Assert.Equal("", com.GetMessage());
+            Assert.Contains("ConnectNative must be called first", com.GetLog());
+        }
+
         [Theory]
         [InlineData(null, null, 0, -1)]                                  // PostMessage before ConnectNative
         [InlineData(" ", null, -1, -2)]                                   // no application name
