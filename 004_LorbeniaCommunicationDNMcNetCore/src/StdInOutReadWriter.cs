@@ -24,7 +24,13 @@ namespace Lorbenia.Communication.DNMcNet.Core {
         public void Start() {
             if (cts == null) {
                 cts = new CancellationTokenSource();
-                task = Task.Factory.StartNew(() => ReadInputInLoop(cts.Token), cts.Token);
+                var token = cts.Token;
+                var previous = task;
+                // A loop that is still blocked in a read after Stop is allowed to finish before
+                // the new loop starts reading, so only one loop uses the stream at a time.
+                task = previous == null
+                    ? Task.Factory.StartNew(() => ReadInputInLoop(token), token)
+                    : previous.ContinueWith(_ => ReadInputInLoop(token));
             }
         }
 
@@ -34,6 +40,9 @@ namespace Lorbenia.Communication.DNMcNet.Core {
                 // the loop running until data arrives or the stream closes.
                 while (!token.IsCancellationRequested) {
                     var message = readMessage();
+                    if (message == null) {
+                        break;
+                    }
                     if (!string.IsNullOrWhiteSpace(message)) {
                         OnMessageReceived(message);
                     }
@@ -78,14 +87,13 @@ namespace Lorbenia.Communication.DNMcNet.Core {
         private string readMessage() {
             int messageLengthLength = 4;
             byte[] messageLengthBytes = Read.ReadBytes(messageLengthLength);
-            // A short read here means the stream has ended; null is returned, and the loop skips
-            // it.
+            // A short read here means the stream has ended; null is returned, and the loop ends.
             if (messageLengthBytes.Length != messageLengthLength) {
                 return null;
             }
             int messageLength = System.BitConverter.ToInt32(messageLengthBytes, 0);
             if (messageLength < 0) {
-                return null;
+                return string.Empty;
             }
             byte[] messageBytes = readBytesInChunks(messageLength);
 
