@@ -223,10 +223,14 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console
                     catch (Exception ex)
                     {
                         log.Error(ex);
+                        logErrors = true;
                     }
                     finally
                     {
-                        ((ICommunicationObject)CommunicationChannel).Close();
+                        if (((ICommunicationObject)CommunicationChannel).State == CommunicationState.Faulted)
+                            ((ICommunicationObject)CommunicationChannel).Abort();
+                        else
+                            ((ICommunicationObject)CommunicationChannel).Close();
                     }
                 }
 
