@@ -134,13 +134,15 @@ namespace Lorbenia.eDesk.Bulk.Sender.App.TimerRunner
             {
                 case SendingFrequencyEnum.PerHour:
                     // Runs per hour become a period in minutes, so a count of 4 gives 15 minutes.
-                    // A count of zero gives an infinite value, and TimeSpan.FromMinutes throws
-                    // OverflowException on it.
-                    period = TimeSpan.FromMinutes(60f / configuration.SendingFrequencyCount);
+                    // A count of zero would give an infinite value, which TimeSpan.FromMinutes
+                    // rejects, so it keeps the default.
+                    if (configuration.SendingFrequencyCount != 0)
+                        period = TimeSpan.FromMinutes(60f / configuration.SendingFrequencyCount);
                     break;
                 case SendingFrequencyEnum.PerDay:
                     // Runs per day become a period in hours, so a count of 3 gives 8 hours.
-                    period = TimeSpan.FromHours(24f / configuration.SendingFrequencyCount);
+                    if (configuration.SendingFrequencyCount != 0)
+                        period = TimeSpan.FromHours(24f / configuration.SendingFrequencyCount);
                     break;
             }
             return period;
