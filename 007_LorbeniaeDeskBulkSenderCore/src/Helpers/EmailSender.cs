@@ -108,6 +108,7 @@ namespace Lorbenia.eDesk.Bulk.Sender.Core.Helpers {
                         try {
                             using (StreamWriter oStreamWriter = new StreamWriter(stream))
                             using (StreamReader oStreamReader = new StreamReader(stream)) {
+                                oStreamReader.ReadLine();
                                 oStreamWriter.WriteLine("EHLO " + ServerName);
                                 oStreamWriter.Flush();
                                 if (oStreamReader.ReadLine().Trim().StartsWith("250")) {
@@ -129,6 +130,7 @@ namespace Lorbenia.eDesk.Bulk.Sender.Core.Helpers {
                         sslStream.AuthenticateAsClient(ServerName);
                         using (StreamWriter streamWriter = new StreamWriter(sslStream))
                         using (StreamReader streamReader = new StreamReader(sslStream)) {
+                            streamReader.ReadLine();
                             streamWriter.WriteLine("EHLO " + ServerName);
                             streamWriter.Flush();
                             if (streamReader.ReadLine().Trim().StartsWith("250")) {
