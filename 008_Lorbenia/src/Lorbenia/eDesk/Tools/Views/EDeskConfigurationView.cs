@@ -635,9 +635,9 @@ namespace Lorbenia.eDesk.Tools.Views
 
             if (Model != null)
             {
-                // Deletion is offered only in the New or View state; in the Edit state the click
-                // does nothing.
-                if ((Model.State == StateMode.State_New) || (Model.State == StateMode.View))
+                // Deletion is offered only in the Edit state, the only state where the delete
+                // button is enabled.
+                if (Model.State == StateMode.State_Edit)
                 {
                     if (CenteredMessageBox.Show(this, "Naozaj si želáte vymazať túto konfiguráciu?", "Otázka", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
@@ -653,9 +653,9 @@ namespace Lorbenia.eDesk.Tools.Views
         {
             if (Model != null)
             {
-                // The condition reduces to Model.State != State_Edit, so the discard prompt
-                // appears in every state except Edit.
-                if ((Model.State == StateMode.State_New) || (Model.State != StateMode.State_Edit))
+                // The discard prompt appears in the New and Edit states, where unsaved changes
+                // may exist.
+                if ((Model.State == StateMode.State_New) || (Model.State == StateMode.State_Edit))
                 {
                     if (CenteredMessageBox.Show(this, "Naozaj si želáte zatvoriť túto záložku a zahodiť všetky vykonané zmeny?", "Otázka", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     {
