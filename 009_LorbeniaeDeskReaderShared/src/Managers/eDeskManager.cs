@@ -84,7 +84,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)service)?.Close();
+                try { ((ICommunicationObject)service)?.Close(); }
+                catch { ((ICommunicationObject)service).Abort(); }
             }
 
             return result;
@@ -123,7 +124,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {                
-                ((ICommunicationObject)ws).Close();
+                try { ((ICommunicationObject)ws).Close(); }
+                catch { ((ICommunicationObject)ws).Abort(); }
             }
 
             return result;
@@ -143,6 +145,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
                     // Pages are fetched until the collected count equals the TotalCount reported
                     // by the latest page. For example, 250 messages take offsets 0, 100 and 200.
                     messages = ws.GetMessages(idFolder, pageSize, pageSize * (currentPage - 1));
+                    if (!messages.Values.Any()) break;
                     foreach (var dr in messages.Values)
                     {
                         result.Add(new MessageHeader
@@ -170,7 +173,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)ws).Close();
+                try { ((ICommunicationObject)ws).Close(); }
+                catch { ((ICommunicationObject)ws).Abort(); }
             }
             return result;
         }
@@ -195,6 +199,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
                 do
                 {
                     messages = ws.GetMessagesByFilter(filter, pageSize, pageSize * (currentPage - 1));
+                    if (!messages.Values.Any()) break;
                     foreach (var dr in messages.Values)
                     {
                         result.Add(new MessageHeader
@@ -222,7 +227,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)ws).Close();
+                try { ((ICommunicationObject)ws).Close(); }
+                catch { ((ICommunicationObject)ws).Abort(); }
             }
             return result;
         }
@@ -258,7 +264,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)ws).Close();
+                try { ((ICommunicationObject)ws).Close(); }
+                catch { ((ICommunicationObject)ws).Abort(); }
             }
 
             return result;
@@ -283,7 +290,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)ws).Close();
+                try { ((ICommunicationObject)ws).Close(); }
+                catch { ((ICommunicationObject)ws).Abort(); }
             }
 
             // The result is false when the call fails.
@@ -692,7 +700,8 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                ((ICommunicationObject)issuedToken).Close();
+                try { ((ICommunicationObject)issuedToken).Close(); }
+                catch { ((ICommunicationObject)issuedToken).Abort(); }
             }
 
             return token;
