@@ -21,10 +21,10 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll
         private static BRKonfPackages _Instance;
 
         /// <summary>
-        /// The environment variable is never expanded here, so every path below is built relative
-        /// to the literal text.
+        /// The environment variable is expanded here, so every path below is built under the
+        /// user's local app data.
         /// </summary>
-        private string PathUserProfile = @"%LOCALAPPDATA%\binkfz\XADES20\KonfParams";
+        private string PathUserProfile = Environment.ExpandEnvironmentVariables(@"%LOCALAPPDATA%\binkfz\XADES20\KonfParams");
         private string _KonfigParamsFileName = "KonfParams.json";
 
         /// <summary>
@@ -143,10 +143,10 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll
                     XmlNamespaceManager nsmgr = new XmlNamespaceManager(formXML.NameTable);
                     nsmgr.AddNamespace("n", "http://ekr.gov.sk/commons/form");
                     nsmgr.AddNamespace("def", "urn:oasis:names:specification:ubl:schema:xsd:CommonBasicComponents-2");
+                    nsmgr.AddNamespace("h", "http://www.w3.org/1999/xhtml");
 
                     KonfigParam.Version = formXML.SelectSingleNode("//n:Forms/n:Form/def:VersionID", nsmgr).InnerText;
-                    // The h prefix is never added to nsmgr, so this XPath throws an XPathException
-                    // when evaluated.
+                    // The h prefix maps to the XHTML namespace in nsmgr.
                     KonfigParam.Title = formXML.SelectSingleNode("//h:title", nsmgr).InnerText;
                 }
 
@@ -209,11 +209,11 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll
                 {
                     var xmlXSD = new XmlDocument();
                     xmlXSD.Load(fileName);
-                    if (!KonfigParamList.Exists(x => x.SchemaNamespace == xmlXSD.DocumentElement.NamespaceURI))
+                    if (!KonfigParamList.Exists(x => x.SchemaNamespace == xmlXSD.DocumentElement.GetAttribute("targetNamespace")))
                     {
                         // Reported by host part, so two missing schemas from one host give
                         // duplicate entries.
-                        var Identifier = xmlXSD.DocumentElement.NamespaceURI.Replace("http://", string.Empty).Split('/')[0];
+                        var Identifier = xmlXSD.DocumentElement.GetAttribute("targetNamespace").Replace("http://", string.Empty).Split('/')[0];
                         MissingKonfigurations.Add(Identifier);
                     }
                 }

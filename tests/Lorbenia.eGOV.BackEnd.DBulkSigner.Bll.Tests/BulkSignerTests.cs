@@ -134,6 +134,12 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
         }
 
         [Fact]
+        public void EkrFilesSignedTogetherGetOneDataSignatures() => machine.Run(machine.Work(), nameof(Jobs.SignTogetherEkr), machine.Token.Pin);
+
+        [Fact]
+        public void CopiesOfASignedFileAreSignedAgainInOneRun() => machine.Run(machine.Work(), nameof(Jobs.SignSignedCopies), machine.Token.Pin);
+
+        [Fact]
         public void CertificateChosenOnTheTokenIsStored()
         {
             string work = machine.Work();
@@ -195,6 +201,36 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
 
             box = DoSignUp.GetConfigVisualisationData(Convert.ToBase64String(Pdf(600, 850)), config);
             Assert.Equal(new[] { 100.0, 200, 300, 250 }, new[] { box.TopLeftX, box.TopLeftY, box.BottomRightX, box.BottomRightY });
+        }
+
+        // A configuration package is stored under the user's LOCALAPPDATA, and the form schema of its namespace is then found.
+        [Fact]
+        public void ConfigurationPackageIsImportedAndItsSchemaFound()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(machine.Root, Guid.NewGuid().ToString("N"))).FullName;
+            string zip = Path.Combine(folder, "package.zip");
+            using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(archive.CreateEntry("config/signature-raw.xml").Open())) w.Write(Xsd(FormUri));
+                using (var w = new StreamWriter(archive.CreateEntry("form/form.xml").Open()))
+                    w.Write("<Forms xmlns='http://ekr.gov.sk/commons/form' xmlns:cbc='urn:oasis:names:specification:ubl:schema:xsd:CommonBasicComponents-2'>" +
+                        "<Form><cbc:VersionID>1.0</cbc:VersionID></Form><title xmlns='http://www.w3.org/1999/xhtml'>Žiadosť</title></Forms>");
+            }
+            File.WriteAllText(Path.Combine(folder, "form.xsd"), Xsd(FormUri));
+            string localAppData = Environment.GetEnvironmentVariable("LOCALAPPDATA");
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", Path.Combine(folder, "user"));
+            try
+            {
+                var packages = new BRKonfPackages();
+                packages.UnzipAndSetParametersPackage(zip);
+                Assert.Equal("Žiadosť", packages.KonfigParamList.Single(p => p.SchemaNamespace == FormUri).Title);
+                Assert.True(packages.ExistKonfParameters(folder, out List<string> missing), string.Join(", ", missing));
+                Assert.Single(Directory.GetFiles(folder, "KonfParams.json", SearchOption.AllDirectories));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LOCALAPPDATA", localAppData);
+            }
         }
 
         [Fact]

@@ -90,6 +90,56 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
             }, pin);
         }
 
+        // EKR mode with the picked files under one signature: the new DataSignatures takes the configured ID.
+        public static void SignTogetherEkr(string work, string pin)
+        {
+            ConfigurationDBulkSigner config = Settings(work, "XADES11");
+            config.VseobecneNastavenia.EkrRezim = true;
+            VseobecneNastaveniaModel folders = config.VseobecneNastavenia;
+            File.WriteAllText(Path.Combine(folders.VstupnyAdresar, "a.txt"), "a");
+            File.WriteAllText(Path.Combine(folders.VstupnyAdresar, "b.txt"), "b");
+            var list = new FilesToSignUp();
+            list.PrepareData(folders.VstupnyAdresar, true);
+            var job = new DoSignUp(list.Files, folders.VstupnyAdresar, folders.VystupnyAdresar, false, true, false, true, false,
+                DoSignUp.inFilesAfterSign.PonechatSuborVPriecinku, null, config, new List<PositionSetModel>());
+            Answering(() =>
+            {
+                Assert.False(job.Process(null, null, out _, out _, out _));
+                object[] args = { Call(job, "Load64FilesToSign", list.Files), null, null, null };
+                string signed = (string)Call(job, "GetSignUpTogetherPart", args);
+                Assert.Empty((List<string>)args[1]);
+                Assert.Equal(config.ParameterePodpisu.DataSignaturesID, (string)XDocument.Parse(signed).Root.Attribute("Id"));
+            }, pin);
+        }
+
+        // Two copies of one signed XAdES file in a run: each is signed again, though both hold the same objects.
+        public static void SignSignedCopies(string work, string pin)
+        {
+            ConfigurationDBulkSigner config = Settings(work, "XADES11");
+            VseobecneNastaveniaModel folders = config.VseobecneNastavenia;
+            File.WriteAllText(Path.Combine(folders.VstupnyAdresar, "a.txt"), "a");
+            var list = new FilesToSignUp();
+            list.PrepareData(folders.VstupnyAdresar, true);
+            var job = new DoSignUp(list.Files.ToList(), folders.VstupnyAdresar, folders.VystupnyAdresar, false, false, false, true, false,
+                DoSignUp.inFilesAfterSign.PonechatSuborVPriecinku, null, config, new List<PositionSetModel>());
+            Answering(() =>
+            {
+                Assert.False(job.Process(null, null, out _, out _, out _));
+                string signed = (string)Call(job, "SignDocument", Call(job, "TSSubRuleForExistingXadesSignatures", list.Files[0]), null, null, null, null);
+                Call(job, "RefreshSignatureObject");
+                var copies = new List<string> { Path.Combine(work, "x1.cep"), Path.Combine(work, "x2.cep") };
+                copies.ForEach(c => File.WriteAllText(c, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" + signed));
+                foreach (DocumentToSignUpModel copy in list.PrepareData(copies, true))
+                {
+                    object[] args = { Call(job, "TSSubRuleForExistingXadesSignatures", copy), null, null, null, null };
+                    string again = (string)Call(job, "SignDocument", args);
+                    Assert.Empty((List<string>)args[1]);
+                    Assert.Contains("SignatureValue", again);
+                    Call(job, "RefreshSignatureObject");
+                }
+            }, pin);
+        }
+
         // Certificate choice: with no signer chosen yet, the token, slot and certificate picked in 013's dialog are stored.
         public static void ChooseCertificate(string work, string slotId, string pin)
         {
