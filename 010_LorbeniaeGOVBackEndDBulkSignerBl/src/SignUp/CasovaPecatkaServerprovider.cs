@@ -33,7 +33,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
 
             mapperConfiguration = new MapperConfiguration(cfg =>
             {
-                cfg.CreateMap<VseobecneNastaveniaModel, VseobecneNastaveniaModel>();
+                cfg.CreateMap<CasovaPecatkaServerModel, CasovaPecatkaServerModel>();
             });
 
             mapper = mapperConfiguration.CreateMapper();
