@@ -398,19 +398,19 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
                     // SignatureExtendingConfig, keeping old values in the new elements taken from
                     // the example.
                     XElement currentSigningProofType = currentOldConfig.XPathSelectElement("//SigningProofType");
-                    XElement currentSignatureCheckOff = updated.XPathSelectElement("SigningProofType");
+                    XElement currentSignatureCheckOff = updated.XPathSelectElement("//SigningProofType");
                     currentSignatureCheckOff.Value = currentSigningProofType.Value;
                     currentSignExtenedCheckOfflineCertStatus.Add(currentSignatureCheckOff);
                     currentSigningProofType.Remove();
 
                     XElement currentConfigDir = currentOldConfig.XPathSelectElement("//PathToDBulkSignerConfigDir");
-                    XElement currentSignatureCheckOffD = updated.XPathSelectElement("PathToDBulkSignerConfigDir");
+                    XElement currentSignatureCheckOffD = updated.XPathSelectElement("//PathToDBulkSignerConfigDir");
                     currentSignatureCheckOffD.Value = currentConfigDir.Value;
                     currentSignExtenedCheckOfflineCertStatus.Add(currentSignatureCheckOffD);
                     currentConfigDir.Remove();
 
                     XElement currentDataDir = currentOldConfig.XPathSelectElement("//PathToDBulkSignerDataDir");
-                    XElement currentSignatureCheckOffDD = updated.XPathSelectElement("PathToDBulkSignerDataDir");
+                    XElement currentSignatureCheckOffDD = updated.XPathSelectElement("//PathToDBulkSignerDataDir");
                     currentSignatureCheckOffDD.Value = currentDataDir.Value;
                     currentSignExtenedCheckOfflineCertStatus.Add(currentSignatureCheckOffDD);
                     currentDataDir.Remove();
@@ -475,11 +475,12 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
 
             foreach (var currentElement in current)
             {
-                // Matching is by the Name child; every element in both lists needs one, and a
+                // Matching is by the Name child; elements without one are skipped, and a
                 // duplicate Name makes SingleOrDefault throw.
-                if (updated.Any(e => e.Element("Name").Value.Equals(currentElement.Element("Name").Value)))
+                var currentName = (string)currentElement.Element("Name");
+                if (currentName != null && updated.Any(e => (string)e.Element("Name") == currentName))
                 {
-                    current.SingleOrDefault(e => e.Element("Name").Value.Equals(currentElement.Element("Name").Value)).Value = updated.SingleOrDefault(e => e.Element("Name").Value.Equals(currentElement.Element("Name").Value)).Value;
+                    current.SingleOrDefault(e => (string)e.Element("Name") == currentName).Value = updated.SingleOrDefault(e => (string)e.Element("Name") == currentName).Value;
                 }
             }
         }
