@@ -402,9 +402,9 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             foreach (SignedObjectInfo signedObjectInfo in dictionary.Values)
             {
               // The PDF conformance level of each existing object is stored under its ObjectId
-              // before the object is added again. The dictionary lives for the whole run, and Add
-              // throws on a key that is already present.
-              this._PDFButaConformCollection.Add(signedObjectInfo.ObjectId, DoSignUpHelper.GetConformanceLevel(signedObjectInfo.VerifDataObjectParams.SingleOrDefault<KeyValuePair<string, string>>((Func<KeyValuePair<string, string>, bool>) (v => v.Key == "pdf_compliance")).Value));
+              // before the object is added again. The dictionary lives for the whole run, and a
+              // key that is already present is overwritten.
+              this._PDFButaConformCollection[signedObjectInfo.ObjectId] = DoSignUpHelper.GetConformanceLevel(signedObjectInfo.VerifDataObjectParams.SingleOrDefault<KeyValuePair<string, string>>((Func<KeyValuePair<string, string>, bool>) (v => v.Key == "pdf_compliance")).Value);
               this.AddObjectByType(signedObjectInfo);
             }
           }
@@ -551,8 +551,13 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
         {
           // EKR mode wraps the signature in a new DataSignatures. Its ID is the last '_' segment
           // of the file name minus four characters; for example, "x_12345.xml" gives "12345".
-          string[] strArray = signatureTimeStampFileContent.FileName.Split('_');
-          string str1 = strArray[strArray.Length - 1].Substring(0, strArray[strArray.Length - 1].Length - 4);
+          // Without an input file, the configured DataSignaturesID is used.
+          string str1 = parameterePodpisu.DataSignaturesID;
+          if (signatureTimeStampFileContent != null)
+          {
+            string[] strArray = signatureTimeStampFileContent.FileName.Split('_');
+            str1 = strArray[strArray.Length - 1].Substring(0, strArray[strArray.Length - 1].Length - 4);
+          }
           this._beldebex = new Extender();
           // Extender calls report success as 0. Any other value leaves input unchanged and records
           // _beldebex.ErrorMessage as an error.
