@@ -122,17 +122,19 @@ internal sealed class SignatureClient
             Stream requestStream = request.GetRequestStream();
             requestStream.Write(data, 0, data.Length);
             requestStream.Close();
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            if (!string.Equals(response.ContentType, StringDecoder.GetString(-129586867), StringComparison.CurrentCultureIgnoreCase))
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
-                throw new Exception(StringDecoder.GetString(-129586837) + response.ContentType);
+                if (!string.Equals(response.ContentType, StringDecoder.GetString(-129586867), StringComparison.CurrentCultureIgnoreCase))
+                {
+                    throw new Exception(StringDecoder.GetString(-129586837) + response.ContentType);
+                }
+                BufferedStream responseStream = new BufferedStream(response.GetResponseStream());
+                responseStream.Flush();
+                MemoryStream result = new MemoryStream();
+                responseStream.CopyTo(result);
+                responseStream.Close();
+                return result.ToArray();
             }
-            BufferedStream responseStream = new BufferedStream(response.GetResponseStream());
-            responseStream.Flush();
-            MemoryStream result = new MemoryStream();
-            responseStream.CopyTo(result);
-            responseStream.Close();
-            return result.ToArray();
         }
         catch (Exception ex)
         {
