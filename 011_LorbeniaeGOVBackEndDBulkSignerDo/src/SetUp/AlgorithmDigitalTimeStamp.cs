@@ -13,7 +13,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp
             { AlgorithmConstants.SHA512OId, AlgorithmConstants.SHA512 },
             { AlgorithmConstants.SHA256OId, AlgorithmConstants.SHA256 },
             { AlgorithmConstants.SHA1OId, AlgorithmConstants.SHA1 },
-            { AlgorithmConstants.MD5, AlgorithmConstants.MD5OId }
+            { AlgorithmConstants.MD5OId, AlgorithmConstants.MD5 }
         };
     }
 }
