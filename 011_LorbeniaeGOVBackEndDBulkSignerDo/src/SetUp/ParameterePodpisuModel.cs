@@ -142,7 +142,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp
         /// <summary>
         /// OID podpisovej politiky zadefinovaný v FormatPodpisu SignatureProfile da sa použiť namiesto OID definovaného v SigPolicy
         /// </summary>
-        public string SigPolicy => FormatyPodpisu.FirstOrDefault(x => x.Selected).PodpisovaPolitika;
+        public string SigPolicy => FormatyPodpisu.FirstOrDefault(x => x.Selected)?.PodpisovaPolitika;
 
         /// <summary>
         /// Identifikátor podpisu obalky použiť identifikátor, pokiaľ je null alebo empty, nepoužije sa atribút Id, ale bude vygenerovaný
