@@ -307,7 +307,7 @@ public sealed partial class EFormSettingsForm : Form
                 // The downloaded zip is imported from the same folder it was saved to, through the
                 // same path as a local import.
                 _MetaDataProcess = new eFormMetaDataFromZip(locationSaveFile, ImportStorage);
-                messages.Add(ProcessResult());
+                messages.Add((MessageForm)Invoke(new Func<MessageForm>(ProcessResult)));
             }
             catch (Exception ex)
             {
@@ -335,13 +335,19 @@ public sealed partial class EFormSettingsForm : Form
         } while (!stopProccess);
 
         // Every package that got as far as import adds one message, whether it succeeded or not.
-        // The count does not include downloads that failed.
-        e.Result = messages.Count;
+        // Downloads that failed are passed as a separate count.
+        e.Result = Tuple.Create(messages, k);
     }
 
     private void backgroundWorkerDownload_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        var message = NotificationTools.GetMessageForm(this, string.Format("Downloadovacie sady boli úspešne importované.", e.Result), null, MessageType.Information, null);
+        var result = (Tuple<List<MessageForm>, int>)e.Result;
+        foreach (var importMessage in result.Item1)
+        {
+            DesignTools.SetButtons(importMessage);
+            importMessage.ShowDialog(this);
+        }
+        var message = NotificationTools.GetMessageForm(this, string.Format("Spracované downloadovacie sady: {0}, neúspešné downloady: {1}.", result.Item1.Count, result.Item2), null, result.Item2 > 0 ? MessageType.Error : MessageType.Information, null);
         DesignTools.SetButtons(message);
         message.ShowDialog(this);
         buttonCreate.Enabled = true;
@@ -408,23 +414,26 @@ public sealed partial class EFormSettingsForm : Form
                 return;
             }
 
-            // The timestamp is set before decompressing, so it is recorded even if decoding or
-            // writing fails afterwards.
-            ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.EkrCisDatumPoslednejAktualizacie = DateTime.Now;
+            // The timestamp is set after decompressing, so it is recorded only when decoding and
+            // writing succeed.
             DecompressGZip(Convert.FromBase64String(resultBase64), ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.AdresarFormularovEKR, fileName);
+            ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.VseobecneNastavenia.EkrCisDatumPoslednejAktualizacie = DateTime.Now;
             Console.WriteLine("EKR CIS: IMPORTOVANÉ");
         }
         catch (Exception msg)
         {
-            // Failures go only to the console. RunWorkerCompleted gets no error and shows the same
-            // message either way.
+            // Failures are written to the console and passed on to RunWorkerCompleted as the
+            // error.
             Console.WriteLine("WS EKR CIS: IMPORTOVANIE ZLYHALO: " + msg.Message);
+            throw;
         }
     }
 
     private void backgroundWorkerDownloadEKR_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        var message = NotificationTools.GetMessageForm(this, $"Downloadovacie sady zo služby EKR boli úspešne importované.", null, MessageType.Information, null);
+        var message = e.Error != null
+            ? NotificationTools.GetMessageForm(this, "Import zo služby EKR zlyhal: " + e.Error.Message, null, MessageType.Error, null)
+            : NotificationTools.GetMessageForm(this, $"Downloadovacie sady zo služby EKR boli úspešne importované.", null, MessageType.Information, null);
         DesignTools.SetButtons(message);
         message.ShowDialog(this);
         buttonCreate.Enabled = true;
