@@ -226,7 +226,7 @@ public sealed class HelpDialog : Form
         content.Text.NotAfter = chbNotAfter.Checked;
         if (chbOwnText.Checked)
         {
-            content.Text.OwnText = txtOwnText.Text;
+            content.Text.OwnText = txtOwnText.Text.Replace(Resources.EXTEND, Environment.NewLine);
         }
         else
         {
