@@ -365,6 +365,7 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             {
                 dgvFiles.Visible = true;
                 dgvFiles.AutoGenerateColumns = false;
+                lastRowIndex = -1;
 
                 if (xmlParamsFileHasToExist)
                 {
@@ -843,6 +844,10 @@ namespace Lorbenia.eGOV.DBulkSignerClient
 
             // inputFolderLoad is true only for the first drop since the last refresh or signing.
             LoadFiles(true, data, !filesDropped);
+            if (dgvFiles.Rows.Count == 0)
+            {
+                return;
+            }
 
             // The last listed row is previewed directly, without waiting for a row change.
             path = (string)dgvFiles.Rows[dgvFiles.Rows.Count - 1].Cells["ahkColumnaCelaCesta"].Value;
@@ -927,10 +932,9 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             string path = (string)dgvFiles.Rows[e.RowIndex].Cells["ahkColumnaCelaCesta"].Value;
             string fileName = (string)dgvFiles.Rows[e.RowIndex].Cells["agciColumnaNazov"].Value;
 
-            byte[] documentData = System.IO.File.ReadAllBytes(path);
-
             try
             {
+                byte[] documentData = System.IO.File.ReadAllBytes(path);
                 // While initializing, the file is read but not shown and lastRowIndex is left
                 // unchanged, so a later entry of the same row still renders.
                 if (isInitializing)
@@ -1088,6 +1092,10 @@ namespace Lorbenia.eGOV.DBulkSignerClient
         {
             // Uses the description of the last document shown. ShowDocument disables this button
             // when that document had signature errors.
+            if (signatureDescription == null)
+            {
+                return;
+            }
             Form f = new Lorbenia.Commerce.SignatureDetail.WinForm.Windows.SignatureDetailWindow(signatureDescription.SignedDocuments);
             Tools.SetForm(f);
             f.ShowDialog(this);
