@@ -78,6 +78,11 @@ public sealed partial class SignUpProgressForm : Form
 
     private void ShowInformationMessage(string title, List<string> messages)
     {
+        if (InvokeRequired)
+        {
+            Invoke(new Action(() => ShowInformationMessage(title, messages)));
+            return;
+        }
         var message = string.Join(Environment.NewLine, messages);
         MessageForm form = Tools.GetMessageForm(this, title, message,
             Lorbenia.Sysfra.FrontEnd.Notification.Tools.MessageType.Error);
@@ -127,6 +132,15 @@ public sealed partial class SignUpProgressForm : Form
 
     private void backgroundWorker_Signature_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
+        if (e.Error != null)
+        {
+            MessageForm errorForm = Tools.GetMessageForm(this, "Error", e.Error.Message, Tools.MessageType.Error);
+            Lorbenia.Sysfra.FrontEnd.DesignUtils.Tools.SetButtons(errorForm);
+            errorForm.ShowDialog(this);
+            this.DialogResult = DialogResult.Cancel;
+            this.Close();
+            return;
+        }
         var r = (SignUpResult)e.Result;
         // Any error at all ends with Cancel, even if some documents were signed.
         if(r.Errors.Count == 0)
