@@ -85,10 +85,11 @@ namespace Lorbenia.Kep.DSigner.Pkcs11BulkSignerManaged.Utils
       {
         if (signerAlgorithmConstraints.ContainsKey(algorithm))
         {
-          // When MinKeyLength is null the lifted comparison is false, so any check that gives a
-          // key length fails for that algorithm. For example, min 2048 with key 1024 gives false,
+          // When MinKeyLength is null there is no minimum, so any key length passes for that
+          // algorithm. For example, min 2048 with key 1024 gives false,
           // and with key 2048 gives true.
-          return signerAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
+          int? minKeyLength = signerAlgorithmConstraints[algorithm].MinKeyLength;
+          return !minKeyLength.HasValue || minKeyLength.Value <= keyLength;
         }
         else
         {
