@@ -143,6 +143,11 @@ namespace Lorbenia.Licensing.Client.UI
                     this.txtProxyBypass.Enabled = false;
                     break;
             }
+
+            if (this.hasChanges)
+            {
+                this.btnSave.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -238,6 +243,7 @@ namespace Lorbenia.Licensing.Client.UI
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
+            bool saved = false;
             try
             {
                 switch (this.GetProxyType())
@@ -273,6 +279,7 @@ namespace Lorbenia.Licensing.Client.UI
                 // argument and saves what is stored here.
                 Lorbenia.Commons.Configuration.NetworkSettings.Proxy = this.BuildSettings();
                 Lorbenia.Commons.Configuration.NetworkSettings.SaveProxy();
+                saved = true;
             }
             catch (Exception exc)
             {
@@ -282,7 +289,8 @@ namespace Lorbenia.Licensing.Client.UI
             }
             finally
             {
-                this.DialogResult = DialogResult.OK;
+                if (saved)
+                    this.DialogResult = DialogResult.OK;
             }
         }
 
