@@ -402,7 +402,7 @@ namespace Lorbenia.Logging.Common.Wcf
 
             // UriTemplate.Match returns null when the template does not fit, which removes that
             // operation from the result.
-            methods.ForEach(o => o.UriTemplateMatch = new UriTemplate(o.UriTemplate).Match(basAddress, requestUri));
+            methods.ForEach(o => o.UriTemplateMatch = o.UriTemplate == null ? null : new UriTemplate(o.UriTemplate).Match(basAddress, requestUri));
             operations.AddRange(methods.Where(m => m.UriTemplateMatch != null).Select(m => m.HttpMethod));
 
             // OPTIONS is always included so the preflight method itself counts as allowed.
