@@ -28,7 +28,7 @@ namespace Lorbenia.Logging.Common.Wcf
 
             // Check and see if the error is based on a FaultException,
             // if it is, we can use it as the object of our fault
-            if (error is FaultException)
+            if (error is FaultException && error.GetType().GetProperty("Detail") != null)
             {
                 var faultException = error;
 
