@@ -49,17 +49,17 @@ namespace Lorbenia.Logging
                             case "data":
                                 // After an Item end the current item is null, so stray fields
                                 // outside an Item are passed over.
-                                if (currentDataItem == null) continue;
+                                if (currentDataItem == null) { reader.Skip(); continue; }
                                 currentDataItem.Data = reader.ReadElementContentAsString();
                                 continue;
 
                             case "name":
-                                if (currentDataItem == null) continue;
+                                if (currentDataItem == null) { reader.Skip(); continue; }
                                 currentDataItem.Name = reader.ReadElementContentAsString();
                                 continue;
 
                             case "issensitive":
-                                if (currentDataItem == null) continue;
+                                if (currentDataItem == null) { reader.Skip(); continue; }
                                 currentDataItem.IsSensitive = reader.ReadElementContentAsBoolean();
                                 continue;
                         }
@@ -126,7 +126,7 @@ namespace Lorbenia.Logging
 
                         case "item":
                             // An Item outside Categories and Data is passed over.
-                            if (!readingCategories) continue;
+                            if (!readingCategories) { reader.Skip(); continue; }
                             result.Categories.Add(reader.ReadElementContentAsString());
                             continue;
 
