@@ -65,10 +65,9 @@ namespace Lorbenia.Logging
             var i = 0;
             // Frame 0 is this method; the loop pre-increments so it starts at the caller and walks
             // up until a frame outside this library's namespace is found.
-            while (i < stack.FrameCount)
+            while (i < stack.FrameCount - 1)
             {
-                // Can run one past the last frame, giving null, if every frame is skipped or in
-                // this library.
+                // Stops at the last frame if every frame is skipped or in this library.
                 callerFrame = stack.GetFrame(++i);
                 if (!ShouldSkipCallerMethod(callerFrame))
                 {
