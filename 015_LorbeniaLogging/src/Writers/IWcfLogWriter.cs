@@ -25,7 +25,7 @@ namespace Lorbenia.Logging.Writers
         /// <summary>
         /// Uses Write's request and reply actions, so the async call sends the same messages.
         /// </summary>
-        [OperationContract(Action = Constants.Soap.WriteRequestAction, ReplyAction = Constants.Soap.WriteReplyAction, AsyncPattern = true)]
+        [OperationContract(Action = Constants.Soap.WriteRequestAction, ReplyAction = Constants.Soap.WriteReplyAction)]
         new Task WriteAsync(LogEntry logEntry);
     }
 }
