@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using System.Xml;
 using Lorbenia.Logging;
+using Lorbenia.Logging.Writers;
 using Xunit;
 
 namespace LoggingTests
@@ -40,6 +44,28 @@ namespace LoggingTests
             var businessText = ReadLog("*_B.logfrag");
             Assert.Contains("<Id>" + business.Id + "</Id>", businessText);
             Assert.Contains("<Message>business message</Message>", businessText);
+        }
+
+        [Fact]
+        public void SerializedEntryHasNoByteOrderMarkAndReadsBackPastStrayItems()
+        {
+            var entry = Logger.NewLogEntry();
+            entry.Message = "m";
+            var bytes = Serializer.Instance.GetBytes(entry);
+            Assert.Equal((byte)'<', bytes[0]);
+
+            var xml = "<LogEntry><Id>1</Id><Item>x</Item><Data><Item><Name>n</Name><Data>v</Data></Item><Name>stray</Name></Data><Message>m</Message></LogEntry>";
+            var read = Task.Run(() => new CustomXmlSerializer().Deserialize(XmlReader.Create(new StringReader(xml))));
+            Assert.True(read.Wait(5000));
+            Assert.Equal("m", read.Result.Message);
+            Assert.Equal("v", read.Result.Data.Single().Data);
+        }
+
+        [Fact]
+        public void WcfWriterContractOpensAChannel()
+        {
+            using (var factory = new ChannelFactory<IWcfLogWriter>(new BasicHttpBinding(), "http://127.0.0.1:1/log"))
+                Assert.NotNull(factory.CreateChannel());
         }
 
         private static string ReadLog(string pattern)

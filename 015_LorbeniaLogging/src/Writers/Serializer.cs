@@ -24,7 +24,7 @@ namespace Lorbenia.Logging.Writers
                 ConformanceLevel = ConformanceLevel.Auto,
                 OmitXmlDeclaration = true,
                 WriteEndDocumentOnClose = false,
-                Encoding = Encoding.UTF8,
+                Encoding = new UTF8Encoding(false),
                 CloseOutput = false
             };
             _serializer = new CustomXmlSerializer();
