@@ -9,7 +9,7 @@ namespace Lorbenia.Logging.Writers
     [ServiceBehavior(
         ConcurrencyMode = ConcurrencyMode.Multiple,
         InstanceContextMode = InstanceContextMode.Single,
-        IncludeExceptionDetailInFaults = true,
+        IncludeExceptionDetailInFaults = false,
         Namespace = LoggingNamespace.Namespace,
         UseSynchronizationContext = false)]
     public class SimpleBusinessLogWcfSink : IWcfLogSink, ILogWriter
