@@ -37,6 +37,7 @@ namespace Lorbenia.Logging.Writers
 
 		private bool _disposed;
 		private readonly object _syncRoot = new object();
+		private readonly byte[] _anonymizationKey = CreateAnonymizationKey();
 
 		#endregion
 
@@ -174,12 +175,25 @@ namespace Lorbenia.Logging.Writers
 		{
 			var sensitiveDataItems = logEntry.Data.Where(o => o.IsSensitive);
 
-			foreach (var dataItem in sensitiveDataItems)
+			using (var hmac = new HMACSHA256(_anonymizationKey))
 			{
-				var sha1AsBase64String = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(dataItem.Data)));
+				foreach (var dataItem in sensitiveDataItems)
+				{
+					var hashAsBase64String = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(dataItem.Data)));
 
-				dataItem.Data = string.Format("* anonymized data ({0}) *", sha1AsBase64String);
+					dataItem.Data = string.Format("* anonymized data ({0}) *", hashAsBase64String);
+				}
 			}
+		}
+
+		private static byte[] CreateAnonymizationKey()
+		{
+			var key = new byte[32];
+			using (var rng = new RNGCryptoServiceProvider())
+			{
+				rng.GetBytes(key);
+			}
+			return key;
 		}
 
 		private string GetFilename(LogEntry logEntry, string directory)
