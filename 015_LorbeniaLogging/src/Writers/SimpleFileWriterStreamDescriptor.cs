@@ -66,7 +66,8 @@ namespace Lorbenia.Logging.Writers
 				// The handler only raises the flag; closing the stream is left to whoever checks
 				// ToBeDisposed. Events stop after the first one.
 				ToBeDisposed = true;
-				Watcher.EnableRaisingEvents = false;
+				if (Watcher != null)
+					Watcher.EnableRaisingEvents = false;
 			}
 		}
 
@@ -75,7 +76,8 @@ namespace Lorbenia.Logging.Writers
 			lock (SyncRoot)
 			{
 				ToBeDisposed = true;
-				Watcher.EnableRaisingEvents = false;
+				if (Watcher != null)
+					Watcher.EnableRaisingEvents = false;
 			}
 		}
 
