@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Lorbenia.Beldebex.DBridge2Net.Tests
@@ -41,6 +42,38 @@ namespace Lorbenia.Beldebex.DBridge2Net.Tests
                 client.Close().Wait();
                 Assert.True(p.WaitForExit(20000));
                 Assert.Equal(0, p.ExitCode);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void ClientsOfOneServerStayApartAndAFailedCallLeavesTheConnectionUsable()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            File.Copy(typeof(EchoPlugin).Assembly.Location, Path.Combine(dir, "EchoPlugin.dll"));
+            string token = Guid.NewGuid().ToString();
+            using (Process p = StartServer(dir, "--dbridge2-token " + token))
+            {
+                Assert.Equal(0, p.StandardOutput.BaseStream.ReadByte());
+                DBridgeClient a = DBridgeClient.Launch(null, token).Result, b = DBridgeClient.Launch(null, token).Result;
+                var slow = a.Invoke<string>(EchoPlugin.APP_ID, "slow", new List<object> { "a" });
+
+                // a value nested past the type check fails only while it is written
+                var deep = new List<object> { new object[] { new object[] { new object[] { new object[] { new object() } } } } };
+                Assert.Throws<AggregateException>(() => b.Invoke<string>(EchoPlugin.APP_ID, "echo", deep).Wait(20000));
+                var echo = b.Invoke<string>(EchoPlugin.APP_ID, "echo", new List<object> { "b" });
+                Assert.True(echo.Wait(20000));
+                Assert.Equal("echo:b", echo.Result);
+
+                // closing one client leaves the other's call pending (under Mono the close ends b's loop with an error)
+                b.Close().Wait();
+                Assert.True(Task.WhenAny(b.Disconnected()).Wait(20000));
+                Assert.True(slow.Wait(20000));
+                Assert.Equal("slow:a", slow.Result);
+
+                a.Close().Wait();
+                Assert.True(p.WaitForExit(20000));
             }
             Directory.Delete(dir, true);
         }

@@ -12,6 +12,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.Tests
         public Task<string> GetApplicationName() => Task.FromResult("echo");
         public Task<string> GetApplicationVersion() => Task.FromResult("1");
         public Task<ISession> CreateSession(IConnection connection) => Task.FromResult<ISession>(new EchoPlugin());
-        public Task<object> OnInvocation(string methodName, List<object> args) => Task.FromResult<object>(methodName + ":" + args[0]);
+        public Task<object> OnInvocation(string methodName, List<object> args) =>
+            Task.Delay(methodName == "slow" ? 3000 : 0).ContinueWith(_ => (object)(methodName + ":" + args[0]));
     }
 }

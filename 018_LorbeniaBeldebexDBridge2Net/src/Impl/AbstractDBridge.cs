@@ -12,7 +12,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl
 		private static readonly ILogger LOG = LoggerFactory.GetLogger(typeof(AbstractDBridge).FullName);
 
 		private System.Threading.ReaderWriterLockSlim callMapLock = new System.Threading.ReaderWriterLockSlim();
-		private static Dictionary<int, TaskCompletionSource<object>> callMap = new Dictionary<int, TaskCompletionSource<object>>();
+		private Dictionary<int, TaskCompletionSource<object>> callMap = new Dictionary<int, TaskCompletionSource<object>>();
 
 		private bool useNegativeSeq;
 
@@ -181,7 +181,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl
                     }
 					, TaskContinuationOptions.OnlyOnFaulted);
 
-					t.Wait();
+					Task.WaitAny(t);
+					if (!t.IsFaulted) t.Wait();
 				}
 				catch (Exception e)
 				{
