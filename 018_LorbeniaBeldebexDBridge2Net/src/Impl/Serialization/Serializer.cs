@@ -60,7 +60,15 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Serialization
             // can still throw midway through Serialize0.
             CheckType(o, 5);
 
-            Serialize0(o);
+            try
+            {
+                Serialize0(o);
+            }
+            catch
+            {
+                bufferPos = 0;
+                throw;
+            }
             Flush();
         }
 
@@ -122,6 +130,17 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Serialization
             }
             else if (o is Exception)
             {
+                Exception ex = UnwrapException((Exception)o);
+                if (ex is AppException)
+                {
+                    CheckType(((AppException)ex).GetCode(), maxRecursionDepth - 1);
+                    CheckType(((AppException)ex).GetData(), maxRecursionDepth - 1);
+                }
+                else if (ex is DBridgeException)
+                {
+                    CheckType(((DBridgeException)ex).GetCode(), maxRecursionDepth - 1);
+                    CheckType(((DBridgeException)ex).GetData(), maxRecursionDepth - 1);
+                }
                 //OK
             }
             else if (o is Object[])
