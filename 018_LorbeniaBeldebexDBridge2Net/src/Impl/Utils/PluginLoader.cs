@@ -83,7 +83,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.Impl.Utils
 				return types.FindAll(t =>
 				{
 					List<Type> intTypes = new List<Type>(t.GetInterfaces());
-					return intTypes.Contains(typeof(IDBridgeServerPlugin));
+					return intTypes.Contains(typeof(IDBridgeServerPlugin)) && !t.IsAbstract
+						&& (t.IsValueType || t.GetConstructor(Type.EmptyTypes) != null);
 				}).ConvertAll<IDBridgeServerPlugin>(t => Activator.CreateInstance(t) as IDBridgeServerPlugin);
 			}
 			catch
