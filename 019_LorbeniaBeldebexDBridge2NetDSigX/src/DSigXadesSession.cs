@@ -1,5 +1,6 @@
 using Lorbenia.Beldebex.DBridge2Net.DBridgeServerPlugin;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -31,6 +32,16 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades
          */
         private readonly String appId;
 
+        /**
+         * Fronta volani spracovavanych jednym STA vlaknom tejto session
+         */
+        private readonly BlockingCollection<Action> staQueue = new BlockingCollection<Action>();
+
+        /**
+         * STA vlakno, na ktorom vznikaju aj sa pouzivaju COM objekty invokera
+         */
+        private readonly Thread staThread;
+
         /// <summary>
         /// The connection is stored but not used by the code here; appId drives invoker selection.
         /// </summary>
@@ -38,6 +49,17 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades
         {
             this.connection = connection;
             this.appId = appId;
+
+            staThread = new Thread(() =>
+            {
+                foreach (Action work in staQueue.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            });
+            staThread.SetApartmentState(ApartmentState.STA);
+            staThread.IsBackground = true;
+            staThread.Start();
 
             Console.WriteLine("Session vytvorena.");
         }
@@ -48,14 +70,14 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades
 
             var tcs = new TaskCompletionSource<object>();
 
-            // Every call runs on a fresh STA thread because the COM signing components need a
-            // single-threaded apartment; a thread-pool thread would be MTA.
-            Thread staThread = new Thread(() =>
+            // Every call runs on the session's single STA thread because the COM signing components
+            // need a single-threaded apartment; a thread-pool thread would be MTA.
+            staQueue.Add(() =>
             {
                 try
                 {
-                    // The invoker is cached across calls, so its COM objects are created on one
-                    // STA thread and used from later, different threads.
+                    // The invoker is cached across calls, so its COM objects are created and used
+                    // on the same STA thread.
                     tcs.SetResult(invokeFunc(methodName, args));
                 }
                 catch (Exception e)
@@ -66,8 +88,6 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades
                 }
             });
 
-            staThread.SetApartmentState(ApartmentState.STA);
-            staThread.Start();
             return tcs.Task;
         }
 
@@ -102,6 +122,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades
         public override Task OnDestroy()
         {
             Console.WriteLine("Ukoncujem sedenie plugin: " + appId);
+            staQueue.CompleteAdding();
             return Task.FromResult<Object>(null);
         }
 
