@@ -43,7 +43,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
             // Every branch either returns a value or null, or throws. A nonzero status code from
             // the component is turned into an AppException rather than returned, so callers only
             // ever see 0 from the int-returning methods.
-            switch (methodName.ToLower())
+            switch (methodName.ToLowerInvariant())
             {
                 case "initialize"                           : methodInitialize(); result = null; break;
                 case "sign"                                 : result = methodSign(args, ""); break;
@@ -84,7 +84,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                                                               // The "o" format keeps the full precision and the
                                                               // offset, so a client can parse it back without
                                                               // loss.
-                                                              result = timeUtc.ToUniversalTime().ToString("o");
+                                                              result = DateTime.SpecifyKind(timeUtc, DateTimeKind.Utc).ToString("o");
                                                               break;
                 case "gettsaidentification"                 : result = propTSAIdentification(); break;
                 case "getsignaturetimestamptoken"           : result = propSignatureTimeStampToken(); break;
