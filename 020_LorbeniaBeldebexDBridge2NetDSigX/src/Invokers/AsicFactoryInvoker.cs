@@ -123,7 +123,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 
 				object ret = null;
 
-				switch (methodName.ToLower())
+				switch (methodName.ToLowerInvariant())
 				{
 					// All three initialize variants forward their own arguments to the single
 					// Initialize member.
@@ -247,7 +247,9 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 		void methodJoinContainers(object[] args)
 		{
 			var bylo = new object[] { args[0], args[1], null };
-			var ret = (int)typeAsicFac.InvokeMember("JoinContainers", BindingFlags.InvokeMethod, null, activator, bylo);
+			var pm = new ParameterModifier(3);
+			pm[2] = true;
+			var ret = (int)typeAsicFac.InvokeMember("JoinContainers", BindingFlags.InvokeMethod, null, activator, bylo, new ParameterModifier[] { pm }, null, null);
 			if (ret == 0) joinedAsicB64 = bylo[2] as string;
 			else
 			{
