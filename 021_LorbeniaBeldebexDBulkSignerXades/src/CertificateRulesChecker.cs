@@ -14,8 +14,8 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
     internal static class CertificateRulesChecker
     {
         /// <summary>
-        /// Cache keyed by the Base64 SHA-1 of the certificate bytes only, so the result ignores
-        /// which rule list was passed; a cached answer is returned even for a different list.
+        /// Cache keyed by the rule list instance, then by the Base64 SHA-1 of the certificate
+        /// bytes, so a cached answer is only returned for the same rule list.
         /// </summary>
         private static Hashtable ht;
 
@@ -31,13 +31,23 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             if (useCache)
             {
                 // budeme pouz.cache
-                if (ht.ContainsKey(sha1Str))
+                Hashtable listCache;
+                lock (ht.SyncRoot)
+                {
+                    listCache = (Hashtable)ht[certRules];
+                    if (listCache == null)
+                    {
+                        listCache = new Hashtable();
+                        ht[certRules] = listCache;
+                    }
+                }
+                if (listCache.ContainsKey(sha1Str))
                 {
                     // Reads happen outside the lock; only writes are serialized.
-                    if (ht[sha1Str] != null)
+                    if (listCache[sha1Str] != null)
                     {
                         // existuje to v cache a neni to null, tak to vratime.
-                        return (bool)ht[sha1Str];
+                        return (bool)listCache[sha1Str];
                     }
                 }
                 bool retBool = checkCertificateRules(certData, certRules);
@@ -45,7 +55,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 lock (ht.SyncRoot)
                 {
                     // v kazdom pripade to ulozime do hasovacej tabulky, takze buduce uz nebudeme prechadzat kazdy z certifikatov zo zoznamu certifikatov kvoli kontrole tychto pravidiel. 
-                    ht[sha1Str] = retBool;
+                    listCache[sha1Str] = retBool;
                 }
 
                 return retBool;
