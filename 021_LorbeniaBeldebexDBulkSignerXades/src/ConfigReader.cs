@@ -91,8 +91,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                     {
                         string algStr = algAndLengthNode.SelectSingleNode("Algorithm").InnerText;
                         // Without MinKeyLength the algorithm is listed with no length, which
-                        // CheckAlgorithmConstraints then treats as failing for any concrete key
-                        // length.
+                        // CheckAlgorithmConstraints then accepts for any key length.
                         if (algAndLengthNode.SelectSingleNode("MinKeyLength") != null)
                         {
                             int keyLengthInt = Convert.ToInt32(algAndLengthNode.SelectSingleNode("MinKeyLength").InnerText);
@@ -404,9 +403,9 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 {
                     xWriter.WriteStartElement("LibPath");
                     xWriter.WriteAttributeString("platform", library.Platform);
-                    // The path is written raw, without escaping, so characters such as & or < go
-                    // into the file unchanged.
-                    xWriter.WriteRaw(library.LibPath);
+                    // The path is written as escaped text, so characters such as & or < keep
+                    // the file well-formed.
+                    xWriter.WriteString(library.LibPath);
                     xWriter.WriteEndElement();
                 }
                 xWriter.WriteEndElement();
@@ -484,7 +483,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             }
 
             // Example: listed at minimum 2048, a 1024 key fails and a 2048 key passes; an entry
-            // with no minimum always fails here.
+            // with no minimum accepts any key length.
             if (spSignerAlgorithmConstraints.ContainsKey(algorithm))
             {
                 AlgAndLength algAndLength = spSignerAlgorithmConstraints[algorithm];
@@ -492,7 +491,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 {
                     return false;
                 }
-                return algAndLength.MinKeyLength.HasValue;
+                return true;
             }
             return false;
         }
@@ -555,6 +554,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                 // nie su nacitane ziadne TSA politiky
                 return false;
             }
+            tsaPolicy = null;
             // A blank identifier skips straight to the default policy.
             if (!String.IsNullOrWhiteSpace(policyIdentifier))
             {
