@@ -817,6 +817,8 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                     if (this.nonce > 0 && this.tokenInfo.Nonce != this.nonce)
                     {
                         log("XadesSig.CreateXAdESBeldebexT 3: nonce from tsRequest is not match with nonce from tsResponse.");
+                        this.signedXmlWithEnvelopeAndTimeStamp = "";
+                        this.tokenInfo = null;
                         return 203;
                     }
                     // For v1.0 and v1.1 envelopes the declared signing time must be strictly
@@ -829,6 +831,8 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                         if (this.signingTimeUtc.ToUniversalTime() >= this.tokenInfo.TsTime)
                         {
                             log("XadesSig.CreateXAdESBeldebexT 5: Deklarovaný čas vytvorenia elektronického podpisu nie je menší ako čas z časovej pečiatky.");
+                            this.signedXmlWithEnvelopeAndTimeStamp = "";
+                            this.tokenInfo = null;
                             return 205;
                         }
                     }
@@ -1807,7 +1811,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             retval += "<ds:DigestValue>" + Core.FormatBase64(Core.ComputeDigest(certificate.GetRawCertData(), digestAlg)) + "</ds:DigestValue>";
             retval += "</xades:CertDigest>";
             retval += "<xades:IssuerSerial>";
-            retval += "<ds:X509IssuerName>" + certificate.Issuer + "</ds:X509IssuerName>";
+            retval += "<ds:X509IssuerName>" + System.Security.SecurityElement.Escape(certificate.Issuer) + "</ds:X509IssuerName>";
             retval += "<ds:X509SerialNumber>" + Core.GetSerialNumberDec(certificate.GetRawCertData()) + "</ds:X509SerialNumber>";
             retval += "</xades:IssuerSerial>";
             retval += "</xades:Cert></xades:SigningCertificate>";
