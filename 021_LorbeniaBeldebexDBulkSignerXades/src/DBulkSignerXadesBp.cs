@@ -584,6 +584,8 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
                     if ((nonce > 0) && (tokenInfo.Nonce != nonce))
                     {
                         log("DBulkSignerXadesBp.CreateXAdESBeldebexT 3: nonce from tsRequest is not match with nonce from tsResponse.");
+                        signatureAndTimeStampWithASiCEnvelope = null;
+                        tokenInfo = null;
                         return 203;
                     }
                     return 0;
@@ -1161,6 +1163,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             lastErrorCode = 0;
 
             signedFiles.Clear();
+            odfFileEntries = new List<OdfManifest.FileEntry>();
             dsReferences.Clear();
             xadesDof.Clear();
             // The DataObjectFormat entries for KeyInfo and SignatureProperties always come first,
@@ -1636,7 +1639,7 @@ namespace Lorbenia.Beldebex.DBulkSignerXades
             signedProperties += "<ds:DigestValue>" + Core.FormatBase64(Core.ComputeDigest(certificate.GetRawCertData(), digestAlg)) + "</ds:DigestValue>";
             signedProperties += "</xades:CertDigest>";
             signedProperties += "<xades:IssuerSerial>";
-            signedProperties += "<ds:X509IssuerName>" + certificate.Issuer + "</ds:X509IssuerName>";
+            signedProperties += "<ds:X509IssuerName>" + System.Security.SecurityElement.Escape(certificate.Issuer) + "</ds:X509IssuerName>";
             signedProperties += "<ds:X509SerialNumber>" + Core.GetSerialNumberDec(certificate.GetRawCertData()) + "</ds:X509SerialNumber>";
             signedProperties += "</xades:IssuerSerial>";
             signedProperties += "</xades:Cert></xades:SigningCertificate>"; // #signing_certificate

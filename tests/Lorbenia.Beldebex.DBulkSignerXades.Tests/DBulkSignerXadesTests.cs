@@ -63,6 +63,9 @@ namespace Lorbenia.Beldebex.DBulkSignerXades.Tests
         [InlineData("txt", "text/plain; charset=UTF-8"), InlineData("png", "image/png"), InlineData("pdf", "application/pdf"), InlineData("xml", "text/xml")]
         public void Sign_AsiceHoldsObjectAndSignature(string kind, string mimeType) => Host.Run(setup.UserFolder, nameof(Jobs.SignAsice), kind, mimeType);
 
+        [Fact]
+        public void Sign_RetryListsObjectOnceInManifest() => Host.Run(setup.UserFolder, nameof(Jobs.SignAsiceTwice));
+
         [Theory]
         [InlineData("xades")]
         [InlineData("asic")]

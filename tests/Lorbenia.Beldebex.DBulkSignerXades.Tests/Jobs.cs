@@ -84,6 +84,17 @@ namespace Lorbenia.Beldebex.DBulkSignerXades.Tests
             }
         }
 
+        // Signing again (a retry) lists the object once in the manifest.
+        public static void SignAsiceTwice()
+        {
+            var signer = Host.Answering(() => new DBulkSignerXadesBp(), Pin);
+            signer.AddObject(new TxtBpPlugin().CreateObject("doc1.txt", "Text", Text, "http://www.example.org/txt", out _));
+            for (int i = 0; i < 2; i++)
+                Assert.True(Host.Answering(() => signer.Sign("Sig1", Sha256, null), Pin) == 0, signer.GetErrorDescription());
+            using (var zip = new ZipArchive(new MemoryStream(signer.GetSignatureWithASiCEnvelope())))
+                Assert.Equal(2, new StreamReader(zip.GetEntry("META-INF/manifest.xml").Open()).ReadToEnd().Split(new[] { "\"doc1.txt\"" }, StringSplitOptions.None).Length);
+        }
+
         // The time stamp of the signature is asked from the TSA stand-in and embedded (XAdES-T).
         public static void TimeStamp(string asic)
         {
