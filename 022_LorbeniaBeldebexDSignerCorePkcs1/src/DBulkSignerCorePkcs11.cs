@@ -97,6 +97,21 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11
 			if (this.session != null && this.session.GetSessionInfo().State == CKS.CKS_RO_USER_FUNCTIONS)
 				return 0;
 
+			if (this.session != null)
+			{
+				try
+				{
+					this.session.Dispose();
+				}
+				catch
+				{
+				}
+				finally
+				{
+					this.session = null;
+				}
+			}
+
 			try
 			{
 				session = slot.OpenSession(SessionType.ReadOnly);
@@ -144,6 +159,7 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11
 				List<ObjectHandle> foundObjects = session.FindObjects(1);
 				if (foundObjects.Count == 0)
 				{
+					session.FindObjectsFinal();
 					errorMessage = "DBulkSignerCorePkcs11.SignHash 5: FindObjects: no object" + System.Environment.NewLine;
 					signature = null;
 					return 107;
@@ -304,10 +320,11 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11
 
 		public static Dictionary<ulong, string> GetSlots(string libPath)
 		{
+			Pkcs11 pkcs11 = null;
 			try
 			{
 				Tools.ShowSplash();
-				Pkcs11 pkcs11 = new Pkcs11(libPath, AppType.MultiThreaded);
+				pkcs11 = new Pkcs11(libPath, AppType.MultiThreaded);
 				List<Slot> slots = pkcs11.GetSlotList(SlotsType.WithTokenPresent);
 
 				Dictionary<ulong, string> sl = new Dictionary<ulong, string>();
@@ -327,6 +344,8 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11
 			finally
 			{
 				Tools.CloseSplash();
+				if (pkcs11 != null)
+					pkcs11.Dispose();
 			}
 		}
 		#endregion

@@ -111,6 +111,25 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11.Tests
             }
         }
 
+        [Fact]
+        public void SignHash_WorksAfterAKeyThatIsNotOnTheToken()
+        {
+            byte[] digestInfo = new byte[] { 0x30, 0x31, 0x30, 0x0D, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 }.Concat(new byte[32]).ToArray();
+            var core = new DBulkSignerCorePkcs11();
+            try
+            {
+                core.Initialize("SoftHSM", tokens.Plain.ModulePath, tokens.Plain.SlotId);
+                byte[] signature = null;
+                // the other token's key is not on this one
+                Assert.Equal(107, Answering(() => core.SignHash(tokens.AlwaysAuth.Certificate.GetPublicKey(), digestInfo, out signature), tokens.Plain.Pin));
+                Assert.Equal(0, core.SignHash(tokens.Plain.Certificate.GetPublicKey(), digestInfo, out signature));
+            }
+            finally
+            {
+                core.Dispose();
+            }
+        }
+
         [Theory]
         [InlineData(false, 125, "slot is not found")]
         [InlineData(true, 100, "PIN input has been interrupted")]
