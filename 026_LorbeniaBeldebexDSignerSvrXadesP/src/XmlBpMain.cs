@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Xsl;
@@ -298,6 +299,22 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                 return false;
             }
 
+            //kontrola embed tag
+            parser = new HtmlParser(transformedData);
+            while (parser.ParseNext("embed", out tag))
+            {
+                errMsg = "XmlBpMain.checkForValidHtml 6: transformedData contains embed tag.";
+                return false;
+            }
+
+            //kontrola event handler atributov a javascript odkazov
+            if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+            {
+                errMsg = "XmlBpMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
+                return false;
+            }
+
             return true;
         }
 
@@ -314,16 +331,16 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
             }
 
             XmlReaderSettings xrs = new XmlReaderSettings();
-            xrs.ProhibitDtd = false;
+            xrs.ProhibitDtd = true;
             xrs.XmlResolver = null;
             XmlReader reader = XmlReader.Create(new StringReader(xslt), xrs);
-            XslTransform xsltrans = new XslTransform();
-            xsltrans.Load(reader);
+            XslCompiledTransform xsltrans = new XslCompiledTransform();
+            xsltrans.Load(reader, XsltSettings.Default, new XmlUrlResolver());
             XPathDocument xpathdoc = new XPathDocument(new StringReader(xml));
             StringBuilder stringBuilder = new StringBuilder();
             StringWriter swriter = new StringWriter(stringBuilder);
 
-            xsltrans.Transform(xpathdoc, null, swriter, null);
+            xsltrans.Transform(xpathdoc, null, swriter);
 
             return stringBuilder.ToString();
         }

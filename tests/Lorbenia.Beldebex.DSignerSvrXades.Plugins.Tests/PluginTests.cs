@@ -47,6 +47,23 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins.Tests
             Assert.Contains("contains script tag", main.ErrorMessage);
         }
 
+        // HTML visualisation (XAdES-BP and XAdES): an event handler attribute is refused like a script tag
+        [Fact]
+        public void Html_WithEventHandlerIsRefused()
+        {
+            string err, xsl = "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"html\"/>"
+                + "<xsl:template match=\"/\"><html><body><p onclick=\"x()\">Ahoj</p></body></html></xsl:template></xsl:stylesheet>";
+            object o = new XmlBpPlugin().CreateObject("form.xml", "Formular", Objects.Fmt, Objects.Xml, "http://x/f", "1.0", Objects.Xsd, "http://x/a.xsd", xsl,
+                "http://x/a.xsl", "HTML", "", "", false, Utils.XmlDataContainer.XDC_NAMESPACE_URI_V1_1, out err);
+            var bp = new XmlBpMain();
+            Assert.False(bp.SetData(o, Core.DigestAlgs.SHA256));
+            Assert.Contains("event handler", bp.ErrorMessage);
+            var main = new XmlMain();
+            o = new XmlPlugin().CreateObject2("xml", "Formular", Objects.Xml, Objects.Xsd, "urn:test", "http://x/a.xsd", xsl, "http://x/a.xsl", "HTML", out err);
+            Assert.False(main.SetData(o, Core.DigestAlgs.SHA256, Env20));
+            Assert.Contains("event handler", main.ErrorMessage);
+        }
+
         [Fact]
         public void PdfA_CheckFailsOnPlainPdf_AndPassesAfterConversion()
         {
