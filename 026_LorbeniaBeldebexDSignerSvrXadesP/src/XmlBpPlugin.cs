@@ -165,6 +165,12 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                     return null;
                 }
 
+                if (Path.IsPathRooted(objectId))
+                {
+                    errorMessage = "XmlBpPlugin.CreateObject2 3: objectId=" + objectId + " contains a root.";
+                    return null;
+                }
+
                 string xmlData = RemoveBOM(xdc.XdcXMLData);
                 
 
