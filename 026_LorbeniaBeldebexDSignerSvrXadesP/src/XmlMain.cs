@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Runtime.Remoting.Lifetime;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
@@ -418,6 +419,20 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                 return false;
             }
 
+            parser = new Utils.HtmlParser(transformedData);
+            while (parser.ParseNext("embed", out tag))
+            {
+                errMsg = "XmlMain.checkForValidHtml 6: transformedData contains embed tag.";
+                return false;
+            }
+
+            if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+            {
+                errMsg = "XmlMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
+                return false;
+            }
+
             return true;
         }
 
@@ -444,7 +459,7 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
 
             XmlReader xslReader = XmlReader.Create(new StringReader(xslt), readerSettings);
             XslTransform transform = new XslTransform();
-            transform.Load(xslReader);
+            transform.Load(xslReader, null, null);
             XPathDocument document = new XPathDocument(new StringReader(xml));
             StringBuilder htmlSource = new StringBuilder();
             StringWriter sw = new StringWriter(htmlSource);
