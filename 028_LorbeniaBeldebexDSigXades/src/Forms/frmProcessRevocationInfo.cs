@@ -115,22 +115,37 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
                     X509Certificate2Collection x509Col = new X509Certificate2Collection();
                     // Data64 holds the whole downloaded file as cached by
                     // OnDownloadIssuerCertCompleted. For a PKCS#7 bundle the import can yield
-                    // several certificates, and the first is used.
-                    x509Col.Import(Convert.FromBase64String(ic.Data64));
-                    issuerCertificate = x509Col[0];
+                    // several certificates, and the issuer is selected among them.
+                    byte[] icData = Convert.FromBase64String(ic.Data64);
+                    x509Col.Import(icData);
+                    issuerCertificate = x509Col.Count > 1 ? Core.GetIssuerCertificateFromP7C(icData, certificate) : x509Col[0];
+                    if (issuerCertificate == null)
+                    {
+                        throw new Exception("Unable to retrieve issuer certificate.");
+                    }
 
                     // Runs OCSP and CRL on a worker thread so Load returns and the dialog paints.
                     // UI changes from there go through the *Safe helpers. Exceptions thrown inside
                     // the task do not reach the catch below.
                     Task.Factory.StartNew(() =>
                     {
-                        processOcsp();
-                        // crlCheckProcessed prevents a second CRL run, because processOcsp itself
-                        // reaches processCrl when OCSP is disabled or its answer is not usable.
-                        if (sc.CertStatus == 3 && !crlCheckProcessed)
+                        try
                         {
-                            // when ocsp not used or response is unknown, verify crl
-                            processCrl();
+                            processOcsp();
+                            // crlCheckProcessed prevents a second CRL run, because processOcsp itself
+                            // reaches processCrl when OCSP is disabled or its answer is not usable.
+                            if (sc.CertStatus == 3 && !crlCheckProcessed && !ocspWebRequestIsBusy)
+                            {
+                                // when ocsp not used or response is unknown, verify crl
+                                processCrl();
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            errorMessage = "frmProcessRevocationInfo_Load: Unexpected exception: " + ex.ToString();
+                            LOG.Error("frmProcessRevocationInfo_Load: Unexpected exception.", ex);
+                            this.FormClosing -= new FormClosingEventHandler(this.frmProcessRevocationInfo_FormClosing);
+                            this.DialogResult = DialogResult.OK;
                         }
                     });
                 }
@@ -360,7 +375,7 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
                 }
 
                 processOcsp();
-                if (sc.CertStatus == 3 && !crlCheckProcessed)
+                if (sc.CertStatus == 3 && !crlCheckProcessed && !ocspWebRequestIsBusy)
                 {
                     // when ocsp not used or response is unknown, verify crl
                     processCrl();
@@ -459,6 +474,7 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
 
                         // begin connection
                         ocspWebRequest.BeginGetResponse(new AsyncCallback(OnOcspRequestCompleted), ocspWebRequest);
+                        break;
                     }
                     catch (WebException exception)
                     {
@@ -484,7 +500,24 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
 
         void OnOcspRequestCompleted(IAsyncResult result)
         {
-            HttpWebResponse httpResponse = (HttpWebResponse)ocspWebRequest.EndGetResponse(result);
+            HttpWebResponse httpResponse;
+            try
+            {
+                httpResponse = (HttpWebResponse)ocspWebRequest.EndGetResponse(result);
+            }
+            catch (WebException exception)
+            {
+                ocspWebRequestIsBusy = false;
+                if (exception.Status == WebExceptionStatus.RequestCanceled)
+                {
+                    return;
+                }
+                LOG.Error("OnOcspRequestCompleted: Connection error.", exception);
+                this.errorMessage = "OnOcspRequestCompleted: Connection error." + Environment.NewLine + exception.ToString();
+                this.connectionError = true;
+                processCrl();
+                return;
+            }
             if (result.IsCompleted == true)
             {
                 ocspWebRequestIsBusy = false;
@@ -654,6 +687,12 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
                     break;
                 }
             }
+
+            if (_webClientCrl == null)
+            {
+                this.FormClosing -= new FormClosingEventHandler(this.frmProcessRevocationInfo_FormClosing);
+                this.DialogResult = DialogResult.OK;
+            }
         }
 
         void OnDownloadCrlCompleted(object sender, FileDownloadCompletedEventArgs asyncCompletedEventArgs)
@@ -670,10 +709,13 @@ namespace Lorbenia.Beldebex.DSigXades.Forms
 
                 if (asyncCompletedEventArgs.ErrorMessage != null)
                 {
-                    // Only an error whose message contains "(304) Not Modified" counts as a hit in
+                    // Only a 304 Not Modified answer counts as a hit in
                     // the HTTP cache. The CRL bytes then come from the stored httpc_content
                     // instead of a temp file. Any other error is rethrown.
-                    if (asyncCompletedEventArgs.ErrorMessage.Message.Contains("(304) Not Modified"))
+                    WebException webEx = asyncCompletedEventArgs.ErrorMessage as WebException;
+                    HttpWebResponse webResp = webEx != null ? webEx.Response as HttpWebResponse : null;
+                    if ((webResp != null && webResp.StatusCode == HttpStatusCode.NotModified) ||
+                        asyncCompletedEventArgs.ErrorMessage.Message.Contains("(304) Not Modified"))
                     {
                         // crl found in http cache
                         isHttpc = true;
