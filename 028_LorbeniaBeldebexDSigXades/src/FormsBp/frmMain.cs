@@ -880,6 +880,7 @@ namespace Lorbenia.Beldebex.DSigXades.FormsBp
                     {
                         this.errorMessage = "frmMain.btnSign_Click 1: Invalid signature algorithm (" + this.signatureAlgUri + ") or key length (" + keyLength + ") for specified signature policy.";
                         Tools.ShowMessage(this, LanguageReader.GetString("frmMain.Code.InvalidSignatureAlg"), this.errorMessage, Tools.MessageType.Error);
+                        this.btnSign.Enabled = true;
                         return;
                     }                   
                     // The signed bytes are the canonical form of SignedInfo as built, which is
@@ -898,6 +899,8 @@ namespace Lorbenia.Beldebex.DSigXades.FormsBp
                     {
                         this.errorMessage = this.errorMessage + Environment.NewLine + "frmMain.btnSign_Click 1: " + message;                        
                         Tools.ShowMessage(this, LanguageReader.GetString("frmMain.Code.SignError"), message, Tools.MessageType.Error);
+                        TopMost = true;
+                        this.btnSign.Enabled = true;
                         return;
                     }
                     TopMost = true;                    
@@ -907,6 +910,7 @@ namespace Lorbenia.Beldebex.DSigXades.FormsBp
                     {
                         this.errorMessage = this.errorMessage + Environment.NewLine + "frmMain.btnSign_Click 5: " + message;    
                         Tools.ShowMessage(this, LanguageReader.GetString("frmMain.Code.VerifySignError"), message, Tools.MessageType.Error);
+                        this.btnSign.Enabled = true;
                         return;
                     }                    
                     string signature = this.createSignature(keyInfo, signedProperties, signedInfo, Core.FormatBase64(sign), signatureProperies);
@@ -922,6 +926,8 @@ namespace Lorbenia.Beldebex.DSigXades.FormsBp
             {
                 this.errorMessage = this.errorMessage + Environment.NewLine + "frmMain.btnSign_Click 100: exception: " + ex.ToString();    
                 Tools.ShowMessage(this, LanguageReader.GetString("frmMain.Code.VerifySignError"), ex.ToString(), Tools.MessageType.Error);
+                TopMost = true;
+                this.btnSign.Enabled = true;
             }
             // Brings the form back to the foreground after the modal dialogs. The early returns
             // inside the try skip this.
