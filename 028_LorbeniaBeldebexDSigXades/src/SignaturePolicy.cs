@@ -18,8 +18,8 @@ namespace Lorbenia.Beldebex.DSigXades
 
     /// <summary>
     /// The identifier field is overwritten with each subkey read, so when no subkey matches it
-    /// holds the last subkey's identifier, and the other fields keep whatever an earlier successful
-    /// call stored.
+    /// holds the last subkey's identifier, and the other fields are left empty, so the call returns
+    /// false.
     /// </summary>
     public static bool SetSignaturePolicy(string policyIdentifier)
     {
@@ -34,6 +34,11 @@ namespace Lorbenia.Beldebex.DSigXades
       {
         return false;
       }
+      SignaturePolicy.signaturePolicyDigestAlgUri = "";
+      SignaturePolicy.signaturePolicyDigestValue = "";
+      SignaturePolicy.signaturePolicyNotBefore = "";
+      SignaturePolicy.signaturePolicyNotAfter = "";
+      SignaturePolicy.signaturePolicyUrl = "";
       foreach (string item in policies)
       {
         // Opened again per subkey because the parent key was closed after listing its names.
