@@ -196,9 +196,9 @@ namespace Lorbenia.Beldebex.DSigXades
                     else
                     {
                         LOG.Info("Signing certificate revocation check aborted by user.");
-                        // Aborting the check dialog counts as acceptance: the certificate is
-                        // treated as not revoked and nothing is written to the cache.
-                        return true;
+                        // Aborting the check dialog stops the signature: without a revocation
+                        // result the certificate is not accepted and nothing is written to the cache.
+                        return false;
                     }
                 }
 
