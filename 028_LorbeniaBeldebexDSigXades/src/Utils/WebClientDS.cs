@@ -11,10 +11,17 @@ namespace Lorbenia.Beldebex.DSigXades.Utils
 	{
 		public Uri ResponseUri;
 
+		protected override WebResponse GetWebResponse(WebRequest request)
+		{
+			WebResponse ret = base.GetWebResponse(request);
+			ResponseUri = ret.ResponseUri;
+			return ret;
+		}
+
 		protected override WebResponse GetWebResponse(WebRequest request, IAsyncResult result)
 		{
-			// Only the asynchronous overload is overridden, so ResponseUri is set only by async
-			// downloads.
+			// Both the synchronous and asynchronous overloads are overridden, so ResponseUri is set
+			// by either kind of download.
 			WebResponse ret = base.GetWebResponse(request, result);
 			ResponseUri = ret.ResponseUri;
 			return ret;
