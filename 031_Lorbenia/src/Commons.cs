@@ -121,6 +121,18 @@ internal sealed class UriCapturingWebClient : WebClient
         ResponseUri = l_response.ResponseUri;
         return l_response;
     }
+
+    /// <summary>
+    /// Zavolanie obycajneho WebClient-a, ktory synchronne stiahne odozvu zo servera
+    /// </summary>
+    /// <param name="p_request">poziadavka</param>
+    /// <returns>odozva servera</returns>
+    override protected WebResponse GetWebResponse(WebRequest p_request)
+    {
+        WebResponse l_response = base.GetWebResponse(p_request);
+        ResponseUri = l_response.ResponseUri;
+        return l_response;
+    }
 }
 
 #endregion
