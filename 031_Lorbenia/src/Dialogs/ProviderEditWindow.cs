@@ -73,7 +73,7 @@ namespace Dialogs
                     if (((Pkcs12Provider)this.provider).LibraryPath != null)
                         this.PasswordBox.Password = Aes.Decrypt(((Pkcs12Provider)this.provider).LibraryPath);
                 }
-                this.MachineRun.Text = string.Format("LBL_PIN_WARN", (object)Tools.boc().Replace("*", string.Empty));
+                this.MachineRun.Text = string.Format(LanguageReader.GetString("LBL_PIN_WARN"), (object)Tools.boc().Replace("*", string.Empty));
             }
             catch (Exception ex)
             {
@@ -129,7 +129,7 @@ namespace Dialogs
                 // branch decides whether a library or a key-store provider is built.
                 if (new System.Collections.Generic.List<string>()
         {
-          "*DLL"
+          ".DLL"
         }.Contains(extension?.ToUpper()))
                 {
                     // A new provider object is always built, so any names or entries on the old
@@ -217,16 +217,16 @@ namespace Dialogs
             }
             System.Collections.Generic.List<string> source = new System.Collections.Generic.List<string>()
       {
-        "*DLL",
-        "*SO"
+        ".DLL",
+        ".SO"
       };
             string extension = Path.GetExtension(this.PathTextBox.Text);
             // The password panel's visibility follows the extension list here, which differs from
             // the one used in OnOkClick.
             if (source.Contains(extension?.ToUpper()))
-                this.PasswordPanel.Visibility = Visibility.Visible;
-            else
                 this.PasswordPanel.Visibility = Visibility.Collapsed;
+            else
+                this.PasswordPanel.Visibility = Visibility.Visible;
         }
     }
 }
