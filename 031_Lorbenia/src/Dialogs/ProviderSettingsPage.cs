@@ -185,6 +185,7 @@ namespace Dialogs
 
 		private void SaveButton_Click(object sender, RoutedEventArgs e)
 		{
+			bool saved = false;
 			try
 			{
 				foreach (ProviderItem item in AvailableList.Items)
@@ -208,6 +209,7 @@ namespace Dialogs
 					providers[item2.Id].Disabled = item2.IsChecked == false;
 				}
 				providers.SaveToFile(providers.GetConfigPath());
+				saved = true;
 			}
 			catch (Exception ex)
 			{
@@ -215,11 +217,11 @@ namespace Dialogs
 			}
 			finally
 			{
-				if (IsDialog)
+				if (saved && IsDialog)
 				{
 					Window.GetWindow(this).DialogResult = true;
 				}
-				else
+				else if (saved)
 				{
 					MainWindowSwitcher.Home(false);
 				}
