@@ -140,6 +140,7 @@ internal sealed partial class FileDownloader
         httpReq.ReadWriteTimeout = 30000;
         httpReq.Proxy = GetProxy();
         httpReq.KeepAlive = false;
+        httpReq.Headers = GetRequestHeaders();
 
         // DateTime.MinValue means no date was set, so the If-Modified-Since header is sent only
         // for a real date.
@@ -148,7 +149,6 @@ internal sealed partial class FileDownloader
             httpReq.IfModifiedSince = GetModifiedSince();
         }
 
-        httpReq.Headers = GetRequestHeaders();
         httpReq.CachePolicy = GetCachePolicy();
 
         // Resume asks only for the bytes after the current file length; if the file is missing the
@@ -213,7 +213,7 @@ internal sealed partial class FileDownloader
                 return;
             }
 
-            if (state.KeepAlive())
+            if (state.KeepAlive() && httpResp.StatusCode == HttpStatusCode.PartialContent)
             {
                 // In resume mode the existing file is opened without truncation and totalBytes is
                 // left from the earlier run, so progress keeps counting against the first
