@@ -112,6 +112,18 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
         }
 
         [Fact]
+        public void CallerFiltersAndSystemProvidersAreRead()
+        {
+            const string filters = "<cf2-filters><filter id='qes'><name lang='en'>Qualified</name><checked_default>true</checked_default>"
+                + "<rule><condition><key_usage>nonRepudiation</key_usage></condition></rule></filter></cf2-filters>";
+            const string providers = "<cryptoapis xmlns='https://www.vendor.example/ep/signserver/cryptoapis.xsd' />";
+            ConfigReader.Initialize(Config, Policies, null, Tsa, filters, null, providers, null);
+            Assert.Equal(System.Security.Cryptography.X509Certificates.X509KeyUsageFlags.NonRepudiation,
+                Assert.Single(Assert.Single(ConfigReader.CertFilters["qes"].Rules).KeyUsage));
+            Assert.Equal(providers, ConfigReader.SystemCryptoProvides);
+        }
+
+        [Fact]
         public void PolicySelectionRules()
         {
             ConfigReader.Initialize(Config, Policies, null, Tsa, Filters, null, null, null);

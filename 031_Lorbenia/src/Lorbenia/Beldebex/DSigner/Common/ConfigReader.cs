@@ -250,7 +250,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
                     fileEvidence += "\n Filtros PSK cargados";
                 }
 
-                if (string.IsNullOrWhiteSpace(systemProviders))
+                if (!string.IsNullOrWhiteSpace(systemProviders))
                 {
                     systemOsCryptoProviders = systemProviders;
                     fileEvidence += "\n Providers de Sistema cargados";
