@@ -15,12 +15,12 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
             base.DataContext = this;
         }
         /// <summary>
-        /// Each of these is registered with a string default, so Content starts as "Split Button"
-        /// until set.
+        /// Content is registered with a string default, so it starts as "Split Button"
+        /// until set; IsDefault and IsCancel start as false.
         /// </summary>
         private static readonly DependencyProperty ButtonContentProperty = DependencyProperty.Register("ContentProperty", typeof(object), typeof(SplitButton), new FrameworkPropertyMetadata("Split Button", new PropertyChangedCallback(OnButtonContentChanged)));
-        private static readonly DependencyProperty IsDefaultProperty = DependencyProperty.Register("IsDefaultProperty", typeof(object), typeof(SplitButton), new FrameworkPropertyMetadata("Split Button", new PropertyChangedCallback(OnIsDefaultChanged)));
-        private static readonly DependencyProperty IsCancelProperty = DependencyProperty.Register("IsCancelProperty", typeof(object), typeof(SplitButton), new FrameworkPropertyMetadata("Split Button", new PropertyChangedCallback(OnIsCancelChanged)));
+        private static readonly DependencyProperty IsDefaultProperty = DependencyProperty.Register("IsDefaultProperty", typeof(object), typeof(SplitButton), new FrameworkPropertyMetadata(false, new PropertyChangedCallback(OnIsDefaultChanged)));
+        private static readonly DependencyProperty IsCancelProperty = DependencyProperty.Register("IsCancelProperty", typeof(object), typeof(SplitButton), new FrameworkPropertyMetadata(false, new PropertyChangedCallback(OnIsCancelChanged)));
 
         /// <summary>
         /// Without a menu with items the drop-down arrow is hidden and the right padding shrinks
@@ -57,7 +57,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                     return false;
                 }
                 // Value is parsed through its text, so both bool and "True"/"False" strings are
-                // accepted; the string default would fail to parse if read before being set.
+                // accepted.
                 return Convert.ToBoolean(obj2.ToString());
             }
             set
