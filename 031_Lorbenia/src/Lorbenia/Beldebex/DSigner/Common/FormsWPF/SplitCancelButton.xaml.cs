@@ -169,7 +169,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                 {
                     ContextMenu contextMenu = value;
                     contextMenu.Style = this.Resources[(object)StringDecoder.DecodeString( -467481237 )] as Style;
-                    contextMenu.MinWidth = this.ActualWidth - 28.0;
+                    contextMenu.MinWidth = Math.Max(0.0, this.ActualWidth - 28.0);
                     contextMenu.PlacementTarget = (UIElement)this.MainButton;
                     if (SystemParameters.MenuDropAlignment)
                         contextMenu.Placement = PlacementMode.Left;
