@@ -302,6 +302,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
                 Dispatcher.Invoke(reportValidationProgress);
 
+                bool requestStarted = false;
                 foreach (string ocspResponder in ocspResponders)
                 {
                     Uri uri = new Uri(Core.UriDecode(ocspResponder));
@@ -336,6 +337,8 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                         // start the asynchronous request
                         _request.BeginGetResponse(new AsyncCallback(onValidationChecksResponse),
                             _request);
+                        requestStarted = true;
+                        break;
                     }
                     catch (WebException _webEx)
                     {
@@ -351,6 +354,8 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                         _isAsync = false;
                     }
                 }
+                if (!requestStarted)
+                    finishValidation();
             }
             else
             {
@@ -361,7 +366,30 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
         private void onValidationChecksResponse(IAsyncResult ar)
         {
-            HttpWebResponse response = (HttpWebResponse)_request.EndGetResponse(ar);
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)((HttpWebRequest)ar.AsyncState).EndGetResponse(ar);
+            }
+            catch (WebException webEx)
+            {
+                _isAsync = false;
+                if (webEx.Status == WebExceptionStatus.RequestCanceled)
+                    return;
+                _logger.Error("Error on querying the OCSP responder", webEx);
+                _errorDetails = "Error on querying the OCSP responder" + Environment.NewLine + webEx.ToString();
+                _isFaulted = true;
+                try
+                {
+                    finishValidation();
+                }
+                catch (Exception ex)
+                {
+                    _logger.Error("Revocation Info Processing window", ex);
+                    this.Dispatcher.Invoke(new Action(OnCloseWindowCompleteValidationProcess));
+                }
+                return;
+            }
             if (ar.IsCompleted)
             {
                 _isAsync = false;
@@ -426,8 +454,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
             {
                 // Not downloading revocation information (CRL or OCSP Responses). Finish the validation
                 _logger.Info("No downloadment of updated revocation information (CRL or OCSP Responses).");
-                Closing -= onWindowClosing;
-                DialogResult = true;
+                this.Dispatcher.Invoke(new Action(finishValidationCloseWindow));
                 return;
             }
 
