@@ -282,10 +282,10 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
             this.pacProxyRadio.Content = LanguageReader.GetString("Proxy-URL");
             // Colons are stripped from the localized strings so the labels read without a trailing
             // colon.
-            this.bypassLabel.Content = LanguageReader.GetString("Proxy-Manual-Proxy-Server").Replace(":", string.Empty);
+            this.bypassLabel.Content = LanguageReader.GetString("Proxy-Bypass-Servers").Replace(":", string.Empty);
             this.pacLabel.Content = LanguageReader.GetString("Proxy-File-Location").Replace(":", string.Empty);
-            this.portLabel.Content = LanguageReader.GetString("Proxy-Bypass-Servers").Replace(":", string.Empty);
-            this.serverLabel.Content = LanguageReader.GetString("Proxy-Use-Proxy-Server").Replace(":", string.Empty);
+            this.portLabel.Content = LanguageReader.GetString("Proxy-Use-Proxy-Server").Replace(":", string.Empty);
+            this.serverLabel.Content = LanguageReader.GetString("Proxy-Manual-Proxy-Server").Replace(":", string.Empty);
 
             this.manualProxyRadio.Content = LanguageReader.GetString("Proxy-Manual-Config");
             this.systemProxyRadio.Content = LanguageReader.GetString("Proxy-Auto-Config");
