@@ -52,6 +52,20 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             }
         }
 
+        [Fact]
+        public async Task DisposeAfterTheCallersCancellationStillClosesTheSession()
+        {
+            using (var bridge = new BridgeStandIn())
+            using (var cancel = new CancellationTokenSource())
+            {
+                var signer = new MobileSigner(bridge.Url, "en", 1500, 400, cancel.Token);
+                await signer.Start();
+                cancel.Cancel();
+                signer.Dispose();
+                Assert.True(bridge.Closed);
+            }
+        }
+
         [Theory]
         [InlineData("CancelledByUser", typeof(SigningCancelledException))]
         [InlineData("AppFailure", typeof(MobileAppErrorException))]

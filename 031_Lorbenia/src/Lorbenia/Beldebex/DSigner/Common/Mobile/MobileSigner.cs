@@ -644,9 +644,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.Mobile
 					{
 						try
 						{
-							// This uses the stored token, so a cancelled token can affect the
-							// close request.
-							bridgeScaClient.CloseSession(initialSession, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+							// CancellationToken.None lets the close request still be sent after
+							// the caller's token has been cancelled.
+							bridgeScaClient.CloseSession(initialSession, CancellationToken.None).ConfigureAwait(false).GetAwaiter().GetResult();
 						}
 						catch (TransportException)
 						{
