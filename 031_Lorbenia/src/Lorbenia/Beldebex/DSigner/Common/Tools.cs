@@ -221,7 +221,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 					else
 					{
 						mLogger.Info("Check certificate canceled by user");
-						return true;
+						return false;
 					}
 				}
 
