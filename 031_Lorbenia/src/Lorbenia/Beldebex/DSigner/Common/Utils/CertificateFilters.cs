@@ -32,7 +32,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 				XmlNamespaceManager ns = new XmlNamespaceManager(xmlDoc.NameTable);
 				ns.AddNamespace("cf2", CertificateFilters.Cf2NS);
 
-				foreach (XmlNode xmlXondition in xmlDoc.SelectNodes("/cf2-rules/condition", ns))
+				foreach (XmlNode xmlXondition in xmlDoc.SelectNodes("/rule/condition", ns))
 				{
 					CertificateRule cr = new CertificateRule();
 					// KeyUsages
