@@ -40,7 +40,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
         public void AddName(string lang, string name)
         {
             lang = lang ?? "";
-            if (!_names.ContainsKey(lang))
+            if (!_names.ContainsKey(lang.ToLower()))
             {
                 _names.Add(lang.ToLower(), name);
             }
