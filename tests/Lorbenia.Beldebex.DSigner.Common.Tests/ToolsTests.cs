@@ -58,5 +58,14 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             else
                 Assert.Contains(errorPart, error);
         }
+
+        [Fact]
+        public void AlgorithmListedWithoutMinimumAcceptsAnyKeyLength()
+        {
+            var listed = new Dictionary<string, SignaturePolicy.AlgAndLength> { { RsaSha256, new SignaturePolicy.AlgAndLength(RsaSha256) } };
+            var policy = new SignaturePolicy(null, null, DateTime.MinValue, DateTime.MaxValue, null, true, listed, listed, null);
+            Assert.True(policy.CheckAlgorithmConstraints(RsaSha256, 2048));
+            Assert.True(policy.CheckEeCertAlgorithmConstraints(RsaSha256, 2048));
+        }
     }
 }

@@ -78,10 +78,11 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
             {
                 if (spSignerAlgorithmConstraints.ContainsKey(algorithm))
                 {
-                    // A null MinKeyLength makes this comparison false in C#, so an algorithm
-                    // listed without a minimum fails whenever a key length is supplied. Example:
+                    // An algorithm listed without a minimum (null MinKeyLength) accepts any key
+                    // length. Example:
                     // minimum 2048 accepts 2048 and 4096 but rejects 1024.
-                    return spSignerAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
+                    return spSignerAlgorithmConstraints[algorithm].MinKeyLength == null
+                        || spSignerAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
                 }
                 else
                     return false;
@@ -103,7 +104,8 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
             {
                 if (spEeCertAlgorithmConstraints.ContainsKey(algorithm))
                 {
-                    return spEeCertAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
+                    return spEeCertAlgorithmConstraints[algorithm].MinKeyLength == null
+                        || spEeCertAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
                 }
                 else
                     return false;
