@@ -947,10 +947,13 @@ namespace Lorbenia.Beldebex.DSigner {
 
 			BigInteger[] bi = new BigInteger[] { ((DerInteger)asn[0]).Value, ((DerInteger)asn[1]).Value };
 
-			byte[] result = new byte[bi[0].ToByteArrayUnsigned().Length + bi[1].ToByteArrayUnsigned().Length];
+			byte[] rBytes = bi[0].ToByteArrayUnsigned();
+			byte[] sBytes = bi[1].ToByteArrayUnsigned();
+			int len = Math.Max(rBytes.Length, sBytes.Length);
+			byte[] result = new byte[2 * len];
 
-			Array.Copy(bi[0].ToByteArrayUnsigned(), result, bi[0].ToByteArrayUnsigned().Length);
-			Array.Copy(bi[1].ToByteArrayUnsigned(), 0, result, bi[0].ToByteArrayUnsigned().Length, bi[1].ToByteArrayUnsigned().Length);
+			Array.Copy(rBytes, 0, result, len - rBytes.Length, rBytes.Length);
+			Array.Copy(sBytes, 0, result, 2 * len - sBytes.Length, sBytes.Length);
 
 			return result;
 		}
@@ -1626,11 +1629,15 @@ namespace Lorbenia.Beldebex.DSigner {
 				return null;
 			}
 
-			// Responder must be the issuer itself or a responder certificate issued by it.
+			// Responder must be the issuer itself or a responder certificate issued by it and authorised for OCSP signing.
 			if (!respCert.GetPublicKey().Equals(issuerCert.GetPublicKey())) {
 				try {
 					respCert.Verify(issuerCert.GetPublicKey());
 				} catch {
+					return null;
+				}
+				Asn1OctetString ekuExt = (Asn1OctetString)respCert.GetExtensionValue(X509Extensions.ExtendedKeyUsage);
+				if (ekuExt == null || !ExtendedKeyUsage.GetInstance(Asn1Object.FromByteArray(ekuExt.GetOctets())).HasKeyPurposeId(KeyPurposeID.IdKPOcspSigning)) {
 					return null;
 				}
 			}
