@@ -31,9 +31,12 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
         PDFDoc mPDFDoc;
         byte[] m_bSourcePdf;
         bool ctrlDown;
+        // live PdfBpVisualizer and PdfVisualizer instances; the last finalized terminates PDFNet
+        internal static int s_InstanceCount;
 
         public PdfBpVisualizer()
         {
+            System.Threading.Interlocked.Increment(ref s_InstanceCount);
             InitializeComponent();
             InitializeToolTips();
         }
@@ -64,14 +67,17 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
         }
 
         /// <summary>
-        /// The finalizer terminates PDFNet and swallows any exception, because it runs on the
+        /// The finalizer of the last live instance terminates PDFNet and swallows any exception, because it runs on the
         /// finalizer thread.
         /// </summary>
         ~PdfBpVisualizer()
         {
             try
             {
-                PDFNet.Terminate();
+                if (System.Threading.Interlocked.Decrement(ref s_InstanceCount) == 0)
+                {
+                    PDFNet.Terminate();
+                }
             }
             catch {; }
         }
