@@ -41,6 +41,10 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
         private byte[] pdfData = null;
         private const string pdfVersion1_3 = "%PDF-1.3";
         private const string pdfVersion1_4 = "%PDF-1.4";
+        /// <summary>
+        /// Number of visualizer instances not yet finalized; the library is terminated only when it reaches zero.
+        /// </summary>
+        private static int liveInstances = 0;
 
         #endregion Fields
 
@@ -88,6 +92,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
 
         public PdfBpVisualizer()
         {
+            System.Threading.Interlocked.Increment(ref liveInstances);
             InitializeComponent();
             this.setText();          
         }
@@ -97,7 +102,10 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
         /// </summary>
         ~PdfBpVisualizer()
         {
-            PDFNet.Terminate();
+            if (System.Threading.Interlocked.Decrement(ref liveInstances) == 0)
+            {
+                PDFNet.Terminate();
+            }
         }
 
         /// <summary>
