@@ -69,7 +69,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 
                 // Matching is case-insensitive because the name is lowercased here. Case labels
                 // must stay lowercase.
-                switch (methodNameUpper.ToLower())            //z duvodu shody SafeArray z VBS a C# metody musi mit shodna jmena ako v COM objektu!
+                switch (methodNameUpper.ToLowerInvariant())            //z duvodu shody SafeArray z VBS a C# metody musi mit shodna jmena ako v COM objektu!
                 {
 
                     case "initialize":
@@ -135,7 +135,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
                         rpcResponse = new RpcObject(rpcObj.Id);
                         // The "o" format writes the round-trip ISO 8601 form. For a UTC value this
                         // ends in "Z".
-                        rpcResponse.Result = signTime.ToUniversalTime().ToString("o");
+                        rpcResponse.Result = DateTime.SpecifyKind(signTime, DateTimeKind.Utc).ToString("o");
                         break;
 
                     case "getconvertedpdfa":
@@ -183,7 +183,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
                     case "getsignaturetimestamptime":
                         DateTime timestampTime = this.propSignatureTimeStampTimeUtc();
                         rpcResponse = new RpcObject(rpcObj.Id);
-                        rpcResponse.Result = timestampTime.ToUniversalTime().ToString("o");
+                        rpcResponse.Result = DateTime.SpecifyKind(timestampTime, DateTimeKind.Utc).ToString("o");
                         break;
 
                     case "gettsaidentification":
