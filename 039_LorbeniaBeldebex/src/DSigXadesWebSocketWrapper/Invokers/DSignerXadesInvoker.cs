@@ -49,7 +49,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 				// Replace strips the prefix wherever it occurs, not only at the start. Matching
 				// after ToLower makes method names case-insensitive.
 				String methodName = rpcObj.Method.Replace(Prefix, "");
-				switch (methodName.ToLower())
+				switch (methodName.ToLowerInvariant())
 				{
 					//PUBLIC FUNCTIONS ----
 					case "initialize" :
@@ -126,11 +126,11 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 						break;
 					case "getsigningtime":
 						// The unboxing cast requires a DateTime from the component.
-						// ToUniversalTime treats a value of Unspecified kind as local time. "o"
+						// The value is already UTC and is marked as such. "o"
 						// gives the ISO 8601 round-trip form.
 						DateTime time = (DateTime)this.propSigningTimeUtc();
 						rpcRet = new RpcObject(rpcObj.Id);
-						rpcRet.Result = time.ToUniversalTime().ToString("o");
+						rpcRet.Result = DateTime.SpecifyKind(time, DateTimeKind.Utc).ToString("o");
 						break;
 
 					case "getconvertedpdfa":
@@ -184,7 +184,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
 					case "getsignaturetimestamptime":
 						DateTime time2 = (DateTime)this.propSignatureTimeStampTimeUtc();
 						rpcRet = new RpcObject(rpcObj.Id);
-						rpcRet.Result = time2.ToUniversalTime().ToString("o");
+						rpcRet.Result = DateTime.SpecifyKind(time2, DateTimeKind.Utc).ToString("o");
 						break;
 
 					case "gettsaidentification":
