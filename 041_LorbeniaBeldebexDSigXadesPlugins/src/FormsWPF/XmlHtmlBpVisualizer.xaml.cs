@@ -214,16 +214,11 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                     false, // <- allowSingleSignOnUsingOSPrimaryAccount
                     null // <- customSchemeRegistrations
                 );
-                // Blocks the calling thread until the environment is created; the user data folder
-                // comes from AppEnvironment.
-                CoreWebView2Environment environment = CoreWebView2Environment.CreateAsync(
-                    null,
-                    AppEnvironment.UserAppDataFolder,
-                    options
-                ).GetAwaiter().GetResult();
+                // The environment is created without blocking the calling thread; the user data
+                // folder comes from AppEnvironment.
                 // Not awaited. Completion raises CoreWebView2InitializationCompleted, which
                 // continues on this task to navigate.
-                _wbTask = WebView.EnsureCoreWebView2Async(environment);
+                _wbTask = InitializeWebViewAsync(options);
 
                 return true;
 
@@ -257,6 +252,26 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 return false;
             }
 
+        }
+
+        private async Task InitializeWebViewAsync(CoreWebView2EnvironmentOptions options)
+        {
+            CoreWebView2Environment environment;
+            try
+            {
+                environment = await CoreWebView2Environment.CreateAsync(
+                    null,
+                    AppEnvironment.UserAppDataFolder,
+                    options
+                );
+            }
+            catch (Exception ex)
+            {
+                LOG.Error("Встроенный браузер не установлен. Используем встроенный элемент WebBrowser. " + ex.ToString());
+                LoadWinControlWebBrowser();
+                return;
+            }
+            await WebView.EnsureCoreWebView2Async(environment);
         }
 
         private void WebView_NavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e)
