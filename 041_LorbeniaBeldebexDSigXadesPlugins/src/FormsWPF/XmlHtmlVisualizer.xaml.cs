@@ -248,8 +248,8 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 this.webView.NavigationStarting += this.WebViewer_NavigationStarting;
 
                 var ed2 = new CoreWebView2EnvironmentOptions("--allow-file-access-from-files", null, null, false, null);
-                var env = CoreWebView2Environment.CreateAsync(null, AppEnvironment.UserAppDataFolder, ed2).GetAwaiter().GetResult();
-                this.CoreWebView2InitializationTask = this.webView.EnsureCoreWebView2Async(env);
+                CoreWebView2Environment.GetAvailableBrowserVersionString();
+                this.CoreWebView2InitializationTask = this.InitializeCoreWebView2Async(ed2);
                 return true;
             }
             catch (DllNotFoundException e)
@@ -281,6 +281,22 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 this.errMsg = "Nastala je greska prilikom inicijalizacije WebBrowser objekta: " + ex.ToString();
                 return false;
             }
+        }
+
+        private async Task InitializeCoreWebView2Async(CoreWebView2EnvironmentOptions options)
+        {
+            CoreWebView2Environment env;
+            try
+            {
+                env = await CoreWebView2Environment.CreateAsync(null, AppEnvironment.UserAppDataFolder, options);
+            }
+            catch (Exception e)
+            {
+                logger.Error("Exception: " + e.ToString());
+                this.InitializeWebBrowser();
+                return;
+            }
+            await this.webView.EnsureCoreWebView2Async(env);
         }
 
         private void WebViewer_NavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e)
