@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Schema;
@@ -225,8 +226,8 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
             xslSettings.DtdProcessing = DtdProcessing.Ignore;
 
             XmlReader xslReader = XmlReader.Create(new StringReader(xslt), xslSettings);
-            XslTransform xslDoc = new XslTransform();
-            xslDoc.Load(xslReader);
+            XslCompiledTransform xslDoc = new XslCompiledTransform();
+            xslDoc.Load(xslReader, new XsltSettings(false, false), null);
 
             // create xpathdocument and stringbuilder
             XPathDocument xmlDoc = new XPathDocument(new StringReader(xml));
@@ -235,7 +236,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
             TextWriter writer = new StringWriter(builder);
 
             // transform and save output to stringbuilder.
-            xslDoc.Transform(xmlDoc, null, writer, null);
+            xslDoc.Transform(xmlDoc, null, writer);
 
             return builder.ToString();
         }
@@ -277,6 +278,20 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
             while (p.ParseNext("link", out ht))
             {
                 errMsg = "HtmlVisualizer.checkForValidHtml 5: transformedData contains link tag.";
+                return false;
+            }
+
+            p = new HtmlParser(transformedData);
+            while (p.ParseNext("embed", out ht))
+            {
+                errMsg = "HtmlVisualizer.checkForValidHtml 6: transformedData contains embed tag.";
+                return false;
+            }
+
+            if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+            {
+                errMsg = "HtmlVisualizer.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
                 return false;
             }
 
