@@ -891,12 +891,11 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 					string signDigestValue = null;
 					if (_signatureAlgorithmUri == Core.GetRsaPssSignatureAlgUri())
 					{
-						// The PSS parameters written into SignedInfo are built from the configured
-						// digest, before the locals are overwritten. The call that follows
-						// replaces the locals with values read from the certificate. Only those
-						// certificate values feed the digest computed further down.
-						signDigestValue = GetRsaPssParameters(digestMethodUri, digestMethodUri1, digestMethodSize);
+						// The locals are first replaced with values read from the certificate.
+						// Those certificate values feed both the PSS parameters written into
+						// SignedInfo and the digest computed further down.
 						Core.GetPssParametersFromCert(certificateModel.Certificate, out digestMethodUri, out digestMethodUri1, out digestMethodSize);
+						signDigestValue = GetRsaPssParameters(digestMethodUri, digestMethodUri1, digestMethodSize);
 					}
 
 					string signedInfo = GetSignedInfo(_signatureAlgorithmUri, signDigestValue, signedProperties, keyInfo, signatureProperties);
@@ -988,6 +987,8 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 					// _signatureValue is set before this step, which is why the caller shows the
 					// signed state only when the container was built without an exception.
 					_signedData = GetXmlData(signature);
+
+					Dispatcher.Invoke(() => SetSigButtons(true));
 
 					Dispatcher.Invoke(() => ws.ShowSigningValidationDone());
 				}
@@ -1102,13 +1103,12 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 			int digestMethodSize = Core.GetDigestSize(_digestAlgorithm);
 			string signDigestValue = null;
 
-			// The PSS parameters are written into SignedInfo from the configured digest first.
-			// GetPssParametersFromCert then replaces the locals, so the signing digest uses the
-			// certificate's own PSS values.
+			// GetPssParametersFromCert first replaces the locals, so both the PSS parameters
+			// written into SignedInfo and the signing digest use the certificate's own PSS values.
 			if (_signatureAlgorithmUri == Core.GetRsaPssSignatureAlgUri())
 			{
-				signDigestValue = GetRsaPssParameters(digestMethodUri, digestMethodUri1, digestMethodSize);
 				Core.GetPssParametersFromCert(certificateBytes, out digestMethodUri, out digestMethodUri1, out digestMethodSize);
+				signDigestValue = GetRsaPssParameters(digestMethodUri, digestMethodUri1, digestMethodSize);
 			}
 
 			string signedInfo = GetSignedInfo(_signatureAlgorithmUri, signDigestValue, signedProperties, keyInfo, signatureProperties);
