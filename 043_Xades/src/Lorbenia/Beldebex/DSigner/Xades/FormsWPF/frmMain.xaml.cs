@@ -1530,6 +1530,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsWPF {
                         Message = ex.Message
                     };
                     await mobileSigner.SetError(clientError);
+                    throw;
                 }
             }
         }
