@@ -64,8 +64,8 @@ namespace App.Certificates {
         }
         
         /// <summary>
-        /// Runs on every Loaded event. The URL list is cleared first, but the language combo is
-        /// not, so each later load appends another full set of language options.
+        /// Runs on every Loaded event. The URL list and the language combo are cleared first, so
+        /// each load rebuilds them.
         /// </summary>
         private void OnLoaded(object sender, System.Windows.RoutedEventArgs e) {
             try {
@@ -92,6 +92,7 @@ namespace App.Certificates {
                 // TryParseLanguage writes on failure, and only an enum member equal to that value
                 // is preselected.
                 Localization.TryParseLanguage(AppSettings.GetLanguage(), out this.currentLanguage);
+                this.LanguageCombo.Items.Clear();
                 foreach (Localization.SupportedLanguages language in System.Enum.GetValues(typeof(Localization.SupportedLanguages))) {
                     LanguageOption option = new LanguageOption();
                     option.SetLanguage(language);
