@@ -146,6 +146,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                     return;
                 }
             }
+            Boolean saved = false;
             try
             {
                 //ulozenie start dir
@@ -175,6 +176,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                 config.VisualizationUpdates = updateUrls;
                 //ulozenie zmien v subore
                 config.SaveConfig();
+                saved = true;
                 //udalost na ulozenie konfiguracie aplikacie
                 if (OnSaveConfFile != null)
                 {
@@ -191,13 +193,15 @@ namespace Lorbenia.Beldebex.DViewer.Forms
             }
             finally
             {
-                // The finally block also runs after the catch, so the saved message is shown and
-                // the dialog closes whether or not saving succeeded.
-                MessageForm.ShowMessage(this, LanguageReader.GetString("Forms.frmMain.Code.configSaveInfoText"), MessageType.Info);
-                // isRestartNeeded is set only when a start folder is picked.
-                if (isRestartNeeded)
-                    MessageForm.ShowMessage(this, LanguageReader.GetString("Forms.frmMain.Code.restartInfoText"), MessageType.Warning);
-                Close();
+                // The saved message is shown and the dialog closes only when saving succeeded.
+                if (saved)
+                {
+                    MessageForm.ShowMessage(this, LanguageReader.GetString("Forms.frmMain.Code.configSaveInfoText"), MessageType.Info);
+                    // isRestartNeeded is set only when a start folder is picked.
+                    if (isRestartNeeded)
+                        MessageForm.ShowMessage(this, LanguageReader.GetString("Forms.frmMain.Code.restartInfoText"), MessageType.Warning);
+                    Close();
+                }
             }
         }
 
