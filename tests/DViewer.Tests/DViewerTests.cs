@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -139,6 +140,37 @@ namespace Lorbenia.Beldebex.DViewer.Tests
             Assert.Equal(new[] { "Nová karta", "" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
             Assert.Empty(tabs.TabPages[0].Controls);
             Assert.Equal(new[] { "Chcete zatvoriť všetky karty?", "Chcete zavrieť vybranú kartu?" }, boxes);
+            form.Close();
+        }
+
+        /// <summary>A file named as one already open, from another folder, still opens; the tree's menu opens it in a new
+        /// tab. A middle click closes the tab under the pointer, not the selected one.</summary>
+        [Fact]
+        public void TreeMenuOpensASameNamedFileInANewTabAndMiddleClickClosesTheTabUnderIt()
+        {
+            foreach (string dir in new[] { "one", "two" })
+            {
+                Directory.CreateDirectory(Path.Combine(Folder, dir));
+                File.WriteAllText(Path.Combine(Folder, dir, "doc.xml"), Signed);
+            }
+            List<string> boxes;
+            frmMain form = Start("", out boxes);
+            TreeView files = Get<TreeView>(form, "fileExplorerTv");
+            TabControlEx tabs = Get<TabControlEx>(form, "tabControl");
+            var menu = (ContextMenuStrip)typeof(frmMain).GetField("fileExplorerContext", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+            // the first click opens one/doc.xml in the empty tab; the second, over a document, only picks two/doc.xml
+            Raise(files, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(FileNode(files, "one"), MouseButtons.Left, 1, 0, 0));
+            Raise(files, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(FileNode(files, "two"), MouseButtons.Left, 1, 0, 0));
+            menu.Items["otvoriťVNovejZáložkeToolStripMenuItem"].PerformClick();
+            Assert.Equal(new[] { "doc", "doc", "" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+            Assert.Same(tabs.TabPages[1], tabs.SelectedTab);
+
+            Rectangle first = tabs.GetTabRect(0);
+            boxes.AddRange(Answer(() => Raise(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Middle, 1, first.X + first.Width / 2, first.Y + first.Height / 2, 0))));
+            Assert.Equal(new[] { "Chcete zavrieť vybranú kartu?" }, boxes);
+            Assert.Equal(new[] { "doc", "" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+            Assert.Equal(Path.Combine(Folder, "two", "doc.xml"), Path.GetFullPath(((PageTag)tabs.TabPages[0].Tag).FilePath));
             form.Close();
         }
 
@@ -295,6 +327,18 @@ namespace Lorbenia.Beldebex.DViewer.Tests
         private static T Get<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>The file node of Folder/folder/doc.xml in the file tree, its folders expanded.</summary>
+        private static TreeNode FileNode(TreeView files, string folder)
+        {
+            TreeNode node = files.Nodes.Cast<TreeNode>().Single(n => n.Text == "/");
+            foreach (string name in Path.Combine(Folder, folder, "doc.xml").Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                node.Expand();
+                node = node.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+            }
+            return node;
         }
 
         private static ToolStripItem Menu(Form form, string name)

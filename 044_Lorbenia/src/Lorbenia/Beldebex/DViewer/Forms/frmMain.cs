@@ -206,7 +206,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                 var pageTag = page.Tag as PageTag;
 
                 if (pageTag != null)
-                    if (pageTag.Text == Path.GetFileNameWithoutExtension(dataPath))
+                    if (!string.IsNullOrEmpty(pageTag.FilePath) && string.Equals(Path.GetFullPath(pageTag.FilePath), Path.GetFullPath(dataPath), StringComparison.OrdinalIgnoreCase))
                     {
                         tabControl.SelectedTab = page;
                         return true;
@@ -555,7 +555,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
 
         private void otvoritVNovejZalozkeToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            addTab(dataPath, tabControl.SelectedTab, isOpenedDocument(dataPath), nodeText);
+            addTab(dataPath, tabControl.SelectedTab, true, nodeText);
         }
 
         private void frmMain_DragDrop(object sender, DragEventArgs e)
@@ -648,7 +648,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                     return;
                 // An empty selected tab is reused; otherwise a new tab is created. The full path
                 // is passed as the name, and createTabTitle strips the folder.
-                if (tabControl.TabPages[tabControl.SelectedIndex].Controls.Count == 0)
+                if (tabControl.SelectedIndex >= 0 && tabControl.TabPages[tabControl.SelectedIndex].Controls.Count == 0)
                     addTab(path, tabControl.SelectedTab, false, path);
                 else
                     addTab(path, tabControl.SelectedTab, true, path);
