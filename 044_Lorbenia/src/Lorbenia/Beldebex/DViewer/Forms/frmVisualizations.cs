@@ -111,6 +111,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                     {
                         if (config.AcceptInvalidSSlConnection)
                         {
+                            System.Net.ServicePointManager.ServerCertificateValidationCallback -= new System.Net.Security.RemoteCertificateValidationCallback(SslCertClass.CertValidation);
                             System.Net.ServicePointManager.ServerCertificateValidationCallback += new System.Net.Security.RemoteCertificateValidationCallback(SslCertClass.CertValidation);
                         }
 
