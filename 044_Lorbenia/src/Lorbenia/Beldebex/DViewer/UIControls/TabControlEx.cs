@@ -230,9 +230,10 @@ namespace Lorbenia.Beldebex.DViewer.UIControls
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            Graphics g = this.CreateGraphics();
+            using (Graphics g = this.CreateGraphics())
+            using (var blue = new SolidBrush(Color.White))
+            {
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            var blue = new SolidBrush(Color.White);
 
             for (int i = 0; i < TabCount; ++i)
             {
@@ -318,6 +319,7 @@ namespace Lorbenia.Beldebex.DViewer.UIControls
                     }
                 }
             }
+            }
         }
 
         protected override void OnMouseLeave(EventArgs e)
@@ -325,7 +327,7 @@ namespace Lorbenia.Beldebex.DViewer.UIControls
             Graphics g = this.CreateGraphics();
             g.SmoothingMode = SmoothingMode.AntiAlias;
             SolidBrush blue = new SolidBrush(Color.White);
-            Rectangle recBounds = this.GetTabRect(tabIndex);
+            Rectangle recBounds = tabIndex < this.TabCount ? this.GetTabRect(tabIndex) : Rectangle.Empty;
             // Invalidating forces a full OnPaint, which removes every hover highlight drawn in
             // OnMouseMove.
             this.Invalidate();
@@ -336,13 +338,19 @@ namespace Lorbenia.Beldebex.DViewer.UIControls
             Graphics g = this.CreateGraphics();
             RectangleF recBounds = (RectangleF)this.GetTabRect(this.SelectedIndex);
 
-            // A middle click closes the selected tab, not the tab under the pointer. This relies
-            // on the base control having already selected the clicked tab. The last tab is
+            // A middle click closes the tab under the pointer. The last tab is
             // excluded because it is the "new tab" button.
-            if (e.Button == MouseButtons.Middle && this.SelectedIndex != this.TabPages.Count - 1)
+            if (e.Button == MouseButtons.Middle)
             {
-                if (this.OnClose != null)
-                    this.OnClose(this, new CloseEventArgs(SelectedIndex));
+                for (int i = 0; i < this.TabCount - 1; ++i)
+                {
+                    if (this.GetTabRect(i).Contains(e.Location))
+                    {
+                        if (this.OnClose != null)
+                            this.OnClose(this, new CloseEventArgs(i));
+                        break;
+                    }
+                }
             }
 
             // This is the same close-icon rectangle that OnMouseMove uses for hover, measured on
@@ -350,7 +358,7 @@ namespace Lorbenia.Beldebex.DViewer.UIControls
             recBounds = new RectangleF(recBounds.X + recBounds.Width - 19, 4, (recBounds.Height - 3),
                                        (recBounds.Height - 5));
             Point location = new Point(e.X, e.Y);
-            if (this.SelectedIndex != this.TabPages.Count - 1 && recBounds.Contains(location))
+            if (e.Button == MouseButtons.Left && this.SelectedIndex != this.TabPages.Count - 1 && recBounds.Contains(location))
             {
                 if (this.OnClose != null)
                     this.OnClose(this, new CloseEventArgs(SelectedIndex));
