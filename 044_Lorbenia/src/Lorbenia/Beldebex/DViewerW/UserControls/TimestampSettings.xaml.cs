@@ -44,6 +44,8 @@ namespace Lorbenia.Beldebex.DViewerW.UserControls
                 // fields are filled from the list without first writing the empty form over an
                 // entry.
                 this.tsaSettingIndex = -1;
+                this.isTsaLoaded = false;
+                this.serverComboBox.Items.Clear();
 
                 // load TSA settings into the combo box
                 for (int i = 0; i < this.tsaSettings.Count; i++)
@@ -300,10 +302,12 @@ namespace Lorbenia.Beldebex.DViewerW.UserControls
 
             if (MessageBox.Show("Seçili zaman damgası sunucu ayarını silmek istediğinize eminmisiniz ?", "Silmek istediğinize eminmisiniz ?", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
             {
-                this.serverComboBox.Items.Remove(this.serverComboBox.SelectedItem);
                 // Relies on tsaSettingIndex matching the selected combo item, which holds as long
                 // as every selection change goes through ListBox_Tsa_SelectionChanged.
-                this.tsaSettings.Remove(this.tsaSettings[this.tsaSettingIndex]);
+                int removedIndex = this.tsaSettingIndex;
+                this.tsaSettingIndex = -1;
+                this.serverComboBox.Items.Remove(this.serverComboBox.SelectedItem);
+                this.tsaSettings.Remove(this.tsaSettings[removedIndex]);
 
                 if (this.serverComboBox.Items.Count > 0)
                 {
