@@ -100,7 +100,7 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                 }
 
                 // VisFormat holds several search patterns separated by ';'. A file matching more
-                // than one pattern is listed more than once.
+                // than one pattern is listed once.
                 var files = VisFormat.Split(';');
                 var list = new System.Collections.ArrayList();
                 foreach (var file in files)
@@ -108,6 +108,7 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                     list.AddRange(subDirectories.GetFiles(file));
                 }
                 var matchingFilesArr = (FileInfo[])list.ToArray(typeof(FileInfo));
+                matchingFilesArr = matchingFilesArr.GroupBy(f => f.FullName, StringComparer.OrdinalIgnoreCase).Select(g => g.First()).ToArray();
                 // Files are sorted by name with a culture-sensitive compare so the combined
                 // results of all patterns appear in one order; folders keep the order the file
                 // system returns.
