@@ -241,10 +241,9 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                             {
                                 xtw.WriteStartElement(XmlLinkPTag);
                                 xtw.WriteAttributeString(@"paramType", lnkPKVP.Key);
-                                // WriteRaw writes the stored text without escaping, so values read
-                                // back as InnerText come back unescaped; markup characters in them
-                                // will change how the saved file parses.
-                                xtw.WriteRaw(lnkPKVP.Value);
+                                // WriteString escapes the stored text, so values read back as
+                                // InnerText keep any markup characters as plain text.
+                                xtw.WriteString(lnkPKVP.Value);
                                 xtw.WriteEndElement();
                             }
                             foreach (var entry in resource.GetEntries())
@@ -272,13 +271,13 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                             {
                                 xtw.WriteStartElement(XmlLinkPTag);
                                 xtw.WriteAttributeString(@"paramType", lnkPKVP.Key);
-                                xtw.WriteRaw(lnkPKVP.Value);
+                                xtw.WriteString(lnkPKVP.Value);
                                 xtw.WriteEndElement();
                             }
                             foreach (var child in group.GetChildren())
                             {
                                 xtw.WriteStartElement(XmlSetTag);
-                                xtw.WriteRaw(child.GetValue());
+                                xtw.WriteString(child.GetValue());
                                 xtw.WriteEndElement();
                             }
                             if (group.label != null)
@@ -297,7 +296,7 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                             {
                                 xtw.WriteStartElement(XmlLinkPTag);
                                 xtw.WriteAttributeString(@"paramType", lnkPKVP.Key);
-                                xtw.WriteRaw(lnkPKVP.Value);
+                                xtw.WriteString(lnkPKVP.Value);
 
                                 xtw.WriteEndElement();
                             }
