@@ -91,15 +91,15 @@ internal static class Package
         XmlNamespaceManager nsmgr = new XmlNamespaceManager(originalConfigFile.NameTable);
         nsmgr.AddNamespace("vacio", StringResources.Get(1824196694));
         updatingErrors = string.Empty;
-        // The path has no prefix, so it matches only elements in no namespace; links in the
-        // namespace applied above are not selected by it.
-        foreach (XmlNode linknode in updtdconfigFile.SelectNodes("statement/links/link", nsmgr))
+        // The path uses the prefix bound to the namespace applied above, so those links are
+        // selected by it.
+        foreach (XmlNode linknode in updtdconfigFile.SelectNodes("vacio:statement/vacio:links/vacio:link", nsmgr))
         {
             try
             {   
                 // A link is the same one only if id, left, top and width all match; a moved or
                 // resized link is added as new rather than updated.
-                linkNode = originalConfigFile.SelectSingleNode(".//statement/links/link[@id='" + linknode.Attributes.GetNamedItem("id").Value
+                linkNode = originalConfigFile.SelectSingleNode(".//vacio:statement/vacio:links/vacio:link[@id='" + linknode.Attributes.GetNamedItem("id").Value
                     + "' and @left='" + linknode.Attributes.GetNamedItem("left").Value + "'and @top='"
                     + linknode.Attributes.GetNamedItem("top").Value + "' and @width='" + linknode.Attributes.GetNamedItem("width").Value + "']", nsmgr);
 
@@ -132,7 +132,7 @@ internal static class Package
 
                     // Throws when the original has no links element, and is then logged as an
                     // error for this link.
-                    originalConfigFile.SelectSingleNode("statement/links", nsmgr).AppendChild(newlink);                                     
+                    originalConfigFile.SelectSingleNode("vacio:statement/vacio:links", nsmgr).AppendChild(newlink);
                 }
                 else
                 {
