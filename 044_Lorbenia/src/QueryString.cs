@@ -337,8 +337,7 @@ internal sealed partial class QueryString
     }
 
     /// <summary>
-    /// elements[...] throws KeyNotFoundException when the filter carries no store entries; the
-    /// caller does not catch it.
+    /// A filter that carries no store entries does not match.
     /// </summary>
     private bool Filter(StoreAuth auth)
     {
@@ -350,10 +349,10 @@ internal sealed partial class QueryString
         string name = store.Name;
         string location = store.Location.ToString();
 
-        if (!name.Equals(elements[keyStoreName]))
+        if (!elements.ContainsKey(keyStoreName) || !name.Equals(elements[keyStoreName]))
             return false;
 
-        if (!location.Equals(elements[keyStoreLocation]))
+        if (!elements.ContainsKey(keyStoreLocation) || !location.Equals(elements[keyStoreLocation]))
             return false;
 
         return true;
@@ -375,7 +374,7 @@ internal sealed partial class QueryString
                 ccn = string.Format("{0} ({1})", ccn, subjectName);
             }
             FromData(d, keySubjectName, ccn);
-            FromData(d, keyNotAfter, cert.NotAfter.ToString("dd-MM-yyyy"));
+            FromData(d, keyNotAfter, cert.NotAfter.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture));
         }
         catch (Exception)
         {
