@@ -139,7 +139,9 @@ sealed class TimestampClient : ITimestampRequester
             // appended, is treated as a failure.
             if (!string.Equals(tsWR.ContentType, "application/timestamp-reply", StringComparison.CurrentCultureIgnoreCase))
             {
-                throw new Exception("TSA did not return timestamp-reply, but returned :" + tsWR.ContentType);
+                string replyContentType = tsWR.ContentType;
+                tsWR.Close();
+                throw new Exception("TSA did not return timestamp-reply, but returned :" + replyContentType);
             }
 
             BufferedStream respStr = new BufferedStream(tsWR.GetResponseStream());
