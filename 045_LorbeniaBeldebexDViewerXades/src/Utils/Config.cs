@@ -47,7 +47,7 @@ namespace Lorbenia.Beldebex.DViewerXades.Utils
         /// <returns>Vrací True pokud konfigurační soubor existuje. Vrací False pokud  konfigurace neexistuje</returns>
         public static bool ConfigExist()
         {
-            if (File.Exists(fileName))
+            if (File.Exists(Path.Combine(AppEnviroment.VisualizationsPath, fileName)))
                 return true;
             else
                 return false;
