@@ -34,7 +34,6 @@ internal static class LittleEndian
 	{
 		bytes[offset] = (byte)value;
 		bytes[++offset] = (byte)(value >> 8);
-		bytes[++offset] = (byte)(value >> 16);
 	}
 
 	internal static void WriteUInt32LE(uint value, byte[] bytes, int offset)
