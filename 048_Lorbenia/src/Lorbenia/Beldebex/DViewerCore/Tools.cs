@@ -431,7 +431,7 @@ namespace Lorbenia.Beldebex.DViewerCore
       internal static void OpenCertificateCopy(byte[] bCertificate)
       {
           string tempBeldebexCertFile = WriteTempFile(null, bCertificate, ".zepcert");
-          Process.Start("rundll32.exe", "/zepcert /file:" + tempBeldebexCertFile);
+          Process.Start(tempBeldebexCertFile);
           Thread.Sleep(1000);
           try
           {
@@ -474,7 +474,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cZIP_SaveDialog";
-              sfd.Filter = "cZIP_SaveFilter";
+              sfd.Filter = "Certificate (*.cer)|*.cer|All files (*.*)|*.*";
               sfd.FileName = "Certificate.cer";
               if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
               {
@@ -503,7 +503,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cZIP_SaveRLDialog";
-              sfd.Filter = "cZIP_SaveRLFilter";
+              sfd.Filter = "Revocation list (*.crl)|*.crl|All files (*.*)|*.*";
               sfd.FileName = "RevocationList.crl";
               if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
               {
@@ -532,7 +532,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cZIP_SaveDialog";
-              sfd.Filter = "cZIP_SaveBeldebexCertFilter";
+              sfd.Filter = "Certificate (*.zepcert)|*.zepcert|All files (*.*)|*.*";
               sfd.FileName = "Certificate.zepcert";
               if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
               {
@@ -584,7 +584,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cZIP_SaveDialog";
-              sfd.Filter = "cZIP_SaveFilter";
+              sfd.Filter = "PKCS#7 (*.pkcs7)|*.pkcs7|All files (*.*)|*.*";
               sfd.FileName = "File.pkcs7";
               if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
               {
@@ -626,7 +626,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cHTML_SaveDialog";
-              sfd.Filter = "cHTML_SaveFilter";
+              sfd.Filter = "All files (*.*)|*.*";
               if (!string.IsNullOrWhiteSpace(filename))
               {
                   sfd.FileName = filename;
@@ -662,7 +662,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cHTML_SaveDialog";
-              sfd.Filter = "cHTML_SaveFilter";
+              sfd.Filter = "All files (*.*)|*.*";
               if (!string.IsNullOrWhiteSpace(filename))
               {
                   sfd.FileName = filename;
@@ -704,7 +704,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cSave_SaveDialog";
-              sfd.Filter = "cSave_SaveFilter_11";
+              sfd.Filter = "All files (*.*)|*.*";
               if (!string.IsNullOrWhiteSpace(filename))
               {
                   sfd.FileName = filename;
@@ -746,7 +746,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cSave_SaveDialog";
-              sfd.Filter = "cSave_SaveFilter";
+              sfd.Filter = "All files (*.*)|*.*";
               if (!string.IsNullOrWhiteSpace(filename))
               {
                   sfd.FileName = filename;
@@ -789,7 +789,7 @@ namespace Lorbenia.Beldebex.DViewerCore
               sfd.CheckPathExists = true;
               sfd.OverwritePrompt = true;
               sfd.Title = "cSave_SaveDialog";
-              sfd.Filter = "cSave_SaveFilter_11";
+              sfd.Filter = "All files (*.*)|*.*";
               if (!string.IsNullOrWhiteSpace(filename))
               {
                   sfd.FileName = filename;
