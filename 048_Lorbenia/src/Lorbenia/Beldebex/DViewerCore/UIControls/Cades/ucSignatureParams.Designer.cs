@@ -33,7 +33,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.Cades
             this.tblLPMain.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 152F));
             this.tblLPMain.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tblLPMain.Controls.Add(this.lblHashValuesInfo, 0, 2);
-            this.tblLPMain.Controls.Add(this.lblSignatureValueText, 0, 1);
+            this.tblLPMain.Controls.Add(this.lblSignatureValueText, 1, 1);
             this.tblLPMain.Controls.Add(this.lblSignatureMethodText, 1, 0);
             this.tblLPMain.Controls.Add(this.lblSignatureMethod, 0, 0);
             this.tblLPMain.Controls.Add(this.lblSignatureValue, 0, 1);
