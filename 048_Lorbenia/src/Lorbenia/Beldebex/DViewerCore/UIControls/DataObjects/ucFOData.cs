@@ -129,7 +129,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                 // value is treated as a visualization name for frmFoForm.
                 if (foVisualizationName == "2")
                 {
-                    if (MessageBox.Show(LanguageReader.GetString("UIControls.DataObjects.ucFOData.Code.FOFileNewerVersion"), LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.Cancel)
+                    if (MessageBox.Show(LanguageReader.GetString("UIControls.DataObjects.ucFOData.Code.FOFileNewerVersion"), LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
                     {
                         // The .fo association is checked before the temp file is written, so no
                         // file is created when nothing is registered to open it.
