@@ -124,6 +124,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                         }
                         else
                         {
+                            if (foundVisualizationName == "2" || foundVisualizationName == "3") singleVisualizationName = foundVisualizationName;
                             tsmiFo.Visible = false;
                         }
 
@@ -183,10 +184,10 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                         }
                         else
                         {
-                            // With no declared transform type, the type falls back to
+                            // With no declared transform type, the type matches the single
+                            // visualization found, and otherwise falls back to
                             // tmpVisualizationName, which holds "XHTML", the last name probed.
-                            // Reordering the probes changes this default.
-                            visualTransformType = tmpVisualizationName;
+                            visualTransformType = this.singleVisualizationName == this.htmlVisualizationName ? tmpVisualizationName : this.singleVisualizationName == this.txtVisualizationName ? "TXT" : this.singleVisualizationName == this.foVisualizationName ? "FO" : tmpVisualizationName;
                         }
 
                         bool visualizationChoiceIsNeeded = ( availableVisualizations >= 2 );
@@ -346,12 +347,11 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
             {
                 // FindVisualization returns a result code other than 1 as its digits in a string,
                 // so singleVisualizationName can hold "2" or "3" instead of a path, and these two
-                // branches test for those values. In this branch the associated XML editor opens
-                // when the user picks Cancel. In the "3" branch it opens on OK.
+                // branches test for those values. In both the associated XML editor opens on OK.
                 if (this.singleVisualizationName == "2")
                 {
                     if (MessageBox.Show(LanguageReader.GetString("UIControls.DataObjects.ucXdcData.Code.XmlFileNewerVersion"),
-                                    LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.Cancel)
+                                    LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
                     {
                         FileAssociationInfo fi = new FileAssociationInfo(".xml");
                         // Opening a temporary .xml file relies on a registered association, so the
