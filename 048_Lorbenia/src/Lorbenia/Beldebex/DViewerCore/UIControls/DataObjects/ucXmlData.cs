@@ -128,6 +128,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                 }
                 else 
                 {
+                    if (visualizationPath == "2" || visualizationPath == "3") singleVisualizationName = visualizationPath;
                     tsmiFo.Visible = false;
                 }
 
@@ -172,7 +173,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
                 {
                     // This relies on type still holding "HTML" from the last lookup above.
                     // Reordering the FO, TXT and HTML blocks changes this default.
-                    visualTransformType = type; // if sdott.type doesnt exist, then single visual type is xml HTML
+                    visualTransformType = singleVisualizationName == htmlVisualizationName ? type : singleVisualizationName == txtVisualizationName ? "TXT" : singleVisualizationName == foVisualizationName ? "FO" : type; // if sdott.type doesnt exist, then single visual type matches the found visualization, xml HTML by default
                 }
 
                 // The split-button menu appears only when at least two of FO, TXT and HTML were
@@ -240,7 +241,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls.DataObjects
             {
                 if (singleVisualizationName == "2")
                 {
-                    if (MessageBox.Show(LanguageReader.GetString("UIControls.DataObjects.ucXmlData.Code.XmlFileNewerVersion"), LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.Cancel)
+                    if (MessageBox.Show(LanguageReader.GetString("UIControls.DataObjects.ucXmlData.Code.XmlFileNewerVersion"), LanguageReader.GetString("Forms.frmMessage.Code.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
                     {
                         BrendanGrant.Helpers.FileAssociation.FileAssociationInfo inf = new BrendanGrant.Helpers.FileAssociation.FileAssociationInfo(".xml");
                         if (!inf.Exists)
