@@ -56,7 +56,8 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls
                 lblIssuerText.Text = this.crl.Issuer.ToString();
                 // Both times use local time and the same format as the OCSP panel.
                 lblThisUpdateText.Text = this.crl.ThisUpdate.ToDateTime().ToLocalTime().ToString("dd. MM. yyyy HH:mm:ss");
-                lblNextUpdateText.Text = this.crl.NextUpdate.ToDateTime().ToLocalTime().ToString("dd. MM. yyyy HH:mm:ss");
+                if (this.crl.NextUpdate != null)
+                    lblNextUpdateText.Text = this.crl.NextUpdate.ToDateTime().ToLocalTime().ToString("dd. MM. yyyy HH:mm:ss");
             }
             else
             {
