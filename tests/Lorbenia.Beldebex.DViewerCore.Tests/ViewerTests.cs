@@ -78,12 +78,36 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             Assert.Empty(boxes);
         }
 
-        /// <summary>An ASiC-E container with a XAdES signature over two files.</summary>
-        [Fact]
-        public void AsicContainerShowsSignatureOverItsFiles()
+        /// <summary>An envelope with a second signature: over the same objects it is shown like the first; over fewer objects
+        /// the envelope is marked bad (image 16) and gets no objects folder.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void EnvelopeWithTwoSignaturesIsComparedByItsObjects(bool fewerObjects)
+        {
+            var doc = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml(SignXades());
+            var second = doc.SelectSingleNode("/*/*[local-name()='Signature']").CloneNode(true);
+            // the second signature leaves out the text object and its verification data
+            if (fewerObjects)
+                foreach (System.Xml.XmlNode format in second.SelectNodes(".//*[local-name()='DataObjectFormat'][starts-with(@ObjectReference, '#ReferenceText')]").Cast<System.Xml.XmlNode>().ToList())
+                    format.ParentNode.RemoveChild(format);
+            doc.DocumentElement.AppendChild(second);
+            List<string> boxes;
+            TreeNode envelope = Find<TreeView>(Open(doc.OuterXml, out boxes)).Nodes.Cast<TreeNode>().Single();
+            Assert.Equal(fewerObjects, envelope.ImageIndex == 16);
+            Assert.Equal(fewerObjects ? 0 : 3, envelope.Nodes.Cast<TreeNode>().Where(n => n.Text == "Objekty obálky").Sum(n => n.Nodes.Count));
+            Assert.Empty(boxes);
+        }
+
+        /// <summary>An ASiC-E container with a XAdES signature over two files, also in a viewer built with a language code only.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AsicContainerShowsSignatureOverItsFiles(bool languageCodeOnly)
         {
             List<string> boxes;
-            ucMain uc = Open(Convert.ToBase64String(SignAsic()), out boxes);
+            ucMain uc = Open(Convert.ToBase64String(SignAsic()), out boxes, languageCodeOnly);
             Assert.True(uc.IsDocumentLoaded);
             TreeNode container = Find<TreeView>(uc).Nodes.Cast<TreeNode>().Single();
             Assert.Equal("Kontajner ASiC", container.Text);
@@ -126,12 +150,14 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
         }
 
         /// <summary>The visualization lookup: the form's type maps to a text visualization in visualizations.xml, and
-        /// opening the XML object shows the data transformed by it.</summary>
-        [Fact]
-        public void XmlObjectOpensTheVisualizationItsTypeMaps()
+        /// opening the XML object shows the data transformed by it, as text also when the stylesheet declares no text output.</summary>
+        [Theory]
+        [InlineData("method=\"text\"")]
+        [InlineData("omit-xml-declaration=\"yes\"")]
+        public void XmlObjectOpensTheVisualizationItsTypeMaps(string output)
         {
             File.WriteAllText(Path.Combine(DViewerFolder, "doc.txt.xsl"), "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\" xmlns:d=\"urn:test:doc\">" +
-                "<xsl:output method=\"text\" /><xsl:template match=\"/\">Text: <xsl:value-of select=\"d:doc/d:text\" /></xsl:template></xsl:stylesheet>");
+                "<xsl:output " + output + " /><xsl:template match=\"/\">Text: <xsl:value-of select=\"d:doc/d:text\" /></xsl:template></xsl:stylesheet>");
             File.WriteAllText(Path.Combine(DViewerFolder, "visualizations.xml"), "<visualizations xmlns=\"http://www.lorbenia.sk/ep/products/dviewer/configuration/visualizations/v1.0\">" +
                 "<visualization type=\"http://test/doc.xsd\" visualTransformType=\"TXT\" visualTransformURI=\"http://test/doc.xsl\" path=\"doc.txt.xsl\" validFromUtc=\"2000-01-01T00:00:00Z\" /></visualizations>");
             List<string> boxes;
@@ -234,12 +260,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
         }
 
         /// <summary>The viewer built as 044 builds it for a tab; message boxes it raises are answered and their texts kept.</summary>
-        private static ucMain Open(string data, out List<string> boxes)
+        private static ucMain Open(string data, out List<string> boxes, bool languageCodeOnly = false)
         {
             ucMain uc = null;
             boxes = Answer(() =>
             {
-                uc = new ucMain(data, new Parameters(true, true, "sk", "document"));
+                uc = languageCodeOnly ? new ucMain(data, "sk") : new ucMain(data, new Parameters(true, true, "sk", "document"));
                 var form = new Form();
                 form.Controls.Add(uc);
                 form.Show();

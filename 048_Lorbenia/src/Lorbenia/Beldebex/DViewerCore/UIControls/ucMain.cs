@@ -661,7 +661,11 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls
                     DataObjectInfoList objects = getSignedDataObjectInfos(xmlEnvelope, dataEnvelopeDoc, version);
                     if (envelopeObjects == null)
                     {
-                        envelopeObjects = objects;
+                        envelopeObjects = new DataObjectInfoList();
+                        for (int o = 0; o < objects.Count; o++)
+                        {
+                            envelopeObjects.Add(objects[o]);
+                        }
                     }
                     else if (!compareObjects(envelopeObjects, objects))
                     {
@@ -1656,10 +1660,10 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls
         //Asic
         private void processAsic(byte[] asicData, TreeNode rootNode)
         {
-            // parms.FileName is read, so parms must be set; only the Parameters constructor sets
-            // it.
+            // parms.FileName is read when parms is set; only the Parameters constructor sets it,
+            // otherwise an empty name is passed.
             AsicFactory asic = new AsicFactory();
-            asic.Initialize(asicData, parms.FileName);
+            asic.Initialize(asicData, parms != null ? parms.FileName : "");
 
             if (asic.IsInitialized())
             {
@@ -2045,7 +2049,7 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls
 
             for (int i = 0; i < envelopeObjects.Count; i++)
             {
-                if (envelopeObjects[i] != objects[i])
+                if (envelopeObjects[i].ObjectId != objects[i].ObjectId)
                 {
                     return false;
                 }
