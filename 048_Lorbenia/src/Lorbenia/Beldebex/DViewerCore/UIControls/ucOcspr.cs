@@ -44,17 +44,24 @@ namespace Lorbenia.Beldebex.DViewerCore.UIControls
             toolTip1.SetToolTip(btnSave, Lorbenia.Beldebex.DViewerCore.Properties.Resources.ToolTipSaveCertificate);
             if (bor != null)
             {
-                // The responder ID is read as a tagged object whose inner object is parsed as a
-                // distinguished name.
-                lblIssuerText.Text = Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.GetInstance(Lorbenia.Beldebex.BCCrypto.Asn1.Asn1TaggedObject.GetInstance(bor.TbsResponseData.ResponderID.ToAsn1Object()).GetObject()).ToString();
+                // The responder ID is read as a tagged object; when given by name its inner object is
+                // parsed as a distinguished name, when given by key the key hash is shown in hex.
+                Lorbenia.Beldebex.BCCrypto.Asn1.Asn1TaggedObject responderTag = Lorbenia.Beldebex.BCCrypto.Asn1.Asn1TaggedObject.GetInstance(bor.TbsResponseData.ResponderID.ToAsn1Object());
+                if (responderTag.TagNo == 1)
+                    lblIssuerText.Text = Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.GetInstance(responderTag.GetObject()).ToString();
+                else
+                    lblIssuerText.Text = BitConverter.ToString(Lorbenia.Beldebex.BCCrypto.Asn1.Asn1OctetString.GetInstance(responderTag.GetObject()).GetOctets());
                 // Shown in local time as day. month. year with 24-hour time.
                 lblProducedAtText.Text = bor.TbsResponseData.ProducedAt.ToDateTime().ToLocalTime().ToString("dd. MM. yyyy HH:mm:ss");
                 // Counts the single responses in the reply, not certificates.
                 lblResponseNumText.Text = bor.TbsResponseData.Responses.Count.ToString();
                 // Only the first CN is kept; with no CN the field stays empty.
-                System.Collections.ArrayList responderCNList = Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.GetInstance(Lorbenia.Beldebex.BCCrypto.Asn1.Asn1TaggedObject.GetInstance(bor.TbsResponseData.ResponderID.ToAsn1Object()).GetObject()).GetValues(Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.CN);
-                if(responderCNList != null && responderCNList.Count >0)
-                    this.responderCN = (String)responderCNList[0];
+                if (responderTag.TagNo == 1)
+                {
+                    System.Collections.ArrayList responderCNList = Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.GetInstance(responderTag.GetObject()).GetValues(Lorbenia.Beldebex.BCCrypto.Asn1.X509.X509Name.CN);
+                    if(responderCNList != null && responderCNList.Count >0)
+                        this.responderCN = (String)responderCNList[0];
+                }
             }
             else
             {
