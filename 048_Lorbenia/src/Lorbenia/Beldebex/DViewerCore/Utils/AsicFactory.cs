@@ -79,8 +79,8 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 
                 manifestBytes = null;
                 // mimetypeContent is set to null here, not to the empty string used at
-                // construction. BuildContainer encodes it as is, so repacking a container that had
-                // no mimetype entry throws inside the Update methods and is reported as code 101.
+                // construction. BuildContainer leaves the mimetype entry out when repacking a
+                // container that had no mimetype entry.
                 mimetypeContent = null;
 
                 if (base64Encoded == null)
@@ -770,8 +770,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                         {
                             CmsSignature manifest = new CmsSignature(cms.Value);
                             // Here the file a manifest points to is matched exactly as stored,
-                            // with case kept, while ReadContainerInfo lower-cases it first. So a
-                            // name with upper-case letters passes here yet is never found there.
+                            // with case kept, the same way ReadContainerInfo looks it up.
                             if (!cmsSignatureFiles.ContainsKey(manifest.qhh().qhu()) &&
                                 !cmsTimestampFiles.ContainsKey(manifest.qhh().qhu()))
                             {
@@ -877,9 +876,9 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                             Convert.ToBase64String(dataFiles.Values.First())));
                     unsignedObjects.Clear();
 
-                    // This assumes the one CMS file is a signature. When it is a timestamp,
-                    // cmsSignatureFiles is empty, so First() throws and the whole info call fails.
-                    SignedContainer signedCms = new SignedContainer(cmsSignatureFiles.Values.First());
+                    // The one CMS file is either a signature or a timestamp, so whichever of the
+                    // two dictionaries holds it is used.
+                    SignedContainer signedCms = new SignedContainer(cmsSignatureFiles.Values.Concat(cmsTimestampFiles.Values).First());
                     if (!signedCms.IsValid())
                     {
                         throw new Exception(StringResources.frz(1964112887) + signedCms.GetError());
@@ -892,7 +891,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                     {
                         signatures.Add(
                             new SignatureInfoAsic(
-                                cmsSignatureFiles.Keys.First(),
+                                cmsSignatureFiles.Keys.Concat(cmsTimestampFiles.Keys).First(),
                                 signatureObjectsInfo,
                                 signedCms.GetCertificateBytes((long)signerIndex)));
                     }
@@ -903,16 +902,15 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                     {
                         List<SignatureFields> signatureObjectsInfo = new List<SignatureFields>();
                         CmsSignature manifest = new CmsSignature(cms.Value);
-                        // Lookups lower-case the name a manifest points to, but the keys keep
-                        // their original case. A container whose names have upper-case letters
-                        // therefore fails to match here, and that manifest is silently skipped.
-                        if (cmsSignatureFiles.ContainsKey(manifest.qhh().qhu().ToLower()))
+                        // Lookups use the name a manifest points to exactly as stored, the same
+                        // way the keys keep their original case.
+                        if (cmsSignatureFiles.ContainsKey(manifest.qhh().qhu()))
                         {
                             foreach (CmsSignature.CmsSignerInfo signedObject in manifest.aady())
                             {
                                 CmsSignerRecord record = new CmsSignerRecord();
                                 record.SignerInfo = signedObject;
-                                if (!dataFiles.ContainsKey(signedObject.qho().ToLower()))
+                                if (!dataFiles.ContainsKey(signedObject.qho()))
                                 {
                                     throw new Exception(StringResources.frz(1964113002)
                                         + signedObject.qho() + StringResources.frz(1964112900));
@@ -928,7 +926,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                     new SignatureFields(
                                         signedObject.qho(),
                                         mimeType,
-                                        Convert.ToBase64String(dataFiles[signedObject.qho().ToLower()])));
+                                        Convert.ToBase64String(dataFiles[signedObject.qho()])));
                                 if (unsignedObjects.Exists(record.Matches))
                                 {
                                     // Only the first matching unsigned entry is removed, so a file
@@ -943,7 +941,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                 throw new Exception(StringResources.frz(1964112941));
                             }
 
-                            SignedContainer signedCms = new SignedContainer(cmsSignatureFiles[manifest.qhh().qhu().ToLower()]);
+                            SignedContainer signedCms = new SignedContainer(cmsSignatureFiles[manifest.qhh().qhu()]);
                             if (!signedCms.IsValid())
                             {
                                 throw new Exception(StringResources.frz(1964112887) + signedCms.GetError());
@@ -959,13 +957,13 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                         signedCms.GetCertificateBytes((long)signerIndex)));
                             }
                         }
-                        else if (cmsTimestampFiles.ContainsKey(manifest.qhh().qhu().ToLower()))
+                        else if (cmsTimestampFiles.ContainsKey(manifest.qhh().qhu()))
                         {
                             foreach (CmsSignature.CmsSignerInfo signedObject in manifest.aady())
                             {
                                 CmsSignerCursor cursor = new CmsSignerCursor();
                                 cursor.CurrentSigner = signedObject;
-                                if (!dataFiles.ContainsKey(signedObject.qho().ToLower()))
+                                if (!dataFiles.ContainsKey(signedObject.qho()))
                                 {
                                     throw new Exception(StringResources.frz(1964113034)
                                         + signedObject.qho() + StringResources.frz(1964112900));
@@ -981,7 +979,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                     new SignatureFields(
                                         signedObject.qho(),
                                         mimeType,
-                                        Convert.ToBase64String(dataFiles[signedObject.qho().ToLower()])));
+                                        Convert.ToBase64String(dataFiles[signedObject.qho()])));
                                 if (unsignedObjects.Exists(cursor.Matches))
                                 {
                                     unsignedObjects.Remove(unsignedObjects.First(cursor.Selects));
@@ -996,8 +994,8 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                             // The timestamp bytes are parsed twice: once as a token to read the
                             // signing time, and once as CMS to read the certificate of signer 0.
                             LicenseRecord timestampToken = new LicenseRecord(
-                                new ByteArrayStream(AsnStreamFactory.gna(cmsTimestampFiles[manifest.qhh().qhu().ToLower()])));
-                            SignedContainer timestampCms = new SignedContainer(cmsTimestampFiles[manifest.qhh().qhu().ToLower()]);
+                                new ByteArrayStream(AsnStreamFactory.gna(cmsTimestampFiles[manifest.qhh().qhu()])));
+                            SignedContainer timestampCms = new SignedContainer(cmsTimestampFiles[manifest.qhh().qhu()]);
                             if (!timestampCms.IsValid())
                             {
                                 throw new Exception(StringResources.frz(1964113153) + timestampCms.GetError());
@@ -1033,13 +1031,13 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                             holder.Reference = reference;
                             if (!string.IsNullOrWhiteSpace(reference.ium()))
                             {
-                                if (!dataFiles.ContainsKey(reference.ium().ToLower()))
+                                if (!dataFiles.ContainsKey(reference.ium()))
                                 {
                                     throw new Exception(StringResources.frz(1964113489) + reference.ium()
                                         + StringResources.frz(1964112900));
                                 }
 
-                                signatureObjects.Add(new SignatureFields(reference.iup(), reference.ium(), reference.Description, reference.iuq(), Convert.ToBase64String(dataFiles[reference.ium().ToLower()]), reference.iur()));
+                                signatureObjects.Add(new SignatureFields(reference.iup(), reference.ium(), reference.Description, reference.iuq(), Convert.ToBase64String(dataFiles[reference.ium()]), reference.iur()));
                                 if (unsignedObjects.Exists(holder.Matches))
                                 {
                                     unsignedObjects.Remove(unsignedObjects.First(holder.Selects));
@@ -1216,10 +1214,13 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
             PackageArchive archive = PackageArchive.iub(outputStream, string.Empty);
 
             MemoryStream entryStream = null;
-            entryStream = new MemoryStream(Encoding.UTF8.GetBytes(mimetypeContent));
-            // This uses the fixed mimetype entry name, not the original path, so the container is
-            // rebuilt with the entry at the root.
-            archive.iub(PackageArchive.CompressionMethod.Stored, StringResources.frz(1964113894), entryStream, DateTime.Now, StringResources.frz(1964113894));
+            if (mimetypeContent != null)
+            {
+                entryStream = new MemoryStream(Encoding.UTF8.GetBytes(mimetypeContent));
+                // This uses the fixed mimetype entry name, not the original path, so the container is
+                // rebuilt with the entry at the root.
+                archive.iub(PackageArchive.CompressionMethod.Stored, StringResources.frz(1964113894), entryStream, DateTime.Now, StringResources.frz(1964113894));
+            }
             foreach (KeyValuePair<string, byte[]> dataFile in dataFiles)
             {
                 entryStream = new MemoryStream(dataFile.Value);
