@@ -188,7 +188,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                 version = signedData.Version;
                 // Only the first entry of the SignedData digestAlgorithms set is reported, even
                 // when signers use different digests.
-                hashAlgorithmOid = DerObjectIdentifier.GetInstance(((BCCrypto.Asn1.Pkcs.SignedData)signedData.ContentInfo.Content).DigestAlgorithms.ToArray()[0]).Id;
+                hashAlgorithmOid = AlgorithmIdentifier.GetInstance(BCCrypto.Asn1.Cms.SignedData.GetInstance(signedData.ContentInfo.Content).DigestAlgorithms.ToArray()[0]).ObjectID.Id;
                 contentType = signedData.ContentInfo.ContentType.Id;
                 // Read through the CMS SignedData view so the eContentType of the encapsulated
                 // content is returned, not the outer ContentInfo type.
