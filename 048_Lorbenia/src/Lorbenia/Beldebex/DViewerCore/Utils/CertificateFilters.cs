@@ -38,7 +38,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 				XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
 				ns.AddNamespace("cf2", CertificateFilters.Cf2NS);
 				// Analyze <CertificateRules> element.
-				foreach (XmlNode itemRules in doc.SelectNodes("CertificateRules", ns))
+				foreach (XmlNode itemRules in doc.SelectNodes("cf2:CertificateRules", ns))
 				{
 					// Analyze each possible <CertificateRule> element.
 					certRule = new CertificateRule();
