@@ -339,7 +339,8 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                     // each group in fixed order. Entry order may therefore differ from the
                     // original package.
                     PackageArchive za = PackageArchive.Create(ms, string.Empty);
-                    List<ArchiveItem> allContent = new List<ArchiveItem> { manifestFile };
+                    List<ArchiveItem> allContent = new List<ArchiveItem>();
+                    if (manifestFile != null) { allContent.Add(manifestFile); }
 
                     allContent.AddRange(signatureFiles);
                     allContent.AddRange(timestampFiles);
