@@ -314,7 +314,17 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.Visualizers
                                 "http://java.sun.com/jsf/html" };
 
                 XmlDocument doc = new XmlDocument();
-                doc.Load(new MemoryStream(data));
+                try
+                {
+                    doc.Load(new MemoryStream(data));
+                }
+                catch (XmlException exp)
+                {
+                    _Logger.Error("Not supported UnauthorizedObject for DataObject ObjectId: " + obj.GetObjectId() + Environment.NewLine
+                        + "Got exception, when init: " + exp.ToString() + Environment.NewLine
+                        + "Unknown data format:" + DataObject_B64);
+                    return null;
+                }
 
                 myNameSpace = doc.DocumentElement.NamespaceURI;
                 if (myNameSpace != null)
