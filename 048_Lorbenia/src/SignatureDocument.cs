@@ -250,13 +250,17 @@ internal sealed class SignatureDocument {
             reader.Normalization = true;
             {
                 referenceDocument = new System.Xml.XmlDocument();
-                referenceDocument.Load(reader);
+                if (!enveloped) {
+                    referenceDocument.Load(reader);
+                }
                 reader.Close();
                 reader = new System.Xml.XmlTextReader(signatureXml, System.Xml.XmlNodeType.Element, null);
                 reader.Normalization = true;
                 {
                     signatureDocument = new System.Xml.XmlDocument();
-                    signatureDocument.Load(reader);
+                    if (!enveloped) {
+                        signatureDocument.Load(reader);
+                    }
                     reader.Close();
                     // The detached layout writes the reference and signature as XML, while the
                     // enveloped layout writes the raw data strings with their attributes. Which
@@ -287,9 +291,8 @@ internal sealed class SignatureDocument {
                             writer.WriteAttributeString(StringResources.GetString(1964084563), referenceAlgorithm);
                         }
                         // The method is written with a fixed prefix in front. ReadDocument stores
-                        // the attribute as read, so a parse followed by a rebuild can repeat that
-                        // prefix if the input already had it.
-                        writer.WriteAttributeString(StringResources.GetString(1964084602), StringResources.GetString(1964084495) + referenceMethod);
+                        // the attribute as read, so the prefix is added only when it is missing.
+                        writer.WriteAttributeString(StringResources.GetString(1964084602), PrefixMethod(referenceMethod));
                         writer.WriteAttributeString(StringResources.GetString(1964084504), referenceUri);
                         // The raw data is inserted unescaped, so it must not contain
                         // markup-breaking characters unless they are meant as markup.
@@ -299,7 +302,7 @@ internal sealed class SignatureDocument {
                         if (namespaceUri == NamespaceV2 || !string.IsNullOrEmpty(signatureAlgorithm)) {
                             writer.WriteAttributeString(StringResources.GetString(1964084563), signatureAlgorithm);
                         }
-                        writer.WriteAttributeString(StringResources.GetString(1964084602), StringResources.GetString(1964084495) + signatureMethod);
+                        writer.WriteAttributeString(StringResources.GetString(1964084602), PrefixMethod(signatureMethod));
                         writer.WriteAttributeString(StringResources.GetString(1964084504), signatureUri);
                         writer.WriteAttributeString(StringResources.GetString(1964084118), StringResources.GetString(1964084286));
                         writer.WriteAttributeString(StringResources.GetString(1964084443), signatureType);
@@ -418,6 +421,13 @@ internal sealed class SignatureDocument {
         document.WriteTo(writer);
         writer.Close();
         return TrimToFirstElement(System.Text.Encoding.UTF8.GetString(stream.ToArray()));
+    }
+    private static string PrefixMethod(string method) {
+        string prefix = StringResources.GetString(1964084495);
+        if (method != null && method.StartsWith(prefix, System.StringComparison.Ordinal)) {
+            return method;
+        }
+        return prefix + method;
     }
     /// <summary>
     /// When the text already starts with '&lt;' or has none, it is returned unchanged.
