@@ -116,7 +116,7 @@ internal sealed class SignedContainer : ICloneable
             version = signer.zpi();
             digestAlgorithm = signer.zpk();
             encryptionAlgorithm = signer.zpr();
-            signingTime = ase.lmb(signer.zpn()[AttributeOids.icm].zkw()[0]).zkp();
+            signingTime = signer.zpn()[AttributeOids.icm] == null ? (System.DateTime?)null : ase.lmb(signer.zpn()[AttributeOids.icm].zkw()[0]).zkp();
             messageDigest = Convert.ToBase64String(Asn1Extension.hmd(signer.zpn()[AttributeOids.icl].zkw()[0]).__n2fb1f5ee8a1f902f30c87081());
             if (!this.ReadSignerIdentity(signer, out certificateOid, out certificateHashAlgorithm, out certificateHash))
             {
