@@ -83,6 +83,10 @@ namespace ViewerControls
                         throw new Exception(error);
                     }
                 }
+                else
+                {
+                    xmlText = document.OuterXml;
+                }
             }
             catch (Exception ex)
             {
@@ -147,8 +151,8 @@ namespace ViewerControls
                     identifierValue.Visibility = Visibility.Collapsed;
                 }
 
-                // Size is measured on xmlText before the plain-XML branch fills it, so for
-                // non-signature documents this reports the size of an empty string, zero bytes.
+                // Size is measured on xmlText, which the constructor fills for both signature
+                // and plain XML documents.
                 sizeValue.Text = SizeFormatter.FormatSize(new UTF8Encoding().GetBytes(xmlText).Length);
                 // The stored constructor failure is rethrown here, after the basic fields are
                 // filled, so those fields stay visible while the outer handler reports it and
