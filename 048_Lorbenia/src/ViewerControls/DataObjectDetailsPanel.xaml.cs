@@ -99,8 +99,8 @@ namespace ViewerControls
                 }
                 else
                 {
-                    // This assigns the key text itself, not a localized string.
-                    ObjectIdCaption.Text = "ucMain.DataDetails.cntInfoTitle.NameT";
+                    // This assigns the localized text for this key.
+                    ObjectIdCaption.Text = Localizer.GetProperty("ucMain.DataDetails.cntInfoTitle.Name");
                     DigestMethodCaption.Visibility = Visibility.Collapsed;
                     DigestMethodValue.Visibility = Visibility.Collapsed;
                     DigestValueCaption.Visibility = Visibility.Collapsed;
