@@ -73,9 +73,11 @@ namespace ViewerControls
                 MessageRow.Height = new GridLength(8);
 
             // This overwrites the localized button captions set in LocalizeUI. A null B1 or B2
-            // leaves that button with no caption.
-            this.OkButton.Content = B1;
-            this.CancelButton.Content = B2;
+            // keeps that button's localized caption.
+            if (B1 != null)
+                this.OkButton.Content = B1;
+            if (B2 != null)
+                this.CancelButton.Content = B2;
             // A blank Webcheck hides the whole panel, including the more/less toggle, not just the
             // text box.
             if (string.IsNullOrWhiteSpace(Webcheck))
