@@ -33,8 +33,10 @@ namespace ViewerControls
          /// after a failure still reports the old message.
          /// </summary>
          string errorMessage = string.Empty;
+        private static int instanceCount;
         public PdfViewerControl()
         {
+            System.Threading.Interlocked.Increment(ref instanceCount);
             InitializeComponent();
             SetToolTips();
         }
@@ -47,10 +49,10 @@ namespace ViewerControls
         // Destructor
         ~PdfViewerControl()
         {
-            // The finalizer runs on the finalizer thread whenever the GC collects this control, so
-            // the library is shut down process-wide at that point, even if another instance is
-            // still using it.
-            PDFNet.Terminate();
+            // The finalizer runs on the finalizer thread whenever the GC collects this control; the
+            // library is shut down process-wide only when no other instance remains.
+            if (System.Threading.Interlocked.Decrement(ref instanceCount) == 0)
+                PDFNet.Terminate();
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -357,7 +359,7 @@ namespace ViewerControls
                     e.Key != Key.LeftAlt && e.Key != Key.RightAlt && e.Key != Key.RightCtrl &&
                     e.Key != Key.RightShift && e.Key != Key.Left && e.Key != Key.Up &&
                     e.Key != Key.Down && e.Key != Key.Right && e.Key != Key.Enter &&
-                    e.Key != Key.Delete && e.Key != Key.System)
+                    e.Key != Key.Delete && e.Key != Key.Back && e.Key != Key.System)
                     e.Handled = true;
             }
             else
