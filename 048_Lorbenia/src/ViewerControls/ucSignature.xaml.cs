@@ -135,27 +135,27 @@ namespace ViewerControls
                                 if(pair.__n77f7262d8d0006bc4de9ec6f()==2&&Asn1ObjectIdentifier.qjl(pair[0]).etu(KnownOids.iwc))
                                 {
                                     Asn1Sequence values=Asn1Sequence.kds(pair[1]);
-                                    // The type is chosen from the last value, but the name is
-                                    // always read from the first value. An empty values sequence
+                                    // The type is chosen from the last value, and the name is
+                                    // read from that same value. An empty values sequence
                                     // gives index -1 here, which is caught by the catch below.
                                     object last=values[values.__n77f7262d8d0006bc4de9ec6f()-1];
                                     if(last is GeneralName)
                                     {
                                         if(last is DnsNameValue)
                                         {
-                                            names.Add(DnsNameValue.tgt(values[0]).__n350b1e534db596a6483dffea());
+                                            names.Add(DnsNameValue.tgt(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is UriNameValue)
                                         {
-                                            names.Add(UriNameValue.qhx(values[0]).__n350b1e534db596a6483dffea());
+                                            names.Add(UriNameValue.qhx(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is IpAddressValue)
                                         {
-                                            names.Add(IpAddressValue.thi(values[0]).__n350b1e534db596a6483dffea());
+                                            names.Add(IpAddressValue.thi(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is EmailNameValue)
                                         {
-                                            names.Add(EmailNameValue.npk(values[0]).__n350b1e534db596a6483dffea());
+                                            names.Add(EmailNameValue.npk(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
                                         }
                                     }
                                 }
