@@ -63,6 +63,7 @@ internal sealed class XmlSignatureReader {
                 entries = ParseSignatures(nodes);
             } else if (data != null) {
                 DocumentStream = new System.IO.MemoryStream(data);
+                entries = new System.Collections.Generic.List<XmlSignatureReader.SignatureEntry>();
                 System.Xml.XmlDocument document;
                 foreach (System.Collections.Generic.KeyValuePair<string, string> file in ReadSignatureFiles(DocumentStream)) {
                     document = SizeFormatter.LoadXml(file.Value);
@@ -78,8 +79,8 @@ internal sealed class XmlSignatureReader {
                     if (nodes != null && nodes.Count == 0) {
                         nodes = document.SelectNodes(StringResources.GetString(1964086100), NamespaceManager);
                     }
-                    // Runs once per extracted file and assigns entries each time.
-                    entries = ParseSignatures(nodes);
+                    // Runs once per extracted file and adds to entries each time.
+                    entries.AddRange(ParseSignatures(nodes));
                 }
             }
             // Set only after every step above has succeeded; an exception leaves it false.
