@@ -45,7 +45,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
         {
             try
             {
-                // unknownMethod always throws, so a null or blank name never reaches ToLower
+                // unknownMethod always throws, so a null or blank name never reaches ToLowerInvariant
                 // below.
                 if (string.IsNullOrWhiteSpace(methodName))
                 {
@@ -54,9 +54,9 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
 
                 args = Tools.CastArguments(args);
 
-                // ToLower uses the current culture, so the case labels must stay in lower-case
-                // ASCII for the match to work.
-                switch (methodName.ToLower())
+                // ToLowerInvariant ignores the current culture; the case labels must stay in
+                // lower-case ASCII for the match to work.
+                switch (methodName.ToLowerInvariant())
                 {
                     // Initializing again replaces the signer instance and drops the current
                     // plugin, which discards every object added so far.
@@ -99,7 +99,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                     case "getsignaturetimestamptime":
                         {
                             var time = propSignatureTimeStampTimeUtc();
-                            return time.ToUniversalTime().ToString("o");
+                            return DateTime.SpecifyKind(time, DateTimeKind.Utc).ToString("o");
                         }
                     case "gettsaidentification": return propTSAIdentification();
                     case "getsignaturetimestamptoken": return propSignatureTimeStampToken();
