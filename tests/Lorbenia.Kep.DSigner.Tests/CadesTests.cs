@@ -30,6 +30,19 @@ namespace Lorbenia.Kep.DSigner.Tests
             Assert.NotNull(signer.UnsignedAttributes[PkcsObjectIdentifiers.IdAASignatureTimeStampToken]);
         }
 
+        [Fact]
+        public void AddSignValidatesTheEncapsulatedContent()
+        {
+            byte[] mime = Encoding.UTF8.GetBytes("MIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n--b1\r\n" +
+                "Content-Type: text/plain; charset=utf-8\r\nContent-Disposition: attachment; filename=\"a.txt\"\r\n\r\nHello\r\n--b1--\r\n");
+            byte[] cert = TestPki.Certificate;
+            var cades = new CadesSignature();
+            cades.SetSigner(new KeySigner());
+            cades.Sign(null, null, new List<byte[]> { cert }, null, mime, false, true, 0, null);
+            cades.AddSign(cades.GetCAdESSignature(), null, null, null, new List<byte[]> { cert }, null, true, 1, "text/plain");
+            Assert.Equal(2, new CmsSignedData(cades.GetCAdESSignature()).GetSignerInfos().Count);
+        }
+
         private static SignerInformation VerifiedSigner(byte[] cms)
         {
             var signed = new CmsSignedData(cms);

@@ -198,11 +198,11 @@ namespace Lorbenia.Kep.DSigner.Cades
 
                 if (dataObjectsValidationLevel > 0)
                 {
-                    if (!SMimeObjects.IsSMimeEnvelope(data))
+                    if (!SMimeObjects.IsSMimeEnvelope(this.data))
                     {
                         throw new SignatureException(ErrorCode.UNSUPPORTED_DATA_OBJECTS, ErrorMessagesReader.GetErrorMessage(ErrorCode.UNSUPPORTED_DATA_OBJECTS), "CadesSignature.AddSign 2: Unsupported validation of data objects.");
                     }
-                    SMimeObjects smimeObjects = new SMimeObjects(data);
+                    SMimeObjects smimeObjects = new SMimeObjects(this.data);
                     if (!smimeObjects.ValidateSMimeObjects(dataObjectsValidationLevel, dataObjectsValidationSet))
                     {
                         throw new SignatureException(ErrorCode.OBJECTS_VALIDATION_FAILED, ErrorMessagesReader.GetErrorMessage(ErrorCode.OBJECTS_VALIDATION_FAILED), "CadesSignature.AddSign 3: Unsuccessful validation of data objects: SMimeObjects: \"" + smimeObjects.ErrorMessage + "\"");
@@ -384,6 +384,8 @@ namespace Lorbenia.Kep.DSigner.Cades
                 // in the response.
                 if (nonce > 0 && tokenInfo.Nonce != nonce)
                 {
+                    cadesSignatureWithTimeStamp = null;
+                    tokenInfo = null;
                     throw new SignatureException(ErrorCode.TS_PROCESSING_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR), "CadesSignature.createCAdESSignatureWithTimeStamp 3: nonce from tsRequest is not match with nonce from tsResponse.");
                 }
             }
@@ -786,6 +788,7 @@ namespace Lorbenia.Kep.DSigner.Cades
             #region Test signing certificates
             if (certificates == null || certificates.Count == 0) throw new SignatureException(ErrorCode.PARAM_CERT_EMPTY, ErrorMessagesReader.GetErrorMessage(ErrorCode.PARAM_CERT_EMPTY), "CadesSignature.testInputParameters 7: - incorrect input parameter: Certificates");
             loadCertificates(certificates);
+            this.certPathRestrictions = null;
             // A single restriction entry is ignored, matching the loop that starts at index 1 when
             // the IDs are built.
             if (certPathRestrictions != null && certPathRestrictions.Count > 1)
