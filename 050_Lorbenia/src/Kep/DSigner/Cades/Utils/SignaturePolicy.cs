@@ -93,10 +93,9 @@ namespace Lorbenia.Kep.DSigner.Cades.Utils
             {
                 if (signerAlgorithmConstraints.ContainsKey(algorithm))
                 {
-                    // A constraint without a minimum length has a null MinKeyLength. The
-                    // comparison with null is always false, so it rejects any known key length,
-                    // while the check without a length accepts it.
-                    return signerAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
+                    // A constraint without a minimum length has a null MinKeyLength and
+                    // accepts any key length.
+                    return signerAlgorithmConstraints[algorithm].MinKeyLength == null || signerAlgorithmConstraints[algorithm].MinKeyLength <= keyLength;
                 }
                 else
                 {
