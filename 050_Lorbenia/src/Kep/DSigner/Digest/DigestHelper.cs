@@ -160,7 +160,7 @@ namespace Lorbenia.Kep.DSigner.Digest
 		}
 
 		/// <summary>
-		/// Only SHA1 and the SHA-2 family of 256, 384 and 512 bits are handled; other values leave
+		/// SHA1, SHA-2 (including SHA-512/256) and SHA-3 are handled; other values leave
 		/// digest null and throw at BlockUpdate.
 		/// </summary>
 		public static byte[] ComputeDigest(byte[] source, DigestAlgs digestAlg)
@@ -183,6 +183,18 @@ namespace Lorbenia.Kep.DSigner.Digest
 				break;
 			case DigestAlgs.SHA512:
 				digest = new Sha512Digest();
+				break;
+			case DigestAlgs.SHA_512_256:
+				digest = new Sha512tDigest(256);
+				break;
+			case DigestAlgs.SHA3_256:
+				digest = new Sha3Digest(256);
+				break;
+			case DigestAlgs.SHA3_384:
+				digest = new Sha3Digest(384);
+				break;
+			case DigestAlgs.SHA3_512:
+				digest = new Sha3Digest(512);
 				break;
 			}
 			digest.BlockUpdate(source, 0, source.Length);
