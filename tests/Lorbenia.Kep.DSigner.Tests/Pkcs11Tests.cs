@@ -50,5 +50,32 @@ namespace Lorbenia.Kep.DSigner.Tests
             Assert.Equal((int)ErrorCode.PIN_INTERRUPT, ex.GetCode());
             signer.Dispose();
         }
+
+        [Fact]
+        public void SigningWorksAfterCancelledPinAndAfterAKeyNotOnTheToken()
+        {
+            int prompts = 0;
+            var signer = new Pkcs11BulkSigner((provider, pinType, min, max) => prompts++ == 0 ? null : Token.Pin);
+            signer.Initialize("SoftHSM", Token.ModulePath, Token.SerialNumber + "_" + Token.Label);
+            Assert.Throws<SignerException>(() => signer.GetCertificates());
+            List<byte[]> certificates = signer.GetCertificates();
+            Assert.Equal(Token.Certificate.RawData, Assert.Single(certificates));
+
+            byte[] digestInfo = DigestInfoSha256(new byte[32]);
+            var ex = Assert.Throws<SignerException>(() => signer.SignHash(TestPki.Certificate, digestInfo, out byte[] none));
+            Assert.Equal((int)ErrorCode.EMPTY_SLOT, ex.GetCode());
+            signer.SignHash(certificates[0], digestInfo, out byte[] signature);
+            Assert.NotEmpty(signature);
+            signer.Dispose();
+        }
+
+        private static byte[] DigestInfoSha256(byte[] hash)
+        {
+            var prefix = new byte[] { 0x30, 0x31, 0x30, 0x0D, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 };
+            var result = new byte[prefix.Length + hash.Length];
+            prefix.CopyTo(result, 0);
+            hash.CopyTo(result, prefix.Length);
+            return result;
+        }
     }
 }

@@ -116,7 +116,16 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 					token = slot.GetTokenInfo();
 					if (token.TokenFlags.LoginRequired)
 					{
-						doLogin(CKU.CKU_USER);
+						try
+						{
+							doLogin(CKU.CKU_USER);
+						}
+						catch
+						{
+							session.Dispose();
+							session = null;
+							throw;
+						}
 					}
 				}
 			}
@@ -140,12 +149,12 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 				list.Add(new ObjectAttribute(CKA.CKA_PUBLIC_EXPONENT, exponent));
 				session.FindObjectsInit(list);
 				List<ObjectHandle> foundObjects = session.FindObjects(1);
+				session.FindObjectsFinal();
 				if (foundObjects.Count == 0)
 				{
 					throw new SignerException(ErrorCode.EMPTY_SLOT, ErrorMessagesReader.GetErrorMessage(ErrorCode.EMPTY_SLOT), "Pkcs11BulkSigner.SignHash 1: FindObjects: no object");
 				}
 				ObjectHandle oh = foundObjects[0];
-				session.FindObjectsFinal();
 				// CKM_RSA_PKCS signs the input as given, so dataToSign must already be the encoded
 				// hash.
 				Mechanism mechanism = new Mechanism(CKM.CKM_RSA_PKCS);
@@ -166,12 +175,15 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 					signatureValue = session.Sign(dataToSign);
 					return;
 				}
+				catch (SignerException)
+				{
+					throw;
+				}
 				catch (Exception ex)
 				{
-					// Every failure in this block is rewrapped as a plain Exception, including a
-					// SignerException from doLogin such as PIN_INTERRUPT. It therefore reaches the
-					// caller as UNKNOWN_ERROR, and clearVars drops the session and the cached
-					// PINs.
+					// Every other failure in this block is rewrapped as a plain Exception. It
+					// therefore reaches the caller as UNKNOWN_ERROR, and clearVars drops the
+					// session and the cached PINs.
 					throw new Exception("Sign: " + ex.Message);
 				}
 			}
@@ -337,9 +349,10 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 
 		public static Dictionary<string, string> GetSlots(string libPath)
 		{
+			Net.Pkcs11Interop.HighLevelAPI.Pkcs11 pkcs = null;
 			try
 			{
-				Net.Pkcs11Interop.HighLevelAPI.Pkcs11 pkcs = new Net.Pkcs11Interop.HighLevelAPI.Pkcs11(libPath, AppType.MultiThreaded);
+				pkcs = new Net.Pkcs11Interop.HighLevelAPI.Pkcs11(libPath, AppType.MultiThreaded);
 				List<Net.Pkcs11Interop.HighLevelAPI.Slot> slotList = pkcs.GetSlotList(SlotsType.WithTokenPresent);
 				Dictionary<string, string> dictionary = new Dictionary<string, string>();
 				foreach (Net.Pkcs11Interop.HighLevelAPI.Slot item in slotList)
@@ -359,6 +372,11 @@ namespace Lorbenia.Kep.DSigner.Signers.Pkcs11
 			catch (Exception ex)
 			{
 				throw new SignerException(ErrorCode.INIT_FAILED, ErrorMessagesReader.GetErrorMessage(ErrorCode.INIT_FAILED), "Pkcs11BulkSigner.GetSlots 10: unexpected exception: " + ex.ToString());
+			}
+			finally
+			{
+				if (pkcs != null)
+					pkcs.Dispose();
 			}
 		}
 
