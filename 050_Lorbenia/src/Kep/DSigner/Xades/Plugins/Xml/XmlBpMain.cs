@@ -134,8 +134,8 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 				XmlDocument xd = new XmlDocument();
 				xd.XmlResolver = null;
 				xd.LoadXml(sourceXML);
-				// response for XML-doc without XMLNS
-				if( !string.IsNullOrWhiteSpace( xd.DocumentElement.NamespaceURI) && string.Format("{0}", xd.DocumentElement.NamespaceURI) != string.Format("{0}", xmlSchema.TargetNamespace) )
+				// an XML-doc without XMLNS needs an XSD without targetNamespace
+				if( string.Format("{0}", xd.DocumentElement.NamespaceURI) != string.Format("{0}", xmlSchema.TargetNamespace) )
 				{
 					throw new System.Exception("different namespaces: XML document namespace '"+xd.DocumentElement.NamespaceURI+"' != XSD schema namespace '"+xmlSchema.TargetNamespace+"'");
 				}
@@ -379,8 +379,8 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 				XmlReader reader = XmlReader.Create( new System.IO.StringReader( xslt ), settings );
 
 				// Load the style sheet.
-				XslTransform transform = new XslTransform();
-				transform.Load( reader );
+				XslCompiledTransform transform = new XslCompiledTransform();
+				transform.Load( reader, XsltSettings.Default, null );
 
 				// Load the data file.
 				XmlTextReader dataReader = new XmlTextReader( new System.IO.StringReader( xml ) );
@@ -392,7 +392,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 				string result = "";
 				using ( StringWriter sw = new StringWriter())
 				{
-					transform.Transform( xDocument, null, sw, null );
+					transform.Transform( xDocument, null, sw );
 					result = sw.ToString();
 				}
 				return result;
