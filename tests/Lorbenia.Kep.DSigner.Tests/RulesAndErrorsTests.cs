@@ -78,6 +78,25 @@ namespace Lorbenia.Kep.DSigner.Tests
         }
 
         [Fact]
+        public void XmlOutsideTheSchemaNamespaceIsRejected()
+        {
+            const string xml = "<doc><text>Ahoj</text></doc>";
+            byte[] cert = TestPki.Certificate;
+            var xades = new XadesSignature();
+            xades.SetSigner(new KeySigner());
+            xades.AddXmlObject("XmlObj", "XML", xml, XadesTests.Xsd, "urn:test:doc", "http://test/doc.xsd", XadesTests.Xsl, "http://test/doc.xsl");
+            var ex = Assert.ThrowsAny<DSignerException>(() => xades.Sign("Sig1", null, TestPki.PolicyId, cert));
+            Assert.Equal((int)ErrorCode.OBJECT_PROCESSING_ERROR, ex.GetCode());
+
+            var bp = new XadesBpSignature();
+            bp.SetSigner(new KeySigner());
+            bp.AddXmlBpObject("doc.xml", "XML", "http://test/doc", xml, "http://test/doc", "1.0", XadesTests.Xsd, "http://test/doc.xsd",
+                XadesTests.Xsl, "http://test/doc.xsl", "TXT", "sk", "http://test/env", false, Lorbenia.Kep.DSigner.Xades.Plugins.Xml.XmlDataContainer.XDC_NAMESPACE_URI_V1_1);
+            ex = Assert.ThrowsAny<DSignerException>(() => bp.Sign("Sig1", null, TestPki.PolicyId, cert));
+            Assert.Equal((int)ErrorCode.OBJECT_PROCESSING_ERROR, ex.GetCode());
+        }
+
+        [Fact]
         public void TimeStampForAnotherRequestIsRejected()
         {
             byte[] cert = TestPki.Certificate;

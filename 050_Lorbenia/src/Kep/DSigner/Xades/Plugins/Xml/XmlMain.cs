@@ -118,8 +118,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                         xmlDoc.LoadXml(sourceXML);
                         
                         // if xsd targetNamespace==null and xml namespace is not empty => schemaVaildation returns true
-                        if (!string.IsNullOrWhiteSpace(xmlDoc.DocumentElement.NamespaceURI) && 
-                            String.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != String.Format("{0}", xmlSchema.TargetNamespace))
+                        if (String.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != String.Format("{0}", xmlSchema.TargetNamespace))
                         {
                               throw new Exception("different namespaces: XML document namespace '" + xmlDoc.DocumentElement.NamespaceURI + "' != XSD schema namespace '" + xmlSchema.TargetNamespace + "'");
                         }
@@ -306,7 +305,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                   xmlReaderSettings.ProhibitDtd = false;
                   xmlReaderSettings.XmlResolver = null;
 
-                  XslTransform xslTransform = new XslTransform();
+                  XslCompiledTransform xslTransform = new XslCompiledTransform();
                   XmlReader xmlReader = XmlReader.Create(new StringReader(xslt), xmlReaderSettings);
                   xslTransform.Load(xmlReader);
 
@@ -315,7 +314,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                   StringBuilder sb = new StringBuilder();
                   StringWriter sw = new StringWriter(sb);
 
-                  xslTransform.Transform(xpathDoc, null, sw, null);
+                  xslTransform.Transform(xpathDoc, null, sw);
                   return sb.ToString();
             }
 
