@@ -42,6 +42,27 @@ namespace Lorbenia.Kep.DSigner.Tests
             Assert.Contains("EncapsulatedTimeStamp", ReadEntry(stamped, "META-INF/signatures.xml"));
         }
 
+        [Fact]
+        public void RepeatedSignAndRejectedTimeStampLeaveAConsistentContainer()
+        {
+            byte[] cert = TestPki.Certificate;
+            var bp = new XadesBpSignature();
+            bp.SetSigner(new KeySigner());
+            bp.AddTxtBpObject("note.txt", "Text", "Hello text", "http://test/txt");
+            bp.Sign("Sig1", null, TestPki.PolicyId, cert);
+            bp.Sign("Sig1", null, TestPki.PolicyId, cert);
+            string manifest = ReadEntry(bp.GetSignatureWithASiCEnvelope(), "META-INF/manifest.xml");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(manifest, "note\\.txt"));
+
+            byte[] first = bp.GetSignatureTimeStampRequest(null, null, 5, true, (string)null);
+            byte[] second = bp.GetSignatureTimeStampRequest(null, null, 6, true, (string)null);
+            Assert.ThrowsAny<Exception>(() => bp.CreateXAdESBeldebexBpT(TestPki.TimeStamp(first), TestPki.TsaCertificate));
+            Assert.Null(bp.GetSignatureAndTimeStampWithASiCEnvelope());
+            bp.CreateXAdESBeldebexBpT(TestPki.TimeStamp(second), TestPki.TsaCertificate);
+            string signatures = ReadEntry(bp.GetSignatureAndTimeStampWithASiCEnvelope(), "META-INF/signatures.xml");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(signatures, "<\\w*:?UnsignedProperties[ >]"));
+        }
+
         private static string ReadEntry(byte[] zip, string name)
         {
             using (var archive = new ZipArchive(new MemoryStream(zip)))

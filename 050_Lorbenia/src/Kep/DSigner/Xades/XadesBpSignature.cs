@@ -126,7 +126,7 @@ namespace Lorbenia.Kep.DSigner.Xades
 
         /// <summary>
         /// Clears the added objects and the previous result so the next signature starts empty.
-        /// odfFileEntries is reset only here, while processData appends to it. The signer set
+        /// odfFileEntries is reset here and at the start of processData. The signer set
         /// through SetSigner is kept.
         /// </summary>
         public void Initialize()
@@ -381,12 +381,13 @@ namespace Lorbenia.Kep.DSigner.Xades
                 if (tsResponse == null || tsResponse.Length == 0) { throw new SignatureException(ErrorCode.TS_PROCESSING_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR), "XadesBpSignature.createXAdESBeldebexT 1: tsResponse is null or empty"); }
                 if (signatureWithASiCEnvelope == null) { throw new SignatureException(ErrorCode.TS_PROCESSING_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR), "XadesBpSignature.createXAdESBeldebexT 2: EPES signature was not sucessfully signed."); }
 
+                string plainSignatures = xadesSignatures;
                 addSignatureTimestamp(tsResponse, tsCert);
                 // The nonce is compared only when the request used a positive nonce. The short
                 // GetSignatureTimeStampRequest overload passes -1, and with 0 or a negative value
                 // this check is skipped. tokenInfo is always set here, because
                 // addSignatureTimestamp throws first if it is null.
-                if ((nonce > 0) && (tokenInfo.Nonce != nonce)) { throw new SignatureException(ErrorCode.TS_PROCESSING_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR), "XadesBpSignature.createXAdESBeldebexT 3: nonce from tsRequest is not match with nonce from tsResponse."); }
+                if ((nonce > 0) && (tokenInfo.Nonce != nonce)) { signatureAndTimeStampWithASiCEnvelope = null; tokenInfo = null; xadesSignatures = plainSignatures; throw new SignatureException(ErrorCode.TS_PROCESSING_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR), "XadesBpSignature.createXAdESBeldebexT 3: nonce from tsRequest is not match with nonce from tsResponse."); }
             }
             catch (DSignerException) { throw; }
             catch (Exception e) { throw new SignatureException(ErrorCode.UNKNOWN_ERROR, ErrorMessagesReader.GetErrorMessage(ErrorCode.UNKNOWN_ERROR), "XadesBpSignature.createXAdESBeldebexT 10: " + e.ToString()); }
@@ -761,6 +762,7 @@ namespace Lorbenia.Kep.DSigner.Xades
             signedFiles.Clear();
             dsReferences.Clear();
             xadesDof.Clear();
+            odfFileEntries.Clear();
             // The DataObjectFormat entries for KeyInfo and SignatureProperties come first, ahead
             // of those from the plugins.
             xadesDof.Add(createKeyInfoDof());
@@ -1008,7 +1010,7 @@ namespace Lorbenia.Kep.DSigner.Xades
             signedProps += "<ds:DigestValue>" + XmlHelper.FormatBase64(DigestHelper.ComputeDigest(certificate.GetRawCertData(), digestAlg)) + "</ds:DigestValue>";
             signedProps += "</xades:CertDigest>";
             signedProps += "<xades:IssuerSerial>";
-            signedProps += "<ds:X509IssuerName>" + certificate.Issuer + "</ds:X509IssuerName>";
+            signedProps += "<ds:X509IssuerName>" + System.Security.SecurityElement.Escape(certificate.Issuer) + "</ds:X509IssuerName>";
             signedProps += "<ds:X509SerialNumber>" + CertHelper.GetSerialNumberDec(certificate.GetRawCertData()) + "</ds:X509SerialNumber>";
             signedProps += "</xades:IssuerSerial>";
             signedProps += "</xades:Cert></xades:SigningCertificate>";
