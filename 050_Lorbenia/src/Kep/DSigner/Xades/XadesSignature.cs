@@ -600,6 +600,8 @@ namespace Lorbenia.Kep.DSigner.Xades
 				// on this instance.
 				if (nonce > 0 && tokenInfo.Nonce != nonce)
 				{
+					signedXmlWithEnvelopeAndTimeStamp = null;
+					tokenInfo = null;
 					throw new SignatureException(
 						ErrorCode.TS_PROCESSING_ERROR,
 						ErrorMessagesReader.GetErrorMessage(ErrorCode.TS_PROCESSING_ERROR),
@@ -1349,7 +1351,7 @@ namespace Lorbenia.Kep.DSigner.Xades
 				+ "</ds:DigestValue>");
 			signedProperties += ("</xades:CertDigest>");
 			signedProperties += ("<xades:IssuerSerial>");
-			signedProperties += ("<ds:X509IssuerName>" + certificate.Issuer + "</ds:X509IssuerName>");
+			signedProperties += ("<ds:X509IssuerName>" + System.Security.SecurityElement.Escape(certificate.Issuer) + "</ds:X509IssuerName>");
 			signedProperties += ("<ds:X509SerialNumber>" + CertHelper.GetSerialNumberDec(certificate.GetRawCertData()) + "</ds:X509SerialNumber>");
 			signedProperties += ("</xades:IssuerSerial>");
 			signedProperties += ("</xades:Cert></xades:SigningCertificate>");
