@@ -235,6 +235,24 @@ namespace Lorbenia.Beldebex.AsicFactory.Tests
         }
 
         [Fact]
+        public void Failed_signing_leaves_no_data_or_manifest_behind()
+        {
+            var doc = new DataObject("text/plain", "doc.txt", Text);
+            var certs = new System.Collections.Generic.List<byte[]> { Cert.GetEncoded() };
+            // the HSM signing service is not part of this build, so signing fails
+            var factory = Empty();
+            Assert.NotEqual(0, factory.CreateCadesSignatureAsicE("SHA-256", null, certs, null, "user", "password", new System.Collections.Generic.List<DataObject> { doc }, out byte[] _));
+            Assert.Equal(0, factory.PrepareTimeStampAsicE("SHA-256", new System.Collections.Generic.List<DataObject> { doc }, out byte[] manifest, out string guid));
+            Assert.Equal(0, factory.FinalizeTimeStampAsicE(TimeStampToken(manifest), guid, out byte[] asicE));
+            var loaded = Load(asicE);
+            Assert.True(0 == loaded.CheckContainer(), loaded.ErrorMessage);
+
+            factory = Empty();
+            Assert.NotEqual(0, factory.CreateCadesSignatureAsicS("SHA-256", null, certs, null, "user", "password", doc, out byte[] _));
+            Assert.Equal(0, factory.CreateTimeStampAsicS(TimeStampToken(Text), doc, out byte[] asicS));
+        }
+
+        [Fact]
         public void Version_and_calls_before_Initialize()
         {
             var factory = new AsicFactory();

@@ -80,6 +80,7 @@ namespace Lorbenia.Beldebex.AsicFactory
                 if (ret != DSIGNERASICLAUNCHER_ERROR.DSIGNERASICLAUNCHER_OK)
                 {
                     errorMessage = "AsicFactory.CreateCadesSignatureAsicS 2: DSignerSvrCades: " + dSignerSvrCades.GetLastErrorMessage();
+                    this.dataObjectFiles.Remove(dataObject.FileName);
                     return ret;
                 }
 
@@ -148,6 +149,7 @@ namespace Lorbenia.Beldebex.AsicFactory
                     digestAlgName,
                     false,
                     dSignerSvrCades.CalculateHash);
+                Dictionary<string, byte[]> previousDataObjectFiles = new Dictionary<string, byte[]>(this.dataObjectFiles);
                 if (this.dataObjectFiles.Count > 0)
                 {
                     if (containsDiffFilesWithSameName(this.dataObjectFiles, dobjFiles))
@@ -192,10 +194,6 @@ namespace Lorbenia.Beldebex.AsicFactory
 
                 byte[] asicManifestBytes = asicManifest.GetAsicManifest();
 
-                this.asicManifests.Add(
-                    Tools.NormalizeUri(String.Format("META-INF/ASiCManifest_{0}.xml", guid), true),
-                    asicManifestBytes);
-
                 int ret = dSignerSvrCades.Sign(
                     this.appIdentification,
                     digestAlgName,
@@ -213,8 +211,13 @@ namespace Lorbenia.Beldebex.AsicFactory
                 if (ret != DSIGNERASICLAUNCHER_ERROR.DSIGNERASICLAUNCHER_OK)
                 {
                     this.errorMessage = "AsicFactory.CreateCadesSignatureAsicE 4: DSignerSvrCades: " + dSignerSvrCades.GetLastErrorMessage();
+                    this.dataObjectFiles = previousDataObjectFiles;
                     return ret;
                 }
+
+                this.asicManifests.Add(
+                    Tools.NormalizeUri(String.Format("META-INF/ASiCManifest_{0}.xml", guid), true),
+                    asicManifestBytes);
 
                 this.cadesSignatures.Add(cadesSignatureUri, dSignerSvrCades.GetCAdESSignature());
 
