@@ -168,8 +168,8 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
             {
                 // Only the first DigestAlgorithms entry is reported. A set holding more than one
                 // algorithm loses the others.
-                Asn1Set asn1setDigalgs = ((BCCrypto.Asn1.Pkcs.SignedData)(object)signedData.ContentInfo.Content).DigestAlgorithms;
-                DerObjectIdentifier hOid = DerObjectIdentifier.GetInstance(asn1setDigalgs.ToArray()[0]);
+                Asn1Set asn1setDigalgs = BCCrypto.Asn1.Cms.SignedData.GetInstance(signedData.ContentInfo.Content).DigestAlgorithms;
+                DerObjectIdentifier hOid = AlgorithmIdentifier.GetInstance(asn1setDigalgs.ToArray()[0]).Algorithm;
 
                 // return parameters
                 version = signedData.Version;
@@ -963,7 +963,9 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
                 retrieveCurrentSignerInfo(n, out currentSignerInfo);
 
                 // get content hints
-                BCCrypto.Asn1.Cms.Attribute hintsAttribute = BCCrypto.Asn1.Cms.Attribute.GetInstance((DerSequence)(object)currentSignerInfo.ToSignerInfo().UnauthenticatedAttributes[currentSignerInfo.ToSignerInfo().UnauthenticatedAttributes.Count - 1]);
+                BCCrypto.Asn1.Cms.Attribute hintsAttribute = currentSignerInfo.SignedAttributes != null ? currentSignerInfo.SignedAttributes[CmsAttributes.ContentHint] : null;
+                if (hintsAttribute == null && currentSignerInfo.UnsignedAttributes != null)
+                    hintsAttribute = currentSignerInfo.UnsignedAttributes[CmsAttributes.ContentHint];
                 if (hintsAttribute == null || !hintsAttribute.AttrType.Equals(CmsAttributes.ContentHint))
                     throw new Exception("MIME type unresolved");
                 if (ContentHints.GetInstance(hintsAttribute.AttrValues[0]).ContentDescription == null)
@@ -1018,7 +1020,7 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
 
                 // The cast assumes signing time is encoded as UTCTime. A GeneralizedTime value
                 // fails the cast and gives null.
-                result = ((DerUtcTime)(object)currentSignerInfo.SignedAttributes[PkcsObjectIdentifiers.Pkcs9AtSigningTime].AttrValues[0]).ToDateTime();
+                result = Asn1UtcTime.GetInstance(currentSignerInfo.SignedAttributes[PkcsObjectIdentifiers.Pkcs9AtSigningTime].AttrValues[0]).ToDateTime();
             }
             catch (Exception e)
             {
