@@ -224,7 +224,7 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
             int colonPos = mimeType.IndexOf(';');
             if (colonPos > 0)
             {
-                mimeType = mimeType.Substring(0, colonPos + 1);
+                mimeType = mimeType.Substring(0, colonPos);
             }
 
             if (!mimeTypesToExts.ContainsKey(mimeType))
@@ -290,7 +290,7 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
             int colonPos = mimeType.IndexOf(';');
             if (colonPos > 0)
             {
-                mimeType = mimeType.Substring(0, colonPos + 1);
+                mimeType = mimeType.Substring(0, colonPos);
             }
 
             if (!mimeTypesToDescr.ContainsKey(mimeType))
