@@ -114,6 +114,7 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
                 else if (asicFile != null)
                 {
                     msAsicFile = new MemoryStream(asicFile);
+                    signatures = new List<Signature>();
 
                     foreach (var item in processAsicFile(msAsicFile))
                     {
@@ -136,7 +137,7 @@ namespace Lorbenia.Beldebex.AsicFactory.Utils
                         }
                             
 
-                        signatures = processSignatureElements(sigNodes);
+                        signatures.AddRange(processSignatureElements(sigNodes));
                     }
 
 
