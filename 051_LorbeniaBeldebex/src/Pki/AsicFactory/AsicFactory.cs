@@ -70,6 +70,7 @@ namespace Lorbenia.Beldebex.Pki.AsicFactory
                 if (result != 0)
                 {
                     errorMessage = "AsicFactoryPki.CreateCadesSignatureAsicS 2: DSignerSvrCades: " + signer.GetLastErrorMessage();
+                    dataObjectFiles.Remove(dataObject.FileName);
                     return result;
                 }
 
@@ -137,6 +138,7 @@ namespace Lorbenia.Beldebex.Pki.AsicFactory
 
                 // set dataObjects
                 Dictionary<string, byte[]> newDataObjectFiles = new Dictionary<string, byte[]>();
+                List<string> previousFileNames = this.dataObjectFiles.Keys.ToList();
                 // Two data objects with the same FileName make Add throw, so that case returns
                 // 101, not 11.
                 foreach (DataObject dataObject in dataObjects)
@@ -234,6 +236,11 @@ namespace Lorbenia.Beldebex.Pki.AsicFactory
                 if (result != 0)
                 {
                     errorMessage = "AsicFactoryPki.CreateCadesSignatureAsicE 4: DSignerSvrCades: " + signer.GetLastErrorMessage();
+                    asicManifests.Remove(manifestFilePath);
+                    foreach (string addedKey in this.dataObjectFiles.Keys.Except(previousFileNames).ToList())
+                    {
+                        this.dataObjectFiles.Remove(addedKey);
+                    }
                     return result;
                 }
 
