@@ -501,12 +501,12 @@ namespace Lorbenia.Beldebex.DSigXadesExtender
                     // The JSON is built by hand. A missing Name or Description is written as the
                     // quoted string "null", while a missing IsSigned is written as bare null. For
                     // example: {"Id":"a","Name":"null",...,"IsSigned":true,...}.
-                    return "{\"Id\":\"" + oi.Id +
-                        "\",\"Name\":\"" + (oi.Name != null ? oi.Name : "null") +
-                        "\",\"Description\":\"" + (oi.Description != null ? oi.Description : "null") +
-                        "\",\"Class\":\"" + oi.ClassAttr + "\",\"IsSigned\":" +
+                    return "{\"Id\":\"" + jsonEscape(oi.Id) +
+                        "\",\"Name\":\"" + (oi.Name != null ? jsonEscape(oi.Name) : "null") +
+                        "\",\"Description\":\"" + (oi.Description != null ? jsonEscape(oi.Description) : "null") +
+                        "\",\"Class\":\"" + jsonEscape(oi.ClassAttr) + "\",\"IsSigned\":" +
                         (oi.IsSigned != null ? oi.IsSigned.ToString().ToLower() : "null") + ",\"MimeType\":\"" +
-                        oi.MimeType + "\",\"Encoding\":\"" + oi.Encoding + "\"}";
+                        jsonEscape(oi.MimeType) + "\",\"Encoding\":\"" + jsonEscape(oi.Encoding) + "\"}";
                 }
                 else
                 {
@@ -667,6 +667,13 @@ namespace Lorbenia.Beldebex.DSigXadesExtender
             // XmlWriter.Create with default settings writes a UTF-8 preamble, which GetString
             // turns into a leading U+FEFF. removeBOM strips that character.
             return removeBOM(Encoding.UTF8.GetString(mStream.ToArray()));
+        }
+
+        private static string jsonEscape(string s)
+        {
+            if (s == null) return "";
+            string q = new JavaScriptSerializer().Serialize(s);
+            return q.Substring(1, q.Length - 2);
         }
 
         private string removeBOM(string input)

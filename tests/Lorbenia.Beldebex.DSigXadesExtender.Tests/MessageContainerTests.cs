@@ -27,6 +27,18 @@ public class MessageContainerTests
     }
 
     [Fact]
+    public void ObjectInfo_Json_EscapesQuotesAndBackslashes()
+    {
+        var mc = new MessageContainer();
+        mc.Initialize("m1", "sender", "recipient", "type", "subject", "", "");
+        Assert.Equal(0, mc.AddBase64Object("b1", "say \"hi\"", "C:\\docs", "ATTACHMENT", -1, "text/plain", "aGVsbG8="));
+        var read = new MessageContainer();
+        read.Initialize(mc.GetMessageContainer());
+        string json = read.GetObjectInfo(0, 1);
+        Assert.Contains("\"Name\":\"say \\\"hi\\\"\",\"Description\":\"C:\\\\docs\",", json);
+    }
+
+    [Fact]
     public void MessageContainer_RejectsBadInput()
     {
         var mc = new MessageContainer();
