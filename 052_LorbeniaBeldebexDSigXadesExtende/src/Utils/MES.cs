@@ -158,6 +158,9 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                 currentDataObject = doc.SelectSingleNode(@"/ds:Object", nm);
 
+                if (currentDataObject == null)
+                    return MESError.BadInputDataObject;
+
                 XmlAttribute currentIdAttr = currentDataObject.Attributes[@"Id"];
 
                 if (currentIdAttr == null)
@@ -314,6 +317,8 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                                 // Signature Ids must be unique across all envelopes. Unlike data
                                 // objects, two equal signatures are still treated as a conflict.
+                                if (currentElementId == null)
+                                    return MESError.BadInputXades;
                                 if (signatureObjects.ContainsKey(currentElementId))
                                     return MESError.SignatureObjectDuplicity;
 
@@ -406,8 +411,9 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                             tmpStr = reader.ReadOuterXml();
 
-                            // Add throws ArgumentException on a repeated Id, not XmlException, so
-                            // that exception is not turned into BadMESDocument.
+                            // A missing or repeated Id is reported as BadMESDocument.
+                            if (currentElementId == null || dataObjects.ContainsKey(currentElementId))
+                                return MESError.BadMESDocument;
                             dataObjects.Add(currentElementId, tmpStr);
                             // Every object starts as unreferenced. Whatever no envelope claims
                             // afterwards is returned in outDataObjects.
@@ -429,6 +435,8 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                             tmpStr = reader.ReadOuterXml();
 
+                            if (currentElementId == null || signatureObjects.ContainsKey(currentElementId))
+                                return MESError.BadMESDocument;
                             signatureObjects.Add(currentElementId, tmpStr);
                             continue;
                         }
