@@ -260,8 +260,9 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
                             xr.MoveToElement();
 
                             String documentId = xr.ReadOuterXml();
-                            // Dictionary.Add throws ArgumentException on a duplicate or missing
-                            // Id; this is not an XmlException and so goes to the caller.
+                            // A missing or repeated Id is reported as BadMESDocument.
+                            if (id == null || dataObjects.ContainsKey(id))
+                                return MESError.BadMESDocument;
                             dataObjects.Add(id, documentId);
 
                             // insert data object to verify reference
@@ -288,6 +289,8 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
                             xr.MoveToElement();
 
                             String signatureId = xr.ReadOuterXml();
+                            if (id == null || signatureObjects.ContainsKey(id))
+                                return MESError.BadMESDocument;
                             signatureObjects.Add(id, signatureId);
                             continue;
                         }
@@ -373,6 +376,8 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
                                     xr.MoveToElement();
 
                                     String documentId = xr.ReadOuterXml();
+                                    if (doId == null || dispatchDataObjects.ContainsKey(doId))
+                                        return MESError.BadMESDocument;
                                     dispatchDataObjects.Add(doId, documentId);
                                     continue;
                                 }
@@ -764,9 +769,9 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
 
                                 xr.MoveToElement();
 
-                                // A signature with no Id attribute leaves id null, and
-                                // ContainsKey(null) throws ArgumentNullException, which is not an
-                                // XmlException and so goes to the caller.
+                                // A signature with no Id attribute is reported as BadInputXades.
+                                if (id == null)
+                                    return MESError.BadInputXades;
                                 if (signatureObjects.ContainsKey(id))
                                     return MESError.SignatureObjectDuplicity;
 
@@ -858,6 +863,9 @@ namespace Lorbenia.Beldebex.DSigXadesExtender.Utils
   
                 // find data object
                 currentDataObject = xmlDoc.SelectSingleNode("/ds:Object", xmlNsmgr);
+
+                if (currentDataObject == null)
+                    return MESError.BadInputDataObject;
 
                 // find Id attribute (id is required)
                 XmlAttribute idAttr = currentDataObject.Attributes["Id"];
