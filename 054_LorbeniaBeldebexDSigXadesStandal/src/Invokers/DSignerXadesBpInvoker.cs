@@ -51,7 +51,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
                 // matched without regard to case, so "dsignerBp.Sign" and "sign" both reach
                 // methodSign.
                 method = rpcObj.Method.Replace(Prefix, "");
-                switch (method.ToLower()) {
+                switch (method.ToLowerInvariant()) {
                     case "initialize":
                         rpcResult = methodInitializeBP(rpcObj.Id);
                         break;
@@ -642,7 +642,8 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
             var result = typeXadesSig.InvokeMember("SigningTimeUtc",
                 BindingFlags.GetProperty, null, activatorSig, null);
             
-            return (DateTime)result;
+            DateTime time = (DateTime)result;
+            return time.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(time, DateTimeKind.Utc) : time;
         }
 
         /// <summary>
@@ -736,7 +737,8 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers {
             var result = typeXadesSig.InvokeMember("SignatureTimeStampTimeUtc",
                 BindingFlags.GetProperty, null, activatorSig, null);
 
-            return (DateTime)result;
+            DateTime time = (DateTime)result;
+            return time.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(time, DateTimeKind.Utc) : time;
         }
 
         private string propTSAIdentification() {
