@@ -484,7 +484,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
             	// Replace removes every occurrence of the prefix, not just a leading one.
             	var op = rpcObj.Method.Replace(Prefix, "");
             	// Matching is case-insensitive because the name is lowered before comparison.
-            	switch(op.ToLower())
+            	switch(op.ToLowerInvariant())
             	{
             		case "initialize": 
             			// Re-running initialize replaces the signer instance, discarding any
@@ -547,9 +547,9 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
                         break;
                     case "getsigningtime":
                         DateTime dt = propSigningTimeUtc();
-                        // ToUniversalTime shifts a value whose Kind is Local or Unspecified; "o"
+                        // The component's value is already UTC, so only its Kind is set; "o"
                         // gives the round-trip ISO 8601 form, ending in "Z" for UTC.
-                        rds = new RpcObject(rpcObj.Id) { Result = dt.ToUniversalTime().ToString("o") };
+                        rds = new RpcObject(rpcObj.Id) { Result = DateTime.SpecifyKind(dt, DateTimeKind.Utc).ToString("o") };
             			break;
                     case "getconvertedpdfa":
                         rds = new RpcObject(rpcObj.Id) { Result = propConvertedPDFA() };
@@ -585,7 +585,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
                     // Both names return the same timestamp time as a UTC round-trip string.
                     case "getsignaturetimestamptimeutcstring":
                         DateTime dt2 = propSignatureTimeStampTimeUtc();
-                        rds = new RpcObject(rpcObj.Id) { Result = dt2.ToUniversalTime().ToString("o") };
+                        rds = new RpcObject(rpcObj.Id) { Result = DateTime.SpecifyKind(dt2, DateTimeKind.Utc).ToString("o") };
                         break;
                     case "gettsaidentification":
                         rds = new RpcObject(rpcObj.Id) { Result = propTSAIdentification() };
