@@ -250,13 +250,17 @@ namespace Lorbenia.eDesk.Bulk.Sender.Console
                     }
                     catch (Exception exc)
                     {
-                        // Exceptions from sending are logged but do not set sendingError, so they
-                        // do not by themselves trigger the alert email.
+                        // Exceptions from sending are logged and set sendingError, so they
+                        // trigger the alert email.
                         _log.Error(exc);
+                        sendingError = true;
                     }
                     finally
                     {
-                        ((ICommunicationObject)client).Close();
+                        if (((ICommunicationObject)client).State == CommunicationState.Faulted)
+                            ((ICommunicationObject)client).Abort();
+                        else
+                            ((ICommunicationObject)client).Close();
                     }
                 }
 
