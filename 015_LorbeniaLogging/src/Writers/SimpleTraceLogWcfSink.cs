@@ -5,7 +5,7 @@ namespace Lorbenia.Logging.Writers
 
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple,
      InstanceContextMode = InstanceContextMode.Single,
-     IncludeExceptionDetailInFaults = true,
+     IncludeExceptionDetailInFaults = false,
      UseSynchronizationContext = false,
      Namespace = "http://logging.example/2014/10")]
     public class SimpleTraceLogWcfSink : IWcfLogSink, ILogWriter
