@@ -49,7 +49,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                 args = Tools.CastArguments(args);
 
                 // Matching ignores case, so "Sign" and "sign" reach the same member.
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     case "initialize":
                         // Re-initialising creates a new signer object, discarding any objects

@@ -30,7 +30,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
             args = Tools.CastArguments(args);
             Object result;
 
-            switch (methodName.ToLower())
+            switch (methodName.ToLowerInvariant())
             {
                 // Each initialize creates a new container and discards the state of the previous
                 // one.

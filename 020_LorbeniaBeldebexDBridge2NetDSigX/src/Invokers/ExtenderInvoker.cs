@@ -37,7 +37,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 
 				object ret = null;
 
-				switch (methodName.ToLower())
+				switch (methodName.ToLowerInvariant())
 				{
 					// Re-initializing replaces the component instance, which drops any state held
 					// in the old one.

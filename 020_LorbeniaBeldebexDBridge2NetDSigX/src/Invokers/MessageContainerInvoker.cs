@@ -52,7 +52,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Invokers
 
                 // Arguments are cast before dispatch, so every handler below sees the cast values.
                 args = Tools.CastArguments(args);
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     case "errormessage": 
                         return propErrorMessage();

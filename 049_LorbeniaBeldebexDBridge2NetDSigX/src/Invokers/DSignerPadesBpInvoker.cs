@@ -39,7 +39,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers {
 
                 Object retValue = null;
                 // Matching is case-insensitive: "LoadPdf" and "loadpdf" select the same case.
-                switch (methodName.ToLower()) {
+                switch (methodName.ToLowerInvariant()) {
                     case "getversion":
                         retValue = methodGetVersion();
                         break;

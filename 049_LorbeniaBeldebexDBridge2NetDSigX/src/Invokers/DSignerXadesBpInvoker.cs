@@ -54,7 +54,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                     unknownMethod(methodName, args, null);
                 args = Tools.CastArguments(args);
                 Object retVal;
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     case "initialize":
                         methodInitializeBP();

@@ -42,7 +42,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                 args = Tools.CastArguments(args);
 
 
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     // Each initialize creates a new container, replacing the previous one and all
                     // its values.

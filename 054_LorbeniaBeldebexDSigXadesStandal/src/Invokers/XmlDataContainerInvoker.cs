@@ -50,7 +50,7 @@ namespace Lorbenia.Beldebex.DSigXadesStandalone.Invokers
                 // "dsignerBp.xdc.getXdcVersion" and a bare "getXdcVersion" both reach the same
                 // case. Matching below is case-insensitive because the name is lowered.
                 string method = rpcObj.Method.Replace(Prefix, "");
-                switch (method.ToLower())
+                switch (method.ToLowerInvariant())
                 {
                     case "initialize":
                         // The initialize handlers build their own reply and report failures

@@ -47,7 +47,7 @@ namespace Lorbenia.Beldebex.DSigXadesWebSocketWrapper.Invokers
                 string methodName = rpcObj.Method.Replace(Prefix, "");
                 // Matching ignores case after the prefix is removed, so "GetXdcVersion" and
                 // "getxdcversion" reach the same branch.
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     case ("initialize"):
                         result = methodInitialize(rpcObj);

@@ -40,7 +40,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
                 String method = rpcObj.Method.Substring(9).Replace(Prefix,"");
                 // Matching ignores case. The three initialize names share one handler and differ
                 // only in the params passed on.
-                switch (method.ToLower())
+                switch (method.ToLowerInvariant())
                 {
                     case "initialize":
                     case "initialize2":
@@ -196,9 +196,11 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
             // arguments back into this array. Fewer than two params throws, and extra ones are
             // ignored.
             object[] joinedAsics = { rpcObj.Params[0], rpcObj.Params[1], null };
+            ParameterModifier byRef = new ParameterModifier(3);
+            byRef[2] = true;
 
             int status = (int) typeAsicFac.InvokeMember("JoinContainers",
-                BindingFlags.InvokeMethod, null, activator, joinedAsics);
+                BindingFlags.InvokeMethod, null, activator, joinedAsics, new ParameterModifier[] { byRef }, null, null);
 
             if (status == 0)
             {

@@ -60,7 +60,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
                 string method = rpcObj.Method.Substring(9).Replace(Prefix, "");
                 // ToLower makes the method names case-insensitive. The case labels must stay all
                 // lower case.
-                switch (method.ToLower())
+                switch (method.ToLowerInvariant())
                 {
                     case "initialize":
                         // This creates a new component instance and replaces the previous one, so

@@ -49,7 +49,7 @@ namespace Lorbenia.Beldebex.DSigXadesExtenderStandalone.Invokers
 
                 // Matching is case-insensitive, and "initialize2" is handled exactly like
                 // "initialize".
-                switch (methodName.ToLower())
+                switch (methodName.ToLowerInvariant())
                 {
                     case "errormessage":
                         respObj = new RpcObject(rpcObj.Id);
