@@ -127,15 +127,18 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
 
         #region Destructor
         /// <summary>
-        /// The finalizer runs on the finalizer thread at some unpredictable time and terminates
-        /// PDFNet for the whole process. Any error during that is ignored.
+        /// The finalizer runs on the finalizer thread at some unpredictable time; the last live
+        /// visualizer terminates PDFNet for the whole process. Any error during that is ignored.
         /// </summary>
         ~PdfVisualizer()
         {
             try
             {
                 // Release PDFNet instance
-                PDFNet.Terminate();
+                if (System.Threading.Interlocked.Decrement(ref PdfBpVisualizer.s_InstanceCount) == 0)
+                {
+                    PDFNet.Terminate();
+                }
             }
             catch { }
         }
@@ -144,6 +147,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
         #region Constructors
         public PdfVisualizer()
         {
+            System.Threading.Interlocked.Increment(ref PdfBpVisualizer.s_InstanceCount);
             InitializeComponent();
             InitializeControls();
         }
