@@ -44,7 +44,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins {
       RegistryKey rkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey( sb.ToString(), true );
       rkey.DeleteSubKey( SUBKEY, false );
       RegistryKey ikey = rkey.OpenSubKey( SUBKEY, true );
-      rkey.DeleteSubKey( "", false );
+      if ( ikey != null ) ikey.Close();
       rkey.Close();
     } // UnregisterClass
 
