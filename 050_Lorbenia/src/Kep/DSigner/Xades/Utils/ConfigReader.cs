@@ -142,7 +142,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Utils
                 {
                     return false;
                 }
-                return algAndLength.MinKeyLength.HasValue;
+                return true;
             }
             return false;
         }
