@@ -85,7 +85,7 @@ namespace Lorbenia.Beldebex.DViewer.Utils
         /// <returns>Informacia ci subor existuje alebo nie</returns>
         public static bool ConfigExist()
         {
-            if (File.Exists(fileName))
+            if (File.Exists(Path.Combine(AppEnviroment.ConfigPath, fileName)))
             {
                 return true;
             }
