@@ -160,7 +160,7 @@ namespace ViewerControls {
                 menu.Style = Resources[StringTable.Get(1964071146)] as Style;
                 // Uses the width at the time of the call; later resizes of this control do not
                 // update it.
-                menu.MinWidth = ActualWidth - 28d;
+                menu.MinWidth = System.Math.Max(0d, ActualWidth - 28d);
                 menu.PlacementTarget = ActionButton;
                 // MenuDropAlignment is true when menus are set to open right-aligned, so the menu
                 // is placed to the left.
