@@ -242,7 +242,9 @@ namespace Lorbenia.Beldebex.DSigXades.TsaConnector
                 // type with added parameters is rejected.
                 if (response.ContentType.ToLower() != TS_REPLY_MIME_TYPE.ToLower())
                 {
-                    throw new Exception("incorrect response mimetype. " + response.ContentType);
+                    string replyContentType = response.ContentType;
+                    response.Close();
+                    throw new Exception("incorrect response mimetype. " + replyContentType);
                 }
 
                 Stream s = new BufferedStream(response.GetResponseStream());
