@@ -531,6 +531,7 @@ namespace Lorbenia.Beldebex.DSigXades
 				return false;
 			}
 
+			tsaPolicy = null;
 			if (!string.IsNullOrWhiteSpace(policyIdentifier))
 			{
 				tsaPolicy = htTsaPolicies[policyIdentifier] as TsaPolicy;

@@ -1124,6 +1124,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
             {
                 return false;
             }
+            tsa = null;
             if (!string.IsNullOrWhiteSpace(policyIdentifier))
             {
                 //Buscamos directamente por el policyIdentifier
@@ -1151,8 +1152,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
             }
 
             // The default entry is consulted only when neither the exact key nor any regex
-            // produced a policy. With an empty identifier, tsa keeps whatever it held from an
-            // earlier call before this check runs.
+            // produced a policy, or the identifier is empty.
             if (tsa == null && tsaPolicies[AppSettings.Default.TsaPolicyDefault] != null)
             {
                 tsa = tsaPolicies[AppSettings.Default.TsaPolicyDefault] as TsaPolicy;
