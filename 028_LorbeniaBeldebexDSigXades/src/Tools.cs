@@ -373,11 +373,11 @@ namespace Lorbenia.Beldebex.DSigXades
                 {
                     var interfaces = new List<Type>(t.GetInterfaces());
                     var attrs = t.GetCustomAttributes(typeof(PluginDescriptionAttribute), true);
-                    return attrs != null && attrs.Length > 0 && interfaces.Contains(typeof(IPlugin));
+                    return attrs != null && attrs.Length > 0 && interfaces.Contains(typeof(IPlugin)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null;
                 });
 
-                // A single type without a public parameterless constructor makes CreateInstance
-                // throw, and the catch then discards every plugin, not only that one.
+                // Only types that can be created are left, so one abstract type or one without a
+                // public parameterless constructor no longer empties the list.
                 return plugins.ConvertAll(delegate(Type t) { return Activator.CreateInstance(t) as IPlugin; });
             }
             catch
@@ -405,10 +405,9 @@ namespace Lorbenia.Beldebex.DSigXades
                 {
                     var interfaces = new List<Type>(t.GetInterfaces());
                     var attrs = t.GetCustomAttributes(typeof(PluginDescriptionAttribute), true);
-                    return attrs != null && attrs.Length > 0 && interfaces.Contains(typeof(IPluginBp));
+                    return attrs != null && attrs.Length > 0 && interfaces.Contains(typeof(IPluginBp)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null;
                 });
 
-                // As with IPlugin, one failing constructor empties the whole result list.
                 return bpPlugins.ConvertAll(delegate(Type t) { return Activator.CreateInstance(t) as IPluginBp; });
             }
             catch

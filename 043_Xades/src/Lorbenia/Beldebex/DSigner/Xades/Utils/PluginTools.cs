@@ -140,14 +140,14 @@ namespace Lorbenia.Beldebex.DSigner.Xades.Utils
             try
             {
                 // A type qualifies only if it carries PluginDescriptionAttribute, inherited
-                // attributes included, and implements IPlugin. Any exception while filtering or
-                // constructing, such as a missing parameterless constructor, discards every
-                // plugin, not just the failing one.
+                // attributes included, implements IPlugin and can be created (not abstract, with a
+                // parameterless constructor). Any other exception while filtering or constructing
+                // discards every plugin, not just the failing one.
                 List<IPlugin> knownPlugins = knownTypes.FindAll(delegate (Type t) 
                 {
                     List<Type> interfacesList = new List<Type>(t.GetInterfaces());
                     object[] attrs = t.GetCustomAttributes(typeof(PluginDescriptionAttribute), true);
-                    return (attrs != null && attrs.Length > 0 && interfacesList.Contains(typeof(IPlugin)));
+                    return (attrs != null && attrs.Length > 0 && interfacesList.Contains(typeof(IPlugin)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
                 }).ConvertAll<IPlugin>(delegate (Type t) 
                 {
                     return (Activator.CreateInstance(t) as IPlugin);
@@ -185,7 +185,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.Utils
                 {
                     List<Type> interfacesList = new List<Type>(t.GetInterfaces());
                     object[] attrs = t.GetCustomAttributes(typeof(PluginDescriptionAttribute), true);
-                    return (attrs != null && attrs.Length > 0 && interfacesList.Contains(typeof(IPluginBp)));
+                    return (attrs != null && attrs.Length > 0 && interfacesList.Contains(typeof(IPluginBp)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
                 }).ConvertAll<IPluginBp>(delegate (Type t)
                 {
                     return (Activator.CreateInstance(t) as IPluginBp);
