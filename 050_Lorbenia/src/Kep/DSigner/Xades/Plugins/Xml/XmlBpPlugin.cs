@@ -171,6 +171,10 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 				{
 					throw new SignatureException( ErrorCode.OBJECT_ERROR, ErrorMessagesReader.GetErrorMessage( ErrorCode.OBJECT_ERROR ), "XmlBpPlugin.CreateObject2 2: objectId="+objectId+" has some invalid characters not allowed for filename or path." );
 				}
+				if( Path.IsPathRooted( objectId ) == true )
+				{
+					throw new SignatureException( ErrorCode.OBJECT_ERROR, ErrorMessagesReader.GetErrorMessage( ErrorCode.OBJECT_ERROR ), "XmlBpPlugin.CreateObject2 3: objectId="+objectId+" contains a root." );
+				}
 
 				string xmlData = XmlHelper.RemoveBOM( xdc.XdcXMLData );
 
