@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
@@ -308,7 +309,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 
 		
 		/// <summary>
-		/// Non-valid HTML tags - applet, object, script, iframe and link
+		/// Non-valid HTML tags - applet, object, script, iframe, link and embed; event handler attributes and javascript urls
 		/// </summary>
 		/// <param name="transformedData"></param>
 		/// <param name="errMsg"></param>
@@ -346,6 +347,18 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 			while(parser.ParseNext("link", out t))
 			{
 				errMsg = "XmlBpMain.checkForValidHtml 5: transformedData contains link tag.";
+				return false;
+			}
+			parser = new HtmlParser(transformedData);
+			while(parser.ParseNext("embed", out t))
+			{
+				errMsg = "XmlBpMain.checkForValidHtml 6: transformedData contains embed tag.";
+				return false;
+			}
+			if(Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+				Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+			{
+				errMsg = "XmlBpMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
 				return false;
 			}
 			return true;

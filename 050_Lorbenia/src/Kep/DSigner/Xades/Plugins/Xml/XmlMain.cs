@@ -5,6 +5,7 @@ using System.Xml.Schema;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Reflection;
 using Lorbenia.Kep.DSigner.Error;
@@ -288,6 +289,20 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                   while (htmlParser.ParseNext("link", out tag))
                   {
                         errMsg = "XmlMain.checkForValidHtml 5: transformedData contains link tag.";
+                        return false;
+                  }
+
+                  htmlParser = new HtmlParser(transformedData);
+                  while (htmlParser.ParseNext("embed", out tag))
+                  {
+                        errMsg = "XmlMain.checkForValidHtml 6: transformedData contains embed tag.";
+                        return false;
+                  }
+
+                  if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                      Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+                  {
+                        errMsg = "XmlMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
                         return false;
                   }
 
