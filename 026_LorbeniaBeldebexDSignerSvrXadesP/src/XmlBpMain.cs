@@ -110,12 +110,9 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(sourceXML);
-                if (!String.IsNullOrWhiteSpace(xmlDoc.DocumentElement.NamespaceURI))
+                if (String.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != String.Format("{0}", schema.TargetNamespace))
                 {
-                    if (String.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != String.Format("{0}", schema.TargetNamespace))
-                    {
-                        throw new Exception("different namespaces: XML document namespace '" + xmlDoc.DocumentElement.NamespaceURI + "' != XSD schema namespace '" + schema.TargetNamespace + "'");
-                    }
+                    throw new Exception("different namespaces: XML document namespace '" + xmlDoc.DocumentElement.NamespaceURI + "' != XSD schema namespace '" + schema.TargetNamespace + "'");
                 }
 
                 XmlReaderSettings xrs = new XmlReaderSettings();

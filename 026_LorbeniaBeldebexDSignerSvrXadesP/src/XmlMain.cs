@@ -196,8 +196,7 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(sourceXML);
 
-                if (!string.IsNullOrWhiteSpace(xmlDoc.DocumentElement.NamespaceURI) &&
-                    string.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != string.Format("{0}", schema.TargetNamespace))
+                if (string.Format("{0}", xmlDoc.DocumentElement.NamespaceURI) != string.Format("{0}", schema.TargetNamespace))
                 {
                     throw new Exception("different namespaces: XML document namespace '" + xmlDoc.DocumentElement.NamespaceURI +
                         "' != XSD schema namespace '" + schema.TargetNamespace + "'");
