@@ -54,18 +54,28 @@ namespace Lorbenia.Kep.DSigner.Utils
         /// <param name="certRules">set if rules</param>
         public static bool CheckCertificateRules(byte[] certData, List<CertificateRule> certRules, bool useCache)
         {
-            // The cache key is the Base64 SHA-1 of the encoded certificate only. A cached result
-            // is returned even when a later call passes different rules.
+            // The cache is keyed by the rule list instance, then by the Base64 SHA-1 of the
+            // encoded certificate, so a cached result is only returned for the same rules.
             System.Security.Cryptography.SHA1Managed sha1 = new SHA1Managed();
             string key = Convert.ToBase64String(sha1.ComputeHash(certData));
 
             if (useCache)
             {
+                Hashtable listCache;
+                lock (ht.SyncRoot)
+                {
+                    listCache = (Hashtable)ht[certRules];
+                    if (listCache == null)
+                    {
+                        listCache = new Hashtable();
+                        ht[certRules] = listCache;
+                    }
+                }
                 // Reads are not locked and writes take SyncRoot. Two threads may both evaluate the
                 // same certificate before either stores the result.
-                if (ht.ContainsKey(key) && ht[key] != null)
+                if (listCache.ContainsKey(key) && listCache[key] != null)
                 {
-                    return (bool)ht[key];
+                    return (bool)listCache[key];
                 }
                 else
                 {
@@ -74,7 +84,7 @@ namespace Lorbenia.Kep.DSigner.Utils
 
                     lock (ht.SyncRoot)
                     {
-                        ht[key] = result;
+                        listCache[key] = result;
                     }
                     return result;
                 }
