@@ -1312,8 +1312,8 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
         }
         #endregion
         /// <summary>
-        /// Reads the MIME type from a content-hints attribute in the unsigned attributes. Only the
-        /// last unsigned attribute is examined, and an empty string means "not found".
+        /// Reads the MIME type from a content-hints attribute in the signed, then the unsigned
+        /// attributes. An empty string means "not found".
         /// </summary>
         public string GetContentMimeType(long n)
         {
@@ -1326,9 +1326,9 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 
                 SignerInformation currSignerInfo;
                 retrieveCurrentSignerInfo(n, out currSignerInfo);
-                // Only the attribute encoded last is considered. A content-hints attribute
-                // anywhere else is not found.
-                var atrApp = new BCCrypto.Asn1.Cms.Attribute((DerSequence)currSignerInfo.ToSignerInfo().UnauthenticatedAttributes[currSignerInfo.ToSignerInfo().UnauthenticatedAttributes.Count - 1]);
+                var atrApp = currSignerInfo.SignedAttributes != null ? currSignerInfo.SignedAttributes[BCCrypto.Asn1.Cms.CmsAttributes.ContentHint] : null;
+                if (atrApp == null && currSignerInfo.UnsignedAttributes != null)
+                    atrApp = currSignerInfo.UnsignedAttributes[BCCrypto.Asn1.Cms.CmsAttributes.ContentHint];
 
                 if (atrApp == null || !atrApp.AttrType.Equals(BCCrypto.Asn1.Cms.CmsAttributes.ContentHint))
                     throw new Exception("MIME type unresolved");
