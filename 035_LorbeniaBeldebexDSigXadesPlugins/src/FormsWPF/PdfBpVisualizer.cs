@@ -557,6 +557,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                         e.Key != Key.Right &&
                         e.Key != Key.Return &&
                         e.Key != Key.Delete &&
+                        e.Key != Key.Back &&
                         e.Key != Key.System)
                     {
                         e.Handled = true;

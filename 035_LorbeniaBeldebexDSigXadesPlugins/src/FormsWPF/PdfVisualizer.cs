@@ -843,7 +843,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 || (e.Key == Key.RightCtrl) || (e.Key == Key.RightShift)
                 || (e.Key == Key.Left) || (e.Key == Key.Up)
                 || (e.Key == Key.Down) || (e.Key == Key.Right)
-                || (e.Key == Key.Return) || (e.Key == Key.Delete)
+                || (e.Key == Key.Return) || (e.Key == Key.Delete) || (e.Key == Key.Back)
                 || (e.Key == Key.System))
                 {
                     return;
