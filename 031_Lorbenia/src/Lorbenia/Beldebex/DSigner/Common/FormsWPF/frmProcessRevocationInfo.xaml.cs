@@ -115,8 +115,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                     _signingCertificate.IssuerCert = issuerCertificate.IssuerCertificateId;
 
                     X509Certificate2Collection collection = new X509Certificate2Collection();
-                    collection.Import(Convert.FromBase64String(issuerCertificate.DataB64));
-                    _issuerCert = collection[0];
+                    byte[] issuerData = Convert.FromBase64String(issuerCertificate.DataB64);
+                    collection.Import(issuerData);
+                    _issuerCert = (collection.Count > 1 ? Core.GetIssuerCertificateFromP7C(issuerData, _cert) : null) ?? collection[0];
                     Task.Factory.StartNew(new Action(finishValidation_WindowLoadedCompleteValidationProcess));
                 }
             }
@@ -552,7 +553,10 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
                 if (eventArgs.Error() != null)
                 {
-                    if (eventArgs.Error().Message.Contains("(304) Not Modified"))
+                    WebException webEx = eventArgs.Error() as WebException;
+                    HttpWebResponse webResp = webEx != null ? webEx.Response as HttpWebResponse : null;
+                    if ((webResp != null && webResp.StatusCode == HttpStatusCode.NotModified) ||
+                        eventArgs.Error().Message.Contains("(304) Not Modified"))
                     {
                         osStore = true;
                         content = Convert.FromBase64String(_cachedCRL.httpc_content);
