@@ -301,7 +301,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			return false;
 		}
 
-		internal static bool IsExpiringSoon(DateTime addedTime, DateTime? udst)
+		internal static bool IsExpiringSoon(DateTime expiry, DateTime? udst)
 		{
 			if (ConfigReader.GetRetryCountLimit() == 0)
 			{
@@ -309,7 +309,7 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			}
 
 			DateTime dt = udst.HasValue ? udst.Value : System.DateTime.Now;
-			if ((addedTime - dt).Days < ConfigReader.GetRetryCountLimit())
+			if ((expiry - dt).Days < ConfigReader.GetRetryCountLimit())
 			{
 				return true;
 			}
