@@ -14,7 +14,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Tests
 {
     public sealed class ServerFixture : BridgeServerFixture
     {
-        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DSigXades.Tests", "049_LorbeniaBeldebexDBridge2NetDSigX") { }
+        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DSigXades.Tests", "Lorbenia.Beldebex.DBridge2Net.DSigXades") { }
     }
 
     public class DSigXadesTests : IClassFixture<ServerFixture>

@@ -19,7 +19,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests
 {
     public sealed class ServerFixture : BridgeServerFixture
     {
-        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests", "020_LorbeniaBeldebexDBridge2NetDSigX") { }
+        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DSigXadesTools.Tests", "Lorbenia.Beldebex.DBridge2Net.DSigXadesTools") { }
     }
 
     public class DSigXadesToolsTests : IClassFixture<ServerFixture>

@@ -11,7 +11,7 @@ namespace Lorbenia.Beldebex.DBridge2Net.DViewer.Tests
 {
     public sealed class ServerFixture : BridgeServerFixture
     {
-        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DViewer.Tests", "040_LorbeniaBeldebexDBridge2NetDView") { }
+        public ServerFixture() : base("Lorbenia.Beldebex.DBridge2Net.DViewer.Tests", "Lorbenia.Beldebex.DBridge2Net.DViewer") { }
     }
 
     public class DViewerTests : IClassFixture<ServerFixture>
