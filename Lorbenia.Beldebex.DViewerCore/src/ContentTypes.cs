@@ -75,11 +75,6 @@ internal static class MimeClassifier
         return MimeCategory.Unknown;
     }
 
-    public static MimeCategory ryt(string mimeType)
-    {
-        return Parse(mimeType);
-    }
-
     public static MimeCategory GetBeldebexDataType(string mimeType)
     {
         return Parse(mimeType);
@@ -112,11 +107,6 @@ internal static class ContentTypeNormalizer
         return MimeTypes.GetExtension(mimeType) == null ? null : BaseType(mimeType);
     }
 
-    public static string uql(string mimeType)
-    {
-        return Normalize(mimeType);
-    }
-
     /// <summary>
     /// As Normalize, for a type given URL-escaped (application%2Fpdf).
     /// </summary>
@@ -128,7 +118,7 @@ internal static class ContentTypeNormalizer
     /// <summary>
     /// The extension (with its dot) of a MIME type, or null.
     /// </summary>
-    public static string uqj(string mimeType)
+    public static string GetExtension(string mimeType)
     {
         return MimeTypes.GetExtension(mimeType);
     }
@@ -137,11 +127,6 @@ internal static class ContentTypeNormalizer
     /// The MIME type of an extension, or null.
     /// </summary>
     public static string RegExtension2MimeType(string extension)
-    {
-        return MimeTypes.GetMimeType(extension);
-    }
-
-    public static string uqk(string extension)
     {
         return MimeTypes.GetMimeType(extension);
     }
@@ -167,14 +152,9 @@ internal static class TextNormalizer
         return ContentTypeNormalizer.Normalize(mimeType);
     }
 
-    public static string uql(string mimeType)
+    public static string GetExtension(string mimeType)
     {
-        return ContentTypeNormalizer.Normalize(mimeType);
-    }
-
-    public static string uqj(string mimeType)
-    {
-        return ContentTypeNormalizer.uqj(mimeType);
+        return ContentTypeNormalizer.GetExtension(mimeType);
     }
 }
 
@@ -235,7 +215,7 @@ internal sealed class TextScanner
     /// The next occurrence of the text after the previous one; false when there is none (or the
     /// text is empty).
     /// </summary>
-    public bool uor(string text, out ScanResult result)
+    public bool FindNext(string text, out ScanResult result)
     {
         int index = string.IsNullOrEmpty(text) ? -1 : buffer.IndexOf(text, position, StringComparison.OrdinalIgnoreCase);
         if (index < 0)

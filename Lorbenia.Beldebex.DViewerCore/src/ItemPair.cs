@@ -10,8 +10,8 @@ internal sealed class ItemPair : Asn1Node
     /// </summary>
     private ItemPair(Asn1Sequence sequence)
     {
-        if (sequence.__n77f7262d8d0006bc4de9ec6f() != 2)
-            throw new ArgumentException(StringResources.frz(1964165057) + sequence.__n77f7262d8d0006bc4de9ec6f());
+        if (sequence.GetCount() != 2)
+            throw new ArgumentException(StringResources.frz(1964165057) + sequence.GetCount());
 
         this.first = CertId.eth(sequence[0]);
         this.second = CertId.eth(sequence[1]);
@@ -35,7 +35,7 @@ internal sealed class ItemPair : Asn1Node
     }
     public static ItemPair FromEncodedSource(Asn1InputStream stream, bool isExplicit)
     {
-        return FromObject(Asn1Sequence.kds(stream, isExplicit));
+        return FromObject(Asn1Sequence.GetInstance(stream, isExplicit));
     }
     public CertId GetFirst()
     {

@@ -18,12 +18,12 @@ internal sealed class ItemRecord
     /// <summary>
     /// The CRL from its ASN.1 form (CertificateList.GetInstance).
     /// </summary>
-    public static ItemRecord urp(object obj)
+    public static ItemRecord GetInstance(object obj)
     {
         return new ItemRecord(CertificateList.GetInstance(obj));
     }
 
-    public TbsCertificateList urp()
+    public TbsCertificateList GetTbsCertList()
     {
         return crl.TbsCertList;
     }
@@ -31,22 +31,22 @@ internal sealed class ItemRecord
     /// <summary>
     /// The number of revoked certificates.
     /// </summary>
-    public int aayf()
+    public int GetRevokedCount()
     {
         return crl.GetRevokedCertificates().Length;
     }
 
-    public Time aayg()
+    public Time GetThisUpdate()
     {
         return crl.ThisUpdate;
     }
 
-    public Time urq()
+    public Time GetNextUpdate()
     {
         return crl.NextUpdate;
     }
 
-    public byte[] esv()
+    public byte[] GetEncoded()
     {
         return crl.GetEncoded();
     }
@@ -57,18 +57,13 @@ internal sealed class ItemRecord
 /// </summary>
 internal static class CertificateExtensionIds
 {
-    public static readonly DerObjectIdentifier qof = X509Extensions.CrlNumber;
+    public static readonly DerObjectIdentifier CrlNumber = X509Extensions.CrlNumber;
 
-    public static readonly DerObjectIdentifier qoo = X509Extensions.CertificatePolicies;
+    public static readonly DerObjectIdentifier CertificatePolicies = X509Extensions.CertificatePolicies;
 }
 
 internal static class Asn1Value
 {
-    public static Asn1Object etu(byte[] data)
-    {
-        return Asn1Object.FromByteArray(data);
-    }
-
     public static Asn1Object FromByteArray(byte[] data)
     {
         return Asn1Object.FromByteArray(data);
@@ -77,7 +72,7 @@ internal static class Asn1Value
 
 internal static class ValueFormatter
 {
-    public static DerInteger lry(object obj)
+    public static DerInteger GetInteger(object obj)
     {
         return DerInteger.GetInstance(obj);
     }
@@ -88,37 +83,37 @@ internal static class ValueFormatter
 /// </summary>
 internal static class ItemRecordNames
 {
-    public static X509Extensions zvh(this TbsCertificateList tbs)
+    public static X509Extensions GetExtensions(this TbsCertificateList tbs)
     {
         return tbs.Extensions;
     }
 
-    public static X509Extension qpj(this X509Extensions extensions, DerObjectIdentifier oid)
+    public static X509Extension FindExtension(this X509Extensions extensions, DerObjectIdentifier oid)
     {
         return extensions.GetExtension(oid);
     }
 
-    public static Asn1OctetString aafn(this X509Extension extension)
+    public static Asn1OctetString GetValue(this X509Extension extension)
     {
         return extension.Value;
     }
 
-    public static byte[] __n2fb1f5ee8a1f902f30c87081(this Asn1OctetString octets)
+    public static byte[] GetBytes(this Asn1OctetString octets)
     {
         return octets.GetOctets();
     }
 
-    public static BigInteger lrz(this DerInteger integer)
+    public static BigInteger GetValue(this DerInteger integer)
     {
         return integer.Value;
     }
 
-    public static string abdi(this BigInteger value, int radix)
+    public static string ToRadixString(this BigInteger value, int radix)
     {
         return value.ToString(radix);
     }
 
-    public static System.DateTime pdf(this Time time)
+    public static System.DateTime GetDateTime(this Time time)
     {
         return time.ToDateTime();
     }

@@ -653,10 +653,10 @@ internal sealed class SignatureVerifier
         try
         {
             catalog = new XmlDocument();
-            catalog.Load(Path.Combine(AppDirectories.rys(), StringResources.frz(1964106970)));
+            catalog.Load(Path.Combine(AppDirectories.GetVisualizationsPath(), StringResources.frz(1964106970)));
             // Gives the root the expected namespace on disk if it has none, so XPath with the
             // registered prefix matches.
-            catalog = EnsureNamespace(catalog, Path.Combine(AppDirectories.rys(), StringResources.frz(1964106970)), StringResources.frz(1964106977));
+            catalog = EnsureNamespace(catalog, Path.Combine(AppDirectories.GetVisualizationsPath(), StringResources.frz(1964106970)), StringResources.frz(1964106977));
             namespaceManager = new XmlNamespaceManager(catalog.NameTable);
             namespaceManager.AddNamespace(StringResources.frz(1964106929), StringResources.frz(1964106977));
         }
@@ -671,7 +671,7 @@ internal sealed class SignatureVerifier
     /// </summary>
     public string GetCatalogPath()
     {
-        return Path.Combine(AppDirectories.rys(), selectedFile);
+        return Path.Combine(AppDirectories.GetVisualizationsPath(), selectedFile);
     }
     /// <summary>
     /// Returns 1 when an entry matches name, channel and certificate, and sets selectedFile.

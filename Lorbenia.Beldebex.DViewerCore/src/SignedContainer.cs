@@ -35,9 +35,9 @@ internal sealed class SignedContainer : ICloneable
             // The input is only wrapped when its content type matches icd. Otherwise signedData
             // stays null while valid is still set to true, and later calls then fail inside their
             // own try blocks.
-            if (AsnStreamFactory.gna(data).orq().qjm() == AttributeOids.icd.qjm())
+            if (AsnStreamFactory.Parse(data).orq().GetDottedId() == AttributeOids.icd.GetDottedId())
             {
-                this.signedData = new ByteArrayStream(AsnStreamFactory.gna(data));
+                this.signedData = new ByteArrayStream(AsnStreamFactory.Parse(data));
             }
             this.valid = true;
         }
@@ -93,9 +93,9 @@ internal sealed class SignedContainer : ICloneable
         try
         {
             version = signedData.vdy();
-            digestAlgorithm = Asn1ObjectIdentifier.qjl(((alz)signedData.abab().zxq()).zbr().__nd06551ee709d229999bbced1()[0]).qjm();
-            contentType = signedData.abab().orq().qjm();
-            signatureAlgorithm = (cql.uji(signedData.abab().zxq())).aawr().orq().qjm();
+            digestAlgorithm = Asn1ObjectIdentifier.qjl(((alz)signedData.abab().zxq()).zbr().__nd06551ee709d229999bbced1()[0]).GetDottedId();
+            contentType = signedData.abab().orq().GetDottedId();
+            signatureAlgorithm = (cql.uji(signedData.abab().zxq())).aawr().orq().GetDottedId();
         }
         catch (Exception es)
         {
@@ -117,7 +117,7 @@ internal sealed class SignedContainer : ICloneable
             digestAlgorithm = signer.zpk();
             encryptionAlgorithm = signer.zpr();
             signingTime = signer.zpn()[AttributeOids.icm] == null ? (System.DateTime?)null : ase.lmb(signer.zpn()[AttributeOids.icm].zkw()[0]).zkp();
-            messageDigest = Convert.ToBase64String(Asn1Extension.hmd(signer.zpn()[AttributeOids.icl].zkw()[0]).__n2fb1f5ee8a1f902f30c87081());
+            messageDigest = Convert.ToBase64String(Asn1Extension.hmd(signer.zpn()[AttributeOids.MessageDigest].zkw()[0]).GetBytes());
             if (!this.ReadSignerIdentity(signer, out certificateOid, out certificateHashAlgorithm, out certificateHash))
             {
                 certificateOid = "NO";
@@ -125,7 +125,7 @@ internal sealed class SignedContainer : ICloneable
                 certificateHash = "NO";
             }
 
-            contentType = Asn1ObjectIdentifier.qjl(signer.zpn()[AttributeOids.ick].zkw()[0]).qjm();
+            contentType = Asn1ObjectIdentifier.qjl(signer.zpn()[AttributeOids.ContentType].zkw()[0]).GetDottedId();
             signature = Convert.ToBase64String(signer.zpu());
         }
         catch (Exception ex)
@@ -230,7 +230,7 @@ internal sealed class SignedContainer : ICloneable
             foreach (object o in unsignedAttributes)
             {
                 if (o is brj)
-                    ret.Add(ItemRecord.urp(o).esv());
+                    ret.Add(ItemRecord.GetInstance(o).GetEncoded());
             }
         }
         return ret;
@@ -254,7 +254,7 @@ internal sealed class SignedContainer : ICloneable
                     }
                     if (((bzo)o).zkm() is brj)
                     {
-                        sequence = Asn1Sequence.kds(((bzo)o).zkm());
+                        sequence = Asn1Sequence.GetInstance(((bzo)o).zkm());
 
                         // Sequence layout: [0] is the type OID and [1] is the value. An OCSP value
                         // is reduced to its basic response, a CRL is added as stored, and any
@@ -645,12 +645,12 @@ internal sealed class SignedContainer : ICloneable
         // timeStampOid entry. name receives the OID of the entry that matched.
         foreach (Asn1Node node in si.zpp().yfk())
         {
-            SignedAttribute attribute = SignedAttribute.lnw(node);
+            SignedAttribute attribute = SignedAttribute.GetInstance(node);
             if (attribute.lnw().etu(ax.eyu) || attribute.lnw().etu(new Asn1ObjectIdentifier(timeStampOid)))
             {
                 if (cont == index)
                 {
-                    name = attribute.lnw().qjm();
+                    name = attribute.lnw().GetDottedId();
                     found = attribute;
                     break;
                 }
@@ -694,7 +694,7 @@ internal sealed class SignedContainer : ICloneable
 
         // Only the last attribute in the list is read. It must be ax.eyu, or the method throws. An
         // empty list produces a negative position, and the indexer fails on it.
-        SignedAttribute attribute = SignedAttribute.lnw((brj)si.zpp().yfk()[(int)(si.zpp().yfk().__nd06551ee709d229999bbced1() - 1)]);
+        SignedAttribute attribute = SignedAttribute.GetInstance((brj)si.zpp().yfk()[(int)(si.zpp().yfk().__nd06551ee709d229999bbced1() - 1)]);
         if (attribute == null || !attribute.lnw().etu(ax.eyu))
         {
             throw new Exception("El objeto para la firma de archivo no es correcto");
@@ -812,15 +812,15 @@ internal sealed class SignedContainer : ICloneable
             /*Verificamos los stamp que correspondan a certificados de CA firmantes*/
             foreach (vb ets in certificadosCA.usy())
             {
-                if (!algorithms.Contains(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().qjm()))
+                if (!algorithms.Contains(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId()))
                 {
                     /*Añadimos el objeto del que se ha validado el TST*/
-                    algorithms.Add(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().qjm());
+                    algorithms.Add(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId());
                 }
                 // For each reference, the digest algorithm it names hashes every candidate
                 // encoding in turn. The first candidate whose digest equals the stored hash is
                 // kept, and the loop stops there. If no candidate matches, the whole call fails.
-                hash = GetDigest(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().qjm());
+                hash = GetDigest(ets.hoe().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId());
                 ret = false;
                 foreach (CertificateSource certif in listaCertificados.urx())
                 {
@@ -853,10 +853,10 @@ internal sealed class SignedContainer : ICloneable
                 if (customReferencesValidation.exu() != null)
                 {
                     // Only the first entry [0] of each reference is examined.
-                    if (!algorithms.Contains(customReferencesValidation.exu().ewn()[0].exk().hpm().__nfaf6582caaa63e062ee1b7e8().qjm()))
+                    if (!algorithms.Contains(customReferencesValidation.exu().ewn()[0].exk().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId()))
                     {
                         /*Añadimos el objeto del que se ha validado el TST*/
-                        algorithms.Add(customReferencesValidation.exu().ewn()[0].exk().hpm().__nfaf6582caaa63e062ee1b7e8().qjm());
+                        algorithms.Add(customReferencesValidation.exu().ewn()[0].exk().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId());
                     }
                     hash = GetDigest(customReferencesValidation.exu().ewn()[0].exk().hpm());
                     ret = false;
@@ -880,10 +880,10 @@ internal sealed class SignedContainer : ICloneable
                 }
                 else if (customReferencesValidation.yef() != null)
                 {
-                    if (!algorithms.Contains(customReferencesValidation.yef().hml()[0].yps().hpm().__nfaf6582caaa63e062ee1b7e8().qjm()))
+                    if (!algorithms.Contains(customReferencesValidation.yef().hml()[0].yps().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId()))
                     {
                         /*Añadimos el objeto del que se ha validado el TST*/
-                        algorithms.Add(customReferencesValidation.yef().hml()[0].yps().hpm().__nfaf6582caaa63e062ee1b7e8().qjm());
+                        algorithms.Add(customReferencesValidation.yef().hml()[0].yps().hpm().__nfaf6582caaa63e062ee1b7e8().GetDottedId());
                     }
                     hash = GetDigest(customReferencesValidation.yef().hml()[0].yps().hpm());
                     ret = false;
@@ -938,7 +938,7 @@ internal sealed class SignedContainer : ICloneable
             if (!valid) { throw new Exception("La firma no se ha podido leer correctamente"); }
             if (cql.uji(signedData.abab().zxq()).aawr().zxq() != null)
             {
-                aux = ((bjy)cql.uji(signedData.abab().zxq()).aawr().zxq()).__n2fb1f5ee8a1f902f30c87081();
+                aux = ((bjy)cql.uji(signedData.abab().zxq()).aawr().zxq()).GetBytes();
             }
             else
             {
@@ -964,7 +964,7 @@ internal sealed class SignedContainer : ICloneable
             this.GetSignerInfo(index, out si);
             // As in ReadArchiveData, only the last attribute is used, and its type must be
             // bbw.nhh.
-            SignedAttribute attribute = SignedAttribute.lnw((brj)si.zpp().yfk()[(int)(si.zpp().yfk().__nd06551ee709d229999bbced1() - 1)]);
+            SignedAttribute attribute = SignedAttribute.GetInstance((brj)si.zpp().yfk()[(int)(si.zpp().yfk().__nd06551ee709d229999bbced1() - 1)]);
             if (attribute == null || !attribute.lnw().etu(bbw.nhh))
             {
                 throw new Exception("El atributo signing time no existe en la firma");
@@ -1029,20 +1029,20 @@ internal sealed class SignedContainer : ICloneable
         notAfter = null;
         try
         {
-            brj signature = (brj)Asn1Sequence.kds(Asn1Value.etu(data));
-            algorithmOid = Asn1ObjectIdentifier.qjl(((brj)signature[0])[0]).qjm();
+            brj signature = (brj)Asn1Sequence.GetInstance(Asn1Value.FromByteArray(data));
+            algorithmOid = Asn1ObjectIdentifier.qjl(((brj)signature[0])[0]).GetDottedId();
             brj signedContent = (brj)signature[1];
             // Optional trailing elements are read only when the sequence is long enough. notAfter
             // stays null when the validity has a single element. On any failure the out values
             // keep their defaults, with notBefore set to MaxValue.
-            if (((Asn1Sequence)signature).__n77f7262d8d0006bc4de9ec6f() > 2)
+            if (((Asn1Sequence)signature).GetCount() > 2)
             {
-                extra = Convert.ToBase64String(((bjy)Asn1Extension.hmd(signature[2])).__n2fb1f5ee8a1f902f30c87081());
+                extra = Convert.ToBase64String(((bjy)Asn1Extension.hmd(signature[2])).GetBytes());
             }
-            policyOid = Asn1ObjectIdentifier.qjl(signedContent[0]).qjm();
+            policyOid = Asn1ObjectIdentifier.qjl(signedContent[0]).GetDottedId();
             brj validity = (brj)((brj)signedContent[4])[0];
             notBefore = q.eth(validity[0]).ycv();
-            if (((Asn1Sequence)validity).__n77f7262d8d0006bc4de9ec6f() > 1)
+            if (((Asn1Sequence)validity).GetCount() > 1)
             {
                 notAfter = q.eth(validity[1]).ycv();
             }
@@ -1246,8 +1246,8 @@ internal sealed class SignedContainer : ICloneable
             {
                 al signingCertificateV1 = al.ewy((brj)signer.zpn()[AttributeOids.iek].zkw()[0]);
                 /*Obtenemos los resultados*/
-                certificateOid = signingCertificateV1.ewy().qjm();
-                hashAlgorithm = signingCertificateV1.yec().hop().__nfaf6582caaa63e062ee1b7e8().qjm();
+                certificateOid = signingCertificateV1.ewy().GetDottedId();
+                hashAlgorithm = signingCertificateV1.yec().hop().__nfaf6582caaa63e062ee1b7e8().GetDottedId();
                 certificateHash = Convert.ToBase64String(signingCertificateV1.yec().ypx());
                 return true;
             }
@@ -1263,13 +1263,13 @@ internal sealed class SignedContainer : ICloneable
     }
     private static CipherTransform GetDigest(yd algorithm)
     {
-        return GetDigest(algorithm.__nfaf6582caaa63e062ee1b7e8().qjm());
+        return GetDigest(algorithm.__nfaf6582caaa63e062ee1b7e8().GetDottedId());
     }
 
     private static CipherTransform GetDigest(string algorithmOid)
     {
         /*Obtenemos el OID del algoritmo de HASH*/
-        CipherTransform aux = DigestFactory.sri(algorithmOid);
+        CipherTransform aux = DigestFactory.GetDigest(algorithmOid);
         return aux;
     }
 
@@ -1286,23 +1286,23 @@ internal sealed class SignedContainer : ICloneable
         // candidate must match issuer and serial and also its digest. When no issuer-serial is
         // present, the digest alone decides. V1 always hashes with bxc, while V2 uses the
         // algorithm named in the attribute.
-        if (signer.zpn()[AttributeOids.ieg] != null)
+        if (signer.zpn()[AttributeOids.SigningCertificate] != null)
         {
-            SigningCertificateV1 TSTokenVd = SigningCertificateV1.hpj(signer.zpn()[AttributeOids.ieg].zkw()[0].__n0656c9eea49839513aa5c927());
+            SigningCertificateV1 TSTokenVd = SigningCertificateV1.GetInstance(signer.zpn()[AttributeOids.SigningCertificate].zkw()[0].__n0656c9eea49839513aa5c927());
 
             foreach (CertificateInfo Cert in colcertificados.EnumerateMatches(null))
             {
                 byte[] b, b2;
-                if (TSTokenVd.hpj()[0].ypr() != null)
+                if (TSTokenVd.GetCerts()[0].ypr() != null)
                 {
-                    if (Cert.__n772c7695fa49df8ea97abfaf().sft((DistinguishedNameParser)TSTokenVd.hpj()[0].ypr().ixg().iwa()[0].Name) && TSTokenVd.hpj()[0].ypr().ytv().lrz().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
+                    if (Cert.GetIssuerDN().sft((DistinguishedNameParser)TSTokenVd.GetCerts()[0].ypr().ixg().iwa()[0].Name) && TSTokenVd.GetCerts()[0].ypr().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
                     {
                         CipherTransform sha1 = new bxc();
                         b = Cert.__n347e5b6e7428b80fe70524a5();
                         b2 = new byte[sha1.__nc120d60d1ebf4f592002ba0c()];
                         sha1.__n6ee19010d04d32bcf601003c(b, 0, b.Length);
                         sha1.__n6ee19010d04d32bcf601003c(b2, 0);
-                        hashtimestamp = Convert.ToBase64String(TSTokenVd.hpj()[0].hnh());
+                        hashtimestamp = Convert.ToBase64String(TSTokenVd.GetCerts()[0].hnh());
                         if (Convert.ToBase64String(b2) == hashtimestamp)
                         {
                             certificate = Cert;
@@ -1318,7 +1318,7 @@ internal sealed class SignedContainer : ICloneable
                     byte[] b22_2 = new byte[sha1_2.__nc120d60d1ebf4f592002ba0c()];
                     sha1_2.__n6ee19010d04d32bcf601003c(b_2, 0, b_2.Length);
                     sha1_2.__n6ee19010d04d32bcf601003c(b22_2, 0);
-                    hashtimestamp = Convert.ToBase64String(TSTokenVd.hpj()[0].hnh());
+                    hashtimestamp = Convert.ToBase64String(TSTokenVd.GetCerts()[0].hnh());
                     if (Convert.ToBase64String(b22_2) == hashtimestamp)
                     {
                         certificate = Cert;
@@ -1328,25 +1328,25 @@ internal sealed class SignedContainer : ICloneable
 
             }
         }
-        else if (signer.zpn()[AttributeOids.ieh] != null)
+        else if (signer.zpn()[AttributeOids.SigningCertificateV2] != null)
         {
-            SigningCertificateV2 TSTokenVdECDSA = SigningCertificateV2.hom(signer.zpn()[AttributeOids.ieh].zkw()[0].__n0656c9eea49839513aa5c927());
+            SigningCertificateV2 TSTokenVdECDSA = SigningCertificateV2.GetInstance(signer.zpn()[AttributeOids.SigningCertificateV2].zkw()[0].__n0656c9eea49839513aa5c927());
 
             foreach (CertificateInfo Cert in colcertificados.EnumerateMatches(null))
             {
                 /*Comparamos issuer y serial con el issuerName y el serial del certificado*/
                 byte[] b, b2;
-                if (TSTokenVdECDSA.hom()[0].ypv() != null)
+                if (TSTokenVdECDSA.GetCerts()[0].ypv() != null)
                 {
-                    if (Cert.__n772c7695fa49df8ea97abfaf().sft((DistinguishedNameParser)TSTokenVdECDSA.hom()[0].ypv().ixg().iwa()[0].Name) && TSTokenVdECDSA.hom()[0].ypv().ytv().lrz().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
+                    if (Cert.GetIssuerDN().sft((DistinguishedNameParser)TSTokenVdECDSA.GetCerts()[0].ypv().ixg().iwa()[0].Name) && TSTokenVdECDSA.GetCerts()[0].ypv().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
                     {
-                        CipherTransform sha1_2ECDSA = GetDigest(TSTokenVdECDSA.hom()[0].hoj());
+                        CipherTransform sha1_2ECDSA = GetDigest(TSTokenVdECDSA.GetCerts()[0].hoj());
 
                         b = Cert.__n347e5b6e7428b80fe70524a5();
                         b2 = new byte[sha1_2ECDSA.__nc120d60d1ebf4f592002ba0c()];
                         sha1_2ECDSA.__n6ee19010d04d32bcf601003c(b, 0, b.Length);
                         sha1_2ECDSA.__n6ee19010d04d32bcf601003c(b2, 0);
-                        hashtimestamp = Convert.ToBase64String(TSTokenVdECDSA.hom()[0].ypu());
+                        hashtimestamp = Convert.ToBase64String(TSTokenVdECDSA.GetCerts()[0].ypu());
                         if (Convert.ToBase64String(b2) == hashtimestamp)
                         {
                             certificate = Cert;
@@ -1356,13 +1356,13 @@ internal sealed class SignedContainer : ICloneable
                 }
                 else
                 {
-                    CipherTransform sha1_2ECDSA = GetDigest(TSTokenVdECDSA.hom()[0].hoj());
+                    CipherTransform sha1_2ECDSA = GetDigest(TSTokenVdECDSA.GetCerts()[0].hoj());
 
                     b = Cert.__n347e5b6e7428b80fe70524a5();
                     b2 = new byte[sha1_2ECDSA.__nc120d60d1ebf4f592002ba0c()];
                     sha1_2ECDSA.__n6ee19010d04d32bcf601003c(b, 0, b.Length);
                     sha1_2ECDSA.__n6ee19010d04d32bcf601003c(b2, 0);
-                    hashtimestamp = Convert.ToBase64String(TSTokenVdECDSA.hom()[0].ypu());
+                    hashtimestamp = Convert.ToBase64String(TSTokenVdECDSA.GetCerts()[0].ypu());
                     if (Convert.ToBase64String(b2) == hashtimestamp)
                     {
                         certificate = Cert;
@@ -1406,7 +1406,7 @@ internal sealed class SignedContainer : ICloneable
     private void CheckContentType(SignerInfo signer, Asn1ObjectIdentifier expected)
     {
         /*Comprueba el contenttype del firmante*/
-        if (signer.zpn()[AttributeOids.ick] == null || signer.zpn()[AttributeOids.ick].zkw().__nd06551ee709d229999bbced1() != 1 || !((Asn1ObjectIdentifier)signer.zpn()[AttributeOids.ick].zkw()[0]).etu(signer.zpg()) || expected != null && !signer.zpg().etu(expected))
+        if (signer.zpn()[AttributeOids.ContentType] == null || signer.zpn()[AttributeOids.ContentType].zkw().__nd06551ee709d229999bbced1() != 1 || !((Asn1ObjectIdentifier)signer.zpn()[AttributeOids.ContentType].zkw()[0]).etu(signer.zpg()) || expected != null && !signer.zpg().etu(expected))
         {
             throw new Exception("El contenido de la firma no coincide");
         }
@@ -1414,7 +1414,7 @@ internal sealed class SignedContainer : ICloneable
 
     private void CheckMessageDigest(SignerInfo signer)
     {
-        if (signer.zpn()[AttributeOids.icl] == null || signer.zpn()[AttributeOids.icl].zkw().__nd06551ee709d229999bbced1() != 1)
+        if (signer.zpn()[AttributeOids.MessageDigest] == null || signer.zpn()[AttributeOids.MessageDigest].zkw().__nd06551ee709d229999bbced1() != 1)
         {
             throw new Exception("El SignatureTime no existe en la firma");
         }
@@ -1423,11 +1423,11 @@ internal sealed class SignedContainer : ICloneable
     private void CheckTimeStamp(SignerInfo signer, bool allowBoth)
     {
         Asn1Node tst = null;
-        if (signer.zpn()[AttributeOids.ieg] != null && signer.zpn()[AttributeOids.ieg].zkw().__nd06551ee709d229999bbced1() == 1)
+        if (signer.zpn()[AttributeOids.SigningCertificate] != null && signer.zpn()[AttributeOids.SigningCertificate].zkw().__nd06551ee709d229999bbced1() == 1)
         {
-            tst = SigningCertificateV1.hpj(signer.zpn()[AttributeOids.ieg].zkw()[0].__n0656c9eea49839513aa5c927());
+            tst = SigningCertificateV1.GetInstance(signer.zpn()[AttributeOids.SigningCertificate].zkw()[0].__n0656c9eea49839513aa5c927());
         }
-        if (signer.zpn()[AttributeOids.ieh] != null && signer.zpn()[AttributeOids.ieh].zkw().__nd06551ee709d229999bbced1() == 1)
+        if (signer.zpn()[AttributeOids.SigningCertificateV2] != null && signer.zpn()[AttributeOids.SigningCertificateV2].zkw().__nd06551ee709d229999bbced1() == 1)
         {
 
             // The non-short-circuit | evaluates both operands. The V2 attribute replaces a V1 one
@@ -1435,7 +1435,7 @@ internal sealed class SignedContainer : ICloneable
             // an error.
             if (tst == null | allowBoth)
             {
-                tst = SigningCertificateV2.hom(signer.zpn()[AttributeOids.ieh].zkw()[0].__n0656c9eea49839513aa5c927());
+                tst = SigningCertificateV2.GetInstance(signer.zpn()[AttributeOids.SigningCertificateV2].zkw()[0].__n0656c9eea49839513aa5c927());
             }
             else
             {
@@ -1450,7 +1450,7 @@ internal sealed class SignedContainer : ICloneable
         // An attribute that parses but holds no entries is rejected the same way as a missing
         // attribute. FindTimeStampCertificate reads entry [0] without a length check, so it
         // depends on this rule.
-        if ((tst is SigningCertificateV1 && ((SigningCertificateV1)tst).hpj().Length < 1) || (tst is SigningCertificateV2 && ((SigningCertificateV2)tst).hom().Length < 1))
+        if ((tst is SigningCertificateV1 && ((SigningCertificateV1)tst).GetCerts().Length < 1) || (tst is SigningCertificateV2 && ((SigningCertificateV2)tst).GetCerts().Length < 1))
         {
             throw new Exception("El contenido de la firma no coincide");
         }

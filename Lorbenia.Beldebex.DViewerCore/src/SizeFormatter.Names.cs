@@ -18,11 +18,6 @@ internal static partial class SizeFormatter
 
     // the byte-size text (FormatByteSize)
 
-    public static string tgh(long amount)
-    {
-        return FormatByteSize(amount);
-    }
-
     public static string FormatSize(long amount)
     {
         return FormatByteSize(amount);
@@ -39,16 +34,6 @@ internal static partial class SizeFormatter
     }
 
     // XML parsing (ParseXmlBytes, ParseXmlString) and namespaces (CreateNamespaceManager, ApplyNamespaceMapping)
-
-    public static XmlDocument aaqc(byte[] xmlData)
-    {
-        return ParseXmlBytes(xmlData);
-    }
-
-    public static XmlDocument aaqa(string xmlData)
-    {
-        return ParseXmlString(xmlData);
-    }
 
     public static XmlDocument LoadXmlFromBytes(byte[] xmlData)
     {
@@ -110,19 +95,14 @@ internal static partial class SizeFormatter
 /// </summary>
 internal static class XmlLoader
 {
-    public static XmlDocument aaqc(byte[] xmlData)
+    public static XmlDocument LoadXmlFromBytes(byte[] xmlData)
     {
         return SizeFormatter.ParseXmlBytes(xmlData);
     }
 
-    public static XmlDocument aaqa(string xmlData)
+    public static XmlDocument LoadXmlFromString(string xmlData)
     {
         return SizeFormatter.ParseXmlString(xmlData);
-    }
-
-    public static string tgh(long amount)
-    {
-        return SizeFormatter.FormatByteSize(amount);
     }
 
     public static string FormatSize(long amount)
@@ -150,16 +130,6 @@ internal static class SignatureVerifierNames
         return catalog.GetCatalogPath();
     }
 
-    public static int tgp(this SignatureVerifier catalog, string machcode, string channel, string cert)
-    {
-        return catalog.CompareVersion(machcode, channel, cert);
-    }
-
-    public static string tgp(this SignatureVerifier catalog)
-    {
-        return catalog.GetCatalogPath();
-    }
-
     /// <summary>
     /// The number of catalog entries, -1 when the catalog cannot be read (CountEntries).
     /// </summary>
@@ -177,7 +147,7 @@ internal static class AppDirectories
     /// <summary>
     /// The visualization folder (Lorbenia.Beldebex.DViewerCore.AppEnviroment.VisualizationsPath).
     /// </summary>
-    public static string rys()
+    public static string GetVisualizationsPath()
     {
         return Lorbenia.Beldebex.DViewerCore.AppEnviroment.VisualizationsPath;
     }

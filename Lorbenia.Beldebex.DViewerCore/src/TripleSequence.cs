@@ -19,8 +19,8 @@ internal sealed class TripleSequence : Asn1Node
     /// </summary>
     private TripleSequence(Asn1Sequence sequence)
     {
-        if (sequence.__n77f7262d8d0006bc4de9ec6f() != 3)
-            throw new ArgumentException(StringResources.frz(1964165057) + sequence.__n77f7262d8d0006bc4de9ec6f());
+        if (sequence.GetCount() != 3)
+            throw new ArgumentException(StringResources.frz(1964165057) + sequence.GetCount());
 
         this.identifier = IdentifierValue.thu(sequence[0]);
         this.number = NumericValue.iid(sequence[1]);
@@ -34,11 +34,11 @@ internal sealed class TripleSequence : Asn1Node
         if (obj is TripleSequence direct)
             return direct;
 
-        return new TripleSequence(Asn1Sequence.kds(obj));
+        return new TripleSequence(Asn1Sequence.GetInstance(obj));
     }
     public static TripleSequence FromEncodedSource(Asn1InputStream stream, bool isExplicit)
     {
-        return new TripleSequence(Asn1Sequence.kds(stream, isExplicit));
+        return new TripleSequence(Asn1Sequence.GetInstance(stream, isExplicit));
     }
     public IdentifierValue GetFirst()
     {

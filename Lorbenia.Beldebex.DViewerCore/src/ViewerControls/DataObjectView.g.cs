@@ -48,7 +48,7 @@ namespace ViewerControls {
             try {
                 ObjectIdText.Text = dataObject.GetObjectId();
                 DescriptionText.Text = dataObject.GetDescription();
-                string mimeType; AuthorizedObject authorizedObject; string name, extension; Lorbenia.Beldebex.DViewerCore.Tools.ResolveDataObjectDetails(dataObject, out name, out extension, out mimeType); mimeType = ContentTypeNormalizer.uql(mimeType); MimeTypeText.Text = mimeType == null ? dataObject.GetMimeType() : mimeType;
+                string mimeType; AuthorizedObject authorizedObject; string name, extension; Lorbenia.Beldebex.DViewerCore.Tools.ResolveDataObjectDetails(dataObject, out name, out extension, out mimeType); mimeType = ContentTypeNormalizer.Normalize(mimeType); MimeTypeText.Text = mimeType == null ? dataObject.GetMimeType() : mimeType;
                 if (isAuthorized && !isSecondary) {
                     authorizedObject = dataObject as AuthorizedObject;
                     IdentifierText.Text = authorizedObject.GetObjectIdentifier();
@@ -69,7 +69,7 @@ namespace ViewerControls {
                     OpenButton.Visibility = System.Windows.Visibility.Collapsed;
                 }
                 data = dataObject.GetByteData() == null ? System.Text.Encoding.UTF8.GetBytes(dataObject.GetStringData()) : dataObject.GetByteData();
-                SizeText.Text = SizeFormatter.tgh((long) data.Length);
+                SizeText.Text = SizeFormatter.FormatSize((long) data.Length);
             } catch (Exception ex) {
                 Lorbenia.Beldebex.DViewerCore.Tools.ShowMessage(System.Windows.Window.GetWindow(this), Localizer.upb("nEekbgyUG7o1yplREAMT7Q=="), ex.ToString(), Lorbenia.Beldebex.DViewerCore.Utils.MessageType.Error);
                 SaveButton.IsEnabled = false;
@@ -94,7 +94,7 @@ namespace ViewerControls {
         }
         
         internal void OnOpenClicked(object sender, System.Windows.RoutedEventArgs args) {
-            if (ContentTypeNormalizer.uqk(contentType) == null)
+            if (ContentTypeNormalizer.RegExtension2MimeType(contentType) == null)
                 return;
 
             Lorbenia.Beldebex.DViewerCore.Tools.OpenUnknownBinaryFile(System.Windows.Window.GetWindow(this), data, contentType);

@@ -26,19 +26,19 @@ namespace ViewerControls
             documentInfo = cp;
             key = l;
 
-            this.NameValue.Text = cp.upm();
-            this.TypeValue.Text = cp.upn();
-            this.SizeValue.Text = cp.upo();
-            this.OwnerValue.Text = cp.upp();
-            this.ChecksumValue.Text = cp.upq();
-            this.StatusValue.Text = cp.upr();
-            this.LocationValue.Text = cp.ups();
-            this.VersionValue.Text = cp.aaxt().ToString();
+            this.NameValue.Text = cp.GetName();
+            this.TypeValue.Text = cp.GetDocumentType();
+            this.SizeValue.Text = cp.GetSize();
+            this.OwnerValue.Text = cp.GetOwner();
+            this.ChecksumValue.Text = cp.GetChecksum();
+            this.StatusValue.Text = cp.GetStatus();
+            this.LocationValue.Text = cp.GetLocation();
+            this.VersionValue.Text = cp.GetVersion().ToString();
             // Both the text and the raw bytes must be present, because saving needs the text for
             // the file name and the bytes for the content; if either is missing, the message row
             // and the Save button are hidden together.
-            if (!string.IsNullOrWhiteSpace(cp.upt()) && cp.aaxu() != null)            
-                this.MessageValue.Text = cp.upt();
+            if (!string.IsNullOrWhiteSpace(cp.GetMessage()) && cp.GetData() != null)            
+                this.MessageValue.Text = cp.GetMessage();
             else
             {
                 this.MessageLabel.Visibility = Visibility.Collapsed;
@@ -77,10 +77,10 @@ namespace ViewerControls
             // The suggested file name is built from the same text that, in the constructor,
             // decided the Save button is visible, so this handler only runs when that text is
             // non-blank and the raw bytes are non-null.
-            string fileName = documentInfo.upt() + StringResources.frz(1964109510);
+            string fileName = documentInfo.GetMessage() + StringResources.frz(1964109510);
             // The embedded bytes are decoded as UTF-8 before saving; bytes in another encoding are
             // written out as mis-decoded text, not as the original bytes.
-            if (Tools.SaveTextWithDialog(Window.GetWindow(this), System.Text.Encoding.UTF8.GetString(documentInfo.aaxu()), fileName, out error) == false)
+            if (Tools.SaveTextWithDialog(Window.GetWindow(this), System.Text.Encoding.UTF8.GetString(documentInfo.GetData()), fileName, out error) == false)
             {
                 // A false result with an empty error is treated as a silent outcome, such as the
                 // user cancelling the dialog, so no message is shown.
@@ -142,7 +142,7 @@ namespace ViewerControls
                 fileData = data;
                 // A null extension means the content type is not recognised; the file name stays
                 // unset and the Open button is disabled with an explanatory caption instead.
-                extension = ContentTypeNormalizer.uqj(contentType);
+                extension = ContentTypeNormalizer.GetExtension(contentType);
                 
                 if (this.extension != null)               
                     this.fileName = baseName + extension;
@@ -274,17 +274,17 @@ namespace ViewerControls
             {
                 // The extension is looked up in full before any formatting, so records without it
                 // leave the name and id rows empty rather than throwing.
-                if (this.item.urp().zvh() != null && this.item.urp().zvh().qpj(CertificateExtensionIds.qof) != null)
+                if (this.item.GetTbsCertList().GetExtensions() != null && this.item.GetTbsCertList().GetExtensions().FindExtension(CertificateExtensionIds.CrlNumber) != null)
                 {
                     // The same extension value is rendered twice, in base 16 for the name row and
                     // in base 10 for the id row.
-                    this.NameValue.Text = ValueFormatter.lry(Asn1Value.etu(this.item.urp().zvh().qpj(CertificateExtensionIds.qof).aafn().__n2fb1f5ee8a1f902f30c87081())).lrz().abdi(16);
-                    this.IdValue.Text = ValueFormatter.lry(Asn1Value.etu(this.item.urp().zvh().qpj(CertificateExtensionIds.qof).aafn().__n2fb1f5ee8a1f902f30c87081())).lrz().abdi(10);
+                    this.NameValue.Text = ValueFormatter.GetInteger(Asn1Value.FromByteArray(this.item.GetTbsCertList().GetExtensions().FindExtension(CertificateExtensionIds.CrlNumber).GetValue().GetBytes())).GetValue().ToRadixString(16);
+                    this.IdValue.Text = ValueFormatter.GetInteger(Asn1Value.FromByteArray(this.item.GetTbsCertList().GetExtensions().FindExtension(CertificateExtensionIds.CrlNumber).GetValue().GetBytes())).GetValue().ToRadixString(10);
                 }
 
-                this.CountValue.Text = this.item.aayf().ToString();
-                this.CreatedValue.Text = this.item.aayg().pdf().ToLocalTime().ToString(StringResources.frz(1964082619));
-                this.ModifiedValue.Text = this.item.urq().pdf().ToLocalTime().ToString(StringResources.frz(1964082619));
+                this.CountValue.Text = this.item.GetRevokedCount().ToString();
+                this.CreatedValue.Text = this.item.GetThisUpdate().GetDateTime().ToLocalTime().ToString(StringResources.frz(1964082619));
+                this.ModifiedValue.Text = this.item.GetNextUpdate().GetDateTime().ToLocalTime().ToString(StringResources.frz(1964082619));
             }
             else
             {
@@ -295,14 +295,14 @@ namespace ViewerControls
 
         internal void OnViewClicked(object sender, RoutedEventArgs e)
         {
-            Tools.OpenCertificateCopy(item.esv());
+            Tools.OpenCertificateCopy(item.GetEncoded());
         }
             
         void OnExportClicked(object sender, RoutedEventArgs e)
         {
             string error = string.Empty;
 
-            if (Tools.SaveBytesWithPromptDialog(item.esv(), out error) == false)
+            if (Tools.SaveBytesWithPromptDialog(item.GetEncoded(), out error) == false)
             {
                 if (error != string.Empty)
                 {

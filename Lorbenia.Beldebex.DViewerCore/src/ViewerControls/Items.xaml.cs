@@ -55,11 +55,11 @@ namespace ViewerControls
                 // to test and once to parse.
                 if (data.GetByteData() != null)
                 {
-                    document = XmlLoader.aaqc(data.GetByteData());
+                    document = XmlLoader.LoadXmlFromBytes(data.GetByteData());
                 }
                 else
                 {
-                    document = XmlLoader.aaqa(data.GetStringData());
+                    document = XmlLoader.LoadXmlFromString(data.GetStringData());
                 }
 
                 // Not reached if parsing throws, so documentXml keeps its empty default and
@@ -102,7 +102,7 @@ namespace ViewerControls
                     descriptionText.Text = dataObject.GetDescription();
 
                     Tools.ResolveDataObjectDetails(dataObject, out _, out var dataItemExtractedExtension, out var mimeTypeByExtension);
-                    mimeTypeByExtension = TextNormalizer.uql(mimeTypeByExtension);
+                    mimeTypeByExtension = TextNormalizer.Normalize(mimeTypeByExtension);
 
                     // A MIME type derived from the extension wins over the one the data object
                     // declares; the declared one is used only when normalization yields null.
@@ -132,7 +132,7 @@ namespace ViewerControls
                     // The size counts the UTF-8 bytes of the re-serialized XML, not the original
                     // input, so it can differ from the source size. For example, an InnerXml of
                     // 1,000 ASCII characters gives 1,000 bytes.
-                    sizeText.Text = XmlLoader.tgh(new UTF8Encoding().GetBytes(documentXml).Length);
+                    sizeText.Text = XmlLoader.FormatSize(new UTF8Encoding().GetBytes(documentXml).Length);
                     // Rethrown only after the metadata rows are filled, so the user still sees the
                     // id, description and MIME type even when the XML failed to load.
                     if (loadError != null)
@@ -168,14 +168,14 @@ namespace ViewerControls
                             var best = VisualizerTools.SelectBestVisualization(list);
                             if (best != null)
                             {
-                                actionButton.xhc(best);
+                                actionButton.SetSelectedItem(best);
                             }
 
                             // The menu is attached only when there are two or more choices; a
                             // single result is already reachable through the action button itself.
                             if (contextMenu.Items.Count >= 2)
                             {
-                                actionButton.xhc(contextMenu);
+                                actionButton.SetMenu(contextMenu);
                             }
                         }
 
@@ -247,7 +247,7 @@ namespace ViewerControls
             {
                 // With no preview result selected, the user is asked before the raw XML is opened
                 // as a UTF-8 file.
-                if (actionButton.xhc() is VisualizationResult result)
+                if (actionButton.GetSelectedItem() is VisualizationResult result)
                 {
                     ShowPreview(result.Content, result.Format);
                 }

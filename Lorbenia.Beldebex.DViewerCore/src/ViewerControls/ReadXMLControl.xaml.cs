@@ -62,7 +62,7 @@ namespace ViewerControls
                 Tools.ResolveDataObjectDetails(_dataObject, out message, out filename, out mime);
                 // When normalization returns null, the object's own declared MIME type is shown
                 // instead.
-                mime = ContentTypeNormalizer.uql(mime);
+                mime = ContentTypeNormalizer.Normalize(mime);
                 mimeTypeText.Text = mime == null ? _dataObject.GetMimeType() : mime;
                 // Digest rows are shown only for authorized non-PAdES objects. Every other case
                 // collapses them and replaces the info label.
@@ -89,7 +89,7 @@ namespace ViewerControls
                 // Byte data takes precedence and is decoded as UTF-8. The size shown is the UTF-8
                 // byte count of that text, so it can differ from the raw byte length.
                 _data = _dataObject.GetByteData() == null ? _dataObject.GetStringData() : Encoding.UTF8.GetString(_dataObject.GetByteData());
-                sizeText.Text = (SizeFormatter.tgh((new UTF8Encoding()).GetBytes(_data).Length));
+                sizeText.Text = (SizeFormatter.FormatSize((new UTF8Encoding()).GetBytes(_data).Length));
 
             }
             catch (Exception ex)
@@ -146,10 +146,10 @@ namespace ViewerControls
             // text.
             if (identifier != string.Empty)
             {
-                int mess = data.tgp(identifier, version, xslt);
+                int mess = data.GetCachePath(identifier, version, xslt);
                 if (mess == 1)
                 {
-                    return data.tgp();
+                    return data.GetCachePath();
                 }
                 if (mess > 0)
                 {

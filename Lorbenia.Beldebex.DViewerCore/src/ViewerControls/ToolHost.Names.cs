@@ -22,20 +22,5 @@ namespace ViewerControls
         {
             SetContextMenu(menu);
         }
-
-        public object xhc()
-        {
-            return GetButtonTag();
-        }
-
-        public void xhc(object item)
-        {
-            SetButtonTag(item);
-        }
-
-        public void xhc(ContextMenu menu)
-        {
-            SetContextMenu(menu);
-        }
     }
 }

@@ -34,7 +34,7 @@ namespace ViewerControls
                     subjectText.Text = subjectName.ToString();
                     // The first value found by the parser becomes the signer name. If there are no
                     // matches, signerName stays empty.
-                    var collection = DistinguishedNameParser.sft(subjectName).sft(DistinguishedNameParser.sdz);
+                    var collection = DistinguishedNameParser.sft(subjectName).GetAttributeValues(DistinguishedNameParser.CommonName);
                     if (collection != null && collection.Count > 0)
                     {
                         signerName = collection[0];
@@ -49,7 +49,7 @@ namespace ViewerControls
 
                 // The date is converted to local time before it is formatted.
                 dateText.Text = certificate.ruy().aawf().ycv().ToLocalTime().ToString(StringTable.frz(1964082619));
-                serialText.Text = certificate.ruy().aawg().__n77f7262d8d0006bc4de9ec6f().ToString();
+                serialText.Text = certificate.ruy().aawg().GetCount().ToString();
             }
             else
             {
@@ -101,7 +101,7 @@ namespace ViewerControls
             CertificateContainer certificate;
             try
             {
-                certificate = CertificateContainer.ruy((Asn1Sequence)Asn1Value.etu(data));
+                certificate = CertificateContainer.ruy((Asn1Sequence)Asn1Value.FromByteArray(data));
             }
             catch
             {
@@ -112,12 +112,12 @@ namespace ViewerControls
             {
                 try
                 {
-                    var cms = CmsContainer.tcs((Asn1Sequence)Asn1Value.etu(data));
+                    var cms = CmsContainer.tcs((Asn1Sequence)Asn1Value.FromByteArray(data));
                     // The null-conditional makes a missing CMS structure compare as null, which is
                     // not 0, so the else branch runs.
                     if (cms?.tcs().oze().xnh() == 0)
                     {
-                        certificate = CertificateContainer.ruy((Asn1Sequence)Asn1Value.etu(cms.aapg().aapk().__n2fb1f5ee8a1f902f30c87081()));
+                        certificate = CertificateContainer.ruy((Asn1Sequence)Asn1Value.FromByteArray(cms.aapg().aapk().GetBytes()));
                     }
                     else
                     {

@@ -76,15 +76,15 @@ namespace ViewerControls
         public int Version;
         public byte[] Data;
 
-        public string upm() { return Name; }
-        public string upn() { return Type; }
-        public string upo() { return Size; }
-        public string upp() { return Owner; }
-        public string upq() { return Checksum; }
-        public string upr() { return Status; }
-        public string ups() { return Location; }
-        public int aaxt() { return Version; }
-        public string upt() { return Message; }
-        public byte[] aaxu() { return Data; }
+        public string GetName() { return Name; }
+        public string GetDocumentType() { return Type; }
+        public string GetSize() { return Size; }
+        public string GetOwner() { return Owner; }
+        public string GetChecksum() { return Checksum; }
+        public string GetStatus() { return Status; }
+        public string GetLocation() { return Location; }
+        public int GetVersion() { return Version; }
+        public string GetMessage() { return Message; }
+        public byte[] GetData() { return Data; }
     }
 }

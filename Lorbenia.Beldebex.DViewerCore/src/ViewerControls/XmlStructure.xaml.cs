@@ -75,7 +75,7 @@ namespace ViewerControls
                 else
                 {
                     // Any other MIME type is mapped to an extension by the normalizer.
-                    text += TextNormalizer.uqj(entry.uqe());
+                    text += TextNormalizer.GetExtension(entry.uqe());
                 }
             }
 

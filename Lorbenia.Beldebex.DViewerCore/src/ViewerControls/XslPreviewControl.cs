@@ -218,31 +218,31 @@ namespace ViewerControls
             ScanResult result;
             msgError = string.Empty;
             TextScanner scanner = new TextScanner(buffer);
-            while (scanner.uor(StringTable.frz(1964054376), out result))
+            while (scanner.FindNext(StringTable.frz(1964054376), out result))
             {
                 msgError = StringTable.frz(1964054175);
                 return false;
             }
             scanner = new TextScanner(buffer);
-            while (scanner.uor(StringTable.frz(1964054324), out result))
+            while (scanner.FindNext(StringTable.frz(1964054324), out result))
             {
                 msgError = StringTable.frz(1964054395);
                 return false;
             }
             scanner = new TextScanner(buffer);
-            while (scanner.uor(StringTable.frz(1964107338), out result))
+            while (scanner.FindNext(StringTable.frz(1964107338), out result))
             {
                 msgError = StringTable.frz(1964054471);
                 return false;
             }
             scanner = new TextScanner(buffer);
-            while (scanner.uor(StringTable.frz(1964050529), out result))
+            while (scanner.FindNext(StringTable.frz(1964050529), out result))
             {
                 msgError = StringTable.frz(1964054416);
                 return false;
             }
             scanner = new TextScanner(buffer);
-            while (scanner.uor(StringTable.frz(1964050639), out result))
+            while (scanner.FindNext(StringTable.frz(1964050639), out result))
             {
                 msgError = StringTable.frz(1964050556);
                 return false;

@@ -23,11 +23,11 @@ namespace ViewerControls
             this.certificate=certificate;
             if(this.certificate!=null)
             {
-                ValueSerial.Text=this.certificate.__n6a4787c09ea1a6a802975ece().ToString();
+                ValueSerial.Text=this.certificate.GetSubjectDN().ToString();
                 // The same value is shown twice, once in base 16 and once in base 10.
-                ValueKeyHex.Text=this.certificate.__n81a671fd483ed92e4eddbd50().abdi(16);
-                ValueKeyBits.Text=this.certificate.__n81a671fd483ed92e4eddbd50().abdi(10);
-                ValueVersion.Text=this.certificate.__n772c7695fa49df8ea97abfaf().ToString();
+                ValueKeyHex.Text=this.certificate.__n81a671fd483ed92e4eddbd50().ToRadixString(16);
+                ValueKeyBits.Text=this.certificate.__n81a671fd483ed92e4eddbd50().ToRadixString(10);
+                ValueVersion.Text=this.certificate.GetIssuerDN().ToString();
                 ValueNotBefore.Text=this.certificate.__nd610ea53d244646d3db37b79().ToLocalTime().ToString(StringTable.frz(1964082619));
                 ValueNotAfter.Text=this.certificate.__n20a4176a824dd6c6ec2dfc4f().ToLocalTime().ToString(StringTable.frz(1964082619));
                 showExtensions();
@@ -97,14 +97,14 @@ namespace ViewerControls
         private static List<string> getExtensionOids(CertificateInfo certificate)
         {
             List<string> oids=new List<string>();
-            Asn1Extension extension=certificate.__nb5849777f743c102c7d1227f(CertificateExtensionIds.qoo);
+            Asn1Extension extension=certificate.GetExtension(CertificateExtensionIds.CertificatePolicies);
             if(extension!=null)
             {
-                Asn1Sequence sequence=Asn1Sequence.kds(Asn1Bytes.kkb(extension));
-                for(int i=0;i!=sequence.__n77f7262d8d0006bc4de9ec6f();i++)
+                Asn1Sequence sequence=Asn1Sequence.GetInstance(Asn1Bytes.FromExtensionValue(extension));
+                for(int i=0;i!=sequence.GetCount();i++)
                 {
-                    Asn1Element element=Asn1Element.ivt(sequence[i]);
-                    oids.Add(element.ivt().qjm());
+                    Asn1Element element=Asn1Element.GetInstance(sequence[i]);
+                    oids.Add(element.GetPolicyIdentifier().GetDottedId());
                 }
             }
             return oids;
@@ -118,44 +118,44 @@ namespace ViewerControls
             try
             {
                 List<string> names=new List<string>();
-                Asn1Extension extension=certificate.__nb5849777f743c102c7d1227f(CertificateExtensionIds.qoo);
+                Asn1Extension extension=certificate.GetExtension(CertificateExtensionIds.CertificatePolicies);
                 if(extension!=null)
                 {
-                    Asn1Sequence sequence=Asn1Sequence.kds(Asn1Bytes.kkb(extension));
-                    for(int i=0;i!=sequence.__n77f7262d8d0006bc4de9ec6f();i++)
+                    Asn1Sequence sequence=Asn1Sequence.GetInstance(Asn1Bytes.FromExtensionValue(extension));
+                    for(int i=0;i!=sequence.GetCount();i++)
                     {
-                        Asn1Element element=Asn1Element.ivt(sequence[i]);
-                        if(element.ivt().qjm()==oid)
+                        Asn1Element element=Asn1Element.GetInstance(sequence[i]);
+                        if(element.GetPolicyIdentifier().GetDottedId()==oid)
                         {
                             foreach(Asn1Node node in element.ytk())
                             {
-                                Asn1Sequence pair=Asn1Sequence.kds(node);
+                                Asn1Sequence pair=Asn1Sequence.GetInstance(node);
                                 // Only entries that are two-element sequences and whose first item
                                 // matches KnownOids.iwc are read.
-                                if(pair.__n77f7262d8d0006bc4de9ec6f()==2&&Asn1ObjectIdentifier.qjl(pair[0]).etu(KnownOids.iwc))
+                                if(pair.GetCount()==2&&Asn1ObjectIdentifier.qjl(pair[0]).etu(KnownOids.iwc))
                                 {
-                                    Asn1Sequence values=Asn1Sequence.kds(pair[1]);
+                                    Asn1Sequence values=Asn1Sequence.GetInstance(pair[1]);
                                     // The type is chosen from the last value, and the name is
                                     // read from that same value. An empty values sequence
                                     // gives index -1 here, which is caught by the catch below.
-                                    object last=values[values.__n77f7262d8d0006bc4de9ec6f()-1];
+                                    object last=values[values.GetCount()-1];
                                     if(last is GeneralName)
                                     {
                                         if(last is DnsNameValue)
                                         {
-                                            names.Add(DnsNameValue.tgt(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
+                                            names.Add(DnsNameValue.tgt(values[values.GetCount()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is UriNameValue)
                                         {
-                                            names.Add(UriNameValue.qhx(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
+                                            names.Add(UriNameValue.qhx(values[values.GetCount()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is IpAddressValue)
                                         {
-                                            names.Add(IpAddressValue.thi(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
+                                            names.Add(IpAddressValue.thi(values[values.GetCount()-1]).__n350b1e534db596a6483dffea());
                                         }
                                         else if(last is EmailNameValue)
                                         {
-                                            names.Add(EmailNameValue.npk(values[values.__n77f7262d8d0006bc4de9ec6f()-1]).__n350b1e534db596a6483dffea());
+                                            names.Add(EmailNameValue.npk(values[values.GetCount()-1]).__n350b1e534db596a6483dffea());
                                         }
                                     }
                                 }

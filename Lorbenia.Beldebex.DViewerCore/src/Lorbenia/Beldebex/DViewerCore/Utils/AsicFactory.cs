@@ -547,7 +547,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                 if (xadesSignatureFiles.Count == 1 && dataFiles.Count == 1)
                 {
                     bool isExtendedMode = false;
-                    XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.aaqc(xadesSignatureFiles.Values.First()).OuterXml);
+                    XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.LoadXmlFromBytes(xadesSignatureFiles.Values.First()).OuterXml);
                     foreach (XmlSignatureReader.SignatureEntry signature in xadesDoc.GetEntries())
                     {
                         // Each signature is required to have exactly one reference here; any other
@@ -701,7 +701,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                     {
                         foreach (KeyValuePair<string, byte[]> xades in xadesSignatureFiles)
                         {
-                            XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.aaqc(xades.Value).OuterXml);
+                            XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.LoadXmlFromBytes(xades.Value).OuterXml);
                             if (!xadesDoc.IsLoaded())
                             {
                                 throw new Exception(StringResources.frz(1964098967) + xadesDoc.GetError());
@@ -852,7 +852,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 
             foreach (KeyValuePair<string, byte[]> dataFile in dataFiles)
             {
-                unsignedObjects.Add(new UnsignedObjectInfo(dataFile.Key, ContentTypeNormalizer.uqk(Path.GetExtension(dataFile.Key)), Convert.ToBase64String(dataFile.Value)));
+                unsignedObjects.Add(new UnsignedObjectInfo(dataFile.Key, ContentTypeNormalizer.RegExtension2MimeType(Path.GetExtension(dataFile.Key)), Convert.ToBase64String(dataFile.Value)));
             }
 
             if (asicType == AsicType.ASiC_S_CMS || asicType == AsicType.ASiC_E_CMS)
@@ -871,7 +871,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                     signatureObjectsInfo.Add(
                         new SignatureFields(
                             dataFiles.Keys.First(),
-                            ContentTypeNormalizer.uqk(
+                            ContentTypeNormalizer.RegExtension2MimeType(
                                 Path.GetExtension(dataFiles.Keys.First())),
                             Convert.ToBase64String(dataFiles.Values.First())));
                     unsignedObjects.Clear();
@@ -919,7 +919,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                 string mimeType = signedObject.qhp();
                                 if (string.IsNullOrWhiteSpace(mimeType))
                                 {
-                                    mimeType = ContentTypeNormalizer.uqk(Path.GetExtension(signedObject.qho()));
+                                    mimeType = ContentTypeNormalizer.RegExtension2MimeType(Path.GetExtension(signedObject.qho()));
                                 }
 
                                 signatureObjectsInfo.Add(
@@ -972,7 +972,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                                 string mimeType = signedObject.qhp();
                                 if (string.IsNullOrWhiteSpace(mimeType))
                                 {
-                                    mimeType = ContentTypeNormalizer.uqk(Path.GetExtension(signedObject.qho()));
+                                    mimeType = ContentTypeNormalizer.RegExtension2MimeType(Path.GetExtension(signedObject.qho()));
                                 }
 
                                 signatureObjectsInfo.Add(
@@ -994,7 +994,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                             // The timestamp bytes are parsed twice: once as a token to read the
                             // signing time, and once as CMS to read the certificate of signer 0.
                             LicenseRecord timestampToken = new LicenseRecord(
-                                new ByteArrayStream(AsnStreamFactory.gna(cmsTimestampFiles[manifest.qhh().qhu()])));
+                                new ByteArrayStream(AsnStreamFactory.Parse(cmsTimestampFiles[manifest.qhh().qhu()])));
                             SignedContainer timestampCms = new SignedContainer(cmsTimestampFiles[manifest.qhh().qhu()]);
                             if (!timestampCms.IsValid())
                             {
@@ -1016,7 +1016,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
                 signatureFileCount = xadesSignatureFiles.Count;
                 foreach (KeyValuePair<string, byte[]> xades in xadesSignatureFiles)
                 {
-                    XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.aaqc(xades.Value).OuterXml);
+                    XmlSignatureReader xadesDoc = new XmlSignatureReader(SizeFormatter.LoadXmlFromBytes(xades.Value).OuterXml);
                     if (!xadesDoc.IsLoaded())
                     {
                         throw new Exception(StringResources.frz(1964113406) + xadesDoc.GetError());

@@ -215,7 +215,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		{
 			try
 			{
-				CertificateInfo cert = new CertificateParser().nlw(certData);
+				CertificateInfo cert = new CertificateParser().ReadCertificate(certData);
 
 				List<CertificateFilter> list = new List<CertificateFilter>();
 				foreach (CertificateFilter filter in this.Values)
@@ -382,7 +382,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			List<string> certKeyUsages = new List<string>();
 			// The array is read by index 0 to 8, so it must hold at least nine entries when not
 			// null.
-			bool[] keyUsages = cert.__n7ef4fd271b7852a72db667c8();
+			bool[] keyUsages = cert.GetKeyUsageBits();
 			if (keyUsages != null)
 			{
 				if (keyUsages[0] == true)
@@ -430,7 +430,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			if (extendedKeyUsages == null || extendedKeyUsages.Count == 0)
 				return true;
 
-			IList<Asn1ObjectIdentifier> certExtKeyUsages = cert.__n58d4a645243c571d901a7d03();
+			IList<Asn1ObjectIdentifier> certExtKeyUsages = cert.GetExtendedKeyUsageOids();
 			foreach (string s in extendedKeyUsages)
 			{
 				// Comparison relies on Asn1ObjectIdentifier equality, not on string form.
@@ -456,12 +456,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			{
 				rdnValue = rdnValueRule.Substring(0, rdnValueRule.IndexOf('=')).ToLower().Trim();
 				string rule = rdnValueRule.Substring(rdnValueRule.IndexOf('=') + 1).Trim();
-				if (DistinguishedNameParser.sfn.ContainsKey(rdnValue) == true)
+				if (DistinguishedNameParser.OidsByShortName.ContainsKey(rdnValue) == true)
 				{
-					rdnValue = DistinguishedNameParser.sfn[rdnValue].qjm();
+					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				var rDNs = cert.__n6a4787c09ea1a6a802975ece().sft(new Asn1ObjectIdentifier(rdnValue));
+				var rDNs = cert.GetSubjectDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
 				foreach (string r in rDNs)
 				{
 					Regex rx = new Regex(rule);
@@ -474,12 +474,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			else if (rdnValueRule.IndexOf('!') == 0)
 			{
 				rdnValue = rdnValueRule.Substring(1).ToLower().Trim();
-				if (DistinguishedNameParser.sfn.ContainsKey(rdnValue) == true)
+				if (DistinguishedNameParser.OidsByShortName.ContainsKey(rdnValue) == true)
 				{
-					rdnValue = DistinguishedNameParser.sfn[rdnValue].qjm();
+					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				if (cert.__n6a4787c09ea1a6a802975ece().sft(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
+				if (cert.GetSubjectDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
 				{
 					return true;
 				}
@@ -497,12 +497,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			{
 				rdnValue = rdnValueRule.Substring(0, rdnValueRule.IndexOf('=')).ToLower().Trim();
 				string rule = rdnValueRule.Substring(rdnValueRule.IndexOf('=') + 1).Trim();
-				if (DistinguishedNameParser.sfn.ContainsKey(rdnValue) == true)
+				if (DistinguishedNameParser.OidsByShortName.ContainsKey(rdnValue) == true)
 				{
-					rdnValue = DistinguishedNameParser.sfn[rdnValue].qjm();
+					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				var rDNs = cert.__n772c7695fa49df8ea97abfaf().sft(new Asn1ObjectIdentifier(rdnValue));
+				var rDNs = cert.GetIssuerDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
 				foreach (string r in rDNs)
 				{
 					Regex rx = new Regex(rule);
@@ -515,12 +515,12 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			else if (rdnValueRule.IndexOf('!') == 0)
 			{
 				rdnValue = rdnValueRule.Substring(1).ToLower().Trim();
-				if (DistinguishedNameParser.sfn.ContainsKey(rdnValue) == true)
+				if (DistinguishedNameParser.OidsByShortName.ContainsKey(rdnValue) == true)
 				{
-					rdnValue = DistinguishedNameParser.sfn[rdnValue].qjm();
+					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				if (cert.__n772c7695fa49df8ea97abfaf().sft(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
+				if (cert.GetIssuerDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
 				{
 					return true;
 				}
@@ -533,14 +533,14 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			List<string> certPolicyOidList = new List<string>();
 			// Only the first element of each PolicyInformation, the policy OID, is collected;
 			// qualifiers are ignored.
-			Asn1Extension ext = cert.__nb5849777f743c102c7d1227f(CertificateExtensionIds.qoo);
+			Asn1Extension ext = cert.GetExtension(CertificateExtensionIds.CertificatePolicies);
 			if (ext != null)
 			{
-				Asn1Sequence certPolicies = Asn1Sequence.kds((object)Asn1Bytes.kkb(ext));
-				for (int i = 0; i != certPolicies.__n77f7262d8d0006bc4de9ec6f(); i++)
+				Asn1Sequence certPolicies = Asn1Sequence.GetInstance((object)Asn1Bytes.FromExtensionValue(ext));
+				for (int i = 0; i != certPolicies.GetCount(); i++)
 				{
-					Asn1Element policyInfo = Asn1Element.ivt((object)certPolicies[i]);
-					certPolicyOidList.Add(policyInfo.ivt().qjm());
+					Asn1Element policyInfo = Asn1Element.GetInstance((object)certPolicies[i]);
+					certPolicyOidList.Add(policyInfo.GetPolicyIdentifier().GetDottedId());
 				}
 			}
 			return certPolicyOidList;
@@ -550,16 +550,16 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 		{
 			// Id-pe-qcStatements OBJECT IDENTIFIER ::= { id-pe 3 }
 			List<string> certQCStatementsList = new List<string>();
-			Asn1Extension qcStatementExt = cert.__nb5849777f743c102c7d1227f(new Asn1ObjectIdentifier("1.3.6.1.5.5.7.1.3"));
+			Asn1Extension qcStatementExt = cert.GetExtension(new Asn1ObjectIdentifier("1.3.6.1.5.5.7.1.3"));
 			if (qcStatementExt != null)
 			{
-				Asn1Sequence qcStatements = Asn1Sequence.kds((object)Asn1Bytes.kkb(qcStatementExt));
-				for (int i = 0; i != qcStatements.__n77f7262d8d0006bc4de9ec6f(); i++)
+				Asn1Sequence qcStatements = Asn1Sequence.GetInstance((object)Asn1Bytes.FromExtensionValue(qcStatementExt));
+				for (int i = 0; i != qcStatements.GetCount(); i++)
 				{
-					QcStatement statement = QcStatement.kph((object)qcStatements[i]);
+					QcStatement statement = QcStatement.GetInstance((object)qcStatements[i]);
 					if (statement != null)
 					{
-						certQCStatementsList.Add(statement.kph().qjm());
+						certQCStatementsList.Add(statement.GetStatementId().GetDottedId());
 					}
 				}
 			}

@@ -24,7 +24,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The key usage bits (GetKeyUsage); null without the extension.
         /// </summary>
-        public bool[] __n7ef4fd271b7852a72db667c8()
+        public bool[] GetKeyUsageBits()
         {
             return GetKeyUsage();
         }
@@ -32,7 +32,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The extended key usages (GetExtendedKeyUsage); empty without the extension.
         /// </summary>
-        public IList<DerObjectIdentifier> __n58d4a645243c571d901a7d03()
+        public IList<DerObjectIdentifier> GetExtendedKeyUsageOids()
         {
             var usages = new List<DerObjectIdentifier>();
             foreach (object usage in GetExtendedKeyUsage() ?? new ArrayList())
@@ -42,12 +42,12 @@ namespace Lorbenia.Beldebex.DViewerCore
             return usages;
         }
 
-        public X509Name __n6a4787c09ea1a6a802975ece()
+        public X509Name GetSubjectDN()
         {
             return SubjectDN;
         }
 
-        public X509Name __n772c7695fa49df8ea97abfaf()
+        public X509Name GetIssuerDN()
         {
             return IssuerDN;
         }
@@ -55,7 +55,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The extension's value (GetExtensionValue), or null.
         /// </summary>
-        public Asn1Extension __nb5849777f743c102c7d1227f(DerObjectIdentifier oid)
+        public Asn1Extension GetExtension(DerObjectIdentifier oid)
         {
             Asn1OctetString value = GetExtensionValue(oid);
             return value == null ? null : new Asn1Extension(value);
@@ -67,7 +67,7 @@ namespace Lorbenia.Beldebex.DViewerCore
     /// </summary>
     internal sealed class CertificateParser
     {
-        public CertificateInfo nlw(byte[] data)
+        public CertificateInfo ReadCertificate(byte[] data)
         {
             return new CertificateInfo(X509CertificateStructure.GetInstance(Asn1Object.FromByteArray(data)));
         }
@@ -80,12 +80,10 @@ namespace Lorbenia.Beldebex.DViewerCore
     {
         public static readonly DerObjectIdentifier CommonName = X509Name.CN;
 
-        public static readonly DerObjectIdentifier sdz = X509Name.CN;
-
         /// <summary>
         /// Attribute identifiers by their lower-case short names (X509Name.DefaultLookup).
         /// </summary>
-        public static readonly Dictionary<string, DerObjectIdentifier> sfn = Lookup();
+        public static readonly Dictionary<string, DerObjectIdentifier> OidsByShortName = Lookup();
 
         public DistinguishedNameParser(string name)
             : base(name)
@@ -97,7 +95,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// </summary>
         public IList<string> GetValues(DerObjectIdentifier oid)
         {
-            return this.sft(oid);
+            return this.GetAttributeValues(oid);
         }
 
         private static Dictionary<string, DerObjectIdentifier> Lookup()
@@ -129,7 +127,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The ASN.1 object an extension value holds (X509ExtensionUtilities.FromExtensionValue).
         /// </summary>
-        public static Asn1Object kkb(Asn1Extension extension)
+        public static Asn1Object FromExtensionValue(Asn1Extension extension)
         {
             return X509ExtensionUtilities.FromExtensionValue(extension.Value);
         }
@@ -147,7 +145,7 @@ namespace Lorbenia.Beldebex.DViewerCore
             this.sequence = sequence;
         }
 
-        public static Asn1SequenceValue kds(object obj)
+        public static Asn1SequenceValue GetInstance(object obj)
         {
             return new Asn1SequenceValue(Asn1Sequence.GetInstance(obj));
         }
@@ -157,7 +155,7 @@ namespace Lorbenia.Beldebex.DViewerCore
             get { return sequence[index]; }
         }
 
-        public int __n77f7262d8d0006bc4de9ec6f()
+        public int GetCount()
         {
             return sequence.Count;
         }
@@ -175,12 +173,12 @@ namespace Lorbenia.Beldebex.DViewerCore
             this.policy = policy;
         }
 
-        public static Asn1Element ivt(object obj)
+        public static Asn1Element GetInstance(object obj)
         {
             return new Asn1Element(PolicyInformation.GetInstance(obj));
         }
 
-        public DerObjectIdentifier ivt()
+        public DerObjectIdentifier GetPolicyIdentifier()
         {
             return policy.PolicyIdentifier;
         }
@@ -198,13 +196,13 @@ namespace Lorbenia.Beldebex.DViewerCore
             this.statement = statement;
         }
 
-        public static QcStatement kph(object obj)
+        public static QcStatement GetInstance(object obj)
         {
             QCStatement statement = QCStatement.GetInstance(obj);
             return statement == null ? null : new QcStatement(statement);
         }
 
-        public DerObjectIdentifier kph()
+        public DerObjectIdentifier GetStatementId()
         {
             return statement.StatementId;
         }
@@ -215,7 +213,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The dotted form of the identifier.
         /// </summary>
-        public static string qjm(this DerObjectIdentifier oid)
+        public static string GetDottedId(this DerObjectIdentifier oid)
         {
             return oid.Id;
         }
@@ -223,7 +221,7 @@ namespace Lorbenia.Beldebex.DViewerCore
         /// <summary>
         /// The values of one attribute of the name (GetValueList).
         /// </summary>
-        public static IList<string> sft(this X509Name name, DerObjectIdentifier oid)
+        public static IList<string> GetAttributeValues(this X509Name name, DerObjectIdentifier oid)
         {
             var values = new List<string>();
             foreach (object value in name.GetValueList(oid))

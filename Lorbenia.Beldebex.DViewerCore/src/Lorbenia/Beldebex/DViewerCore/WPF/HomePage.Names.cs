@@ -10,7 +10,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
             /// <summary>
             /// Whether a visualizer has the format of the one at MenuIndex.
             /// </summary>
-            public bool xwa(VisualizationResult visualizer)
+            public bool HasMenuIndexFormat(VisualizationResult visualizer)
             {
                 return visualizer.Format == SignedItem.GetVisualizers()[MenuIndex].Format;
             }
@@ -22,7 +22,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
             /// Whether a visualizer is the requested one: its format and its destination (the file
             /// name of the menu item's tag).
             /// </summary>
-            public bool xwd(VisualizationResult visualizer)
+            public bool IsRequested(VisualizationResult visualizer)
             {
                 return visualizer.Format == VisualizerKind && (visualizer.Destination ?? string.Empty) == (FileName ?? string.Empty);
             }

@@ -406,7 +406,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
             // pile up.
             RemoveVisualizerMenuItems(menu);
 
-            switch (MimeClassifier.ryt(state.SignedItem.MimeType))
+            switch (MimeClassifier.Parse(state.SignedItem.MimeType))
             {
                 case MimeCategory.Pdf:
                 case MimeCategory.Image:
@@ -431,7 +431,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
                             // reused on each pass. The count is still worked out again on every
                             // pass. When more than one visualizer matches, the destination is
                             // added to the header so the entries can be told apart.
-                            bool hasSeveralOfFormat = state.SignedItem.GetVisualizers().Count(state.MenuFilter ?? (state.MenuFilter = state.xwa)) > 1;
+                            bool hasSeveralOfFormat = state.SignedItem.GetVisualizers().Count(state.MenuFilter ?? (state.MenuFilter = state.HasMenuIndexFormat)) > 1;
                             VisualizationResult visualizer = state.SignedItem.GetVisualizers()[state.MenuIndex];
 
                             MenuItem visualizerItem = new MenuItem();
@@ -454,7 +454,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
                     break;
 
                 default:
-                    if (ContentTypeNormalizer.uql(state.SignedItem.MimeType) == null)
+                    if (ContentTypeNormalizer.Normalize(state.SignedItem.MimeType) == null)
                     {
                         SetMenuItemVisibility(menu, MenuAction.OpenExternal, Visibility.Collapsed);
                     }
@@ -526,7 +526,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
                 string error = null;
                 bool saved;
 
-                switch (MimeClassifier.ryt(signedItem.MimeType))
+                switch (MimeClassifier.Parse(signedItem.MimeType))
                 {
                     case MimeCategory.Pdf:
                         saved = Tools.SaveBinaryWithDialog(Window.GetWindow(this), signedItem.Data, signedItem.ObjectId, out error);
@@ -569,7 +569,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
 
                 // When the MIME type maps to no extension, the extension of the object id is used
                 // instead.
-                string extension = ContentTypeNormalizer.uqj(signedItem.MimeType);
+                string extension = ContentTypeNormalizer.GetExtension(signedItem.MimeType);
                 if (string.IsNullOrWhiteSpace(extension))
                 {
                     extension = Path.GetExtension(signedItem.ObjectId);
@@ -577,7 +577,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
 
                 // XmlDataContainer always uses this fixed extension, whatever the MIME lookup or
                 // object id gave.
-                if (MimeClassifier.ryt(signedItem.MimeType) == MimeCategory.XmlDataContainer)
+                if (MimeClassifier.Parse(signedItem.MimeType) == MimeCategory.XmlDataContainer)
                 {
                     extension = StringResources.frz(1964089830);
                 }
@@ -599,7 +599,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
                 // part is turned back into an OutputFormat and the second is passed as the file
                 // name.
                 string[] tagParts = ((MenuItem)sender).Tag.ToString().Split('/');
-                ShowVisualization(signedItem, VisualizationResult.ybk(tagParts[0]), tagParts[1]);
+                ShowVisualization(signedItem, VisualizationResult.ParseFormat(tagParts[0]), tagParts[1]);
             }
             catch (Exception ex)
             {
@@ -712,7 +712,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF
 
                 // First() throws InvalidOperationException when no visualizer matches. There is no
                 // catch here, so the caller's handler reports it.
-                VisualizationResult visualizer = signedItem.GetVisualizers().Where(request.xwd).First();
+                VisualizationResult visualizer = signedItem.GetVisualizers().Where(request.IsRequested).First();
                 if (visualizer == null)
                 {
                     return;

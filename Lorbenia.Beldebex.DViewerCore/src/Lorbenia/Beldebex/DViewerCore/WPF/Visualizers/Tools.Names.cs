@@ -20,11 +20,6 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.Visualizers
                 string f = (format ?? string.Empty).Trim().TrimStart('.').ToLower();
                 return f == "txt" || f == "text" ? OutputFormat.TXT : OutputFormat.HTML;
             }
-
-            public static OutputFormat ybk(string format)
-            {
-                return ParseFormat(format);
-            }
         }
 
         internal sealed partial class DigestInfo
