@@ -27,17 +27,14 @@ internal static class AppLifecycle
         }
     }
 
-    internal static void pq(string title) { SetFormTitle(title); }
     internal static void InitializeText(string title) { SetFormTitle(title); }
     internal static void SetApplicationName(string title) { SetFormTitle(title); }
     internal static void NotifyOpen(string title) { SetFormTitle(title); }
 
-    internal static string ama() { return GetFormTitle(); }
     internal static string NazovAplikacie() { return GetFormTitle(); }
     internal static string GetTitle() { return GetFormTitle(); }
     internal static string GetAssemblyVersion() { return GetFormTitle(); }
 
-    internal static void pr() { Close(); }
     internal static void UvolniNastavenia() { Close(); }
     internal static void ReleaseAssemblyVersion() { Close(); }
     internal static void NotifyClose() { Close(); }

@@ -48,19 +48,19 @@ public sealed class CertificateSelectDialog : Form
     }
 
     /// <summary>Subject of the chosen certificate.</summary>
-    public string qr()
+    public string GetSubject()
     {
         return Selected?.Subject;
     }
 
     /// <summary>Issuer of the chosen certificate.</summary>
-    public string qq()
+    public string GetIssuer()
     {
         return Selected?.Issuer;
     }
 
     /// <summary>Serial number of the chosen certificate (hexadecimal).</summary>
-    public string qp()
+    public string GetSerialNumber()
     {
         return Selected?.SerialNumber;
     }

@@ -23,14 +23,13 @@ internal static class ControlEnumerator
     internal static IEnumerable<Control> getControlsRecursive(Control parent) { return GetAllControls(parent); }
     internal static IEnumerable<Control> GetDescendantControls(Control parent) { return GetAllControls(parent); }
     internal static IEnumerable<Control> AllChildrenControlDo(Control parent) { return GetAllControls(parent); }
-    internal static IEnumerable<Control> qz(Control parent) { return GetAllControls(parent); }
 
     internal static IEnumerable<Control> GetChildControls(this Control parent) { return GetAllControls(parent); }
 
     /// <summary>
     /// One message a line.
     /// </summary>
-    internal static string qz(List<string> messages)
+    internal static string JoinMessages(List<string> messages)
     {
         return messages == null ? string.Empty : string.Join(Environment.NewLine, messages);
     }

@@ -82,13 +82,13 @@ public sealed partial class EFormSettingsForm : Form
 
     private void EFormSettingsForm_Load(object sender, EventArgs e)
     {
-        AppLifecycle.pq(LocalizedResources.GetText08());
-        Text = AppLifecycle.ama();
+        AppLifecycle.SetFormTitle(LocalizedResources.GetText08());
+        Text = AppLifecycle.GetFormTitle();
     }
 
     private void EFormSettingsForm_FormClosed(object sender, FormClosedEventArgs e)
     {
-        AppLifecycle.pr();
+        AppLifecycle.Close();
     }
 
     /// <summary>
@@ -210,7 +210,7 @@ public sealed partial class EFormSettingsForm : Form
         }
         else
         {
-            return NotificationTools.GetMessageForm(this, "Nepodarilo sa importovať kartu formulára.", ControlEnumerator.qz(errors), MessageType.Error, null);
+            return NotificationTools.GetMessageForm(this, "Nepodarilo sa importovať kartu formulára.", ControlEnumerator.JoinMessages(errors), MessageType.Error, null);
         }
     }
 

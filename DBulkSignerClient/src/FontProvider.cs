@@ -15,5 +15,4 @@ internal static class FontProvider
     internal static FontFamily GetFontNamePix() { return GetFontFamily(); }
     internal static FontFamily GetCoreFont() { return GetFontFamily(); }
     internal static FontFamily TypPisma() { return GetFontFamily(); }
-    internal static FontFamily qa() { return GetFontFamily(); }
 }

@@ -17,9 +17,9 @@ public sealed partial class TimestampSettingsForm : Form
     this.InitializeComponent();
     // Re-creates every control's font with the application font, keeping size and style, measured
     // in pixels.
-    foreach (var control in ControlEnumerator.qz(this))
+    foreach (var control in ControlEnumerator.GetAllControls(this))
     {
-      control.Font = new System.Drawing.Font(FontProvider.qa(), control.Font.Size, control.Font.Style, System.Drawing.GraphicsUnit.Pixel);
+      control.Font = new System.Drawing.Font(FontProvider.GetFontFamily(), control.Font.Size, control.Font.Style, System.Drawing.GraphicsUnit.Pixel);
     }
     String s;
     // Configuration is loaded before the provider is created and read, since the provider list for
@@ -171,7 +171,7 @@ public sealed partial class TimestampSettingsForm : Form
 
   private void TimestampSettingsForm_FormClosed(System.Object sender, System.Windows.Forms.FormClosedEventArgs e)
   {
-    AppLifecycle.pr();
+    AppLifecycle.Close();
 
 
     String message;
@@ -184,8 +184,8 @@ public sealed partial class TimestampSettingsForm : Form
 
   private void TimestampSettingsForm_Load(System.Object sender, System.EventArgs e)
   {
-    AppLifecycle.pq(LocalizedResources.GetText03());
-    this.Text = AppLifecycle.ama();
+    AppLifecycle.SetFormTitle(LocalizedResources.GetText03());
+    this.Text = AppLifecycle.GetFormTitle();
     // The buttons panel starts hidden in the designer and is shown here, with the cover panel sent
     // behind it.
     buttonsCoverPanel.SendToBack();
@@ -338,9 +338,9 @@ public sealed partial class TimestampSettingsForm : Form
       {
         // Subject, issuer and serial number are set together so the saved token entry refers to
         // one certificate.
-        this.certificateSubjectTextBox.Text = selectCertificate.qr();
-        this.SetCertIssuer(selectCertificate.qq());
-        this.SetCertSerialNumber(selectCertificate.qp());
+        this.certificateSubjectTextBox.Text = selectCertificate.GetSubject();
+        this.SetCertIssuer(selectCertificate.GetIssuer());
+        this.SetCertSerialNumber(selectCertificate.GetSerialNumber());
       }
     }
   }

@@ -31,7 +31,7 @@ internal static partial class AppSettings
 		/// <summary>
 		/// The predicate Load keeps one update per URL with: true for an update with this entry's URL.
 		/// </summary>
-		internal bool hk(VisualUpdate other)
+		internal bool HasSameUrl(VisualUpdate other)
 		{
 			return other.Url == update.Url;
 		}

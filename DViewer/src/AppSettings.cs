@@ -153,9 +153,9 @@ internal static partial class AppSettings
 					Url = item.SelectSingleNode("./ns:url", xmlNamespaceManager).InnerText,
 					Version = text
 				};
-				// An entry matching the hk predicate is not added, so the list keeps the first
+				// An entry matching the HasSameUrl predicate is not added, so the list keeps the first
 				// such entry.
-				if (!visualUpdates.Exists(visualUpdateEntry.hk))
+				if (!visualUpdates.Exists(visualUpdateEntry.HasSameUrl))
 				{
 					visualUpdates.Add(visualUpdateEntry.update);
 				}

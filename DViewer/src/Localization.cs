@@ -38,11 +38,11 @@ internal static class Localization
             return false;
         }
 
-        foreach (SupportedLanguages de in (SupportedLanguages[])Enum.GetValues(typeof(SupportedLanguages)))
+        foreach (SupportedLanguages sl in (SupportedLanguages[])Enum.GetValues(typeof(SupportedLanguages)))
         {
-            if (value.ToUpper() == de.ToString().ToUpper())
+            if (value.ToUpper() == sl.ToString().ToUpper())
             {
-                supportedLanguages = de;
+                supportedLanguages = sl;
                 return true;
             }
         }

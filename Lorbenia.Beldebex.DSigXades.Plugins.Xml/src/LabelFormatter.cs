@@ -67,11 +67,6 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
             }
         }
 
-        internal static string js()
-        {
-            return GetCurrentLanguage();
-        }
-
         internal static string GetText(string key)
         {
             return key ?? string.Empty;

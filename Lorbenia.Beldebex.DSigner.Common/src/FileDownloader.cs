@@ -429,9 +429,9 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Nastavi frekvenciu hlasenia priebehu prevzatia.
     /// </summary>
-    internal void SetReportMode(ProgressReportMode fe)
+    internal void SetReportMode(ProgressReportMode value)
     {
-        reportMode = fe;
+        reportMode = value;
     }
 
     /// <summary>
@@ -445,9 +445,9 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Ziska / nastavi informacie proxy pre pripojenie na www server.
     /// </summary>
-    public void SetProxy(IWebProxy fe)
+    public void SetProxy(IWebProxy value)
     {
-        proxy = fe;
+        proxy = value;
     }
 
     /// <summary>
@@ -461,9 +461,9 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Ziska informacie o overovani  na www serveri.
     /// </summary>
-    public void SetCredentials(ICredentials fe)
+    public void SetCredentials(ICredentials value)
     {
-        credentials = fe;
+        credentials = value;
     }
 
     /// <summary>
@@ -501,9 +501,9 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Ziska / nastavi informacie o datume pre ziskanie iba zmenenych dat.
     /// </summary>
-    public void SetModifiedSince(DateTime gt)
+    public void SetModifiedSince(DateTime value)
     {
-        modifiedSince = gt;
+        modifiedSince = value;
     }
 
     /// <summary>
@@ -537,15 +537,15 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Ziska / nastavi informacie pre synchronizaciu prevzatia.
     /// </summary>
-    public void SetSynchronizer(ISynchronizeInvoke gy)
+    public void SetSynchronizer(ISynchronizeInvoke value)
     {
-        synchronizer = gy;
+        synchronizer = value;
     }
 
     /// <summary>
     /// Udalost pre zmenu priebehu prevzatia.
     /// </summary>
-    public void AddDownloadCompleted(EventHandler<ProgressEventArgs> ha)
+    public void AddDownloadCompleted(EventHandler<ProgressEventArgs> handler)
     {
         // Lock-free add: the combined delegate is stored only if the field still holds the value
         // it was built from, otherwise the loop retries with the newer value.
@@ -556,7 +556,7 @@ internal sealed partial class FileDownloader
         do
         {
             eventHandler2 = eventHandler;
-            EventHandler<ProgressEventArgs> value = (EventHandler<ProgressEventArgs>)System.Delegate.Combine(eventHandler2, ha);
+            EventHandler<ProgressEventArgs> value = (EventHandler<ProgressEventArgs>)System.Delegate.Combine(eventHandler2, handler);
             eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressChanged, value, eventHandler2);
         }
         while (eventHandler != eventHandler2);
@@ -565,7 +565,7 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Udalost pre zmenu priebehu prevzatia.
     /// </summary>
-    public void RemoveDownloadCompleted(EventHandler<ProgressEventArgs> ha)
+    public void RemoveDownloadCompleted(EventHandler<ProgressEventArgs> handler)
     {
         EventHandler<ProgressEventArgs> eventHandler = this.progressChanged;
 
@@ -574,7 +574,7 @@ internal sealed partial class FileDownloader
         do
         {
             eventHandler2 = eventHandler;
-            EventHandler<ProgressEventArgs> value = (EventHandler<ProgressEventArgs>)System.Delegate.Remove(eventHandler2, ha);
+            EventHandler<ProgressEventArgs> value = (EventHandler<ProgressEventArgs>)System.Delegate.Remove(eventHandler2, handler);
             eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressChanged, value, eventHandler2);
         }
         while (eventHandler != eventHandler2);
@@ -583,19 +583,19 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Vyvola udalost pre priebeh prevzatia.
     /// </summary>
-    protected void OnProgressChanged(ProgressEventArgs gn)
+    protected void OnProgressChanged(ProgressEventArgs e)
     {
         // When a synchronizer is set and a thread switch is needed, the call is marshalled and
         // re-entered on the owner's thread, and the handlers run there.
         if (GetSynchronizer() != null && GetSynchronizer().InvokeRequired)
         {
-            GetSynchronizer().Invoke(new ProgressCallback(OnProgressChanged), new Object[] { gn });
+            GetSynchronizer().Invoke(new ProgressCallback(OnProgressChanged), new Object[] { e });
         }
         else
         {
             if (progressChanged != null)
             {
-                progressChanged(this, gn);
+                progressChanged(this, e);
             }
         }
     }
@@ -603,7 +603,7 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Udalost pre ukoncenie prevzatia.
     /// </summary>
-    public void AddDownloadCompleted(EventHandler<FailureEventArgs> ha)
+    public void AddDownloadCompleted(EventHandler<FailureEventArgs> handler)
     {
         EventHandler<FailureEventArgs> eventHandler = this.downloadCompleted;
 
@@ -612,7 +612,7 @@ internal sealed partial class FileDownloader
         do
         {
             eventHandler2 = eventHandler;
-            EventHandler<FailureEventArgs> value = (EventHandler<FailureEventArgs>)System.Delegate.Combine(eventHandler2, ha);
+            EventHandler<FailureEventArgs> value = (EventHandler<FailureEventArgs>)System.Delegate.Combine(eventHandler2, handler);
             eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<FailureEventArgs>>(ref this.downloadCompleted, value, eventHandler2);
         }
         while (eventHandler != eventHandler2);
@@ -622,7 +622,7 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Udalost pre ukoncenie prevzatia.
     /// </summary>
-    public void RemoveDownloadCompleted(EventHandler<FailureEventArgs> ha)
+    public void RemoveDownloadCompleted(EventHandler<FailureEventArgs> handler)
     {
         EventHandler<FailureEventArgs> eventHandler = this.downloadCompleted;
 
@@ -631,7 +631,7 @@ internal sealed partial class FileDownloader
         do
         {
             eventHandler2 = eventHandler;
-            EventHandler<FailureEventArgs> value = (EventHandler<FailureEventArgs>)System.Delegate.Remove(eventHandler2, ha);
+            EventHandler<FailureEventArgs> value = (EventHandler<FailureEventArgs>)System.Delegate.Remove(eventHandler2, handler);
             eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<FailureEventArgs>>(ref this.downloadCompleted, value, eventHandler2);
         }
         while (eventHandler != eventHandler2);
@@ -641,19 +641,19 @@ internal sealed partial class FileDownloader
     /// <summary>
     /// Vyvola udalost pre ukoncenie prevzatia.
     /// </summary>
-    protected void OnDownloadCompleted(FailureEventArgs gn)
+    protected void OnDownloadCompleted(FailureEventArgs e)
     {
         // Completion follows the same marshalling as progress, so handlers may touch UI objects
         // owned by the synchronizer's thread.
         if (GetSynchronizer() != null && GetSynchronizer().InvokeRequired)
         {
-            GetSynchronizer().Invoke(new DownloadCompletedCallback(OnDownloadCompleted), new Object[] { gn });
+            GetSynchronizer().Invoke(new DownloadCompletedCallback(OnDownloadCompleted), new Object[] { e });
         }
         else
         {
             if (downloadCompleted != null)
             {
-                downloadCompleted(this, gn);
+                downloadCompleted(this, e);
             }
         }
     }

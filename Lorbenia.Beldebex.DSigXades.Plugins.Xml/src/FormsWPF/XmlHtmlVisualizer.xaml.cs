@@ -247,9 +247,9 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 this.webView.CoreWebView2InitializationCompleted += this.WebViewer_CoreWebView2InitializationCompleted;
                 this.webView.NavigationStarting += this.WebViewer_NavigationStarting;
 
-                var ed2 = new CoreWebView2EnvironmentOptions("--allow-file-access-from-files", null, null, false, null);
+                var options = new CoreWebView2EnvironmentOptions("--allow-file-access-from-files", null, null, false, null);
                 CoreWebView2Environment.GetAvailableBrowserVersionString();
-                this.CoreWebView2InitializationTask = this.InitializeCoreWebView2Async(ed2);
+                this.CoreWebView2InitializationTask = this.InitializeCoreWebView2Async(options);
                 return true;
             }
             catch (DllNotFoundException e)

@@ -299,7 +299,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 temp_str = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(oXadesDataObjectPolicy.XdcXDCB64));
                 // The decoded container is normalized before canonicalizing, so its digest is
                 // taken over the normalized form while ObjectData keeps the decoded text.
-                XdcXMLDocumentDigest = Core.ComputeDigest(Core.Canonicalize(XmlNormalizer.ax(temp_str)), DigestAlg);
+                XdcXMLDocumentDigest = Core.ComputeDigest(Core.Canonicalize(XmlNormalizer.Normalize(temp_str)), DigestAlg);
             }
 
             {
@@ -409,7 +409,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
             WrapToggle.Content = LabelFormatter.al(StringDecoder.bh(2014070768));
             // The language comes from the formatter so the text box follows the application's
             // chosen UI language.
-            ContentBox.Language = XmlLanguage.GetLanguage(LabelFormatter.js());
+            ContentBox.Language = XmlLanguage.GetLanguage(LabelFormatter.GetCurrentLanguage());
         }
     }
 }

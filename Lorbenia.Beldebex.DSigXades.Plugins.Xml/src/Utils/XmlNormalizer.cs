@@ -20,11 +20,6 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.Utils
             return pos > 0 ? xml.Substring(pos) : xml;
         }
 
-        internal static string ax(string xml)
-        {
-            return Normalize(xml);
-        }
-
         /// <summary>
         /// An XML text may come Base64 encoded (UTF-8). A text that decodes to XML is returned
         /// decoded; any other text is returned as it is.

@@ -49,13 +49,13 @@ namespace Dialogs
 			switch (sourceType)
 			{
 			case MainWindow.PluginSource.FilePath:
-				flag = Tools.bia(content, out miOriginalText);
+				flag = Tools.SaveTextFile(content, out miOriginalText);
 				break;
 			case MainWindow.PluginSource.Base64File:
-				flag = Tools.bia(Convert.FromBase64String(content), out miOriginalText);
+				flag = Tools.SaveBytesFile(Convert.FromBase64String(content), out miOriginalText);
 				break;
 			case MainWindow.PluginSource.Base64XML:
-				flag = Tools.bib(Convert.FromBase64String(content), out miOriginalText);
+				flag = Tools.SaveBinaryFile(Convert.FromBase64String(content), out miOriginalText);
 				break;
 			}
 			if (!flag)

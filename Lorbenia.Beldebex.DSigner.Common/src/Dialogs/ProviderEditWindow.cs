@@ -73,7 +73,7 @@ namespace Dialogs
                     if (((Pkcs12Provider)this.provider).LibraryPath != null)
                         this.PasswordBox.Password = Aes.Decrypt(((Pkcs12Provider)this.provider).LibraryPath);
                 }
-                this.MachineRun.Text = string.Format(LanguageReader.GetString("LBL_PIN_WARN"), (object)Tools.boc().Replace("*", string.Empty));
+                this.MachineRun.Text = string.Format(LanguageReader.GetString("LBL_PIN_WARN"), (object)Tools.OperatingSystemIdentify().Replace("*", string.Empty));
             }
             catch (Exception ex)
             {
@@ -138,7 +138,7 @@ namespace Dialogs
                     System.Collections.Generic.List<CredentialPair> libraries = ((Pkcs11Provider)this.provider).GetLibraries();
                     CredentialPair pkcsAssembly = new CredentialPair();
                     pkcsAssembly.Value(this.PathTextBox.Text);
-                    pkcsAssembly.Key(Tools.boc());
+                    pkcsAssembly.Key(Tools.OperatingSystemIdentify());
                     libraries.Add(pkcsAssembly);
                 }
                 else

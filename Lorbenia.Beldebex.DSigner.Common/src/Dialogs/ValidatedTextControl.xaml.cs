@@ -35,7 +35,7 @@ namespace Dialogs
         {            
             string strMessage = string.Empty;
             // A failure shows the message from the out parameter, and success gives no feedback.
-            if (!Tools.bia(InputTextBox.Text, out strMessage))
+            if (!Tools.SaveTextFile(InputTextBox.Text, out strMessage))
             {
                 Tools.ShowMessage(Window.GetWindow(this), LanguageReader.GetString("ERROR_CHECK_VALUE_IN_CLPBRD"), strMessage, Tools.MessageType.Error);
             }

@@ -538,22 +538,6 @@ namespace Lorbenia.Beldebex.DSigner.Common
 			return true;
 		}
 
-		// Overloads of SaveTextFile, SaveBytesFile and SaveBinaryFile under the names the dialogs call.
-		internal static bool bia(string text, out string path)
-		{
-			return SaveTextFile(text, out path);
-		}
-
-		internal static bool bia(byte[] data, out string path)
-		{
-			return SaveBytesFile(data, out path);
-		}
-
-		internal static bool bib(byte[] data, out string path)
-		{
-			return SaveBinaryFile(data, out path);
-		}
-
 		/// <summary>
 		/// Key of the PKCS#11 libraries this build loads: the "os" attribute of a library in
 		/// crypto-providers.xml, and the key of a library added in ProviderEditWindow.
@@ -564,11 +548,6 @@ namespace Lorbenia.Beldebex.DSigner.Common
 		}
 
 		internal static string NewPkcs11PluginName()
-		{
-			return OperatingSystemIdentify();
-		}
-
-		internal static string boc()
 		{
 			return OperatingSystemIdentify();
 		}

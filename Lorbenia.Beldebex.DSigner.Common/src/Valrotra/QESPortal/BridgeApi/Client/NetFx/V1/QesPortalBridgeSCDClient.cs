@@ -16,7 +16,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
         /// Every call goes through this client. It is never null, because the constructor rejects
         /// null.
         /// </summary>
-        private readonly IQesPortalBridgeApiClient adf;
+        private readonly IQesPortalBridgeApiClient _client;
 
         /// <summary>
         /// Creates QesPortalBridgeSCDClient instance
@@ -28,7 +28,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
             if(client==null)
                 throw new ArgumentNullException(nameof(client));
 
-            adf = client;
+            _client = client;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 throw new ArgumentNullException(nameof(session));
             try
             {
-                await adf.Common.CloseSessionAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
+                await _client.Common.CloseSessionAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 // Only API exceptions that carry an ErrorResponseModel are translated here. Any
@@ -88,7 +88,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 // ciphertext as well as in the request path.
                 certificate.SessionId = session.SessionId;
                 var encCertModel = encryptor.EncryptSession(certificate);
-                await adf.Scd.PushCertificateAsync(session.SessionId, encCertModel, cancellationToken).ConfigureAwait(false);
+                await _client.Scd.PushCertificateAsync(session.SessionId, encCertModel, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -113,7 +113,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 throw new ArgumentNullException(nameof(aesKey));
             try
             {
-                EncryptedValueModel encHashModel = await adf.Scd.PullHashAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
+                EncryptedValueModel encHashModel = await _client.Scd.PullHashAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
                 // A null response from the API is returned as null rather than thrown. Callers
                 // must treat null as no hash being available.
                 if(encHashModel==null)
@@ -154,7 +154,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 // as in PushCertificate. The caller's object keeps the new value after the call.
                 signature.SessionId = session.SessionId;
                 var encSignatureModel = encryptor.EncryptSession(signature);
-                await adf.Scd.PushRawSignatureAsync(session.SessionId, encSignatureModel, cancellationToken).ConfigureAwait(false);
+                await _client.Scd.PushRawSignatureAsync(session.SessionId, encSignatureModel, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -181,7 +181,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
             {
                 // The properties are sent as given, without encryption, unlike the certificate and
                 // the signature.
-                await adf.Common.SetPropertiesAsync(session.SessionId, properties, cancellationToken).ConfigureAwait(false);
+                await _client.Common.SetPropertiesAsync(session.SessionId, properties, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -203,7 +203,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 throw new ArgumentNullException(nameof(session));
             try
             {
-                return await adf.Common.GetPropertiesAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
+                return await _client.Common.GetPropertiesAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -225,7 +225,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
                 throw new ArgumentNullException(nameof(session));
             try
             {
-                return await adf.Common.GetErrorAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
+                return await _client.Common.GetErrorAsync(session.SessionId, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -251,7 +251,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
             try
             {
                 // The client error is sent without encryption, as with the properties.
-                await adf.Common.SetErrorAsync(session.SessionId, clientError, cancellationToken).ConfigureAwait(false);
+                await _client.Common.SetErrorAsync(session.SessionId, clientError, cancellationToken).ConfigureAwait(false);
             } catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
@@ -275,7 +275,7 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
             {
                 // Only the State of the wrapper response is returned. The wrapper itself is
                 // dereferenced without a null check.
-                return (await adf.Common.GetStateAsync(session.SessionId,cancellationToken).ConfigureAwait(false)).State;
+                return (await _client.Common.GetStateAsync(session.SessionId,cancellationToken).ConfigureAwait(false)).State;
             }catch(QesPortalBridgeApiException<ErrorResponseModel> e)
             {
                 throw ExceptionMapper.Map(e);
