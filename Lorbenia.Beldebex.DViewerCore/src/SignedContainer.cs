@@ -1295,7 +1295,7 @@ internal sealed class SignedContainer : ICloneable
                 byte[] b, b2;
                 if (TSTokenVd.GetCerts()[0].ypr() != null)
                 {
-                    if (Cert.GetIssuerDN().sft((DistinguishedNameParser)TSTokenVd.GetCerts()[0].ypr().ixg().iwa()[0].Name) && TSTokenVd.GetCerts()[0].ypr().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
+                    if (Cert.IssuerDN.sft((DistinguishedNameParser)TSTokenVd.GetCerts()[0].ypr().ixg().iwa()[0].Name) && TSTokenVd.GetCerts()[0].ypr().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
                     {
                         CipherTransform sha1 = new bxc();
                         b = Cert.__n347e5b6e7428b80fe70524a5();
@@ -1338,7 +1338,7 @@ internal sealed class SignedContainer : ICloneable
                 byte[] b, b2;
                 if (TSTokenVdECDSA.GetCerts()[0].ypv() != null)
                 {
-                    if (Cert.GetIssuerDN().sft((DistinguishedNameParser)TSTokenVdECDSA.GetCerts()[0].ypv().ixg().iwa()[0].Name) && TSTokenVdECDSA.GetCerts()[0].ypv().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
+                    if (Cert.IssuerDN.sft((DistinguishedNameParser)TSTokenVdECDSA.GetCerts()[0].ypv().ixg().iwa()[0].Name) && TSTokenVdECDSA.GetCerts()[0].ypv().ytv().GetValue().Equals(Cert.__n81a671fd483ed92e4eddbd50()))
                     {
                         CipherTransform sha1_2ECDSA = GetDigest(TSTokenVdECDSA.GetCerts()[0].hoj());
 

@@ -23,11 +23,11 @@ namespace ViewerControls
             this.certificate=certificate;
             if(this.certificate!=null)
             {
-                ValueSerial.Text=this.certificate.GetSubjectDN().ToString();
+                ValueSerial.Text=this.certificate.SubjectDN.ToString();
                 // The same value is shown twice, once in base 16 and once in base 10.
                 ValueKeyHex.Text=this.certificate.__n81a671fd483ed92e4eddbd50().ToRadixString(16);
                 ValueKeyBits.Text=this.certificate.__n81a671fd483ed92e4eddbd50().ToRadixString(10);
-                ValueVersion.Text=this.certificate.GetIssuerDN().ToString();
+                ValueVersion.Text=this.certificate.IssuerDN.ToString();
                 ValueNotBefore.Text=this.certificate.__nd610ea53d244646d3db37b79().ToLocalTime().ToString(StringTable.frz(1964082619));
                 ValueNotAfter.Text=this.certificate.__n20a4176a824dd6c6ec2dfc4f().ToLocalTime().ToString(StringTable.frz(1964082619));
                 showExtensions();

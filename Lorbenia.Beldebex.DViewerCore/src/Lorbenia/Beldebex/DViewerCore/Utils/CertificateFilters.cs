@@ -382,7 +382,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 			List<string> certKeyUsages = new List<string>();
 			// The array is read by index 0 to 8, so it must hold at least nine entries when not
 			// null.
-			bool[] keyUsages = cert.GetKeyUsageBits();
+			bool[] keyUsages = cert.GetKeyUsage();
 			if (keyUsages != null)
 			{
 				if (keyUsages[0] == true)
@@ -461,7 +461,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				var rDNs = cert.GetSubjectDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
+				var rDNs = cert.SubjectDN.GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
 				foreach (string r in rDNs)
 				{
 					Regex rx = new Regex(rule);
@@ -479,7 +479,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				if (cert.GetSubjectDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
+				if (cert.SubjectDN.GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
 				{
 					return true;
 				}
@@ -502,7 +502,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				var rDNs = cert.GetIssuerDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
+				var rDNs = cert.IssuerDN.GetAttributeValues(new Asn1ObjectIdentifier(rdnValue));
 				foreach (string r in rDNs)
 				{
 					Regex rx = new Regex(rule);
@@ -520,7 +520,7 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
 					rdnValue = DistinguishedNameParser.OidsByShortName[rdnValue].GetDottedId();
 				}
 
-				if (cert.GetIssuerDN().GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
+				if (cert.IssuerDN.GetAttributeValues(new Asn1ObjectIdentifier(rdnValue)).Count == 0)
 				{
 					return true;
 				}

@@ -22,14 +22,6 @@ namespace Lorbenia.Beldebex.DViewerCore
         }
 
         /// <summary>
-        /// The key usage bits (GetKeyUsage); null without the extension.
-        /// </summary>
-        public bool[] GetKeyUsageBits()
-        {
-            return GetKeyUsage();
-        }
-
-        /// <summary>
         /// The extended key usages (GetExtendedKeyUsage); empty without the extension.
         /// </summary>
         public IList<DerObjectIdentifier> GetExtendedKeyUsageOids()
@@ -40,16 +32,6 @@ namespace Lorbenia.Beldebex.DViewerCore
                 usages.Add(new DerObjectIdentifier(usage.ToString()));
             }
             return usages;
-        }
-
-        public X509Name GetSubjectDN()
-        {
-            return SubjectDN;
-        }
-
-        public X509Name GetIssuerDN()
-        {
-            return IssuerDN;
         }
 
         /// <summary>

@@ -532,7 +532,7 @@ namespace Lorbenia.Beldebex.DViewerCore.WPF.ViewModels
         /// </summary>
         private static string GetCertificateCommonNameFromData(byte[] data)
         {
-            var certificates = new CertificateParser().ReadCertificate(data).GetSubjectDN().GetAttributeValues(DistinguishedNameParser.CommonName);
+            var certificates = new CertificateParser().ReadCertificate(data).SubjectDN.GetAttributeValues(DistinguishedNameParser.CommonName);
 
             if (certificates != null && certificates.Count > 0)
                 return certificates[0].ToString();
