@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Xsl;
@@ -305,8 +304,7 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
             }
 
             //kontrola event handler atributov a javascript odkazov
-            if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
-                Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+            if (HtmlParser.HasActiveContent(transformedData))
             {
                 errMsg = "XmlBpMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
                 return false;

@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Runtime.Remoting.Lifetime;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
@@ -425,8 +424,7 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                 return false;
             }
 
-            if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
-                Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+            if (Utils.HtmlParser.HasActiveContent(transformedData))
             {
                 errMsg = "XmlMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
                 return false;

@@ -71,5 +71,14 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins.Utils
             pos = html.Length;
             return false;
         }
+
+        /// <summary>
+        /// True when the text has an event handler attribute (on...=) or a javascript: link in a tag.
+        /// </summary>
+        public static bool HasActiveContent(string html)
+        {
+            return Regex.IsMatch(html, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                Regex.IsMatch(html, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace Lorbenia.Kep.DSigner.Utils
 {
@@ -62,6 +63,15 @@ namespace Lorbenia.Kep.DSigner.Utils
             }
             pos = html.Length;
             return false;
+        }
+
+        /// <summary>
+        /// True when the text has an event handler attribute (on...=) or a javascript: link in a tag.
+        /// </summary>
+        public static bool HasActiveContent(string html)
+        {
+            return Regex.IsMatch(html, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
+                Regex.IsMatch(html, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase);
         }
     }
 }

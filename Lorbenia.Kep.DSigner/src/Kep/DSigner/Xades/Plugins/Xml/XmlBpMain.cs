@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
@@ -355,8 +354,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 				errMsg = "XmlBpMain.checkForValidHtml 6: transformedData contains embed tag.";
 				return false;
 			}
-			if(Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
-				Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+			if(HtmlParser.HasActiveContent(transformedData))
 			{
 				errMsg = "XmlBpMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
 				return false;

@@ -5,7 +5,6 @@ using System.Xml.Schema;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.IO;
 using System.Reflection;
 using Lorbenia.Kep.DSigner.Error;
@@ -299,8 +298,7 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
                         return false;
                   }
 
-                  if (Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*\son[a-zA-Z]+\s*=", RegexOptions.IgnoreCase) ||
-                      Regex.IsMatch(transformedData, @"<[a-zA-Z][^>]*=\s*[""']?\s*javascript\s*:", RegexOptions.IgnoreCase))
+                  if (HtmlParser.HasActiveContent(transformedData))
                   {
                         errMsg = "XmlMain.checkForValidHtml 7: transformedData contains event handler attribute or javascript url.";
                         return false;
