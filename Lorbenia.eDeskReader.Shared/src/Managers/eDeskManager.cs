@@ -84,8 +84,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)service)?.Close(); }
-                catch { ((ICommunicationObject)service).Abort(); }
+                CloseOrAbort((ICommunicationObject)service);
             }
 
             return result;
@@ -124,8 +123,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {                
-                try { ((ICommunicationObject)ws).Close(); }
-                catch { ((ICommunicationObject)ws).Abort(); }
+                CloseOrAbort((ICommunicationObject)ws);
             }
 
             return result;
@@ -173,8 +171,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)ws).Close(); }
-                catch { ((ICommunicationObject)ws).Abort(); }
+                CloseOrAbort((ICommunicationObject)ws);
             }
             return result;
         }
@@ -227,8 +224,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)ws).Close(); }
-                catch { ((ICommunicationObject)ws).Abort(); }
+                CloseOrAbort((ICommunicationObject)ws);
             }
             return result;
         }
@@ -264,8 +260,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)ws).Close(); }
-                catch { ((ICommunicationObject)ws).Abort(); }
+                CloseOrAbort((ICommunicationObject)ws);
             }
 
             return result;
@@ -290,8 +285,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)ws).Close(); }
-                catch { ((ICommunicationObject)ws).Abort(); }
+                CloseOrAbort((ICommunicationObject)ws);
             }
 
             // The result is false when the call fails.
@@ -343,6 +337,16 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Closes a channel; one that can't be closed (faulted, timed out) is aborted, so a finally
+        /// block doesn't throw and replace the method's result.
+        /// </summary>
+        private static void CloseOrAbort(ICommunicationObject channel)
+        {
+            try { channel?.Close(); }
+            catch { channel.Abort(); }
         }
 
         private G2GServiceReference.SKTalkMessage PrepareSkTalkMessage(Dol.Message message)
@@ -700,8 +704,7 @@ namespace Lorbenia.eDeskReader.Shared.Managers
             }
             finally
             {
-                try { ((ICommunicationObject)issuedToken).Close(); }
-                catch { ((ICommunicationObject)issuedToken).Abort(); }
+                CloseOrAbort((ICommunicationObject)issuedToken);
             }
 
             return token;
