@@ -85,6 +85,9 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11.Tests
             }
         }
 
+        /// <summary>DigestInfo for SHA-256 before the hash, as the caller prepares it for CKM_RSA_PKCS.</summary>
+        private static readonly byte[] Sha256DigestInfoPrefix = new byte[] { 0x30, 0x31, 0x30, 0x0D, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 };
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -92,8 +95,7 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11.Tests
         {
             SoftHsmToken token = alwaysAuthenticate ? tokens.AlwaysAuth : tokens.Plain;
             byte[] hash = SHA256.Create().ComputeHash(new byte[] { 1, 2, 3 });
-            // DigestInfo for SHA-256, as the caller prepares it for CKM_RSA_PKCS
-            byte[] digestInfo = new byte[] { 0x30, 0x31, 0x30, 0x0D, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 }.Concat(hash).ToArray();
+            byte[] digestInfo = Sha256DigestInfoPrefix.Concat(hash).ToArray();
             var core = new DBulkSignerCorePkcs11();
             try
             {
@@ -114,7 +116,7 @@ namespace Lorbenia.Beldebex.DSignerCorePkcs11.Tests
         [Fact]
         public void SignHash_WorksAfterAKeyThatIsNotOnTheToken()
         {
-            byte[] digestInfo = new byte[] { 0x30, 0x31, 0x30, 0x0D, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 }.Concat(new byte[32]).ToArray();
+            byte[] digestInfo = Sha256DigestInfoPrefix.Concat(new byte[32]).ToArray();
             var core = new DBulkSignerCorePkcs11();
             try
             {
