@@ -135,8 +135,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Tests
         [Theory]
         [InlineData(Xdc, "nosuchmethod", new object[] { 1 }, "DB210: Unknown method " + Xdc + ": nosuchmethod(System.Int32)")]
         [InlineData(Pades, "nosuchmethod", new object[0], "DB210:")]
-        [InlineData(Xdc, "initialize", new object[] { "<XmlDataContainer xmlns=\"urn:other\"/>" }, "DB200: XmlDataContainerInvoker.methodInitialize")]
-        [InlineData(Xdc, "initialize2", new object[] { "not base64" }, "DB200:")]
+        [InlineData(Xdc, "initialize", new object[] { "<XmlDataContainer xmlns=\"urn:other\"/>" }, "-200: Neznámý jmenný prostor: 'urn:other'")]   // the container's own code and text
+        [InlineData(Xdc, "initialize2", new object[] { "not base64" }, "-200: Chyba parsování XDC(")]
         [InlineData(Pades, "checkpdfacompliance", new object[] { null, "", 1.0 }, "203: ")]          // a plain PDF is no PDF/A-1b (filled in below)
         [InlineData(Pades, "setsignatureappearanceposition", new object[] { 9.0, 1.0, 1.0, 2.0, 2.0 }, "206: ")]   // no page 9
         [InlineData(Pades, "createpadessignaturewithtimestamp", new object[] { new byte[] { 1 }, new byte[0] }, "300: ")]   // nothing signed yet

@@ -91,8 +91,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
 
                 int result = (int)typeXdc.InvokeMember("Initialize", BindingFlags.InvokeMethod, null, activatorXdc, args);
 
-                // A nonzero status is rethrown inside the try. The catch below wraps it, so the
-                // component's message ends up as the inner exception of a general error.
+                // A nonzero status is thrown with the component's own message, and the
+                // catch below passes it on unwrapped.
                 if (result != 0)
                 {
                     // The error text is read from the new instance, which has to happen before any
@@ -100,6 +100,10 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                     throw new AppException(-200, methodGetErrorMessage());
                 }
 
+            }
+            catch (AppException)
+            {
+                throw;
             }
             catch (Exception e)
             {
@@ -120,6 +124,10 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                 {
                     throw new AppException(-200, methodGetErrorMessage());
                 }
+            }
+            catch (AppException)
+            {
+                throw;
             }
             catch (Exception e)
             {

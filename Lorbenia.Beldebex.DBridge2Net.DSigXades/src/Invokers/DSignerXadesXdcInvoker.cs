@@ -113,9 +113,8 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
         }
 
         /// <summary>
-        /// The try block also catches the AppException raised for a non-zero result. That exception
-        /// ends up as the inner exception of a DB_GENERAL_ERROR, so callers never see the
-        /// container's code as an AppException.
+        /// A non-zero result is raised as an AppException with the container's message,
+        /// which the catch passes on unwrapped; any other failure becomes a DB_GENERAL_ERROR.
         /// </summary>
         private void methodInitialize(object[] args)
         {
@@ -125,11 +124,15 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
                 activatorXdc = Activator.CreateInstance(typeXdc);
                 if ((int)typeXdc.InvokeMember("Initialize", BindingFlags.InvokeMethod, null, activatorXdc, args) != 0)
                 {
-                    // The container's error message is read before the catch wraps it.
+                    // The container's error message is read before anything else can replace it.
                     throw new AppException(-200, methodGetErrorMessage());
 
                 }
 
+            }
+            catch (AppException)
+            {
+                throw;
             }
             catch (Exception e)
             {
@@ -152,6 +155,10 @@ namespace Lorbenia.Beldebex.DBridge2Net.DSigXades.Invokers
 
                 }
 
+            }
+            catch (AppException)
+            {
+                throw;
             }
             catch (Exception e)
             {
