@@ -171,6 +171,14 @@ internal sealed class BridgeRequestInfo
     /// Druh spravy
     /// </summary>
     private MessageKind _context;
+    /// <summary>
+    /// Adresa klienta
+    /// </summary>
+    private string _clientEndpoint;
+    /// <summary>
+    /// Jazyk
+    /// </summary>
+    private string _language;
 
     internal BridgeRequestInfo()
     {
@@ -193,6 +201,12 @@ internal sealed class BridgeRequestInfo
 
     public MessageKind Context() { return _context; }
     internal void Context(MessageKind value) { _context = value; }
+
+    public string ClientEndpoint() { return _clientEndpoint; }
+    internal void ClientEndpoint(string value) { _clientEndpoint = value; }
+
+    public string Language() { return _language; }
+    internal void Language(string value) { _language = value; }
 
     /// <summary>
     /// Vytvori informacie o poziadavke z odkazu

@@ -124,6 +124,22 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
         }
 
         [Fact]
+        public void SavedProvidersWithAmpersandInNameReadBack()
+        {
+            // Providers is internal: made and called by name
+            Type type = typeof(ConfigReader).Assembly.GetType("Lorbenia.Beldebex.DSigner.Common.Utils.Providers");
+            string file = Path.Combine(home, "crypto-providers.xml");
+            var saved = (System.Collections.Generic.Dictionary<string, Utils.ProviderBase>)Activator.CreateInstance(type, file);
+            type.GetMethod("ParseProviders").Invoke(saved, new object[] { "<cryptoapis xmlns='https://www.vendor.example/ep/signserver/cryptoapis.xsd'>"
+                + "<pkcs12 id='p12'><name lang='en'>Smith &amp; Sons</name><library>/tmp/keys.p12</library></pkcs12></cryptoapis>" });
+            type.GetMethod("SaveToFile").Invoke(saved, new object[] { file });
+
+            var read = (System.Collections.Generic.Dictionary<string, Utils.ProviderBase>)Activator.CreateInstance(type, file);
+            type.GetMethod("ParseProviders").Invoke(read, new object[] { File.ReadAllText(file) });
+            Assert.Equal("Smith & Sons", Assert.Single(read.Values).Names["en"]);
+        }
+
+        [Fact]
         public void PolicySelectionRules()
         {
             ConfigReader.Initialize(Config, Policies, null, Tsa, Filters, null, null, null);

@@ -189,13 +189,10 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
 
         private void btOK_Click(object sender, RoutedEventArgs e)
         {
-            // The stored type is updated even when validation below fails and the dialog stays
-            // open.
+            // The stored type is updated only when the dialog closes with OK, so a cancel after a
+            // failed validation still leaves the caller's values.
             SigningTimeType type = getSelectedSigningTimeType();
-            setSigningTimeTypeValue(type);
-            // The value just stored is read back, so this switch and the returned type always
-            // agree.
-            switch (SigningTimeTypeValue)
+            switch (type)
             {
                 case SigningTimeType.System:
                     // Choosing the system clock clears any earlier manual value, so the caller
@@ -233,8 +230,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
                     }
                     break;
             }
-            // Setting DialogResult to true closes the dialog. The properties are only updated on
-            // this path and on the System path above.
+            // Setting DialogResult to true closes the dialog. The type is stored here and the date
+            // on the System and Manual paths above, which both end here.
+            setSigningTimeTypeValue(type);
             this.DialogResult = true;
         }
 

@@ -321,9 +321,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         {
                             writer.WriteStartElement("name");
                             writer.WriteAttributeString("lang", pair.Key);
-                            // WriteRaw writes the text without escaping, so the stored value is
-                            // written out as XML as it is.
-                            writer.WriteRaw(pair.Value);
+                            // WriteString escapes the text, so the value reads back as the same
+                            // InnerText.
+                            writer.WriteString(pair.Value);
                             writer.WriteEndElement();
                         }
 
@@ -331,7 +331,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         {
                             writer.WriteStartElement("library");
                             writer.WriteAttributeString("os", library.Key());
-                            writer.WriteRaw(library.Value());
+                            writer.WriteString(library.Value());
                             writer.WriteEndElement();
                         }
 
@@ -352,14 +352,14 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         {
                             writer.WriteStartElement("name");
                             writer.WriteAttributeString("lang", pair.Key);
-                            writer.WriteRaw(pair.Value);
+                            writer.WriteString(pair.Value);
                             writer.WriteEndElement();
                         }
 
                         foreach (var entry in pkcs12Provider.GetEntries())
                         {
                             writer.WriteStartElement("library");
-                            writer.WriteRaw(entry.Value());
+                            writer.WriteString(entry.Value());
                             writer.WriteEndElement();
                         }
 
@@ -380,7 +380,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
                         {
                             writer.WriteStartElement("name");
                             writer.WriteAttributeString("lang", pair.Key);
-                            writer.WriteRaw(pair.Value);
+                            writer.WriteString(pair.Value);
                             writer.WriteEndElement();
                         }
                         writer.WriteEndElement();

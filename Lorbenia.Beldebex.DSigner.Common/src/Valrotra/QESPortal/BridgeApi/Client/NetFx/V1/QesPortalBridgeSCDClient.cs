@@ -327,10 +327,10 @@ namespace Valrotra.QESPortal.BridgeApi.Client.NetFx.V1
             {
                 Payload = aesKey,
                 Endpoint = Base64Url.DecodeBase64UrlText(serverDNS),
-                Algorithm = sessionId,
+                ClientEndpoint = clientDNS,
                 Context = default(MessageKind),
-                Signature = language,
-                SessionId = clientDNS
+                Language = language,
+                SessionId = sessionId
             };
         }
     }
