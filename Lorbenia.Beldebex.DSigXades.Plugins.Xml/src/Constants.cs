@@ -2,7 +2,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
 {
     /// <summary>
     /// Names and patterns of the XAdES BP HTML/XHTML visualizer (element names as in the WinForms
-    /// XmlBpVisualizer/HtmlBpVisualizer of this part).
+    /// XmlBpVisualizer/HtmlBpVisualizer of this part); the XAdES HTML visualizer uses its patterns too.
     /// </summary>
     internal static class Constants
     {
@@ -43,7 +43,9 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
         internal const string RegExpPingCRLFValidator = @"(&#0*13;|&#x0*d;)(&#0*10;|&#x0*a;)";
         internal const string RegExpPingXMLValidator = @"<\?xml[^>]*\?>";
         internal const string RegExpPingScriptValidator = @"<script\b";
-        internal const string RegExpPingHtmlExtraValidator = @"<(applet|object|iframe|link)\b";
+        internal const string RegExpPingHtmlExtraValidator = @"<(applet|object|iframe|link|embed)\b";
+        // an event handler attribute or a javascript: link in a tag (as HtmlParser.HasActiveContent of 026 and 050)
+        internal const string RegExpPingActiveContentValidator = @"<[a-zA-Z][^>]*(\son[a-zA-Z]+\s*=|=\s*[""']?\s*javascript\s*:)";
         internal const string RegExpPingXhtmlValidator1 = @"<(frame|frameset|noframes)\b";
         internal const string RegExpPingXhtmlValidator2 = @"<(form|input|button|select|textarea)\b";
         internal const string RegExpPingXhtmlValidator3 = @"\son[a-z]+\s*=";
@@ -131,6 +133,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
         internal const string InvalidDataErrClickDMessage = "Transformisani html dokument sadrzi onclick skriptu.";
         internal const string InvalidDataErrLoadDMessage = "Transformisani html dokument sadrzi onload skriptu.";
         internal const string InvalidDataErrUnloadDMessage = "Transformisani html dokument sadrzi onunload skriptu.";
+        internal const string InvalidDataErrActiveContentMessage = "Transformisani html dokument sadrzi applet, object, iframe, link ili embed element, skriptu u atributu ili javascript: link.";
 
         // log
         internal const string LogIndent = "    ";

@@ -180,7 +180,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
                 string decodedData = this.transform(data.XdcUsedXSLT, data.XdcXMLData);
 
                 //check for valid html
-                //applet, object, script, iframe, link
+                //applet, object, script, iframe, link, embed; event handlers, javascript: links
                 if (!this.checkForValidHtml(decodedData, out errorMessage))
                 {
                     return false;
@@ -244,7 +244,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins
         bool checkForValidHtml(string transformedData, out string errMsg)
         {
             errMsg = "";
-            //applet, object, script, iframe, link
+            //applet, object, script, iframe, link, embed; event handlers, javascript: links
             HtmlTag ht;
             HtmlParser p = new HtmlParser(transformedData);
             while (p.ParseNext("applet", out ht))

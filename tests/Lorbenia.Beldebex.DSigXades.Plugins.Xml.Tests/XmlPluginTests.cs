@@ -127,6 +127,14 @@ public class XmlPluginTests
         }
     }
 
+    // the check of the transformed HTML in XmlHtmlVisualizer and XmlHtmlBpVisualizer, run the way they run it
+    [Fact]
+    public void HtmlCheck_RefusesEmbedTag()
+    {
+        MatchResult match;
+        Assert.True(new PatternScanner("<p>Jan</p><embed src=\"form.pdf\" type=\"application/pdf\" />").NextMatch(Constants.RegExpPingHtmlExtraValidator, out match));
+    }
+
     [Theory]
     [InlineData("", -2)]
     [InlineData("<XmlDataContainer xmlns=\"urn:other\" />", -3)]

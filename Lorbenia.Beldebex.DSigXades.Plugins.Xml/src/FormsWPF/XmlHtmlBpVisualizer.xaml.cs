@@ -433,6 +433,13 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 return false; // <-- break (error)
             }
 
+            scanner = new PatternScanner(html);
+            while (scanner.NextMatch(Constants.RegExpPingActiveContentValidator, out parsedXmlTag))
+            {
+                error = "HTML error: Недопустимое содержимое в Value";
+                return false; // <-- break (error)
+            }
+
             return true;
         }
 
@@ -495,6 +502,13 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
             while (scanner.NextMatch(Constants.RegExpPingXhtmlValidator3, out parsedXmlTag))
             {
                 error = "XHTML error: Недопустимый элемент в формате XHTML 1.0 (3)";
+                return false; // <-- break (error)
+            }
+
+            scanner = new PatternScanner(xhtml);
+            while (scanner.NextMatch(Constants.RegExpPingActiveContentValidator, out parsedXmlTag))
+            {
+                error = "XHTML error: Недопустимое содержимое в Value";
                 return false; // <-- break (error)
             }
 

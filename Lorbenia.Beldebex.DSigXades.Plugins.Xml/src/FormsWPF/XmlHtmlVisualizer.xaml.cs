@@ -210,7 +210,7 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
                 // Transformacija xml dokumenta
                 this.xslHtml = this.TransformXMLDocument(data.SourceXsl, data.SourceXml);
 
-                // Provera da li xslHtml sadrzi <script> blok
+                // Provera da li xslHtml sadrzi <script> blok ili drugi aktivni sadrzaj
                 if (!this.ContainsScript(this.xslHtml, out this.errMsg))
                 {
                     return false;
@@ -394,8 +394,8 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
             return htmlBuffer.ToString();
         }
 
-        // Metoda koja proverava da li html sadrzi <script> tag
-        // Ako sadrzi <script> tag vraca se false, u suprotnom true
+        // Metoda koja proverava da li html sadrzi <script> tag ili drugi aktivni sadrzaj (applet, object, iframe, link, embed, on... atribut, javascript: link)
+        // Ako ga sadrzi vraca se false, u suprotnom true
         private bool ContainsScript(string xmlBuffer, out string errorMessage)
         {
             errorMessage = string.Empty;
@@ -436,6 +436,20 @@ namespace Lorbenia.Beldebex.DSigXades.Plugins.FormsWPF
             while (checker.Find(ScriptConstants.OnUnloadD, out match))
             {
                 errorMessage = StringConstants.InvalidDataErrUnloadDMessage;
+                return false;
+            }
+
+            checker = new PatternScanner(xmlBuffer);
+            while (checker.NextMatch(Constants.RegExpPingHtmlExtraValidator, out match))
+            {
+                errorMessage = StringConstants.InvalidDataErrActiveContentMessage;
+                return false;
+            }
+
+            checker = new PatternScanner(xmlBuffer);
+            while (checker.NextMatch(Constants.RegExpPingActiveContentValidator, out match))
+            {
+                errorMessage = StringConstants.InvalidDataErrActiveContentMessage;
                 return false;
             }
 
