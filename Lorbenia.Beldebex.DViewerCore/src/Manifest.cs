@@ -82,7 +82,7 @@ internal sealed partial class Manifest
         MemoryStream ms = new MemoryStream();
         xtw = new XmlTextWriter(ms, Encoding.UTF8);
         xtw.WriteStartElement("Documents");
-        xtw.WriteAttributeString("RelativeUri", "1.0");
+        xtw.WriteAttributeString("Version", "1.0");
         xtw.WriteAttributeString("Encoding", encodingName);
         foreach (ManifestEntry item in entries)
         {

@@ -259,6 +259,25 @@ namespace Lorbenia.Beldebex.DViewerCore.Tests
             Assert.Equal(DateTime.MinValue, CacheManager.GetNextVisualizationUpdate());
         }
 
+        /// <summary>A time stamp the viewer adds is checked by its signature: the TSA's token passes, the same token with one
+        /// byte of its signature changed is refused.</summary>
+        [Fact]
+        public void TimeStampTokenIsCheckedBySignature()
+        {
+            byte[] octets = Encoding.UTF8.GetBytes("Ahoj");
+            var request = new Org.BouncyCastle.Tsp.TimeStampRequestGenerator();
+            request.SetCertReq(true);
+            byte[] token = new Org.BouncyCastle.Tsp.TimeStampResponse(TimeStamp(request.Generate(Org.BouncyCastle.Tsp.TspAlgorithms.Sha256,
+                DigestUtilities.CalculateDigest("SHA-256", octets)).GetEncoded())).TimeStampToken.GetEncoded();
+            var tsa = new Lorbenia.Beldebex.DViewerCore.Utils.Tsa.TsaServer { DigestAlg = "SHA-256" };
+            Lorbenia.Beldebex.DViewerCore.Utils.TimestampService.ValidateTimeStampToken(token, octets, tsa);
+
+            byte[] signature = new Org.BouncyCastle.Tsp.TimeStampToken(new Org.BouncyCastle.Cms.CmsSignedData(token)).ToCmsSignedData().GetSignerInfos().GetSigners().Cast<Org.BouncyCastle.Cms.SignerInformation>().Single().GetSignature();
+            int at = Enumerable.Range(0, token.Length - signature.Length + 1).Single(i => token.Skip(i).Take(signature.Length).SequenceEqual(signature));
+            token[at + signature.Length - 1] ^= 1;
+            Assert.ThrowsAny<Exception>(() => Lorbenia.Beldebex.DViewerCore.Utils.TimestampService.ValidateTimeStampToken(token, octets, tsa));
+        }
+
         /// <summary>The viewer built as 044 builds it for a tab; message boxes it raises are answered and their texts kept.</summary>
         private static ucMain Open(string data, out List<string> boxes, bool languageCodeOnly = false)
         {

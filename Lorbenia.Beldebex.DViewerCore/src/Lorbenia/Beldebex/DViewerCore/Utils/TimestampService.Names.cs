@@ -76,12 +76,17 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
             this.store = store;
         }
 
+        /// <summary>
+        /// A list, whose enumerator can be reset (ValidateTimeStampToken resets it).
+        /// </summary>
         public IEnumerable<SignerInformation> GetSigners()
         {
+            List<SignerInformation> signers = new List<SignerInformation>();
             foreach (SignerInformation signer in store.GetSigners())
             {
-                yield return signer;
+                signers.Add(signer);
             }
+            return signers;
         }
     }
 
