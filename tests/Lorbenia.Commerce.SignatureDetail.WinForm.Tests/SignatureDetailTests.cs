@@ -154,6 +154,44 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
             }
         }
 
+        /// <summary>With the position drawn, the square alone may be moved; the PDF's own annotations stay as they are.</summary>
+        [Fact]
+        public void PdfPreviewLetsOnlyTheSignatureSquareBeEdited()
+        {
+            UseFormsContext();
+            var pdf = new PdfSharp.Pdf.PdfDocument();
+            pdf.AddPage().AddWebLink(new PdfSharp.Pdf.PdfRectangle(new PdfSharp.Drawing.XRect(10, 10, 50, 20)), "https://example.test");
+            var ms = new MemoryStream();
+            pdf.Save(ms, false);
+            using (Form form = new Form())
+            {
+                var fileBrowser = new FileBrowser { Dock = DockStyle.Fill };
+                form.Controls.Add(fileBrowser);
+                form.Show();
+                fileBrowser.ShowPadesSignatureVisualisation(new PadesVisualisation(1, 50, 60, 250, 110));
+                fileBrowser.Update(new Document { ID = "a.pdf", MimeType = "application/pdf", ByteData = ms.ToArray() });
+                WaitFor(() => fileBrowser.GetActualPDFDocument() != null);
+                var page = fileBrowser.GetActualPDFDocument().GetPage(1);
+                var canEdit = Find<pdftron.PDF.PDFViewCtrl>(fileBrowser).EditPermissionHandler;
+                Assert.Equal(new[] { false, true }, new[] { canEdit(pdftron.PDF.PageAnnots.GetAnnot(page, 0), null), canEdit(pdftron.PDF.PageAnnots.GetAnnot(page, 1), null) });
+            }
+        }
+
+        /// <summary>A type the preview can't show is named on the info page as the document declares it.</summary>
+        [Fact]
+        public void InfoPageNamesTheDeclaredMimeType()
+        {
+            UseFormsContext();
+            using (Form form = new Form())
+            {
+                var fileBrowser = new FileBrowser { Dock = DockStyle.Fill };
+                form.Controls.Add(fileBrowser);
+                form.Show();
+                fileBrowser.Update(new Document { ID = "a.bin", MimeType = "application/octet-stream; name=\"<bez názvu>\"", ByteData = new byte[] { 1 } });
+                Assert.Equal("Dokument typu application/octet-stream; name=\"<bez názvu>\" nie je možné zobraziť v náhľade.", Shown(fileBrowser));
+            }
+        }
+
         [Theory]
         [InlineData("%PDF-1.4 unsigned")]
         [InlineData("<d:doc xmlns:d=\"urn:test:doc\"><d:text>Ahoj</d:text></d:doc>")]

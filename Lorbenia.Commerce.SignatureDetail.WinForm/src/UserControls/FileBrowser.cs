@@ -8,6 +8,7 @@ using pdftron.PDF;
 using System;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -312,7 +313,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
                 output = reader.ReadToEnd();
             }
 
-            return output.Replace("{mime_type}", mimeType);
+            return output.Replace("{mime_type}", WebUtility.HtmlEncode(mimeType));
         }
 
 
@@ -371,7 +372,7 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
         /// <returns> true iff annotation editing is possible. </returns>
         public bool edit_annot_proc(Annot annot, object obj)
         {            
-            return annot.GetFlag(Annot.Flag.e_read_only);// don't move/delete 
+            return !annot.GetFlag(Annot.Flag.e_read_only);// don't move/delete 
         }
     }
 
