@@ -2,6 +2,8 @@ using System.IO;
 using System;
 using System.Xml;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Lorbenia.Beldebex.DViewerXades.Utils
 {
@@ -227,8 +229,24 @@ namespace Lorbenia.Beldebex.DViewerXades.Utils
             {
                 try
                 {
-                    // The password is kept as ordinary element text in config.xml.
-                    return configXml.SelectSingleNode("//ProxyPassword").InnerText;
+                    // config.xml lies in the all-users folder, so the password is kept encrypted for
+                    // the current user (Base64 of DPAPI data). A password saved before in plain
+                    // text is returned as it is.
+                    string password = configXml.SelectSingleNode("//ProxyPassword").InnerText;
+                    if (password == "")
+                        return password;
+                    try
+                    {
+                        return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(password), null, DataProtectionScope.CurrentUser));
+                    }
+                    catch (FormatException)
+                    {
+                        return password;
+                    }
+                    catch (CryptographicException)
+                    {
+                        return password;
+                    }
                 }
                 catch (Exception e)
                 {
@@ -239,7 +257,8 @@ namespace Lorbenia.Beldebex.DViewerXades.Utils
             {
                 try
                 {
-                    configXml.SelectSingleNode("//ProxyPassword").InnerText = value;
+                    configXml.SelectSingleNode("//ProxyPassword").InnerText = String.IsNullOrEmpty(value) ? ""
+                        : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser));
                 }
                 catch (Exception e)
                 {

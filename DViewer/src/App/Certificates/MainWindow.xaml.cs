@@ -130,14 +130,24 @@ namespace App.Certificates
                             {
                                 data = Encoding.UTF8.GetBytes(file.Data);
                             }
-                            File.WriteAllBytes(dialog.FileName, data);
+                            try
+                            {
+                                File.WriteAllBytes(dialog.FileName, data);
+                            }
+                            catch (Exception ex)
+                            {
+                                // A file that could not be written keeps the window open, so its
+                                // changes are not lost.
+                                log.Error(StringResources.iq(1824199153) + ex.ToString(), null);
+                                Tools.ShowMessage(this, ex.ToString(), MessageType.Error);
+                                e.Cancel = true;
+                            }
                         }
                     }
                     else if (answer == MessageBoxResult.No)
                     {
-                        // Returning ends the loop, so later changed files are not asked about and
-                        // the window closes.
-                        return;
+                        // This file is not saved; the remaining changed files are still asked about.
+                        continue;
                     }
                     else
                     {

@@ -814,6 +814,7 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                 {
                     foreach (var strip in fileExplorerContext.Items)
                     {
+                        (strip as ToolStripItem).Enabled = true;
                         if (tabControl.TabPages.Count == 0)
                         {
                             otvoriťVAktuálnejZáložkeToolStripMenuItem.Enabled = false;
@@ -822,7 +823,6 @@ namespace Lorbenia.Beldebex.DViewer.Forms
                         {
                             otvoriťVAktuálnejZáložkeToolStripMenuItem.Enabled = true;
                         }
-                        (strip as ToolStripItem).Enabled = true;
                     }
                     fileExplorerContext.Show(fileExplorerTv, e.X, e.Y);
                 }
