@@ -250,7 +250,7 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
                             {
                                 xtw.WriteStartElement(XmlSetTag);
                                 xtw.WriteAttributeString(StrXmlValue, entry.GetTypeDef());
-                                xtw.WriteRaw(entry.GetValue());
+                                xtw.WriteString(entry.GetValue());
                                 xtw.WriteEndElement();
                             }
                             foreach (var name in resource.GetNames())
