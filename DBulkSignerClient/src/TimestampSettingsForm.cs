@@ -159,7 +159,7 @@ public sealed partial class TimestampSettingsForm : Form
     server.CertSerialNumber = GetCertSerialNumber();
     server.Meno = basicUserNameTextBox.Text;
     // The basic-auth password is stored encrypted and decrypted on load; the certificate password
-    // is stored as typed.
+    // is set as typed, and the provider encrypts it the same way on write and decrypts it on read.
     server.HesloBasic = PasswordProtectionHelper.Encrypt(basicPasswordTextBox.Text);
     server.IdentifikatotTSAPolitiky = tsaPolicyTextBox.Text;
     ServerConfigProvider.WriteProperties();

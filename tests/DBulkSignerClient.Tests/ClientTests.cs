@@ -86,6 +86,9 @@ namespace DBulkSignerClient.Tests
         public void TimeStampServerAuthenticationIsStored(string radio, string stored) => machine.Run(machine.Work(), nameof(Jobs.TimeStampServer), radio, stored);
 
         [Fact]
+        public void TimeStampCertificatePasswordIsStoredProtected() => machine.Run(machine.Work(), nameof(Jobs.TimeStampCertificatePassword));
+
+        [Fact]
         public void FormCardsAreImportedListedAndCodeListsFetched()
         {
             string work = machine.Work();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Common;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp;
@@ -82,6 +83,23 @@ namespace DBulkSignerClient.Tests
             ITsaServer saved = ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.CasovaPecatkaServer;
             Assert.Equal(expected, saved.TsaCertLocation.ToString());
             Assert.Equal("http://127.0.0.1:1/tsa", saved.Uri);
+        }
+
+        // The certificate file's password is stored protected the same way as the basic-auth password.
+        public static void TimeStampCertificatePassword(string work)
+        {
+            Settings(work);
+            using (var form = new TimestampSettingsForm())
+            {
+                form.Show();
+                Field<RadioButton>(form, "certificateRadioButton").Checked = true;
+                Field<TextBox>(form, "certificatePasswordTextBox").Text = "secret";
+                Field<Button>(form, "saveButton").PerformClick();
+            }
+            Assert.Equal("Nastavenia boli uložené|", messages.Single());
+            Assert.True(ConfigurationDBulkSignerProvider.Load(out string error), error);
+            ITsaServer saved = ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.CasovaPecatkaServer;
+            Assert.Equal("secret", PasswordProtectionHelper.Decrypt(saved.TsaPfxPassword));
         }
 
         // Form cards: a card imported from a form package is listed; importing it again asks, and the answer

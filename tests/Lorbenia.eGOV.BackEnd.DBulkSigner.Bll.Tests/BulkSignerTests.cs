@@ -156,6 +156,9 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
         public void TimeStampServerSettingsAreStoredWithTheirPolicy() => machine.Run(machine.Work(), nameof(Jobs.TsaSettings), "http://127.0.0.1:1/tsa");
 
         [Fact]
+        public void TimeStampPasswordSavedTwiceIsReadBack() => machine.Run(machine.Work(), nameof(Jobs.TsaSavedTwice));
+
+        [Fact]
         public void FormCardsAreImportedOrDownloadedAndFoundBySigning()
         {
             string work = machine.Work();

@@ -200,6 +200,25 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Tests
             Assert.Equal("secret", tsa.Value.Servers.Single(s => s.Nazov == tsa.Value.ActiveTimeServer).Heslo);
         }
 
+        // Saving the time-stamp settings twice (a retry after a failed save) stores the password encrypted once.
+        public static void TsaSavedTwice(string work)
+        {
+            Assert.True(ConfigurationDBulkSignerProvider.Load(out string error), error);
+            var tsa = new CasovaPecatkaServerProvider();
+            Assert.True(tsa.ReadProperties());
+            CasovaPecatkaServerItem server = tsa.Value.Servers.Single(s => s.Nazov == tsa.Value.ActiveTimeServer);
+            server.TypeAuthentifikacnyCertifikat = AuthentifikacnyCertifikat.PFS;
+            server.Heslo = "secret";
+            Assert.True(tsa.WriteProperties());
+            Assert.True(tsa.WriteProperties());
+            Assert.True(ConfigurationDBulkSignerProvider.Save(out error), error);
+
+            Assert.True(ConfigurationDBulkSignerProvider.Load(out error), error);
+            tsa = new CasovaPecatkaServerProvider();
+            Assert.True(tsa.ReadProperties());
+            Assert.Equal("secret", tsa.Value.Servers.Single(s => s.Nazov == tsa.Value.ActiveTimeServer).Heslo);
+        }
+
         // Form cards: import from a package (asking before one is replaced), found by the XML's namespace when
         // signing; a form without a card has its package downloaded from the form's URI.
         public static void FormCards(string work, string package, string formUri, string downloadUri)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.Common;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.IClasses;
 using Lorbenia.eGOV.BackEnd.DBulkSigner.Dol.SetUp;
@@ -34,6 +35,8 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             mapperConfiguration = new MapperConfiguration(cfg =>
             {
                 cfg.CreateMap<CasovaPecatkaServerModel, CasovaPecatkaServerModel>();
+                // Copies the server entries too, so a copy's passwords are its own.
+                cfg.CreateMap<CasovaPecatkaServerItem, CasovaPecatkaServerItem>();
             });
 
             mapper = mapperConfiguration.CreateMapper();
@@ -57,7 +60,10 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
                 {
                     var stringCipher = new StringCipher();
 
-                    currentCasovaPecatkaServer.Heslo = stringCipher.Decrypt(currentCasovaPecatkaServer.Heslo);
+                    // Protected like the basic-auth password; a value saved with the earlier cipher
+                    // is still read.
+                    currentCasovaPecatkaServer.Heslo = PasswordProtectionHelper.Decrypt(currentCasovaPecatkaServer.Heslo)
+                        ?? stringCipher.Decrypt(currentCasovaPecatkaServer.Heslo);
                 }
                 else
                 {
@@ -75,8 +81,8 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
         /// </summary>
         void EncryptPassword()
         {
-            // After this runs, the model holds ciphertext. Value keeps returning the encrypted
-            // password until ReadProperties decrypts it again.
+            // After this runs, the model holds ciphertext. WriteProperties runs it on a copy of the
+            // model, so Value keeps the plain password.
             var currentCasovaPecatkaServer = model.Servers.SingleOrDefault(x => x.Nazov.Equals(model.ActiveTimeServer));
 
             try
@@ -84,9 +90,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
                 if (!string.IsNullOrEmpty(currentCasovaPecatkaServer.Heslo) 
                     && currentCasovaPecatkaServer.TypeAuthentifikacnyCertifikat == AuthentifikacnyCertifikat.PFS)
                 {
-                    var stringCipher = new StringCipher();
-
-                    currentCasovaPecatkaServer.Heslo = stringCipher.Encrypt(currentCasovaPecatkaServer.Heslo);
+                    currentCasovaPecatkaServer.Heslo = PasswordProtectionHelper.Encrypt(currentCasovaPecatkaServer.Heslo);
                 }
                 else
                 {
@@ -127,8 +131,8 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             var tsaPolicies = new TSAPolicies();
             var tsaPolicyList = new List<TSAPoliciesTSAPolicy>();
             var tsaPolicy = new TSAPoliciesTSAPolicy();
-            // Value returns the same model just encrypted. Exactly one policy is written, and only
-            // for the active server.
+            // Value returns the model with the plain password. Exactly one policy is written, and
+            // only for the active server.
             var currentCasovaPecatkaServer = Value.Servers.SingleOrDefault(x => x.Nazov.Equals(Value.ActiveTimeServer));
 
             tsaPolicy.TSAPolicyID = currentCasovaPecatkaServer.IdentifikatotTSAPolitiky;
@@ -149,10 +153,13 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             var success = false;
             try
             {
-                // Encryption must precede mapping so that the stored configuration gets
-                // ciphertext, never the plain password.
+                // Encryption runs on a copy that becomes the stored configuration, so it gets
+                // ciphertext, never the plain password, and the model stays plain for a later write.
+                var plainModel = model;
+                model = mapper.Map<CasovaPecatkaServerModel>(plainModel);
                 ActionBeforeWrite();
-                ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.CasovaPecatkaServer = mapper.Map<CasovaPecatkaServerModel>(model); ;
+                ConfigurationDBulkSignerProvider.ConfigurationDBulkSignerXml.CasovaPecatkaServer = model;
+                model = plainModel;
                 // If this throws, the configuration above is already replaced, yet the method
                 // still returns false.
                 SaveTsaPolicies();

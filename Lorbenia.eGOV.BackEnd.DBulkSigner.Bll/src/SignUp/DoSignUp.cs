@@ -531,7 +531,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             // The PFX password is stored encrypted and is decrypted only for the import.
             // PersistKeySet leaves the imported private key in the user key store after this
             // method ends.
-            certificate2Collection.Import(rawData, stringCipher.Decrypt(casovaPecatkaServer.TsaPfxPassword), X509KeyStorageFlags.UserKeySet | X509KeyStorageFlags.PersistKeySet);
+            certificate2Collection.Import(rawData, PasswordProtectionHelper.Decrypt(casovaPecatkaServer.TsaPfxPassword) ?? stringCipher.Decrypt(casovaPecatkaServer.TsaPfxPassword), X509KeyStorageFlags.UserKeySet | X509KeyStorageFlags.PersistKeySet);
             bytes = signatureClient.SignWithCertificates(nextUpdateDeis1, (X509CertificateCollection) certificate2Collection, casovaPecatkaServer.Uri);
           }
           // A missing TSA response is raised as a plain Exception, which the DSignerException
@@ -1015,7 +1015,7 @@ namespace Lorbenia.eGOV.BackEnd.DBulkSigner.Bll.SignUp
             byte[] rawData = System.IO.File.ReadAllBytes(casovaPecatkaServer.TsaPfxPath);
             StringCipher stringCipher = new StringCipher();
             X509Certificate2Collection certificate2Collection = new X509Certificate2Collection();
-            certificate2Collection.Import(rawData, stringCipher.Decrypt(casovaPecatkaServer.TsaPfxPassword), X509KeyStorageFlags.UserKeySet | X509KeyStorageFlags.PersistKeySet);
+            certificate2Collection.Import(rawData, PasswordProtectionHelper.Decrypt(casovaPecatkaServer.TsaPfxPassword) ?? stringCipher.Decrypt(casovaPecatkaServer.TsaPfxPassword), X509KeyStorageFlags.UserKeySet | X509KeyStorageFlags.PersistKeySet);
             bytes = signatureClient.SignWithCertificates(timeStampRequest, (X509CertificateCollection) certificate2Collection, casovaPecatkaServer.Uri);
           }
           if (bytes == null)
