@@ -183,6 +183,11 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                     }
                     xdcUsedXSD = RemoveBOM(xdcUsedXSD);
                     xdcUsedXSLT = RemoveBOM(xdcUsedXSLT);
+                    if (!xdc.MatchesReferences(xdcUsedXSD, xdcUsedXSLT))
+                    {
+                        errorMessage = "XmlBpPlugin.CreateObject2 7: xdcUsedXSD or xdcUsedXSLT does not match the digest of its reference in the XDC.";
+                        return null;
+                    }
                 }
                 else
                 {

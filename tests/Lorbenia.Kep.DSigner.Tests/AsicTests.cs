@@ -42,6 +42,26 @@ namespace Lorbenia.Kep.DSigner.Tests
             Assert.Contains("EncapsulatedTimeStamp", ReadEntry(stamped, "META-INF/signatures.xml"));
         }
 
+        // A container that holds its XSD and XSLT by reference (digest) signs with those documents only.
+        [Fact]
+        public void XmlDataContainerWithReferencesTakesOnlyTheReferencedXslt()
+        {
+            var bp = new XadesBpSignature();
+            bp.SetSigner(new KeySigner());
+            bp.AddXmlBpObject("doc.xml", "XML document", "http://test/doc", XadesTests.Xml, "http://test/doc", "1.0",
+                XadesTests.Xsd, "http://test/doc.xsd", XadesTests.Xsl, "http://test/doc.xsl", "TXT", "sk", "http://test/env",
+                true, XmlDataContainer.XDC_NAMESPACE_URI_V1_1);
+            bp.Sign("Sig1", null, TestPki.PolicyId, TestPki.Certificate);
+            string xdc = Convert.ToBase64String(Encoding.UTF8.GetBytes(ReadEntry(bp.GetSignatureWithASiCEnvelope(), "doc.xml")));
+            var again = new XadesBpSignature();
+            again.SetSigner(new KeySigner());
+            again.AddXmlBpObject2("doc.xml", "XML document", "http://test/doc", xdc, XadesTests.Xsd, XadesTests.Xsl);
+            again.Sign("Sig1", null, TestPki.PolicyId, TestPki.Certificate);
+            Assert.True(VerifyAsic(again.GetSignatureWithASiCEnvelope()));
+            Assert.ThrowsAny<Lorbenia.Kep.DSigner.Error.DSignerException>(() => new XadesBpSignature().AddXmlBpObject2("doc.xml", "XML document", "http://test/doc", xdc,
+                XadesTests.Xsd, XadesTests.Xsl.Replace("Text: ", "Obsah: ")));
+        }
+
         [Fact]
         public void RepeatedSignAndRejectedTimeStampLeaveAConsistentContainer()
         {

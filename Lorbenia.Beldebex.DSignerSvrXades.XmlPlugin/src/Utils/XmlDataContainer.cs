@@ -173,6 +173,29 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins.Utils
             get { return m_xdcNamespaceURI; }
         }
 
+        /// <summary>
+        /// Kontajner s odkazmi (XmlDataIdentifiers) nesie z XSD a XSLT len digest: overi, ze zadane XSD a XSLT maju tento digest.
+        /// </summary>
+        internal bool MatchesReferences(string xdcUsedXSD, string xdcUsedXSLT)
+        {
+            return !m_xdcIncludeRefs || (digestMatches(xdcUsedXSD, m_xsdReferenceDigestMethod, m_xsdReferenceDigestValue)
+                && digestMatches(xdcUsedXSLT, m_xslReferenceDigestMethod, m_xslReferenceDigestValue));
+        }
+
+        private static bool digestMatches(string document, string digestMethod, string digestValue)
+        {
+            try
+            {
+                Core.DigestAlgs digestAlg;
+                return Core.GetDigestAlg(digestMethod, out digestAlg)
+                    && DSigner.Core.ParseBase64(Core.ComputeDigest(Core.Canonicalize(document), digestAlg)) == digestValue;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         internal string GetXmlDataContainer()
         {
             XmlTextReader xmlReader = new XmlTextReader(m_xmlData, XmlNodeType.Element, null);

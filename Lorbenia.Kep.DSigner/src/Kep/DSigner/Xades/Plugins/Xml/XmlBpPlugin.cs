@@ -190,6 +190,10 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 					// remove UTF-8 BOM character
 					xdcUsedXSD = XmlHelper.RemoveBOM( xdcUsedXSD );
 					xdcUsedXSLT = XmlHelper.RemoveBOM( xdcUsedXSLT );
+					if( !xdc.MatchesReferences( xdcUsedXSD, xdcUsedXSLT ) )
+					{
+						throw new SignatureException( ErrorCode.OBJECT_ERROR, ErrorMessagesReader.GetErrorMessage( ErrorCode.OBJECT_ERROR ), "XmlBpPlugin.CreateObject2 7: xdcUsedXSD or xdcUsedXSLT does not match the digest of its reference in the XDC." );
+					}
 				}
 				else
 				{

@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using Lorbenia.Kep.DSigner.Utils;
+using Lorbenia.Kep.DSigner.Digest;
 
 namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
 {
@@ -172,6 +173,29 @@ namespace Lorbenia.Kep.DSigner.Xades.Plugins.Xml
         public string XdcNamespaceURI
         {
             get { return m_xdcNamespaceURI; }
+        }
+
+        /// <summary>
+        /// A container with references (XmlDataIdentifiers) holds only the digests of its XSD and XSLT:
+        /// checks that the given XSD and XSLT have these digests.
+        /// </summary>
+        internal bool MatchesReferences(string xdcUsedXSD, string xdcUsedXSLT)
+        {
+            return !m_xdcIncludeRefs || (digestMatches(xdcUsedXSD, m_xsdReferenceDigestMethod, m_xsdReferenceDigestValue)
+                && digestMatches(xdcUsedXSLT, m_xslReferenceDigestMethod, m_xslReferenceDigestValue));
+        }
+
+        private static bool digestMatches(string document, string digestMethod, string digestValue)
+        {
+            try
+            {
+                DigestAlgs digestAlg = DigestHelper.ParseDigestAlgName(digestMethod.Replace("urn:oid:", ""));
+                return DigestHelper.ComputeDigest(XmlHelper.Canonicalize(document), digestAlg) == digestValue;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         internal string GetXmlDataContainer()
