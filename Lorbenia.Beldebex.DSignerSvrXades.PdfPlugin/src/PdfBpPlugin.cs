@@ -201,7 +201,8 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
 
 					int errorCount = pDFACompliance.GetErrorCount();
 					pDFACompliance.Dispose();
-					return 0;
+					// Violations found: the converted document is checked again, and what the conversion could not mend is reported.
+					return errorCount == 0 ? 0 : CheckPDFACompliance(convertedPDFA, password, reqLevel, out errorMessage);
 				}
 				catch (Exception ex)
 				{

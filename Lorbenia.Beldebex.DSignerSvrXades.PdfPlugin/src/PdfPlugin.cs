@@ -253,7 +253,8 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins
                     int errCount = pdfaComp.GetErrorCount();
                     pdfaComp.Dispose();
 
-                    return 0;
+                    // Violations found: the converted document is checked again, and what the conversion could not mend is reported.
+                    return errCount == 0 ? 0 : CheckPDFACompliance(convertedPDFA, password, reqLevel, out errorMessage);
                 }
                 catch(Exception ex)
                 {

@@ -31,6 +31,22 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins.Tests
             Assert.Equal(digest, Digest(main));
         }
 
+        // A container that holds its XSD and XSLT by reference (digest) signs with those documents only.
+        [Fact]
+        public void XmlDataContainer_WithReferencesTakesOnlyTheReferencedXslt()
+        {
+            string err;
+            var main = new XmlBpMain();
+            object o = new XmlBpPlugin().CreateObject("form.xml", "Formular", Objects.Fmt, Objects.Xml, "http://x/f", "1.0", Objects.Xsd, "http://x/a.xsd", Objects.XslTxt,
+                "http://x/a.xsl", "TXT", "", "", true, Utils.XmlDataContainer.XDC_NAMESPACE_URI_V1_1, out err);
+            Assert.True(main.SetData(o, Core.DigestAlgs.SHA256), main.ErrorMessage);
+            string xdc = Convert.ToBase64String(main.GetObjectData());
+            object again = new XmlBpPlugin().CreateObject2("form.xml", "Formular", Objects.Fmt, xdc, Objects.Xsd, Objects.XslTxt, out err);
+            Assert.True(again != null, err);
+            Assert.True(main.SetData(again, Core.DigestAlgs.SHA512), main.ErrorMessage);
+            Assert.Null(new XmlBpPlugin().CreateObject2("form.xml", "Formular", Objects.Fmt, xdc, Objects.Xsd, Objects.XslTxt.Replace("Text: ", "Obsah: "), out err));
+        }
+
         [Fact]
         public void Rejections()
         {
@@ -77,6 +93,19 @@ namespace Lorbenia.Beldebex.DSignerSvrXades.Plugins.Tests
             object o = plugin.CreateObject("dok", "Dokument", Objects.Pdf(), null, Objects.Fmt, RequiredConformanceLevel.e_Level1B, true, out err);
             Assert.True(main.SetData(o, Core.DigestAlgs.SHA256, Env20), main.ErrorMessage);
             Assert.Contains("PDF/A-1_LevelBConformance", main.GetDSObjects()[1]);
+        }
+
+        // A conversion whose result the check still refuses (XAdES-BP takes PDF 1.4; a PDF 1.3 stays 1.3) is not reported as done
+        [Fact]
+        public void PdfA_ConversionLeavingViolationsFails()
+        {
+            var doc = new PdfSharp.Pdf.PdfDocument();
+            doc.Version = 13;
+            doc.AddPage();
+            var ms = new System.IO.MemoryStream();
+            doc.Save(ms, false);
+            string err, converted;
+            Assert.Equal(-5, new PdfBpPlugin().ConvertToPDFA(Convert.ToBase64String(ms.ToArray()), null, RequiredConformanceLevel.e_Level1B, out err, out converted));
         }
     }
 }
