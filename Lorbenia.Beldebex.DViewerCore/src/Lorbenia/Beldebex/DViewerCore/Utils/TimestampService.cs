@@ -242,14 +242,9 @@ namespace Lorbenia.Beldebex.DViewerCore.Utils
             // The signer's certificate is the one the token carries (RequestTimestamp asks for it).
             // Validate checks it against the signing-certificate attribute and verifies the token's
             // signature with it; no trusted TSA list is configured, so the chain is not checked.
-            bool signatureVerified = false;
-            foreach (Lorbenia.Beldebex.BCCrypto.X509.X509Certificate tsaCertificate in timeStampToken.GetCertificates("Collection").GetMatches(timeStampToken.SignerID))
-            {
-                timeStampToken.Validate(tsaCertificate);
-                signatureVerified = true;
-                break;
-            }
-            if (!signatureVerified) { throw new Exception("The time stamp token does not carry its signing certificate."); }
+            IEnumerator tsaCertificates = timeStampToken.GetCertificates("Collection").GetMatches(timeStampToken.SignerID).GetEnumerator();
+            if (!tsaCertificates.MoveNext()) { throw new Exception("The time stamp token does not carry its signing certificate."); }
+            timeStampToken.Validate((Lorbenia.Beldebex.BCCrypto.X509.X509Certificate)tsaCertificates.Current);
 
             //Overeni mistni hashe s hashem v Tsa signed datech
             String messageDigestHashDocB64 = Convert.ToBase64String(TspComputeImprint(octets, timeStampToken.GetTimeStampInfo().GetMessageImprintAlgorithm().GetAlgorithm().GetId()));
