@@ -132,31 +132,10 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
             }
         }
 
-        /// <summary>The PAdES position 012 hands in is drawn on the PDF shown and read back from it.</summary>
+        /// <summary>The PAdES position 012 hands in is drawn on the PDF shown and read back from it; the square alone may
+        /// be moved, the PDF's own annotations stay as they are.</summary>
         [Fact]
         public void PdfPreviewShowsAndReturnsVisibleSignaturePosition()
-        {
-            UseFormsContext();
-            var pdf = new PdfSharp.Pdf.PdfDocument();
-            pdf.AddPage();
-            var ms = new MemoryStream();
-            pdf.Save(ms, false);
-            using (Form form = new Form())
-            {
-                var fileBrowser = new FileBrowser { Dock = DockStyle.Fill };
-                form.Controls.Add(fileBrowser);
-                form.Show();
-                fileBrowser.ShowPadesSignatureVisualisation(new PadesVisualisation(1, 50, 60, 250, 110));
-                fileBrowser.Update(new Document { ID = "a.pdf", MimeType = "application/pdf", ByteData = ms.ToArray() });
-                WaitFor(() => fileBrowser.GetActualPDFDocument() != null);
-                PadesVisualisation position = fileBrowser.GetSquareAnnotation();
-                Assert.Equal(new double[] { 1, 50, 60, 250, 110 }, new[] { position.PageNumber, position.TopLeftX, position.TopLeftY, position.BottomRightX, position.BottomRightY });
-            }
-        }
-
-        /// <summary>With the position drawn, the square alone may be moved; the PDF's own annotations stay as they are.</summary>
-        [Fact]
-        public void PdfPreviewLetsOnlyTheSignatureSquareBeEdited()
         {
             UseFormsContext();
             var pdf = new PdfSharp.Pdf.PdfDocument();
@@ -171,6 +150,8 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
                 fileBrowser.ShowPadesSignatureVisualisation(new PadesVisualisation(1, 50, 60, 250, 110));
                 fileBrowser.Update(new Document { ID = "a.pdf", MimeType = "application/pdf", ByteData = ms.ToArray() });
                 WaitFor(() => fileBrowser.GetActualPDFDocument() != null);
+                PadesVisualisation position = fileBrowser.GetSquareAnnotation();
+                Assert.Equal(new double[] { 1, 50, 60, 250, 110 }, new[] { position.PageNumber, position.TopLeftX, position.TopLeftY, position.BottomRightX, position.BottomRightY });
                 var page = fileBrowser.GetActualPDFDocument().GetPage(1);
                 var canEdit = Find<pdftron.PDF.PDFViewCtrl>(fileBrowser).EditPermissionHandler;
                 Assert.Equal(new[] { false, true }, new[] { canEdit(pdftron.PDF.PageAnnots.GetAnnot(page, 0), null), canEdit(pdftron.PDF.PageAnnots.GetAnnot(page, 1), null) });
