@@ -105,10 +105,10 @@ internal sealed class SigningParameters
         {
             AddToken(l_values, p_token as StoreSelector);
         }
-        else if (p_provider != null)
+        else if (p_provider != null && p_token != null)
         {
             // An unrecognised selector type is rejected only when a provider is given; without a
-            // provider it is silently ignored.
+            // provider it is silently ignored, and a null selector leaves its entries out.
             throw new ArgumentException("Nepodporovany type tokenu " + p_token.GetType().FullName);
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using Lorbenia.Beldebex.BCCrypto.Asn1.X509;
 using Lorbenia.Beldebex.BCCrypto.Crypto;
 using Lorbenia.Beldebex.BCCrypto.Crypto.Generators;
@@ -66,6 +68,19 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             var policy = new SignaturePolicy(null, null, DateTime.MinValue, DateTime.MaxValue, null, true, listed, listed, null);
             Assert.True(policy.CheckAlgorithmConstraints(RsaSha256, 2048));
             Assert.True(policy.CheckEeCertAlgorithmConstraints(RsaSha256, 2048));
+        }
+
+        [Fact]
+        public void SigningParametersWithoutSelectorHoldTheProvider()
+        {
+            // SigningParameters is internal: made and queried by name
+            Type type = typeof(ConfigReader).Assembly.GetType("SigningParameters");
+            var provider = new Pkcs12Provider("p12", false);
+            object parameters = type.GetMethod("Create").Invoke(null, new object[] { provider, null, new X509Certificate2(Certificate), null });
+
+            Assert.True((bool)type.GetMethod("MatchesProvider").Invoke(parameters, new object[] { provider }));
+            object store = Activator.CreateInstance(type.GetNestedType("StoreSelector", BindingFlags.NonPublic), new X509Store(StoreName.My, StoreLocation.CurrentUser));
+            Assert.False((bool)type.GetMethod("MatchesSelector").Invoke(parameters, new[] { store }));
         }
     }
 }
