@@ -161,6 +161,25 @@ namespace Lorbenia.Beldebex.DViewerW.Tests
             Assert.Equal(certificate.NotAfter.Date, locator.GetExpiry());
         }
 
+        /// <summary>The user's provider file: what is saved reads back, and a save that can't be written throws.</summary>
+        [Fact]
+        public void SavedProvidersReadBackAndAFailedSaveThrows()
+        {
+            string file = Path.Combine(Folder, "providers", "user.xml");
+            var saved = new Providers(file);
+            saved.ParseProviderFile("<Providers xmlns=\"http://www.vendor.example/dviewer/providers\"><FileProvider Name=\"Files\" Active=\"false\">" +
+                "<LnkP paramType=\"EN\">Files</LnkP><Get>*.p12</Get></FileProvider></Providers>");
+            saved.SaveProviders(file);
+
+            var read = new Providers(file);
+            read.ParseProviderFile(read.ReadConfigFile());
+            var group = (ConfigGroup)read["Files"];
+            Assert.Equal(new object[] { false, "Files", "*.p12" }, new object[] { group.IsDefault(), group.GetTranslations()["EN"], group.GetChildren().Single().GetValue() });
+
+            // the folder can't be made: its path goes through a file
+            Assert.ThrowsAny<IOException>(() => saved.SaveProviders(Path.Combine(file, "providers.xml")));
+        }
+
         private static void Restart()
         {
             // AppSettings reads the configuration once, when the program starts

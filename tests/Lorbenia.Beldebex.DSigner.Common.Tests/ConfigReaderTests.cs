@@ -75,6 +75,14 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             Assert.Equal("SK", ConfigReader.CurrentLanguage);
             Assert.False(ConfigReader.OcspCheck);
             Assert.Equal(Core.DigestAlgs.SHA256, ConfigReader.OcspCertIDhashAlgorithm);
+            Assert.Equal("http://127.0.0.1:9/BridgeApi/", ConfigReader.ValrotraQESPortalBridgeAPIUrl);
+
+            // a blank bridge URL (mobile signing off) is kept the same way
+            ConfigReader.Initialize(Config.Replace("http://127.0.0.1:9/BridgeApi/", ""), Policies, null, Tsa, Filters, null, null, null);
+            Assert.False(ConfigReader.AllowMobileSigning);
+            Assert.True(ConfigReader.SaveGeneralSettings(out error), error?.ToString());
+            ConfigReader.Initialize(null, Policies, null, Tsa, Filters, null, null, null);
+            Assert.False(ConfigReader.AllowMobileSigning);
         }
 
         [Fact]
@@ -133,6 +141,9 @@ namespace Lorbenia.Beldebex.DSigner.Common.Tests
             type.GetMethod("ParseProviders").Invoke(saved, new object[] { "<cryptoapis xmlns='https://www.vendor.example/ep/signserver/cryptoapis.xsd'>"
                 + "<pkcs12 id='p12'><name lang='en'>Smith &amp; Sons</name><library>/tmp/keys.p12</library></pkcs12></cryptoapis>" });
             type.GetMethod("SaveToFile").Invoke(saved, new object[] { file });
+            // a folder that cannot be made (a file stands at its path) fails the save
+            Assert.IsAssignableFrom<IOException>(Assert.Throws<System.Reflection.TargetInvocationException>(
+                () => type.GetMethod("SaveToFile").Invoke(saved, new object[] { Path.Combine(file, "x.xml") })).InnerException);
 
             var read = (System.Collections.Generic.Dictionary<string, Utils.ProviderBase>)Activator.CreateInstance(type, file);
             type.GetMethod("ParseProviders").Invoke(read, new object[] { File.ReadAllText(file) });

@@ -205,8 +205,8 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
             }
         }
         /// <summary>
-        /// Writes every entry back as XML, creating the target folder if it does not exist. Errors
-        /// are swallowed, so a failed save leaves a partial or unchanged file with no error raised.
+        /// Writes every entry back as XML, creating the target folder if it does not exist. A failed
+        /// save throws to the caller.
         /// </summary>
         public void SaveProviders(string fileName)
         {
@@ -311,6 +311,7 @@ namespace Lorbenia.Beldebex.DViewerW.Utils
             }
             catch
             {
+                throw;
             }
         }
     }

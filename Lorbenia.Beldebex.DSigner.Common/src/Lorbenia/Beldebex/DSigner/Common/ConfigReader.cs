@@ -814,9 +814,9 @@ namespace Lorbenia.Beldebex.DSigner.Common
 
         /// <summary>
         /// Rewrites the user settings file from the current static values, removing both the
-        /// current and the former file name first. Only language, validation options and the
-        /// inactivity timeout are written. Any exception is returned through the out parameter
-        /// together with false.
+        /// current and the former file name first. Only language, validation options, the
+        /// inactivity timeout and a bridge URL other than the default are written. Any exception
+        /// is returned through the out parameter together with false.
         /// </summary>
         public static bool SaveGeneralSettings(out Exception exception)
         {
@@ -863,6 +863,11 @@ namespace Lorbenia.Beldebex.DSigner.Common
                 xw.WriteEndElement(); // ValidationPolicy
 
                 xw.WriteElementString(AppSettings.Default.InactivityTimeout, inactivityTimeout.ToString());
+                // A bridge URL other than the default is kept; a blank one keeps mobile signing off.
+                if (_valrotraQESPortalBridgeAPIUrl != null && _valrotraQESPortalBridgeAPIUrl != AppSettings.Default.ValrotraQESPortalBridgeAPIUrl)
+                {
+                    xw.WriteElementString(nameof(ValrotraQESPortalBridgeAPIUrl), _valrotraQESPortalBridgeAPIUrl);
+                }
                 xw.WriteEndElement(); // ConfigurationSettings
 
                 xw.WriteEndDocument();

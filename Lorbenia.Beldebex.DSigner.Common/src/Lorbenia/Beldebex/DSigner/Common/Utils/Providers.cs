@@ -289,7 +289,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
 
         /// <summary>
         /// Writes pkcs11, pkcs12 and nexuPlugin entries. winSystemStore providers and the PIN names
-        /// are not written. Failures are swallowed.
+        /// are not written. A failed save throws to the caller.
         /// </summary>
         public void SaveToFile(string filename)
         {
@@ -394,6 +394,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.Utils
             catch
             {
                 // nepodarilo sa ulozit Configuration
+                throw;
             }
         }
     }
