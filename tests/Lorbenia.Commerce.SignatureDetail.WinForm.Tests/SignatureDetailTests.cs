@@ -158,7 +158,8 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
             }
         }
 
-        /// <summary>A type the preview can't show is named on the info page as the document declares it.</summary>
+        /// <summary>A type the preview can't show is named on the info page as the document declares it. So is a TIFF,
+        /// which a browser with a popup hands to the system's viewer, in a browser made without one.</summary>
         [Fact]
         public void InfoPageNamesTheDeclaredMimeType()
         {
@@ -170,6 +171,16 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.Tests
                 form.Show();
                 fileBrowser.Update(new Document { ID = "a.bin", MimeType = "application/octet-stream; name=\"<bez názvu>\"", ByteData = new byte[] { 1 } });
                 Assert.Equal("Dokument typu application/octet-stream; name=\"<bez názvu>\" nie je možné zobraziť v náhľade.", Shown(fileBrowser));
+
+                var worker = (System.ComponentModel.BackgroundWorker)typeof(FileBrowser)
+                    .GetField("bgWorker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fileBrowser);
+                // Mono drops an error thrown in the browser's completion handler: one added after it shows the load ended
+                bool completed = false;
+                worker.RunWorkerCompleted += (s, e) => completed = true;
+                fileBrowser.Update(new Document { ID = "a.tif", MimeType = "image/tiff", ByteData = new byte[] { 0x49, 0x49, 0x2A, 0 } });
+                WaitFor(() => !worker.IsBusy);
+                Assert.True(completed);
+                Assert.Equal("Dokument typu image/tiff nie je možné zobraziť v náhľade.", Shown(fileBrowser));
             }
         }
 

@@ -184,9 +184,12 @@ namespace Lorbenia.Commerce.SignatureDetail.WinForm.UserControls
 
             if ((visualizer.GetType() == typeof(OtherTypesVisualizer)) && (browser.IsDisposed == false))
             {
-                // open directly with file associated with system
-                _fileOpenPopUp.FullFilePath = output.DocumentPath;
-                _fileOpenPopUp.ShowPopUp();
+                // open directly with file associated with system; a browser made without a popup keeps its info page
+                if (_fileOpenPopUp != null)
+                {
+                    _fileOpenPopUp.FullFilePath = output.DocumentPath;
+                    _fileOpenPopUp.ShowPopUp();
+                }
                 return;
             }
 

@@ -1663,7 +1663,7 @@ namespace Lorbenia.eGOV.DBulkSignerClient
             this.signatureTree = new Lorbenia.Commerce.SignatureDetail.WinForm.UserControls.SignatureTree();
             this.documentTree = new Lorbenia.Commerce.SignatureDetail.WinForm.UserControls.DocumentTree();
             this.tlpPreview = new System.Windows.Forms.TableLayoutPanel();
-            this.fileBrowser = new Lorbenia.Commerce.SignatureDetail.WinForm.UserControls.FileBrowser();
+            this.fileBrowser = this.fileBrowser ?? new Lorbenia.Commerce.SignatureDetail.WinForm.UserControls.FileBrowser();
             this.lblPreview = new System.Windows.Forms.Label();
             this.tlpButtons = new System.Windows.Forms.TableLayoutPanel();
             this.btnHelp = new System.Windows.Forms.Button();
