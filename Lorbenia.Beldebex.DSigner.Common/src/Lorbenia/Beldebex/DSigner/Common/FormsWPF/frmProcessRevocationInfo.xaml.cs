@@ -805,7 +805,7 @@ namespace Lorbenia.Beldebex.DSigner.Common.FormsWPF
         private void finishValidationCloseWindowIsActive()
         {
             Closing -= onWindowClosing;
-            if (IsActive)
+            if (IsVisible)
                 DialogResult = _connectionFileCRL != null;
         }
 

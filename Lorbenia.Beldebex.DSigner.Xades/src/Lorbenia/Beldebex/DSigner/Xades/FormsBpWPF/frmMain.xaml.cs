@@ -1056,6 +1056,7 @@ namespace Lorbenia.Beldebex.DSigner.Xades.FormsBpWPF
 					};
 
 					await signWorker.SetError(cem);
+					throw;
 				}
 				#endregion catch
 			}
